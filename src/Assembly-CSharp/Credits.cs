@@ -1,0 +1,73 @@
+using System;
+using DG.Tweening;
+using I2.Loc;
+using UnityEngine;
+
+public class Credits : MonoBehaviour
+{
+	public static Action Ended;
+
+	[SerializeField]
+	private RectTransform content;
+
+	[SerializeField]
+	private RectTransform heart;
+
+	[SerializeField]
+	private Couple positions;
+
+	[SerializeField]
+	private float scrollingSpeed;
+
+	private CanvasGroup canvas;
+
+	private void Awake()
+	{
+		EndingCutscene.Ended += Play;
+		base.gameObject.SetActive(value: false);
+		canvas = GetComponent<CanvasGroup>();
+	}
+
+	public void Play()
+	{
+		heart.DOScale(1.1f, 2.5f).From().SetLoops(-1)
+			.SetEase(Ease.OutElastic);
+		Player.Instance.SetActive(isActive: false);
+		base.gameObject.SetActive(value: true);
+		canvas.alpha = 0f;
+		canvas.DOFade(1f, 6.5f).OnComplete(Appear);
+	}
+
+	private void Appear()
+	{
+		EndingCutscene.Instance.HideAllSpiritDuringCredit();
+		Music.Play(Clips.Credits, loop: true);
+		float duration = positions.Distance / scrollingSpeed;
+		content.SetAnchoredPosY(positions.Min);
+		content.DOAnchorPosY(positions.Max, duration).SetEase(FxData.Curve.TinyEase).OnComplete(ShowFinalMessage);
+	}
+
+	private void ShowFinalMessage()
+	{
+		Music.Fade(0f, 1.5f);
+		UIManager.TextMessage.Pop(ScriptLocalization.Dialogs.PostCredit1, ShowFinalMessage2, useCurve: true, 1f, dilateTime: true, fullscreen: true);
+	}
+
+	private void ShowFinalMessage2()
+	{
+		UIManager.TextMessage.Pop(ScriptLocalization.Dialogs.PostCredit2, Disappear, useCurve: true, 1f, dilateTime: true, fullscreen: true);
+	}
+
+	private void Disappear()
+	{
+		WorldState.Set("CreditSeen", value: true);
+		Ended?.Invoke();
+		canvas.DOFade(0f, 1f).SetUpdate(isIndependentUpdate: true).OnComplete(delegate
+		{
+			Music.Play(Clips.Town);
+			Player.Instance.SetActive(isActive: true);
+			CameraManager.Instance.enabled = true;
+			base.gameObject.SetActive(value: false);
+		});
+	}
+}

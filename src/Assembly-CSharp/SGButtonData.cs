@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class SGButtonData : MonoBehaviour
+{
+	public InputDeviceType OnlyForDevice;
+}

@@ -1,0 +1,9 @@
+using System;
+using UnityEngine;
+
+[Serializable]
+public class AIJumperData {
+
+    public float JumpDuration;
+    public float JumpHeight;
+}

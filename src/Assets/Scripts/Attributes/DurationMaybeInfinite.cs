@@ -1,0 +1,4 @@
+using Sirenix.OdinInspector;
+
+[IncludeMyAttributes]
+public class DurationMaybeInfinite : System.Attribute { }

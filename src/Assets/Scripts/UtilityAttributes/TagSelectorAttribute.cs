@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class TagSelectorAttribute : PropertyAttribute
+{
+
+    public bool UseDefaultTagFieldDrawer = false;
+}

@@ -1,0 +1,7 @@
+public enum Direction
+{
+    Right,
+    Left,
+    Up,
+    Down,
+}

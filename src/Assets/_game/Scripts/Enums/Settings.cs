@@ -1,0 +1,5 @@
+public enum ColorBlindType
+{
+    None = 0,
+    Activated = 1,
+}

@@ -1,0 +1,7 @@
+public enum BarFillMode
+{
+    Width,
+    Scale,
+    FillAmount,
+    Height,
+}

@@ -1,0 +1,8 @@
+namespace CA
+{
+    public enum ToTargetMode
+    {
+        Follow,
+        Forward
+    }
+}

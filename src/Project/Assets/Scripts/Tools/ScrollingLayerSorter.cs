@@ -1,0 +1,7 @@
+using UnityEngine;
+using UnityEngine.Rendering.Universal;
+
+[ExecuteInEditMode]
+public class ScrollingLayerSorter : MonoBehaviour
+{
+}

@@ -1,0 +1,11 @@
+namespace SY
+{
+    public enum WaterType
+    {
+        Normal,
+        Blue,
+        Soiled,
+        Dungeon,
+        Gold,
+    }
+}

@@ -1,0 +1,8 @@
+namespace SY
+{
+    public enum SneakAction
+    {
+        Appear,
+        Disappear,
+    }
+}

@@ -1,0 +1,5 @@
+public enum BulletVariation
+{
+    Scripted,
+    Random,
+}

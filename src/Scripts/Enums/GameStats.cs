@@ -1,0 +1,9 @@
+public enum GameStatsId
+{
+    PlayerDeath,
+    Playtime,
+    ScarabCaught,
+    CoconutDestroyed,
+    EnemyDestroyed,
+    Size3Destroyed,
+}

@@ -1,0 +1,7 @@
+public enum GameStore
+{
+    Steam,
+    Kartridge,
+    Gog,
+    Standalone,
+}

@@ -1,0 +1,9 @@
+public enum ItemType
+{
+    None,
+    SelectedPickup,
+    NextPickup,
+    LoreTablet,
+    MapFragment,
+    HelpUs,
+}

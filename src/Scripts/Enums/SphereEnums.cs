@@ -1,0 +1,22 @@
+using UnityEngine;
+
+public enum Rarity
+{
+    Key,
+    Crystal,
+    Item,
+    Major,
+    Scarab,
+    Map,
+}
+
+public enum PickupType 
+{
+    BossKey,
+    CrystalKey,
+    Hp,
+    Energy,
+    Item,
+    Skill,
+    CrystalBoss
+}

@@ -1,0 +1,23 @@
+public enum NpcIds
+{
+    Familly1,
+    Familly2,
+    Familly3,
+    Blacksmith,
+    Academician,
+    Explorer,
+    MercantHub,
+    UnchosenPurple,
+    UnchosenBlue,
+    UnchosenPurpleSnow,
+    MercantFrogger,
+    _Ermit,
+    PrimordialScarab,
+    Tiny,
+    Healer,
+    MercantBush,
+    MercantJar,
+    Turtle,
+    ScarabCollector,
+    Bard,
+}

@@ -1,0 +1,22 @@
+using UnityEngine;
+using DG.Tweening;
+
+public enum MapRegionState
+{
+    Locked,
+    Unlocked,
+    Scanned
+}
+
+public enum MapRegion
+{
+    Green,
+    Beach,
+    Abyss,
+    Forest,
+    Desert,
+    Swamp,
+    SunkenCity,
+    Junkyard,
+    None,
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public class IsFlashingEffect : MonoBehaviour {
+
+        void Awake() {
+        }
+
+}

@@ -1,0 +1,11 @@
+namespace CA
+{
+    public enum Vector4D
+    {
+        Right,
+        Left,
+        Up,
+        Down,
+        None
+    }
+}

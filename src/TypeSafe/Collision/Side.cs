@@ -1,0 +1,7 @@
+namespace CA
+{
+    public enum Point : byte
+    {
+
+    }
+}

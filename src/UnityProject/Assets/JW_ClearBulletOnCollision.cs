@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class ClearBulletOnCollision : MonoBehaviour
+{
+    void OnTriggerEnter2D(Collider2D collision) => EmissionPools.ExploseAIBullet();
+}

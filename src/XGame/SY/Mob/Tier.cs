@@ -1,0 +1,9 @@
+namespace SY
+{
+    public enum Tier
+    {
+        Tier1,
+        Tier2,
+        Tier3,
+    }
+}

@@ -1,0 +1,10 @@
+namespace SY
+{
+    public enum Size
+    {
+        Small,
+        Medium,
+        Big,
+        Huge,
+    }
+}

@@ -1,0 +1,10 @@
+namespace SY
+{
+    public enum Skill
+    {
+        Supershot,
+        Dash,
+        Hover,
+        Boost
+    }
+}
