@@ -1,0 +1,315 @@
+// Stand-in for UnityEngine.InputSystem actions (InputAction, InputActionMap, InputActionAsset, bindings and their overrides), written for this project's scripts.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Linq;
+using Newtonsoft.Json.Linq;
+using UnityEngine.InputSystem.Utilities;
+
+namespace UnityEngine.InputSystem
+{
+	public enum InputActionType { Value, Button, PassThrough }
+	public enum InputActionPhase { Disabled, Waiting, Started, Performed, Canceled }
+
+	public struct InputBinding
+	{
+		public string name { get; set; }
+		public Guid id { get; set; }
+		public string path { get; set; }
+		public string overridePath { get; set; }
+		public string interactions { get; set; }
+		public string processors { get; set; }
+		public string groups { get; set; }
+		public string action { get; set; }
+		public bool isComposite { get; set; }
+		public bool isPartOfComposite { get; set; }
+		public bool hasOverrides => overridePath != null;
+		public string effectivePath => overridePath ?? path;
+		public override string ToString() => (string.IsNullOrEmpty(action) ? "" : action + ":") + effectivePath + (string.IsNullOrEmpty(groups) ? "" : "[" + groups + "]");
+	}
+
+	public struct InputControlScheme
+	{
+		public string name { get; set; }
+		public string bindingGroup { get; set; }
+	}
+
+	public interface IInputActionCollection : IEnumerable<InputAction>
+	{
+		InputBinding? bindingMask { get; set; }
+		ReadOnlyArray<InputDevice>? devices { get; set; }
+		ReadOnlyArray<InputControlScheme> controlSchemes { get; }
+		bool Contains(InputAction action);
+		void Enable();
+		void Disable();
+	}
+
+	public interface IInputActionCollection2 : IInputActionCollection
+	{
+		IEnumerable<InputBinding> bindings { get; }
+		InputAction FindAction(string actionNameOrId, bool throwIfNotFound = false);
+		int FindBinding(InputBinding bindingMask, out InputAction action);
+	}
+
+	public sealed class InputAction
+	{
+		public struct CallbackContext
+		{
+			readonly object value;
+			internal CallbackContext(InputAction action, InputActionPhase phase, object value) { this.action = action; this.phase = phase; this.value = value; }
+			public InputAction action { get; }
+			public InputActionPhase phase { get; }
+			public bool started => phase == InputActionPhase.Started;
+			public bool performed => phase == InputActionPhase.Performed;
+			public bool canceled => phase == InputActionPhase.Canceled;
+			public TValue ReadValue<TValue>() where TValue : struct => value is TValue v ? v : default;
+		}
+
+		internal InputBinding[] m_Bindings = new InputBinding[0];
+		object value;
+
+		public InputAction(string name = null, InputActionType type = InputActionType.Value) { this.name = name; this.type = type; }
+
+		public string name { get; }
+		public InputActionType type { get; }
+		public Guid id { get; internal set; } = Guid.NewGuid();
+		public string expectedControlType { get; internal set; }
+		public InputActionMap actionMap { get; internal set; }
+		public ReadOnlyArray<InputBinding> bindings => new ReadOnlyArray<InputBinding>(m_Bindings);
+		public bool enabled { get; private set; }
+		public InputActionPhase phase { get; private set; }
+
+		public event Action<CallbackContext> started;
+		public event Action<CallbackContext> performed;
+		public event Action<CallbackContext> canceled;
+
+		public TValue ReadValue<TValue>() where TValue : struct => value is TValue v ? v : default;
+
+		public void Enable()
+		{
+			if (enabled) return;
+			enabled = true;
+			phase = InputActionPhase.Waiting;
+		}
+
+		public void Disable()
+		{
+			if (!enabled) return;
+			if (phase == InputActionPhase.Started || phase == InputActionPhase.Performed) Fire(canceled, InputActionPhase.Canceled);
+			value = null;
+			enabled = false;
+			phase = InputActionPhase.Disabled;
+		}
+
+		// Stand-in only: what a device does to the action. Press/Release actuate a button with 1/0;
+		// SetValue sets any value (Vector2 for sticks...). They run started/performed/canceled as Unity does and are ignored while disabled.
+		public void Press() => SetValue(1f);
+		public void Release() => Apply(null);
+		public void SetValue<TValue>(TValue newValue) where TValue : struct => Apply(newValue);
+
+		void Apply(object newValue)
+		{
+			if (!enabled) return;
+			bool was = Actuated(value), now = Actuated(newValue);
+			value = now ? newValue : null;
+			if (type == InputActionType.PassThrough) { Fire(performed, InputActionPhase.Performed); return; }
+			if (now && !was)
+			{
+				Fire(started, InputActionPhase.Started);
+				Fire(performed, InputActionPhase.Performed);
+			}
+			else if (now && type == InputActionType.Value) Fire(performed, InputActionPhase.Performed);
+			else if (!now && was)
+			{
+				Fire(canceled, InputActionPhase.Canceled);
+				phase = InputActionPhase.Waiting;
+			}
+		}
+
+		static bool Actuated(object v) => v != null && !v.Equals(Activator.CreateInstance(v.GetType()));
+
+		void Fire(Action<CallbackContext> e, InputActionPhase p)
+		{
+			phase = p;
+			e?.Invoke(new CallbackContext(this, p, value));
+		}
+
+		public override string ToString() => actionMap != null ? actionMap.name + "/" + name : name;
+	}
+
+	public sealed class InputActionMap : IInputActionCollection2
+	{
+		internal InputAction[] m_Actions;
+
+		public InputActionMap(string name) { this.name = name; m_Actions = new InputAction[0]; }
+
+		public string name { get; }
+		public Guid id { get; internal set; } = Guid.NewGuid();
+		public InputActionAsset asset { get; internal set; }
+		public ReadOnlyArray<InputAction> actions => new ReadOnlyArray<InputAction>(m_Actions);
+		public bool enabled => m_Actions.Any(a => a.enabled);
+		public InputBinding? bindingMask { get; set; }
+		public ReadOnlyArray<InputDevice>? devices { get; set; }
+		public ReadOnlyArray<InputControlScheme> controlSchemes => asset != null ? asset.controlSchemes : default;
+		public IEnumerable<InputBinding> bindings => m_Actions.SelectMany(a => a.m_Bindings);
+
+		public InputAction FindAction(string actionNameOrId, bool throwIfNotFound = false)
+		{
+			var a = m_Actions.FirstOrDefault(x => string.Equals(x.name, actionNameOrId, StringComparison.OrdinalIgnoreCase) || x.id.ToString() == actionNameOrId.Trim('{', '}'));
+			if (a == null && throwIfNotFound) throw new ArgumentException($"No action '{actionNameOrId}' in '{name}'", nameof(actionNameOrId));
+			return a;
+		}
+
+		public int FindBinding(InputBinding mask, out InputAction action)
+		{
+			int index = 0;
+			foreach (var a in m_Actions)
+				foreach (var b in a.m_Bindings)
+				{
+					if ((mask.id == Guid.Empty || mask.id == b.id) && (mask.path == null || mask.path == b.effectivePath)) { action = a; return index; }
+					index++;
+				}
+			action = null;
+			return -1;
+		}
+
+		public bool Contains(InputAction action) => m_Actions.Contains(action);
+		public void Enable() { foreach (var a in m_Actions) a.Enable(); }
+		public void Disable() { foreach (var a in m_Actions) a.Disable(); }
+		public IEnumerator<InputAction> GetEnumerator() => ((IEnumerable<InputAction>)m_Actions).GetEnumerator();
+		IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();
+		public override string ToString() => name;
+	}
+
+	public class InputActionAsset : ScriptableObject, IInputActionCollection2
+	{
+		InputActionMap[] m_ActionMaps = new InputActionMap[0];
+		InputControlScheme[] m_ControlSchemes = new InputControlScheme[0];
+
+		public ReadOnlyArray<InputActionMap> actionMaps => new ReadOnlyArray<InputActionMap>(m_ActionMaps);
+		public ReadOnlyArray<InputControlScheme> controlSchemes => new ReadOnlyArray<InputControlScheme>(m_ControlSchemes);
+		public bool enabled => m_ActionMaps.Any(m => m.enabled);
+		public InputBinding? bindingMask { get; set; }
+		public ReadOnlyArray<InputDevice>? devices { get; set; }
+		public IEnumerable<InputBinding> bindings => m_ActionMaps.SelectMany(m => m.bindings);
+
+		// Reads the .inputactions JSON: maps with actions and bindings, control schemes.
+		public static InputActionAsset FromJson(string json)
+		{
+			var root = JObject.Parse(json);
+			var asset = new InputActionAsset { name = (string)root["name"] };
+			asset.m_ActionMaps = (root["maps"] as JArray ?? new JArray()).Select(m => ParseMap((JObject)m, asset)).ToArray();
+			asset.m_ControlSchemes = (root["controlSchemes"] as JArray ?? new JArray())
+				.Select(s => new InputControlScheme { name = (string)s["name"], bindingGroup = (string)s["bindingGroup"] ?? (string)s["name"] }).ToArray();
+			return asset;
+		}
+
+		static InputActionMap ParseMap(JObject m, InputActionAsset asset)
+		{
+			var map = new InputActionMap((string)m["name"]) { asset = asset };
+			if (Guid.TryParse((string)m["id"], out var mapId)) map.id = mapId;
+			map.m_Actions = (m["actions"] as JArray ?? new JArray()).Select(a =>
+			{
+				var action = new InputAction((string)a["name"], Enum.TryParse((string)a["type"], out InputActionType t) ? t : InputActionType.Value)
+				{ actionMap = map, expectedControlType = (string)a["expectedControlType"] };
+				if (Guid.TryParse((string)a["id"], out var aid)) action.id = aid;
+				return action;
+			}).ToArray();
+			var perAction = map.m_Actions.ToDictionary(a => a, a => new List<InputBinding>());
+			InputAction lastAction = null;
+			foreach (JObject b in m["bindings"] as JArray ?? new JArray())
+			{
+				var actionName = (string)b["action"];
+				var action = map.m_Actions.FirstOrDefault(a => a.name == actionName || a.id.ToString() == actionName?.Trim('{', '}'));
+				bool part = (bool?)b["isPartOfComposite"] ?? false;
+				if (action == null && part) action = lastAction;
+				if (action == null) continue;
+				lastAction = action;
+				var list = perAction[action];
+				var binding = new InputBinding
+				{
+					name = (string)b["name"], path = (string)b["path"], interactions = (string)b["interactions"], processors = (string)b["processors"],
+					groups = (string)b["groups"], action = action.name, isComposite = (bool?)b["isComposite"] ?? false, isPartOfComposite = part,
+					id = Guid.TryParse((string)b["id"], out var bid) ? bid : StableId(map.name + "/" + action.name + "/" + list.Count),
+				};
+				list.Add(binding);
+			}
+			foreach (var a in map.m_Actions) a.m_Bindings = perAction[a].ToArray();
+			return map;
+		}
+
+		static Guid StableId(string key) => new Guid(System.Security.Cryptography.MD5.HashData(System.Text.Encoding.UTF8.GetBytes(key)));
+
+		public InputActionMap FindActionMap(string nameOrId, bool throwIfNotFound = false)
+		{
+			var map = m_ActionMaps.FirstOrDefault(m => string.Equals(m.name, nameOrId, StringComparison.OrdinalIgnoreCase) || m.id.ToString() == nameOrId.Trim('{', '}'));
+			if (map == null && throwIfNotFound) throw new ArgumentException($"Cannot find action map '{nameOrId}' in '{name}'", nameof(nameOrId));
+			return map;
+		}
+
+		// "Map/Action", an action name (first map that has it) or an action id.
+		public InputAction FindAction(string actionNameOrId, bool throwIfNotFound = false)
+		{
+			InputAction action = null;
+			int slash = actionNameOrId.IndexOf('/');
+			if (slash > 0) action = FindActionMap(actionNameOrId.Substring(0, slash))?.FindAction(actionNameOrId.Substring(slash + 1));
+			else foreach (var m in m_ActionMaps) if ((action = m.FindAction(actionNameOrId)) != null) break;
+			if (action == null && throwIfNotFound) throw new ArgumentException($"No action '{actionNameOrId}' in '{name}'", nameof(actionNameOrId));
+			return action;
+		}
+
+		public int FindBinding(InputBinding mask, out InputAction action)
+		{
+			int offset = 0;
+			foreach (var m in m_ActionMaps)
+			{
+				int i = m.FindBinding(mask, out action);
+				if (i >= 0) return offset + i;
+				offset += m.bindings.Count();
+			}
+			action = null;
+			return -1;
+		}
+
+		public int FindControlSchemeIndex(string name) => Array.FindIndex(m_ControlSchemes, s => string.Equals(s.name, name, StringComparison.OrdinalIgnoreCase));
+		public bool Contains(InputAction action) => m_ActionMaps.Any(m => m.Contains(action));
+		public void Enable() { foreach (var m in m_ActionMaps) m.Enable(); }
+		public void Disable() { foreach (var m in m_ActionMaps) m.Disable(); }
+		public IEnumerator<InputAction> GetEnumerator() => m_ActionMaps.SelectMany(m => m.m_Actions).GetEnumerator();
+		IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();
+	}
+
+	public static class InputActionRebindingExtensions
+	{
+		public static void ApplyBindingOverride(this InputAction action, int bindingIndex, string path) => action.m_Bindings[bindingIndex].overridePath = path;
+
+		public static void RemoveAllBindingOverrides(this IInputActionCollection2 actions)
+		{
+			foreach (var a in actions)
+				for (int i = 0; i < a.m_Bindings.Length; i++) a.m_Bindings[i].overridePath = null;
+		}
+
+		// {"bindings":[{"action":"Map/Action","id":"<binding id>","path":"<override path>","interactions":"","processors":""}]}
+		public static string SaveBindingOverridesAsJson(this IInputActionCollection2 actions)
+		{
+			var list = new JArray();
+			foreach (var a in actions)
+				foreach (var b in a.m_Bindings)
+					if (b.hasOverrides)
+						list.Add(new JObject { ["action"] = a.ToString(), ["id"] = b.id.ToString(), ["path"] = b.overridePath, ["interactions"] = "", ["processors"] = "" });
+			return new JObject { ["bindings"] = list }.ToString(Newtonsoft.Json.Formatting.None);
+		}
+
+		public static void LoadBindingOverridesFromJson(this IInputActionCollection2 actions, string json, bool removeExisting = true)
+		{
+			if (removeExisting) actions.RemoveAllBindingOverrides();
+			foreach (var e in JObject.Parse(json)["bindings"] as JArray ?? new JArray())
+			{
+				var id = Guid.TryParse((string)e["id"], out var g) ? g : Guid.Empty;
+				foreach (var a in actions)
+					for (int i = 0; i < a.m_Bindings.Length; i++)
+						if (a.m_Bindings[i].id == id) a.m_Bindings[i].overridePath = (string)e["path"];
+			}
+		}
+	}
+}

@@ -1,0 +1,185 @@
+// Stand-in for UnityEngine.InputSystem devices, controls, composites and the InputSystem class, written for this project's scripts.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine.InputSystem.Controls;
+using UnityEngine.InputSystem.Utilities;
+
+namespace UnityEngine.InputSystem
+{
+	public abstract class InputControl
+	{
+		public string name { get; internal set; }
+		public InputDevice device { get; internal set; }
+	}
+
+	// Values change through the stand-in-only SetValue; "this frame" is the frame that follows the change, as Unity reads input at the start of a frame.
+	public abstract class InputControl<TValue> : InputControl where TValue : struct
+	{
+		TValue current, previous;
+		internal int changedFrame = -1;
+
+		public TValue ReadValue() => current;
+		public TValue ReadValueFromPreviousFrame() => Time.frameCount == changedFrame ? previous : current;
+
+		public void SetValue(TValue value)
+		{
+			previous = Time.frameCount == changedFrame ? previous : current;
+			current = value;
+			changedFrame = Time.frameCount + 1;
+		}
+	}
+
+	public class InputDevice : InputControl
+	{
+		protected T Add<T>(string controlName) where T : InputControl, new() => new T { name = controlName, device = this };
+	}
+
+	public class Gamepad : InputDevice
+	{
+		internal static readonly List<Gamepad> list = new List<Gamepad>();
+		public static Gamepad current { get; internal set; }
+		public static ReadOnlyArray<Gamepad> all => new ReadOnlyArray<Gamepad>(list.ToArray());
+
+		public Gamepad()
+		{
+			buttonEast = Add<ButtonControl>("buttonEast"); buttonNorth = Add<ButtonControl>("buttonNorth");
+			buttonSouth = Add<ButtonControl>("buttonSouth"); buttonWest = Add<ButtonControl>("buttonWest");
+			selectButton = Add<ButtonControl>("select"); startButton = Add<ButtonControl>("start");
+			leftTrigger = Add<ButtonControl>("leftTrigger"); rightTrigger = Add<ButtonControl>("rightTrigger");
+			leftShoulder = Add<ButtonControl>("leftShoulder"); rightShoulder = Add<ButtonControl>("rightShoulder");
+			leftStick = Add<StickControl>("leftStick"); rightStick = Add<StickControl>("rightStick");
+		}
+
+		public ButtonControl buttonEast { get; }
+		public ButtonControl buttonNorth { get; }
+		public ButtonControl buttonSouth { get; }
+		public ButtonControl buttonWest { get; }
+		public ButtonControl selectButton { get; }
+		public ButtonControl startButton { get; }
+		public ButtonControl leftTrigger { get; }
+		public ButtonControl rightTrigger { get; }
+		public ButtonControl leftShoulder { get; }
+		public ButtonControl rightShoulder { get; }
+		public StickControl leftStick { get; }
+		public StickControl rightStick { get; }
+
+		// Stand-in only: the motor speeds last asked for (rumble).
+		public float lowFrequencyMotor { get; private set; }
+		public float highFrequencyMotor { get; private set; }
+		public void SetMotorSpeeds(float lowFrequency, float highFrequency) { lowFrequencyMotor = lowFrequency; highFrequencyMotor = highFrequency; }
+	}
+
+	public class Keyboard : InputDevice
+	{
+		public static Keyboard current { get; internal set; } = new Keyboard();
+		public Keyboard() { anyKey = Add<AnyKeyControl>("anyKey"); }
+		public AnyKeyControl anyKey { get; }
+	}
+
+	public class Mouse : InputDevice
+	{
+		public static Mouse current { get; internal set; } = new Mouse();
+		public Mouse()
+		{
+			position = Add<Vector2Control>("position");
+			leftButton = Add<ButtonControl>("leftButton"); rightButton = Add<ButtonControl>("rightButton"); middleButton = Add<ButtonControl>("middleButton");
+		}
+		public Vector2Control position { get; }
+		public ButtonControl leftButton { get; }
+		public ButtonControl rightButton { get; }
+		public ButtonControl middleButton { get; }
+	}
+
+	public static class InputSystem
+	{
+		static readonly Dictionary<string, Type> composites = new Dictionary<string, Type>(StringComparer.OrdinalIgnoreCase);
+
+		public static void RegisterBindingComposite<T>(string name = null) => composites[name ?? typeof(T).Name.Replace("Composite", "")] = typeof(T);
+
+		// Stand-in only (Unity's name): plugs a device in; a gamepad becomes Gamepad.current and joins Gamepad.all.
+		public static TDevice AddDevice<TDevice>() where TDevice : InputDevice, new()
+		{
+			var device = new TDevice();
+			if (device is Gamepad g) { Gamepad.list.Add(g); Gamepad.current = g; }
+			if (device is Keyboard k) Keyboard.current = k;
+			if (device is Mouse m) Mouse.current = m;
+			return device;
+		}
+
+		public static void RemoveDevice(InputDevice device)
+		{
+			if (device is Gamepad g) { Gamepad.list.Remove(g); if (Gamepad.current == g) Gamepad.current = Gamepad.list.Count > 0 ? Gamepad.list[Gamepad.list.Count - 1] : null; }
+			if (device == Keyboard.current) Keyboard.current = null;
+			if (device == Mouse.current) Mouse.current = null;
+		}
+	}
+
+	public abstract class InputBindingComposite { }
+
+	public abstract class InputBindingComposite<TValue> : InputBindingComposite where TValue : struct
+	{
+		public abstract TValue ReadValue(ref InputBindingCompositeContext context);
+	}
+
+	public struct InputBindingCompositeContext
+	{
+		readonly Func<int, object> readPart;
+
+		// Stand-in only: the composite's parts read through this function (part number -> current value).
+		public InputBindingCompositeContext(Func<int, object> readPart) { this.readPart = readPart; }
+
+		public TValue ReadValue<TValue>(int partNumber) where TValue : struct, IComparable<TValue> => readPart?.Invoke(partNumber) is TValue v ? v : default;
+		public TValue ReadValue<TValue, TComparer>(int partNumber, TComparer comparer = default) where TValue : struct where TComparer : IComparer<TValue> => readPart?.Invoke(partNumber) is TValue v ? v : default;
+	}
+}
+
+namespace UnityEngine.InputSystem.Controls
+{
+	public class ButtonControl : InputControl<float>
+	{
+		public bool isPressed => ReadValue() >= 0.5f;
+		public bool wasPressedThisFrame => isPressed && Time.frameCount == changedFrame && ReadValueFromPreviousFrame() < 0.5f;
+
+		// Stand-in only.
+		public void Press() => SetValue(1);
+		public void Release() => SetValue(0);
+	}
+
+	public class AnyKeyControl : ButtonControl { }
+	public class Vector2Control : InputControl<Vector2> { }
+	public class StickControl : Vector2Control { }
+}
+
+namespace UnityEngine.InputSystem.Utilities
+{
+	public struct ReadOnlyArray<TValue> : IReadOnlyList<TValue>
+	{
+		readonly TValue[] array;
+		public ReadOnlyArray(TValue[] array) { this.array = array; }
+		public int Count => array?.Length ?? 0;
+		public TValue this[int index] => array[index];
+		public IEnumerator<TValue> GetEnumerator() => ((IEnumerable<TValue>)(array ?? new TValue[0])).GetEnumerator();
+		IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();
+	}
+
+	public struct Vector2MagnitudeComparer : IComparer<Vector2>
+	{
+		public int Compare(Vector2 x, Vector2 y) => x.sqrMagnitude.CompareTo(y.sqrMagnitude);
+	}
+}
+
+namespace UnityEngine.InputSystem.Layouts
+{
+	[AttributeUsage(AttributeTargets.Field | AttributeTargets.Property | AttributeTargets.Class, AllowMultiple = true)]
+	public sealed class InputControlAttribute : Attribute { public string layout { get; set; } }
+
+	[AttributeUsage(AttributeTargets.Class)]
+	public sealed class DisplayStringFormatAttribute : Attribute { public DisplayStringFormatAttribute(string formatString) { this.formatString = formatString; } public string formatString { get; } }
+}
+
+namespace UnityEngine.InputSystem.LowLevel
+{
+	// Only imported by the scripts; keeps the namespace.
+	public static class InputState { }
+}

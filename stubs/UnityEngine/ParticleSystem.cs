@@ -1,0 +1,49 @@
+// Stand-in for UnityEngine's ParticleSystem (particles module): holds its module settings and play state, written for this project's scripts.
+namespace UnityEngine
+{
+	public class ParticleSystem : Component
+	{
+		public struct MinMaxCurve
+		{
+			public MinMaxCurve(float constant) { this.constant = constant; }
+			public float constant { get; set; }
+			public static implicit operator MinMaxCurve(float constant) => new MinMaxCurve(constant);
+		}
+
+		public struct EmissionModule
+		{
+			readonly ParticleSystem ps;
+			internal EmissionModule(ParticleSystem ps) { this.ps = ps; }
+			public bool enabled { get => ps.emissionEnabled; set => ps.emissionEnabled = value; }
+			public MinMaxCurve rateOverTime { get => ps.rateOverTime; set => ps.rateOverTime = value; }
+		}
+
+		public struct ShapeModule
+		{
+			readonly ParticleSystem ps;
+			internal ShapeModule(ParticleSystem ps) { this.ps = ps; }
+			public Vector3 scale { get => ps.shapeScale; set => ps.shapeScale = value; }
+		}
+
+		bool emissionEnabled = true;
+		MinMaxCurve rateOverTime = 10;
+		Vector3 shapeScale = Vector3.one;
+
+		public EmissionModule emission => new EmissionModule(this);
+		public ShapeModule shape => new ShapeModule(this);
+		public float time { get; set; }
+		public bool isPlaying { get; private set; }
+		public bool isPaused { get; private set; }
+		public bool isEmitting => isPlaying && emissionEnabled;
+
+		// As in Unity, these act on the child systems too.
+		public void Play() { foreach (var p in Tree()) { p.isPlaying = true; p.isPaused = false; } }
+		public void Stop() { foreach (var p in Tree()) p.isPlaying = false; }
+		public void Pause() { foreach (var p in Tree()) { p.isPaused = true; p.isPlaying = false; } }
+		public void Clear() { foreach (var p in Tree()) p.time = 0; }
+		System.Collections.Generic.IEnumerable<ParticleSystem> Tree() => System.Linq.Enumerable.Distinct(System.Linq.Enumerable.Prepend(GetComponentsInChildren<ParticleSystem>(true), this));
+		public bool IsAlive() => isPlaying;
+	}
+
+	public class ParticleSystemRenderer : Renderer { }
+}

@@ -1,0 +1,61 @@
+// Stand-in for UnityEngine.Tilemaps and the grid layout (Tilemap with a dictionary of tiles, Grid), written for this project's scripts.
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine.Tilemaps;
+
+namespace UnityEngine
+{
+	// Cells are cellSize-wide squares laid from the layout's position.
+	public class GridLayout : Behaviour
+	{
+		public virtual Vector3 cellSize { get; set; } = new Vector3(1, 1, 0);
+		public Vector3Int WorldToCell(Vector3 position)
+		{
+			var p = position - transform.position;
+			return new Vector3Int(Mathf.FloorToInt(p.x / cellSize.x), Mathf.FloorToInt(p.y / cellSize.y), 0);
+		}
+		public Vector3 CellToWorld(Vector3Int cell) => transform.position + new Vector3(cell.x * cellSize.x, cell.y * cellSize.y, 0);
+		public Vector3 GetCellCenterWorld(Vector3Int cell) => CellToWorld(cell) + new Vector3(cellSize.x / 2, cellSize.y / 2, 0);
+	}
+
+	public class Grid : GridLayout { }
+}
+
+namespace UnityEngine.Tilemaps
+{
+	public abstract class TileBase : ScriptableObject { }
+
+	public class Tile : TileBase
+	{
+		public Sprite sprite;
+		public Color color = Color.white;
+	}
+
+	public class Tilemap : GridLayout
+	{
+		readonly Dictionary<Vector3Int, TileBase> tiles = new Dictionary<Vector3Int, TileBase>();
+
+		public GridLayout layoutGrid => GetComponentInParent<Grid>() ?? (GridLayout)this;
+		public override Vector3 cellSize { get => layoutGrid == this ? base.cellSize : layoutGrid.cellSize; set => base.cellSize = value; }
+		public Color color { get; set; } = Color.white;
+
+		public BoundsInt cellBounds
+		{
+			get
+			{
+				if (tiles.Count == 0) return new BoundsInt(Vector3Int.zero, Vector3Int.zero);
+				var min = new Vector3Int(tiles.Keys.Min(c => c.x), tiles.Keys.Min(c => c.y), tiles.Keys.Min(c => c.z));
+				var max = new Vector3Int(tiles.Keys.Max(c => c.x), tiles.Keys.Max(c => c.y), tiles.Keys.Max(c => c.z));
+				return new BoundsInt(min, max - min + Vector3Int.one);
+			}
+		}
+
+		public TileBase GetTile(Vector3Int position) => tiles.TryGetValue(position, out var t) ? t : null;
+		public bool HasTile(Vector3Int position) => tiles.ContainsKey(position);
+		public void SetTile(Vector3Int position, TileBase tile) { if (tile == null) tiles.Remove(position); else tiles[position] = tile; }
+		public Sprite GetSprite(Vector3Int position) => (GetTile(position) as Tile)?.sprite;
+	}
+
+	public class TilemapRenderer : Renderer { }
+	public class TilemapCollider2D : Collider2D { }
+}
