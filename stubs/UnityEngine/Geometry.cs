@@ -1,0 +1,85 @@
+// Stand-in for UnityEngine.Rect, Bounds and LayerMask (Unity engine core), written for this project's scripts.
+using System;
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+	[Serializable]
+	public struct Rect
+	{
+		public float x, y, width, height;
+		public Rect(float x, float y, float width, float height) { this.x = x; this.y = y; this.width = width; this.height = height; }
+		public Rect(Vector2 position, Vector2 size) : this(position.x, position.y, size.x, size.y) { }
+
+		public Vector2 position { get => new Vector2(x, y); set { x = value.x; y = value.y; } }
+		public Vector2 size { get => new Vector2(width, height); set { width = value.x; height = value.y; } }
+		public Vector2 center => new Vector2(x + width / 2f, y + height / 2f);
+		public Vector2 min => new Vector2(xMin, yMin);
+		public Vector2 max => new Vector2(xMax, yMax);
+		public float xMin => Math.Min(x, x + width);
+		public float yMin => Math.Min(y, y + height);
+		public float xMax => Math.Max(x, x + width);
+		public float yMax => Math.Max(y, y + height);
+		public bool Contains(Vector2 p) => p.x >= xMin && p.x < xMax && p.y >= yMin && p.y < yMax;
+		public bool Contains(Vector3 p) => Contains((Vector2)p);
+		public bool Overlaps(Rect o) => o.xMax > xMin && o.xMin < xMax && o.yMax > yMin && o.yMin < yMax;
+		public override string ToString() => $"(x:{x:F2}, y:{y:F2}, width:{width:F2}, height:{height:F2})";
+	}
+
+	[Serializable]
+	public struct Bounds
+	{
+		public Vector3 center, extents;
+		public Bounds(Vector3 center, Vector3 size) { this.center = center; extents = size * 0.5f; }
+
+		public Vector3 size { get => extents * 2f; set => extents = value * 0.5f; }
+		public Vector3 min => center - extents;
+		public Vector3 max => center + extents;
+		public bool Contains(Vector3 p) => p.x >= min.x && p.x <= max.x && p.y >= min.y && p.y <= max.y && p.z >= min.z && p.z <= max.z;
+		public bool Intersects(Bounds o) => min.x <= o.max.x && max.x >= o.min.x && min.y <= o.max.y && max.y >= o.min.y && min.z <= o.max.z && max.z >= o.min.z;
+
+		public void Encapsulate(Vector3 p)
+		{
+			Vector3 lo = new Vector3(Math.Min(min.x, p.x), Math.Min(min.y, p.y), Math.Min(min.z, p.z));
+			Vector3 hi = new Vector3(Math.Max(max.x, p.x), Math.Max(max.y, p.y), Math.Max(max.z, p.z));
+			center = (lo + hi) * 0.5f;
+			extents = (hi - lo) * 0.5f;
+		}
+	}
+
+	[Serializable]
+	public struct LayerMask
+	{
+		static readonly string[] names = new string[32];
+		static LayerMask() => ResetNames();
+
+		int mask;
+		public int value { get => mask; set => mask = value; }
+
+		public static implicit operator int(LayerMask m) => m.mask;
+		public static implicit operator LayerMask(int v) => new LayerMask { mask = v };
+
+		public static string LayerToName(int layer) => layer >= 0 && layer < 32 ? names[layer] ?? "" : "";
+		public static int NameToLayer(string layerName) => Array.IndexOf(names, layerName);
+
+		public static int GetMask(params string[] layerNames)
+		{
+			int m = 0;
+			foreach (string n in layerNames)
+			{
+				int l = NameToLayer(n);
+				if (l >= 0) m |= 1 << l;
+			}
+			return m;
+		}
+
+		// Stand-in only: the layer names that Unity keeps in the project's tag manager.
+		public static void SetLayerName(int layer, string layerName) => names[layer] = layerName;
+
+		internal static void ResetNames()
+		{
+			Array.Clear(names, 0, 32);
+			names[0] = "Default"; names[1] = "TransparentFX"; names[2] = "Ignore Raycast"; names[4] = "Water"; names[5] = "UI";
+		}
+	}
+}

@@ -1,0 +1,135 @@
+// Stand-in for the copying behind UnityEngine.Object.Instantiate (Unity engine core): deep copy of an object tree, references inside the copy pointing into the copy. Written for this project's scripts.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using System.Runtime.CompilerServices;
+
+namespace UnityEngine
+{
+	internal static class Cloner
+	{
+		static readonly Assembly standIns = typeof(Object).Assembly;
+
+		internal static Object Clone(Object original, Transform parent, bool worldSpace, Vector3? position, Quaternion? rotation)
+		{
+			if (Object.IsNull(original)) throw new ArgumentException("The Object you want to instantiate is null.");
+			if (original is ScriptableObject so)
+				return ScriptableObject.Create(so.GetType(), copy => { CopyFields(so, copy, new Dictionary<object, object>(ReferenceEqualityComparer.Instance)); copy.name = so.name + "(Clone)"; });
+			GameObject source = original as GameObject ?? (original as Component)?.gameObject;
+			if (source == null)
+			{
+				Object plain = (Object)Activator.CreateInstance(original.GetType(), true);
+				CopyFields(original, plain, new Dictionary<object, object>(ReferenceEqualityComparer.Instance));
+				plain.name = original.name + "(Clone)";
+				return plain;
+			}
+			Dictionary<object, object> map = new Dictionary<object, object>(ReferenceEqualityComparer.Instance);
+			Engine.BeginDefer();
+			GameObject copy;
+			try
+			{
+				copy = CopyTree(source, map);
+				copy.name = source.name + "(Clone)";
+				foreach (var pair in map.ToArray())
+					if (pair.Key is Component from && pair.Value is Component to && from is not Transform)
+						CopyFields(from, to, map);
+				Transform t = copy.transform;
+				if (parent != null) t.SetParent(parent, worldSpace);
+				if (position.HasValue) t.position = position.Value;
+				if (rotation.HasValue) t.rotation = rotation.Value;
+			}
+			finally { Engine.EndDefer(); }
+			return (Object)map[original];
+		}
+
+		static GameObject CopyTree(GameObject source, Dictionary<object, object> map)
+		{
+			GameObject copy = new GameObject(source.name, source.transform is RectTransform);
+			map[source] = copy;
+			copy.tag = source.tag;
+			copy.layer = source.layer;
+			if (!source.activeSelf) copy.SetActive(false);
+			Transform st = source.transform, ct = copy.transform;
+			map[st] = ct;
+			ct.localPosition = st.localPosition; ct.localRotation = st.localRotation; ct.localScale = st.localScale;
+			if (st is RectTransform sr && ct is RectTransform cr)
+			{
+				cr.sizeDelta = sr.sizeDelta; cr.anchorMin = sr.anchorMin; cr.anchorMax = sr.anchorMax; cr.pivot = sr.pivot;
+			}
+			foreach (Component c in source.components.ToArray())
+			{
+				if (c is Transform || c.destroyed) continue;
+				Component cc = copy.AddComponentInternal(c.GetType());
+				if (c is Behaviour b) ((Behaviour)cc).SetEnabledRaw(b.enabled);
+				map[c] = cc;
+				Engine.Added(cc);
+			}
+			foreach (Transform child in st.children.ToArray())
+				CopyTree(child.gameObject, map).transform.SetParent(ct, false);
+			return copy;
+		}
+
+		static bool Internal(Type t) => t == typeof(Object) || t == typeof(Component) || t == typeof(Behaviour) || t == typeof(MonoBehaviour) || t == typeof(ScriptableObject) || t == typeof(Transform);
+
+		static bool Serialized(FieldInfo f)
+		{
+			if (f.IsStatic || f.IsInitOnly || f.IsNotSerialized || typeof(Delegate).IsAssignableFrom(f.FieldType)) return false;
+			if (f.DeclaringType.Assembly == standIns) return true;
+			return f.IsPublic || f.GetCustomAttributes().Any(a => a is SerializeField || a.GetType().Name == "OdinSerializeAttribute");
+		}
+
+		internal static IEnumerable<FieldInfo> Fields(Type type)
+		{
+			for (Type t = type; t != null && t != typeof(object) && !Internal(t); t = t.BaseType)
+				foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+					if (Serialized(f)) yield return f;
+		}
+
+		static void CopyFields(object from, object to, Dictionary<object, object> map)
+		{
+			foreach (FieldInfo f in Fields(from.GetType()))
+				f.SetValue(to, CloneValue(f.GetValue(from), map));
+		}
+
+		static object CloneValue(object v, Dictionary<object, object> map)
+		{
+			if (v == null) return null;
+			if (v is Object o) return map.TryGetValue(o, out object mapped) ? mapped : o;
+			Type t = v.GetType();
+			if (t.IsPrimitive || t.IsEnum || v is string || v is Delegate) return v;
+			if (t.IsValueType && t.Assembly == standIns) return v;
+			if (!t.IsValueType && map.TryGetValue(v, out object done)) return done;
+			if (v is Array array)
+			{
+				Array copy = Array.CreateInstance(t.GetElementType(), array.Length);
+				map[v] = copy;
+				for (int i = 0; i < array.Length; i++) copy.SetValue(CloneValue(array.GetValue(i), map), i);
+				return copy;
+			}
+			if (t.IsGenericType && (v is IList || v is IDictionary))
+			{
+				object copy = Activator.CreateInstance(t);
+				map[v] = copy;
+				if (v is IList list) foreach (object item in list) ((IList)copy).Add(CloneValue(item, map));
+				else foreach (DictionaryEntry e in (IDictionary)v) ((IDictionary)copy)[CloneValue(e.Key, map)] = CloneValue(e.Value, map);
+				return copy;
+			}
+			if (t.Assembly.GetName().Name.StartsWith("System") || t.Assembly == typeof(object).Assembly) return v;
+			object clone = t.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null
+				? Activator.CreateInstance(t, true) : RuntimeHelpers.GetUninitializedObject(t);
+			if (!t.IsValueType) map[v] = clone;
+			foreach (FieldInfo f in AllFields(t))
+				f.SetValue(clone, CloneValue(f.GetValue(v), map));
+			return clone;
+		}
+
+		static IEnumerable<FieldInfo> AllFields(Type type)
+		{
+			for (Type t = type; t != null && t != typeof(object) && t != typeof(ValueType); t = t.BaseType)
+				foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+					if (!f.IsStatic && !f.IsNotSerialized && !typeof(Delegate).IsAssignableFrom(f.FieldType) && (t.Assembly == standIns || Serialized(f))) yield return f;
+		}
+	}
+}

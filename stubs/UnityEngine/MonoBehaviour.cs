@@ -1,0 +1,52 @@
+// Stand-in for UnityEngine.MonoBehaviour and ScriptableObject (Unity engine core), written for this project's scripts.
+using System;
+using System.Collections;
+
+namespace UnityEngine
+{
+	public class MonoBehaviour : Behaviour
+	{
+		internal bool awoken, started, enableCalled;
+
+		public Coroutine StartCoroutine(IEnumerator routine)
+		{
+			if (routine == null) return null;
+			if (destroyed || owner == null || !owner.activeInHierarchy)
+			{
+				Debug.LogError($"Coroutine couldn't be started because the the game object '{name}' is inactive!");
+				return null;
+			}
+			return Engine.StartCoroutine(this, routine);
+		}
+
+		public void StopCoroutine(Coroutine routine) => routine?.Stop();
+		public void StopCoroutine(IEnumerator routine) => Engine.coroutines.Find(c => c.owner == this && c.routine == routine)?.Stop();
+		public void StopAllCoroutines() => Engine.StopCoroutines(this);
+
+		public void Invoke(string methodName, float time) => InvokeRepeating(methodName, time, -1f);
+		public void InvokeRepeating(string methodName, float time, float repeatRate) => Engine.invokes.Add(new Engine.Invocation { owner = this, method = methodName, time = Time.time + time, rate = repeatRate });
+		public void CancelInvoke() => Engine.invokes.RemoveAll(i => i.owner == this);
+		public void CancelInvoke(string methodName) => Engine.invokes.RemoveAll(i => i.owner == this && i.method == methodName);
+		public bool IsInvoking(string methodName) => Engine.invokes.Exists(i => i.owner == this && i.method == methodName);
+
+		public static void print(object message) => Debug.Log(message);
+	}
+
+	public class ScriptableObject : Object
+	{
+		public static T CreateInstance<T>() where T : ScriptableObject => (T)CreateInstance(typeof(T));
+
+		public static ScriptableObject CreateInstance(Type type) => Create(type, null);
+
+		internal static ScriptableObject Create(Type type, Action<ScriptableObject> fill)
+		{
+			ScriptableObject so = (ScriptableObject)Activator.CreateInstance(type, true);
+			so.name = "";
+			fill?.Invoke(so);
+			Engine.scriptables.Add(so);
+			Engine.Send(so, "Awake");
+			Engine.Send(so, "OnEnable");
+			return so;
+		}
+	}
+}

@@ -1,0 +1,45 @@
+// Stand-in for UnityEngine.Random (Unity engine core), written for this project's scripts.
+namespace UnityEngine
+{
+	public static class Random
+	{
+		static uint s0, s1, s2, s3;
+		static Random() => InitState(System.Environment.TickCount);
+
+		public static void InitState(int seed)
+		{
+			s0 = (uint)seed;
+			s1 = s0 * 1812433253u + 1u;
+			s2 = s1 * 1812433253u + 1u;
+			s3 = s2 * 1812433253u + 1u;
+		}
+
+		static uint Next()
+		{
+			uint t = s0 ^ (s0 << 11);
+			s0 = s1; s1 = s2; s2 = s3;
+			s3 = s3 ^ (s3 >> 19) ^ t ^ (t >> 8);
+			return s3;
+		}
+
+		public static float value => (Next() & 0x7FFFFF) / 8388607f;
+
+		public static float Range(float minInclusive, float maxInclusive) => minInclusive + (maxInclusive - minInclusive) * value;
+
+		public static int Range(int minInclusive, int maxExclusive)
+		{
+			if (minInclusive == maxExclusive) return minInclusive;
+			if (minInclusive < maxExclusive) return minInclusive + (int)(Next() % (uint)((long)maxExclusive - minInclusive));
+			return maxExclusive + 1 + (int)(Next() % (uint)((long)minInclusive - maxExclusive));
+		}
+
+		public static Vector2 insideUnitCircle
+		{
+			get
+			{
+				float angle = Range(0f, 2f * Mathf.PI), radius = Mathf.Sqrt(value);
+				return new Vector2(Mathf.Cos(angle) * radius, Mathf.Sin(angle) * radius);
+			}
+		}
+	}
+}

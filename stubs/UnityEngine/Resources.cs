@@ -1,0 +1,156 @@
+// Stand-in for UnityEngine.Resources (Unity engine core): assets are JSON files under Resources/ beside the program, filling the serialized fields of a new instance. Written for this project's scripts.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using Newtonsoft.Json;
+using Newtonsoft.Json.Linq;
+using Newtonsoft.Json.Serialization;
+
+namespace UnityEngine
+{
+	public static class Resources
+	{
+		internal static readonly Dictionary<(string, Type), Object> cache = new Dictionary<(string, Type), Object>();
+
+		public static T Load<T>(string path) where T : Object => Load(path, typeof(T)) as T;
+
+		public static Object Load(string path, Type type)
+		{
+			if (cache.TryGetValue((path, type), out Object hit) && hit != null) return hit;
+			string file = Path.Combine(AppContext.BaseDirectory, "Resources", path + ".json");
+			if (!File.Exists(file)) return null;
+			JToken json = JToken.Parse(File.ReadAllText(file));
+			string name = Path.GetFileName(path);
+			Object asset;
+			if (typeof(ScriptableObject).IsAssignableFrom(type))
+				asset = ScriptableObject.Create(type, so => { Fill(json, so); so.name = name; });
+			else if (type == typeof(GameObject) || typeof(Component).IsAssignableFrom(type))
+			{
+				GameObject prefab = Prefabs.Build(json, name);
+				asset = type == typeof(GameObject) ? prefab : prefab.GetComponent(type);
+			}
+			else
+			{
+				asset = (Object)Activator.CreateInstance(type, true);
+				Fill(json, asset);
+				asset.name = name;
+			}
+			return cache[(path, type)] = asset;
+		}
+
+		internal static readonly JsonSerializer Serializer = JsonSerializer.Create(new JsonSerializerSettings
+		{
+			ContractResolver = new FieldsResolver(),
+			ObjectCreationHandling = ObjectCreationHandling.Replace,
+			Converters = { new Newtonsoft.Json.Converters.StringEnumConverter(), new AssetReferenceConverter() },
+		});
+
+		internal static void Fill(JToken json, object target)
+		{
+			using JsonReader reader = json.CreateReader();
+			Serializer.Populate(reader, target);
+		}
+
+		// Serialized fields only, as Unity serializes them: public or [SerializeField] (or Odin's [OdinSerialize]), in the class and its bases.
+		class FieldsResolver : DefaultContractResolver
+		{
+			protected override List<MemberInfo> GetSerializableMembers(Type objectType)
+			{
+				List<MemberInfo> members = new List<MemberInfo>();
+				for (Type t = objectType; t != null && t != typeof(object) && t != typeof(ValueType) && t != typeof(Object); t = t.BaseType)
+					foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+						if (!f.IsNotSerialized && !f.IsInitOnly && (f.IsPublic || f.GetCustomAttributes().Any(a => a is SerializeField || a is JsonPropertyAttribute || a.GetType().Name == "OdinSerializeAttribute")))
+							members.Add(f);
+				return members;
+			}
+
+			protected override JsonProperty CreateProperty(MemberInfo member, MemberSerialization memberSerialization)
+			{
+				JsonProperty p = base.CreateProperty(member, memberSerialization);
+				p.Readable = p.Writable = true;
+				return p;
+			}
+
+			protected override JsonObjectContract CreateObjectContract(Type objectType)
+			{
+				JsonObjectContract c = base.CreateObjectContract(objectType);
+				if (c.DefaultCreator == null && !objectType.IsAbstract && !objectType.IsInterface)
+					c.DefaultCreator = () => System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(objectType);
+				return c;
+			}
+		}
+
+		// A field holding an asset (Sprite, another data asset...) is written as its Resources path.
+		class AssetReferenceConverter : JsonConverter
+		{
+			public override bool CanConvert(Type objectType) => typeof(Object).IsAssignableFrom(objectType);
+			public override bool CanWrite => false;
+			public override void WriteJson(JsonWriter writer, object value, JsonSerializer serializer) => throw new NotSupportedException();
+
+			public override object ReadJson(JsonReader reader, Type objectType, object existingValue, JsonSerializer serializer)
+			{
+				if (reader.TokenType == JsonToken.Null) return null;
+				if (reader.TokenType == JsonToken.String) return Load((string)reader.Value, objectType);
+				JToken token = JToken.Load(reader);
+				if (objectType == typeof(GameObject) || typeof(Component).IsAssignableFrom(objectType))
+				{
+					GameObject prefab = Prefabs.Build(token, "");
+					return objectType == typeof(GameObject) ? prefab : prefab.GetComponent(objectType);
+				}
+				Object obj = typeof(ScriptableObject).IsAssignableFrom(objectType)
+					? ScriptableObject.Create(objectType, so => Fill(token, so))
+					: (Object)Activator.CreateInstance(objectType, true);
+				if (obj is not ScriptableObject) Fill(token, obj);
+				return obj;
+			}
+		}
+	}
+
+	// Prefab assets: {"name", "active", "tag", "layer", "position", "eulerAngles", "scale", "components": [{"type": "ClassName", fields...}], "children": [...]}.
+	// They are not part of any scene: no lifecycle until they are instantiated.
+	internal static class Prefabs
+	{
+		static readonly Dictionary<string, Type> types = new Dictionary<string, Type>();
+
+		internal static GameObject Build(JToken json, string name)
+		{
+			Engine.assetDepth++;
+			try { return Node(json, name); }
+			finally { Engine.assetDepth--; }
+		}
+
+		static GameObject Node(JToken json, string name)
+		{
+			GameObject go = new GameObject((string)json["name"] ?? name);
+			if (json["tag"] != null) go.tag = (string)json["tag"];
+			if (json["layer"] != null) go.layer = (int)json["layer"];
+			Transform t = go.transform;
+			if (json["position"] != null) t.localPosition = json["position"].ToObject<Vector3>(Resources.Serializer);
+			if (json["eulerAngles"] != null) t.localEulerAngles = json["eulerAngles"].ToObject<Vector3>(Resources.Serializer);
+			if (json["scale"] != null) t.localScale = json["scale"].ToObject<Vector3>(Resources.Serializer);
+			foreach (JToken c in json["components"] ?? new JArray())
+			{
+				Type type = Find((string)c["type"]);
+				Component component = go.AddComponent(type);
+				JObject fields = (JObject)c.DeepClone();
+				fields.Remove("type");
+				if (fields.Remove("enabled", out JToken enabled) && component is Behaviour b) b.enabled = (bool)enabled;
+				Resources.Fill(fields, component);
+			}
+			foreach (JToken child in json["children"] ?? new JArray())
+				Node(child, "GameObject").transform.SetParent(t, false);
+			if (json["active"] != null && !(bool)json["active"]) go.SetActive(false);
+			return go;
+		}
+
+		static Type Find(string name)
+		{
+			if (types.TryGetValue(name, out Type hit)) return hit;
+			Type found = AppDomain.CurrentDomain.GetAssemblies().SelectMany(a => { try { return a.GetTypes(); } catch (ReflectionTypeLoadException e) { return e.Types.Where(x => x != null); } })
+				.FirstOrDefault(x => typeof(Component).IsAssignableFrom(x) && (x.FullName == name || x.Name == name));
+			return types[name] = found ?? throw new ArgumentException("Unknown component type " + name);
+		}
+	}
+}

@@ -1,0 +1,162 @@
+// Stand-in for UnityEngine.SceneManagement (Scene, SceneManager) and AsyncOperation: scenes are registered by the host (stand-in only), not read from files. Written for this project's scripts.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+
+namespace UnityEngine
+{
+	public class AsyncOperation : YieldInstruction
+	{
+		public float progress { get; internal set; }
+		public bool isDone { get; internal set; }
+		public bool allowSceneActivation { get; set; } = true;
+		public int priority { get; set; }
+		public event Action<AsyncOperation> completed;
+
+		internal void Complete()
+		{
+			progress = 1f;
+			isDone = true;
+			completed?.Invoke(this);
+		}
+	}
+}
+
+namespace UnityEngine.SceneManagement
+{
+	public enum LoadSceneMode { Single = 0, Additive = 1 }
+
+	public struct Scene : IEquatable<Scene>
+	{
+		readonly int handle;
+		internal Scene(int handle) => this.handle = handle;
+
+		SceneManager.SceneData Data => SceneManager.loaded.TryGetValue(handle, out SceneManager.SceneData d) ? d : null;
+
+		public string name => Data?.name;
+		public int buildIndex => Data?.buildIndex ?? -1;
+		public bool isLoaded => Data != null;
+		public bool IsValid() => Data != null;
+		internal int handleId => handle;
+
+		public GameObject[] GetRootGameObjects()
+		{
+			int h = handle;
+			return Engine.objects.Where(g => !g.destroyed && g.transform.parent == null && g.sceneHandle == h).ToArray();
+		}
+
+		public static bool operator ==(Scene a, Scene b) => a.handle == b.handle;
+		public static bool operator !=(Scene a, Scene b) => a.handle != b.handle;
+		public bool Equals(Scene o) => handle == o.handle;
+		public override bool Equals(object o) => o is Scene s && Equals(s);
+		public override int GetHashCode() => handle;
+	}
+
+	public static class SceneManager
+	{
+		internal class SceneData { public string name; public int buildIndex; public Action build; }
+
+		class Load { public SceneData scene; public LoadSceneMode mode; public AsyncOperation op; public int frames; }
+
+		internal static readonly Dictionary<int, SceneData> loaded = new Dictionary<int, SceneData>();
+		static readonly List<SceneData> registered = new List<SceneData>();
+		static readonly List<Load> queue = new List<Load>();
+		static int nextHandle, activeHandle, buildHandle;
+		internal static int DontDestroyScene { get; private set; }
+
+		static SceneManager() => Reset();
+
+		internal static int CurrentBuildHandle => buildHandle != 0 ? buildHandle : activeHandle;
+
+		// Stand-in only: what a scene holds. Loading the scene runs build; the root objects it creates belong to the scene.
+		public static void Register(string name, int buildIndex, Action build)
+		{
+			registered.RemoveAll(s => s.name == name || s.buildIndex == buildIndex);
+			registered.Add(new SceneData { name = name, buildIndex = buildIndex, build = build });
+		}
+
+		internal static void Reset()
+		{
+			loaded.Clear(); registered.Clear(); queue.Clear();
+			nextHandle = 0; buildHandle = 0;
+			activeHandle = Add(new SceneData { name = "Untitled", buildIndex = -1 });
+			DontDestroyScene = Add(new SceneData { name = "DontDestroyOnLoad", buildIndex = -1 });
+		}
+
+		static int Add(SceneData d)
+		{
+			loaded[++nextHandle] = d;
+			return nextHandle;
+		}
+
+		public static int sceneCount => loaded.Count(p => p.Key != DontDestroyScene);
+		public static Scene GetActiveScene() => new Scene(activeHandle);
+
+		public static bool SetActiveScene(Scene scene)
+		{
+			if (!scene.isLoaded || scene.handleId == DontDestroyScene) return false;
+			activeHandle = scene.handleId;
+			return true;
+		}
+
+		public static Scene GetSceneByName(string name) => new Scene(loaded.FirstOrDefault(p => p.Key != DontDestroyScene && (p.Value.name == name || System.IO.Path.GetFileNameWithoutExtension(name) == p.Value.name)).Key);
+		public static Scene GetSceneByBuildIndex(int buildIndex) => new Scene(loaded.FirstOrDefault(p => p.Value.buildIndex == buildIndex && buildIndex >= 0).Key);
+
+		public static void LoadScene(string sceneName, LoadSceneMode mode = LoadSceneMode.Single) => Queue(registered.Find(s => s.name == sceneName), sceneName, mode);
+		public static void LoadScene(int sceneBuildIndex, LoadSceneMode mode = LoadSceneMode.Single) => Queue(registered.Find(s => s.buildIndex == sceneBuildIndex), "#" + sceneBuildIndex, mode);
+		public static AsyncOperation LoadSceneAsync(string sceneName, LoadSceneMode mode = LoadSceneMode.Single) => Queue(registered.Find(s => s.name == sceneName), sceneName, mode);
+		public static AsyncOperation LoadSceneAsync(int sceneBuildIndex, LoadSceneMode mode = LoadSceneMode.Single) => Queue(registered.Find(s => s.buildIndex == sceneBuildIndex), "#" + sceneBuildIndex, mode);
+
+		static AsyncOperation Queue(SceneData scene, string what, LoadSceneMode mode)
+		{
+			if (scene == null)
+			{
+				Debug.LogError($"Scene '{what}' couldn't be loaded because it has not been added to the build settings or the AssetBundle has not been loaded.");
+				return null;
+			}
+			Load load = new Load { scene = scene, mode = mode, op = new AsyncOperation() };
+			queue.Add(load);
+			return load.op;
+		}
+
+		public static AsyncOperation UnloadSceneAsync(Scene scene)
+		{
+			AsyncOperation op = new AsyncOperation();
+			if (!scene.isLoaded) return null;
+			foreach (GameObject go in scene.GetRootGameObjects()) Engine.DestroyNow(go);
+			loaded.Remove(scene.handleId);
+			if (activeHandle == scene.handleId) activeHandle = loaded.Keys.FirstOrDefault(k => k != DontDestroyScene);
+			op.Complete();
+			return op;
+		}
+
+		public static AsyncOperation UnloadSceneAsync(string sceneName) => UnloadSceneAsync(GetSceneByName(sceneName));
+
+		internal static void Tick()
+		{
+			if (queue.Count == 0) return;
+			Load load = queue[0];
+			load.frames++;
+			if (load.op.progress < 0.9f)
+			{
+				load.op.progress = Math.Min(0.9f, load.frames * 0.45f);
+				return;
+			}
+			if (!load.op.allowSceneActivation) return;
+			queue.RemoveAt(0);
+			if (load.mode == LoadSceneMode.Single)
+				foreach (int h in loaded.Keys.ToArray())
+					if (h != DontDestroyScene) UnloadSceneAsync(new Scene(h));
+			int handle = Add(new SceneData { name = load.scene.name, buildIndex = load.scene.buildIndex });
+			if (load.mode == LoadSceneMode.Single || !loaded.ContainsKey(activeHandle)) activeHandle = handle;
+			int previous = buildHandle;
+			buildHandle = handle;
+			Engine.BeginDefer();
+			try { load.scene.build?.Invoke(); }
+			catch (Exception e) { Engine.Report(e); }
+			finally { buildHandle = previous; }
+			Engine.EndDefer();
+			load.op.Complete();
+		}
+	}
+}
