@@ -75,7 +75,7 @@ namespace UnityEngine
 
 		static bool Serialized(FieldInfo f)
 		{
-			if (f.IsStatic || f.IsInitOnly || f.IsNotSerialized || typeof(Delegate).IsAssignableFrom(f.FieldType)) return false;
+			if (f.IsStatic || f.IsInitOnly || f.IsDefined(typeof(NonSerializedAttribute)) || typeof(Delegate).IsAssignableFrom(f.FieldType)) return false;
 			if (f.DeclaringType.Assembly == standIns) return true;
 			return f.IsPublic || f.GetCustomAttributes().Any(a => a is SerializeField || a.GetType().Name == "OdinSerializeAttribute");
 		}
@@ -129,7 +129,7 @@ namespace UnityEngine
 		{
 			for (Type t = type; t != null && t != typeof(object) && t != typeof(ValueType); t = t.BaseType)
 				foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-					if (!f.IsStatic && !f.IsNotSerialized && !typeof(Delegate).IsAssignableFrom(f.FieldType) && (t.Assembly == standIns || Serialized(f))) yield return f;
+					if (!f.IsStatic && !f.IsDefined(typeof(NonSerializedAttribute)) && !typeof(Delegate).IsAssignableFrom(f.FieldType) && (t.Assembly == standIns || Serialized(f))) yield return f;
 		}
 	}
 }

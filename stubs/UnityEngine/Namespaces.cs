@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.Serialization and UnityEngine.Profiling (Unity engine core): the scripts import these namespaces; only these members exist.
+// Stand-in for UnityEngine.Serialization, UnityEngine.Profiling and UnityEngine.UIElements (Unity engine core): the scripts import these namespaces; only these members exist.
 namespace UnityEngine.Serialization
 {
 	[System.AttributeUsage(System.AttributeTargets.Field, AllowMultiple = true)]
@@ -16,4 +16,9 @@ namespace UnityEngine.Profiling
 		public static void BeginSample(string name) { }
 		public static void EndSample() { }
 	}
+}
+
+namespace UnityEngine.UIElements
+{
+	internal static class NamespaceMarker { }
 }

@@ -61,7 +61,7 @@ namespace UnityEngine
 				List<MemberInfo> members = new List<MemberInfo>();
 				for (Type t = objectType; t != null && t != typeof(object) && t != typeof(ValueType) && t != typeof(Object); t = t.BaseType)
 					foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-						if (!f.IsNotSerialized && !f.IsInitOnly && (f.IsPublic || f.GetCustomAttributes().Any(a => a is SerializeField || a is JsonPropertyAttribute || a.GetType().Name == "OdinSerializeAttribute")))
+						if (!f.IsDefined(typeof(NonSerializedAttribute)) && !f.IsInitOnly && (f.IsPublic || f.GetCustomAttributes().Any(a => a is SerializeField || a is JsonPropertyAttribute || a.GetType().Name == "OdinSerializeAttribute")))
 							members.Add(f);
 				return members;
 			}
