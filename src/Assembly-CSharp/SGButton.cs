@@ -1,11 +1,5 @@
 using DG.Tweening;
 using I2.Loc;
-using Logic;
-using Logic.Game;
-using Notification;
-using Orders;
-using Talents;
-using Tyrants.Dialogs;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;

@@ -1,5 +1,4 @@
 using DG.Tweening;
-using Logic.Game;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -1,7 +1,4 @@
 using DG.Tweening;
-using Logic;
-using Logic.Game;
-using Notification;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;

@@ -1,4 +1,3 @@
-using BackPack;
 using DG.Tweening;
 using TMPro;
 using UnityEngine;

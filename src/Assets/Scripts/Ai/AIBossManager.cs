@@ -1,6 +1,5 @@
 using UnityEngine;
 using DG.Tweening;
-using SadUtilsUnity;
 
 public class BossCameraManager : MiniBehaviour {
 

@@ -1,4 +1,3 @@
-using SadUtilsUnity;
 using System;
 using UnityEngine;
 

@@ -1,6 +1,5 @@
 using UnityEngine;
 using DG.Tweening;
-using SadUtilsUnity;
 
 public class Boss : Enemy {
     public readonly Couple NbTotalExplosion = new Couple(6f, 20f);

@@ -1,4 +1,3 @@
-using SadUtilsUnity;
 using System.Collections.Generic;
 using UnityEngine;
 

@@ -1,5 +1,4 @@
 using DG.Tweening;
-using SadUtilsUnity;
 using UnityEngine;
 
 public class Tentacle : MonoBehaviour {

@@ -1,5 +1,4 @@
 using UnityEngine;
-using SG;
 using DG.Tweening;
 
 public class CrystalPlayer : MiniBehaviour

@@ -1,5 +1,4 @@
 using UnityEngine;
-using SG;
 using System;
 using DG.Tweening;
 

@@ -1,6 +1,5 @@
 using UnityEngine;
 using DG.Tweening;
-using SG;
 
 public class SkillPickup : Pickup
 {

@@ -1,11 +1,8 @@
 using UnityEngine;
 using System.Collections.Generic;
-using GREET.EnumData;
 using UnityEngine.Rendering;
 using System.Linq;
 using DG.Tweening;
-using Facepunch.Steamworks;
-using GREET.Domain;
 using TMPro;
 using UnityEngine.UI;
 
