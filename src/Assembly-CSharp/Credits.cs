@@ -41,7 +41,7 @@ public class Credits : MonoBehaviour
 	private void Appear()
 	{
 		EndingCutscene.Instance.HideAllSpiritDuringCredit();
-		Music.Play(Clips.Credits, loop: true);
+		Music.Play(Clips.Credits);
 		float duration = positions.Distance / scrollingSpeed;
 		content.SetAnchoredPosY(positions.Min);
 		content.DOAnchorPosY(positions.Max, duration).SetEase(FxData.Curve.TinyEase).OnComplete(ShowFinalMessage);
@@ -50,12 +50,12 @@ public class Credits : MonoBehaviour
 	private void ShowFinalMessage()
 	{
 		Music.Fade(0f, 1.5f);
-		UIManager.TextMessage.Pop(ScriptLocalization.Dialogs.PostCredit1, ShowFinalMessage2, useCurve: true, 1f, dilateTime: true, fullscreen: true);
+		UIManager.TextMessage.Pop(ScriptLocalization.Dialogs.PostCredit1, ShowFinalMessage2, true, 1f, true, true);
 	}
 
 	private void ShowFinalMessage2()
 	{
-		UIManager.TextMessage.Pop(ScriptLocalization.Dialogs.PostCredit2, Disappear, useCurve: true, 1f, dilateTime: true, fullscreen: true);
+		UIManager.TextMessage.Pop(ScriptLocalization.Dialogs.PostCredit2, Disappear, true, 1f, true, true);
 	}
 
 	private void Disappear()

@@ -117,7 +117,7 @@ public class UnlockerTorch : MiniBehaviour, IUnlocker
 
     void TravelToTarget()
     {
-        if (playSecretSfx) Sounds.Play(Sfx.Secret, volumeFactor: 0.5f);
+        if (playSecretSfx) Sounds.Play(Sfx.Secret, volumePercent: 0.5f);
         CameraManager.Instance.Traveling(target.transform.position, FxData.Traveling.Unlock, Unlock, timeAtDestinationCoef, travelFreezeGame);
 
     }

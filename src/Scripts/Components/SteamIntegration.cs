@@ -4,7 +4,7 @@ using UnityEngine;
 public class SteamIntegration : MiniBehaviour
 {
     public static SteamIntegration Instance { get; private set; }
-    public static List<string> AchievementsToString => EnumHelper.ToStringList<Achievements>(removeNone: true);
+    public static List<string> AchievementsToString => EnumHelper.ToStringList<Achievements>();
 
     protected override void Awake()
     {

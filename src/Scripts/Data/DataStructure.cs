@@ -138,9 +138,9 @@ public class FxDataStru
         {
             float coef = Mathf.Clamp(size / 1.5f, 1f, 2f);
             float randomCoef = Random.Range(.75f, 1f);
-            CameraFx.ShakePos(shakePosDuration * coef * randomCoef, shakePosStrength * coef * randomCoef, shakePosVibrato, isFade: true, isUnscaled: true);
+            CameraFx.ShakePos(shakePosDuration * coef * randomCoef, shakePosStrength * coef * randomCoef, shakePosVibrato, true);
         }
-        if (shakeAngleStrength != 0f) CameraFx.ShakeAngle(shakeAngleDuration, shakeAngleStrength, isFade: true, isUnscaled: true);
+        if (shakeAngleStrength != 0f) CameraFx.ShakeAngle(shakeAngleDuration, shakeAngleStrength, true);
     }
 }
 [Serializable]

@@ -19,7 +19,7 @@ public static class AmbientSfx
         if (biome == Biome.Junkyard && WorldState.Get("FinalBossBeaten"))
             return;
         foreach (Sfx sfx in ambientSfx[biome])
-            Sounds.PlayLoop(sfx);
+            Sounds.PlayLoop(sfx, 1);
     }
     public static void StopAll()
     {

@@ -4,8 +4,8 @@ using System.Linq;
 
 public static class EnumHelper
 {
-	public static Array ToArray<T>() =>
-	Enum.GetValues(typeof(T));
+	public static T[] ToArray<T>() =>
+	(T[])Enum.GetValues(typeof(T));
 
 	public static List<string> ToStringList<T>(bool sortAtoZ = false, bool addEmptySlot = false)
 	{

@@ -42,7 +42,7 @@ public class NpcFx : MiniBehaviour
 
     public static void HappyFx(Transform transform, NpcIds id, float volumenPercent = 1f)
     {
-        Sounds.Play3D("Npc" + id + "Happy", transform, volumenPercent: volumenPercent);
+        Sounds.Play3D("Npc" + id + "Happy", transform, volumePercent: volumenPercent);
         ParticleMaster.Play(Particles.NpcGreet, transform.position);
         ParticleMaster.Play(Particles.NpcHappy, transform.position);
     }
@@ -65,8 +65,8 @@ public class NpcFx : MiniBehaviour
         Sounds.Play(Sfx.ExplosionCrystalEmpty);
         Sounds.Play(Sfx.ExplosionCrystalEmpty, pitch: 0.7f);
         Sounds.Play(Sfx.ExplosionCrystalEmpty, pitch: 0.5f);
-        Sounds.Play(Sfx.PlayerBomb, volume: 0.5f);
-        Fx.ScreenWhitePulse(0.7f);
+        Sounds.Play(Sfx.PlayerBomb, volumePercent: 0.5f);
+        Fx.ScreenWhitePulse(0.7f, 1);
         CameraFx.ShakePos(1.2f, 0.2f).SetUpdate(true);
     }
 
@@ -150,7 +150,7 @@ public class NpcFx : MiniBehaviour
                 .AppendInterval(0.25f)
                 .AppendCallback(() =>
                 {
-                    Fx.ShipDissolveOut(npc);
+                    Fx.ShipDissolveOut(npc, 1);
                     Music.Play(Music.Previous, false);
                     Sounds.Play3D(Sfx.EnemyAppear, npc.transform);
                 })
@@ -162,7 +162,7 @@ public class NpcFx : MiniBehaviour
         DOTween.Kill(TweenTinyNpc, false);
         npc.Particle.Play();
         npc.transform.SetScale(1f);
-        Fx.ShipDissolveIn(npc);
+        Fx.ShipDissolveIn(npc, 1);
         Wobble(npc.Tweenable, NpcIds.Tiny);
     }
 

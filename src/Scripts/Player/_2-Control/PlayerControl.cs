@@ -162,7 +162,7 @@ public class PlayerControl : ShipBehaviour
         Movable.Boosting = !Movable.Dashing && PlayerState.Skills[Skill.Boost] && !PlayerEnergy.RanOutBoosting
            && boostHoldTime > boostHoldTimeTarget && Player.Energy.TryUse(SGTime.DeltaTime * PlayerStatsDerived.BoostCost, Skill.Boost);
 
-        if (!IsShooting) { Player.View.MovePolish(Rotable.SmoothDeltaAngle); return; }
+        if (!IsShooting) { Player.View.MovePolish(Rotable.SmoothDeltaAngle, false); return; }
 
         leanMagnitude = 0f;
         if (Movable.Velocity.magnitude > .05f)

@@ -23,14 +23,14 @@ public partial class Fx : MiniBehaviour
     {
         get
         {
-            return EnumHelper.ToStringList<Sfx>(isFastEnum: true);
+            return EnumHelper.ToStringList<Sfx>();
         }
     }
     public static List<string> ParticlesToString
     {
         get
         {
-            return EnumHelper.ToStringList<Particles>(isFastEnum: true);
+            return EnumHelper.ToStringList<Particles>();
         }
     }
 
@@ -39,7 +39,7 @@ public partial class Fx : MiniBehaviour
     public static Material UnderwaterMaterial { get; private set; }
 
     public static Dictionary<Drop.Type, Pool<Drop>> DropPools { get; private set; }
-    public static Pool<ExplosionStain>[] ExplosionStainPools { get; private set; }
+    public static List<Pool<ExplosionStain>> ExplosionStainPools { get; private set; }
 
     public static AudioLowPassFilter MasterLowPass { get; private set; }
     public static AudioReverbFilter MasterReverb { get; private set; }
@@ -89,7 +89,7 @@ public partial class Fx : MiniBehaviour
 
         textPopPickup = new Pool<TextPop>(Resources.Load<TextPop>("TextPopPickup"), "TextsPickup", transform);
 
-        ExplosionStainPools = new Pool<ExplosionStain>[] 
+        ExplosionStainPools = new List<Pool<ExplosionStain>> 
         {
             new Pool<ExplosionStain>(Resources.Load<ExplosionStain>("ExplosionStain1"), "ExplosionStains", transform),
             new Pool<ExplosionStain>(Resources.Load<ExplosionStain>("ExplosionStain2"), "ExplosionStains", transform),

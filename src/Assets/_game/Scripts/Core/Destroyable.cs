@@ -238,7 +238,7 @@ public class Destroyable : BaseDestroyable
 				}
 
 				Damaged?.Invoke();
-				Fx.FlashShip(this, recoveryDuration);
+				Fx.FlashShip(this, recoveryDuration, true);
 				Player.Emote.Play(Emotes.Ok, 0, false);
 				Player.View.ModuleHeartCrystalProc();
 				return;
