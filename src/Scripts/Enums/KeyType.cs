@@ -6,4 +6,6 @@ public enum KeyUse
     Scarab = 3,
     Darker = 4,
     FinalBoss = 5,
+    Give = 6,
+    StartBase = 7,
 }

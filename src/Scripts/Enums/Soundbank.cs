@@ -50,4 +50,11 @@ public enum Clips
     BossTrueLast,
     Arena,
     EndingTrue,
+    Boss0,
+    Boss1,
+    Boss2,
+    Boss4,
+    BossDark,
+    BossScarab,
+    VoidBoss,
 }

@@ -8,6 +8,7 @@ public enum Rarity
     Major,
     Scarab,
     Map,
+    Normal,
 }
 
 public enum PickupType 
@@ -18,5 +19,6 @@ public enum PickupType
     Energy,
     Item,
     Skill,
-    CrystalBoss
+    CrystalBoss,
+    Cosmetic,
 }

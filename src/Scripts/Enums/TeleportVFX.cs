@@ -91,4 +91,8 @@ public enum Particles
     WaterStepNormalBig,
     WaterStepSoiled,
     WaterStepSoiledBig,
+    EnemyAppearBase,
+    EnemyAppearCaveBase,
+    TemporalShift,
+    TemporalShiftPurple,
 }

@@ -5,7 +5,8 @@ public enum MapRegionState
 {
     Locked,
     Unlocked,
-    Scanned
+    Scanned,
+    Invisible,
 }
 
 public enum MapRegion

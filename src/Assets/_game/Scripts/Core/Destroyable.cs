@@ -53,7 +53,7 @@ public class Destroyable : BaseDestroyable
 			Enemy enemy = GetComponent<Enemy>();
 			if (enemy != null)
 			{
-				return EnemyData.GetHp(hpMax, enemy.GetLevel(), enemy.GetSize());
+				return EnemyData.GetHp(hpMax, enemy.Level, enemy.Size);
 			}
 			return 0;
 		}

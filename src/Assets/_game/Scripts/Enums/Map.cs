@@ -67,4 +67,5 @@ public enum MapObjective
     CavePrimordial,
     CaveToDungeon2,
     Town,
+    Null,
 }

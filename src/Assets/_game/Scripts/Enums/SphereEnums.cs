@@ -31,7 +31,8 @@ public enum Power
 public enum FollowTargetType
 {
     Player,
-    Position
+    Position,
+    Self,
 }
 
 public enum RotateMode
@@ -41,6 +42,7 @@ public enum RotateMode
     Aiming,
     Static,
     ForwardReal,
+    Direction,
 }
 
 public enum RotateTargetType
