@@ -95,4 +95,9 @@ public enum Particles
     EnemyAppearCaveBase,
     TemporalShift,
     TemporalShiftPurple,
+    BossFinalDeath,
+    FakeBossFinalDeath,
+    SneakAppearBase,
+    SneakInBase,
+    SpitterAppearBase,
 }

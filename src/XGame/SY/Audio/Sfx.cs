@@ -358,4 +358,9 @@ public enum Sfx
     VictoryBoss4,
     VictoryBossDarker,
     VictoryBossScarab,
+    CrystalBossObtained,
+    EnemySneakAppearS1S2,
+    EnemySpitterAppearS1S2,
+    EnemySpitterAppearS3,
+    MajorObtained,
 }

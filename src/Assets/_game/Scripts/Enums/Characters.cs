@@ -15,4 +15,5 @@ public enum Emotes
 
     None,
     Random,
+    Powerup,
 }
