@@ -1,0 +1,79 @@
+using System;
+
+/// <summary>
+/// The player's experience: level and xp inside the level follow PlayerState.XpTotal,
+/// each level reached grants a stats point.
+/// </summary>
+
+public class XpSystem
+{
+    private static XpSystem instance = null;
+    public static XpSystem Instance
+    {
+        get
+        {
+            if (instance == null)
+            {
+                instance = new XpSystem();
+            }
+
+            return instance;
+        }
+    }
+
+    public delegate void XpHandler(int value);
+
+    public event XpHandler Increased;
+    public event Action LeveledUp;
+
+    /// <summary>
+    /// Levels reached from the total xp, 0 at start.
+    /// </summary>
+    public int Level
+    {
+        get
+        {
+            int level = 0;
+            int xp = PlayerState.XpTotal;
+            while (xp >= PlayerData.XpToLevelUp(level))
+            {
+                xp -= PlayerData.XpToLevelUp(level);
+                level++;
+            }
+
+            return level;
+        }
+    }
+
+    /// <summary>
+    /// Xp gathered inside the current level.
+    /// </summary>
+    public int Curr
+    {
+        get
+        {
+            int xp = PlayerState.XpTotal;
+            for (int level = 0; level < Level; level++)
+            {
+                xp -= PlayerData.XpToLevelUp(level);
+            }
+
+            return xp;
+        }
+    }
+
+    public void Increase(int value)
+    {
+        int levelBefore = Level;
+
+        PlayerState.SetXpTotal(value);
+
+        Increased?.Invoke(value);
+
+        for (int level = levelBefore; level < Level; level++)
+        {
+            PlayerState.SetStatsPoint(1);
+            LeveledUp?.Invoke();
+        }
+    }
+}
