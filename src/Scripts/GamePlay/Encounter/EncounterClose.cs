@@ -1,0 +1,106 @@
+using System;
+using DG.Tweening;
+using UnityEngine;
+
+/// <summary>
+/// A closed fight: the doors of the zone close until every enemy (or the boss) is destroyed.
+/// </summary>
+public class EncounterClose : Encounter
+{
+    public static EncounterClose Current { get; private set; }
+
+    public static event Action StaticBegun;
+    public static event Action StaticEnded;
+
+    private DoorLocked[] doors;
+    private Boss boss;
+
+    /// <summary>
+    /// No hit taken since the fight began.
+    /// </summary>
+    public bool IsWellDone { get; private set; }
+
+    protected override void Awake()
+    {
+        base.Awake();
+        doors = GetComponentsInChildren<DoorLocked>(true);
+        boss = GetComponentInChildren<Boss>(true);
+    }
+
+    protected override void Begin()
+    {
+        base.Begin();
+
+        Current = this;
+        IsWellDone = true;
+        Player.Instance.Destroyable.Damaged += OnPlayerDamaged;
+
+        foreach (DoorLocked door in doors)
+            Fx.DoorAnim(door, false);
+
+        Music.PlayBattle(boss);
+
+        if (boss != null)
+        {
+            boss.gameObject.SetActive(true);
+            EnemyFx.BossAppear(boss).OnComplete(() =>
+            {
+                if (Begun)
+                    ActivateEnemies(false);
+            });
+        }
+        else
+        {
+            ActivateEnemies(true);
+        }
+
+        StaticBegun?.Invoke();
+    }
+
+    public override void End()
+    {
+        if (!Begun)
+            return;
+
+        base.End();
+
+        if (Current == this)
+            Current = null;
+        Player.Instance.Destroyable.Damaged -= OnPlayerDamaged;
+
+        foreach (DoorLocked door in doors)
+            Fx.DoorAnim(door, true);
+
+        if (!Done)
+            Music.ResumeAfterBattle();
+
+        StaticEnded?.Invoke();
+    }
+
+    public override void Restore()
+    {
+        // Arena fights can be fought again
+        if (LocationManager.InArena)
+            Done = false;
+        base.Restore();
+    }
+
+    protected override void Complete()
+    {
+        bool wellDone = IsWellDone;
+
+        base.Complete();
+
+        Sounds.PlayBattleVictory(boss);
+        if (boss == null)
+            Music.ResumeAfterBattle();
+
+        if (LocationManager.InArena)
+            ArenaManager.CompleteArenaEncounter(name, wellDone);
+    }
+
+    private void OnPlayerDamaged()
+    {
+        IsWellDone = false;
+    }
+}

@@ -1,0 +1,50 @@
+using UnityEngine;
+
+/// <summary>
+/// Where the player comes back after death or loading: the player activates it by flying over it.
+/// </summary>
+public class Checkpoint : MiniBehaviour
+{
+    public static Checkpoint Current { get; set; }
+
+    private Location location;
+    private ParticleSystem particleActivate;
+
+    public Location Location
+    {
+        get
+        {
+            if (location == null)
+                location = GetComponentInParent<Location>(true);
+            return location;
+        }
+    }
+
+    public ParticleSystem ParticleActivate
+    {
+        get
+        {
+            if (particleActivate == null)
+                particleActivate = gameObject.GetComponentNamed<ParticleSystem>("ParticleActivate", true);
+            if (particleActivate == null)
+                particleActivate = GetComponentInChildren<ParticleSystem>(true);
+            return particleActivate;
+        }
+    }
+
+    private void OnTriggerEnter2D(Collider2D collision)
+    {
+        if (!collision.CompareTag("Player") || Current == this)
+            return;
+
+        Activate();
+    }
+
+    private void Activate()
+    {
+        Current = this;
+        PlayerState.SetCurrentCheckpoint(name);
+        PlayerState.SetCurrentLocation(Location.Id);
+        Fx.CheckpointActivate(this);
+    }
+}
