@@ -1,0 +1,6 @@
+/// <summary>
+/// A breakable wall, often hiding a secret.
+/// </summary>
+public class WallDestroyable : WorldDestroyable
+{
+}
