@@ -18,7 +18,7 @@ public static class CameraFx
         DOTween.Kill(CameraFxAngle);
         CameraManager.Tweenable.SetLocalEulerZ(0f);
         return CameraManager.Tweenable
-            .DORotate(new Vector3(0f, 0f, Maths.RandSplit(strength * UserSettingsData.ScreenShake)), duration, RotateMode.Fast)
+            .DORotate(new Vector3(0f, 0f, Maths.RandSplit(strength * UserSettingsData.ScreenShake)), duration, DG.Tweening.RotateMode.Fast)
             .SetEase(FxData.Curve.ScreenShakePos)
             .SetUpdate(timeIndependent)
             .SetId(CameraFxAngle);

@@ -114,7 +114,7 @@ public partial class Fx
         if (!inWater)
         {
             Sounds.Play3D(Sfx.Fall, ship.transform);
-            ship.transform.DORotate(new Vector3(0, 0, 300 * Maths.RandSign), duration, RotateMode.Fast).SetRelative().SetUpdate(true);
+            ship.transform.DORotate(new Vector3(0, 0, 300 * Maths.RandSign), duration, DG.Tweening.RotateMode.Fast).SetRelative().SetUpdate(true);
         }
         else
         {

@@ -86,7 +86,7 @@ public class NpcFx : MiniBehaviour
     {
         var tweenId = id + "Spin";
         DOTween.Kill(tweenId);
-        return transform.DOLocalRotate(new Vector3(0, 0, 360), 0.85f, RotateMode.FastBeyond360).SetRelative()
+        return transform.DOLocalRotate(new Vector3(0, 0, 360), 0.85f, DG.Tweening.RotateMode.FastBeyond360).SetRelative()
             .SetEase(FxData.Curve.Smooth).SetUpdate(true).SetId(tweenId);
     }
 

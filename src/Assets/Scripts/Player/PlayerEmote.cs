@@ -189,7 +189,7 @@ public class PlayerEmote : MonoBehaviour
         DOTween.Kill(EmoteSpinTween);
         tweenable.SetLocalEulerZ(0);
 
-        tweenable.DOLocalRotate(new Vector3(0, 0, angle), duration, RotateMode.FastBeyond360)
+        tweenable.DOLocalRotate(new Vector3(0, 0, angle), duration, DG.Tweening.RotateMode.FastBeyond360)
                  .SetRelative()
                  .SetEase(FxData.Player.SpinTween)
                  .SetId(EmoteSpinTween);

@@ -547,7 +547,7 @@ public class PlayerView : MonoBehaviour {
       CameraFx.ShakePos(1f, 0.2f, 80);
       JumpLand();
     });
-    return player.transform.DORotate(new Vector3(0, 0, 1500), durationTransversal, RotateMode.LocalAxisAdd).SetEase(Ease.Linear).SetUpdate(true);
+    return player.transform.DORotate(new Vector3(0, 0, 1500), durationTransversal, DG.Tweening.RotateMode.LocalAxisAdd).SetEase(Ease.Linear).SetUpdate(true);
   }
   #endregion
 

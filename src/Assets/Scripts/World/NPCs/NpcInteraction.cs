@@ -321,7 +321,7 @@ public class NpcInteraction : MiniBehaviour
                 .AppendInterval(1f)
                 .AppendCallback(() => Sounds.Play(Sfx.NpcExplorerScan))
                 .AppendCallback(npc.Particle.Play)
-                .Append(npc.Tweenable.DORotate(new Vector3(0f, 0f, 7200f), 6f, RotateMode.LocalAxisAdd).SetEase(Ease.InOutSine))
+                .Append(npc.Tweenable.DORotate(new Vector3(0f, 0f, 7200f), 6f, DG.Tweening.RotateMode.LocalAxisAdd).SetEase(Ease.InOutSine))
                 .AppendCallback(() =>
                 {
                     Player.Instance.SetActive(true);
