@@ -14,7 +14,7 @@ namespace DG.Tweening.Core
 		public bool autoPlay = true;
 		public bool autoKill = true;
 		public bool isRelative;
-		public Tween tween;
+		[System.NonSerialized] public Tween tween;
 
 		protected abstract Tweener CreateTweener();
 

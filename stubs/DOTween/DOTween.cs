@@ -10,12 +10,17 @@ namespace DG.Tweening
 		static readonly List<Tween> tweens = new List<Tween>();
 		static DOTweenUpdater updater;
 
+		// The updater's object is gone when the world was reset: the tweens of that world go with it.
+		static void CheckWorld()
+		{
+			if (updater == null) tweens.Clear();
+		}
+
 		internal static T Register<T>(T tween) where T : Tween
 		{
+			CheckWorld();
 			if (updater == null)
 			{
-				// First tween, or the world was reset (the updater's object got destroyed): start afresh.
-				tweens.Clear();
 				var go = new GameObject("[DOTween]");
 				UnityEngine.Object.DontDestroyOnLoad(go);
 				updater = go.AddComponent<DOTweenUpdater>();
@@ -51,6 +56,7 @@ namespace DG.Tweening
 
 		public static int Kill(object targetOrId, bool complete = false)
 		{
+			CheckWorld();
 			int count = 0;
 			foreach (var t in tweens.ToArray())
 			{
@@ -63,6 +69,7 @@ namespace DG.Tweening
 
 		public static bool IsTweening(object targetOrId, bool alsoCheckIfIsPlaying = false)
 		{
+			CheckWorld();
 			foreach (var t in tweens)
 				if (Matches(t, targetOrId) && !t.complete && (!alsoCheckIfIsPlaying || t.playing)) return true;
 			return false;

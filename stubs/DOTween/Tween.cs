@@ -70,8 +70,9 @@ namespace DG.Tweening
 			completedLoops = done ? Math.Max(loops, 1) : loop;
 			position = pos;
 			Apply(pos, loop);
+			if (!active) return;
 			onUpdate?.Invoke();
-			if (done && !complete)
+			if (done && !complete && active)
 			{
 				complete = true;
 				onComplete?.Invoke();
