@@ -1,0 +1,10 @@
+// Stand-in for the TypeSafe runtime's InputAxis (a named axis of Unity's old input manager, listed in SRInput).
+namespace TypeSafe
+{
+	public sealed class InputAxis
+	{
+		public readonly string Name;
+
+		public InputAxis(string name) => Name = name;
+	}
+}
