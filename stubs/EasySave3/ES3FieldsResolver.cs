@@ -15,7 +15,7 @@ class ES3FieldsResolver : DefaultContractResolver
 		{
 			foreach (FieldInfo field in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
 			{
-				if (field.IsInitOnly || field.IsNotSerialized || !(field.IsPublic || field.IsDefined(typeof(SerializeField), true))) continue;
+				if (field.IsInitOnly || field.IsDefined(typeof(NonSerializedAttribute)) || !(field.IsPublic || field.IsDefined(typeof(SerializeField), true))) continue;
 				JsonProperty property = CreateProperty(field, memberSerialization);
 				property.Readable = property.Writable = true;
 				properties.Add(property);
