@@ -9,6 +9,7 @@ public static class ES3
 {
 	public enum Location { File, Cache }
 
+	// cached files by full path
 	static readonly Dictionary<string, JObject> cache = new Dictionary<string, JObject>();
 	static readonly JsonSerializer serializer = JsonSerializer.Create(new JsonSerializerSettings { ContractResolver = new ES3FieldsResolver() });
 
@@ -33,8 +34,8 @@ public static class ES3
 	public static void Save<T>(string key, T value, ES3Settings settings)
 	{
 		bool cached = settings.location == Location.Cache;
-		if (cached && !cache.ContainsKey(settings.path)) CacheFile(settings.path);
-		JObject content = cached ? cache[settings.path] : ReadFile(settings.path) ?? new JObject();
+		if (cached && !cache.ContainsKey(FullPath(settings.path))) CacheFile(settings.path);
+		JObject content = cached ? cache[FullPath(settings.path)] : ReadFile(settings.path) ?? new JObject();
 		content[key] = new JObject
 		{
 			["__type"] = typeof(T).ToString(),
@@ -56,11 +57,11 @@ public static class ES3
 		if (FileExists(filePath)) File.Delete(FullPath(filePath));
 	}
 
-	public static void CacheFile(string filePath) => cache[filePath] = ReadFile(filePath) ?? new JObject();
+	public static void CacheFile(string filePath) => cache[FullPath(filePath)] = ReadFile(filePath) ?? new JObject();
 
 	public static void StoreCachedFile(string filePath, ES3Settings settings)
 	{
-		if (cache.TryGetValue(filePath, out JObject content)) WriteFile(filePath, content);
+		if (cache.TryGetValue(FullPath(filePath), out JObject content)) WriteFile(filePath, content);
 	}
 
 	public static void CreateBackup(string filePath)
