@@ -91,4 +91,13 @@ public enum Particles
     WaterStepNormalBig,
     WaterStepSoiled,
     WaterStepSoiledBig,
+    EnemyAppearBase,
+    EnemyAppearCaveBase,
+    TemporalShift,
+    TemporalShiftPurple,
+    BossFinalDeath,
+    FakeBossFinalDeath,
+    SneakAppearBase,
+    SneakInBase,
+    SpitterAppearBase,
 }
