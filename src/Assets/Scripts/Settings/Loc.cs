@@ -11,17 +11,6 @@ public static class Loc
     {
         { "English", "English" },
         { "French", "Français" },
-        { "German", "Deutsch" },
-        { "Spanish", "Español" },
-        { "Italian", "Italiano" },
-        { "Portuguese", "Português" },
-        { "Russian", "Русский" },
-        { "Polish", "Polski" },
-        { "Japanese", "日本語" },
-        { "Korean", "한국어" },
-        { "Chinese", "中文" },
-        { "Chinese (Simplified)", "简体中文" },
-        { "Chinese (Traditional)", "繁體中文" },
     };
 
     public static List<string> AllLanguages => LocalizationManager.GetAllLanguages();
