@@ -28,7 +28,7 @@ public class PlayerData : SerializedScriptableObject
     [SerializeField] private Bullet[] bulletTypes = null;
     [SerializeField] private Bullet[] bulletAllyTypes = null;
     [SerializeField] private Bomb[] bombTypes = null;
-    [SerializeField] private Couple bulletSize = null;
+    [SerializeField] private Couple bulletSize;
 
     [SerializeField] private float aimAssistMaxAngle = 0;
     [SerializeField] private float criticModifier = 0;
