@@ -52,6 +52,49 @@ namespace UnityEngine
 		public static float MoveTowards(float current, float target, float maxDelta) => Abs(target - current) <= maxDelta ? target : current + Sign(target - current) * maxDelta;
 		public static bool Approximately(float a, float b) => Abs(b - a) < Max(1E-06f * Max(Abs(a), Abs(b)), Epsilon * 8f);
 
+		static readonly int[] perm = BuildPermutation();
+
+		static int[] BuildPermutation()
+		{
+			int[] p = new int[512];
+			System.Random rng = new System.Random(1234);
+			int[] order = new int[256];
+			for (int i = 0; i < 256; i++) order[i] = i;
+			for (int i = 255; i > 0; i--) { int j = rng.Next(i + 1); (order[i], order[j]) = (order[j], order[i]); }
+			for (int i = 0; i < 512; i++) p[i] = order[i & 255];
+			return p;
+		}
+
+		static float Fade(float t) => t * t * t * (t * (t * 6f - 15f) + 10f);
+
+		static float Grad(int hash, float x, float y)
+		{
+			switch (hash & 7)
+			{
+				case 0: return x + y;
+				case 1: return -x + y;
+				case 2: return x - y;
+				case 3: return -x - y;
+				case 4: return x;
+				case 5: return -x;
+				case 6: return y;
+				default: return -y;
+			}
+		}
+
+		public static float PerlinNoise(float x, float y)
+		{
+			float fx = Floor(x), fy = Floor(y);
+			int xi = (int)fx & 255, yi = (int)fy & 255;
+			x -= fx; y -= fy;
+			float u = Fade(x), v = Fade(y);
+			int a = perm[xi] + yi, b = perm[xi + 1] + yi;
+			float n = LerpUnclamped(
+				LerpUnclamped(Grad(perm[a], x, y), Grad(perm[b], x - 1f, y), u),
+				LerpUnclamped(Grad(perm[a + 1], x, y - 1f), Grad(perm[b + 1], x - 1f, y - 1f), u), v);
+			return Clamp01(n * 0.5f + 0.5f);
+		}
+
 		public static float SmoothStep(float from, float to, float t)
 		{
 			t = Clamp01(t);
