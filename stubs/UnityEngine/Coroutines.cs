@@ -37,6 +37,8 @@ namespace UnityEngine
 			if (y is WaitForSeconds w) resumeAt = Time.time + w.seconds;
 		}
 
+		internal bool IsWaitingFor(Coroutine c) => !done && waitingFor == c;
+
 		internal bool Ready()
 		{
 			switch (waitingFor)

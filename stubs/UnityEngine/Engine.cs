@@ -30,12 +30,16 @@ namespace UnityEngine
 		{
 			Time.BeginFrame(dt);
 			SceneManager.Tick();
-			foreach (MonoBehaviour mb in behaviours.ToArray())
-				if (!mb.started && mb.enableCalled && !mb.destroyed)
-				{
-					mb.started = true;
-					if (Send(mb, "Start") is IEnumerator routine) mb.StartCoroutine(routine);
-				}
+			for (bool any = true; any;)
+			{
+				any = false;
+				foreach (MonoBehaviour mb in behaviours.ToArray())
+					if (!mb.started && mb.enableCalled && !mb.destroyed)
+					{
+						any = mb.started = true;
+						if (Send(mb, "Start") is IEnumerator routine) mb.StartCoroutine(routine);
+					}
+			}
 			fixedAccumulator += Time.deltaTime;
 			while (fixedAccumulator >= Time.fixedDeltaTime && Time.fixedDeltaTime > 0)
 			{
@@ -112,6 +116,21 @@ namespace UnityEngine
 			try { return m.Invoke(target, null); }
 			catch (TargetInvocationException e) { Report(e.InnerException ?? e); }
 			return null;
+		}
+
+		// Stand-in only: sends a message (OnTriggerEnter2D, OnCollisionEnter2D...) to every script of the object, enabled or not, as the physics engine would.
+		public static void SendMessage(GameObject target, string message, object argument = null)
+		{
+			foreach (MonoBehaviour mb in target.GetComponents<MonoBehaviour>())
+			{
+				MethodInfo m = null;
+				for (Type t = mb.GetType(); t != null && m == null && t != typeof(MonoBehaviour); t = t.BaseType)
+					m = t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)
+						.FirstOrDefault(x => x.Name == message && (x.GetParameters().Length == 0 || (x.GetParameters().Length == 1 && (argument == null || x.GetParameters()[0].ParameterType.IsInstanceOfType(argument)))));
+				if (m == null || mb.destroyed) continue;
+				try { m.Invoke(mb, m.GetParameters().Length == 0 ? null : new[] { argument }); }
+				catch (TargetInvocationException e) { Report(e.InnerException ?? e); }
+			}
 		}
 
 		internal static void Report(Exception e)
@@ -280,8 +299,11 @@ namespace UnityEngine
 				if (!moved)
 				{
 					c.stack.Pop();
-					if (c.stack.Count == 0) c.Stop();
-					continue;
+					if (c.stack.Count > 0) continue;
+					c.Stop();
+					foreach (Coroutine waiter in coroutines.ToArray())
+						if (waiter.IsWaitingFor(c)) Advance(waiter);
+					return;
 				}
 				object y = top.Current;
 				if (y is IEnumerator nested) { c.stack.Push(nested); continue; }

@@ -6,7 +6,8 @@ namespace UnityEngine
 		static float scaledDelta, unscaledDelta;
 		internal static bool inFixedStep;
 
-		public static float time { get; private set; }
+		static float scaledTime;
+		public static float time => inFixedStep ? fixedTime : scaledTime;
 		public static float unscaledTime { get; private set; }
 		public static float realtimeSinceStartup { get; private set; }
 		public static float deltaTime => inFixedStep ? fixedDeltaTime : scaledDelta;
@@ -22,14 +23,14 @@ namespace UnityEngine
 			frameCount++;
 			unscaledDelta = dt;
 			scaledDelta = dt * timeScale;
-			time += scaledDelta;
+			scaledTime += scaledDelta;
 			unscaledTime += dt;
 			realtimeSinceStartup += dt;
 		}
 
 		internal static void Reset()
 		{
-			time = unscaledTime = realtimeSinceStartup = fixedTime = 0f;
+			scaledTime = unscaledTime = realtimeSinceStartup = fixedTime = 0f;
 			scaledDelta = unscaledDelta = 0f;
 			fixedDeltaTime = 0.02f;
 			timeScale = 1f;
