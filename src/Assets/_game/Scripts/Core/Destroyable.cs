@@ -53,7 +53,7 @@ public class Destroyable : BaseDestroyable
 			Enemy enemy = GetComponent<Enemy>();
 			if (enemy != null)
 			{
-				return EnemyData.GetHp(hpMax, enemy.GetLevel(), enemy.GetSize());
+				return EnemyData.GetHp(hpMax, enemy.Level, enemy.Size);
 			}
 			return 0;
 		}
@@ -238,7 +238,7 @@ public class Destroyable : BaseDestroyable
 				}
 
 				Damaged?.Invoke();
-				Fx.FlashShip(this, recoveryDuration);
+				Fx.FlashShip(this, recoveryDuration, true);
 				Player.Emote.Play(Emotes.Ok, 0, false);
 				Player.View.ModuleHeartCrystalProc();
 				return;
