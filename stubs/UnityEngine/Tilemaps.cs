@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.Tilemaps and the grid layout (Tilemap with a dictionary of tiles, Grid), written for this project's scripts.
+// Stand-in for UnityEngine.Tilemaps and the grid layout (Tilemap with a dictionary of tiles, Grid, BoundsInt), written for this project's scripts.
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine.Tilemaps;
@@ -19,6 +19,17 @@ namespace UnityEngine
 	}
 
 	public class Grid : GridLayout { }
+
+	public struct BoundsInt
+	{
+		public BoundsInt(Vector3Int position, Vector3Int size) { this.position = position; this.size = size; }
+		public Vector3Int position { get; set; }
+		public Vector3Int size { get; set; }
+		public int xMin => position.x;
+		public int yMin => position.y;
+		public int xMax => position.x + size.x;
+		public int yMax => position.y + size.y;
+	}
 }
 
 namespace UnityEngine.Tilemaps
@@ -46,7 +57,7 @@ namespace UnityEngine.Tilemaps
 				if (tiles.Count == 0) return new BoundsInt(Vector3Int.zero, Vector3Int.zero);
 				var min = new Vector3Int(tiles.Keys.Min(c => c.x), tiles.Keys.Min(c => c.y), tiles.Keys.Min(c => c.z));
 				var max = new Vector3Int(tiles.Keys.Max(c => c.x), tiles.Keys.Max(c => c.y), tiles.Keys.Max(c => c.z));
-				return new BoundsInt(min, max - min + Vector3Int.one);
+				return new BoundsInt(min, max - min + new Vector3Int(1, 1, 1));
 			}
 		}
 
