@@ -102,7 +102,7 @@ public class CameraManager : MonoBehaviour
 
         DOTween.Kill(this);
 
-        Sequence seq = DOTween.Sequence().SetUpdate(true).SetTarget(this)
+        Sequence seq = DOTween.Sequence().SetUpdate(true).SetId(this)
             .AppendInterval(data.Delay)
             .AppendCallback(() =>
             {

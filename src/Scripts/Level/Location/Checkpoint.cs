@@ -9,6 +9,7 @@ public class Checkpoint : MiniBehaviour
 
     private Location location;
     private ParticleSystem particleActivate;
+    private ParticleSystem particleRestore;
 
     public Location Location
     {
@@ -29,6 +30,18 @@ public class Checkpoint : MiniBehaviour
             if (particleActivate == null)
                 particleActivate = GetComponentInChildren<ParticleSystem>(true);
             return particleActivate;
+        }
+    }
+
+    public ParticleSystem ParticleRestore
+    {
+        get
+        {
+            if (particleRestore == null)
+                particleRestore = gameObject.GetComponentNamed<ParticleSystem>("ParticleRestore", true);
+            if (particleRestore == null)
+                particleRestore = ParticleActivate;
+            return particleRestore;
         }
     }
 

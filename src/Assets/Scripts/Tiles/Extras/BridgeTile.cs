@@ -21,7 +21,11 @@ public class BridgeTile : MonoBehaviour
     {
         transform.DOKill();
         transform.localScale = Vector3.one;
+        SetVisible(visible);
+    }
 
+    private void SetVisible(bool visible)
+    {
         foreach (SpriteRenderer sprite in sprites)
             sprite.enabled = visible;
         foreach (Collider2D coll in colliders)
@@ -32,12 +36,12 @@ public class BridgeTile : MonoBehaviour
     {
         SetState(false);
 
-        DOTween.Sequence().SetTarget(transform)
+        DOTween.Sequence().SetId(transform)
             .AppendInterval(delay)
             .AppendCallback(() =>
             {
-                SetState(true);
                 transform.localScale = Vector3.zero;
+                SetVisible(true);
             })
             .Append(transform.DOScale(1f, AppearDuration).SetEase(FxData.Map.BridgeStepAppear));
     }

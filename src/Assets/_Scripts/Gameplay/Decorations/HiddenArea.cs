@@ -49,7 +49,7 @@ public class HiddenArea : MiniBehaviour
     private void Fade(float to, float duration)
     {
         DOTween.Kill(this);
-        DOTween.To(() => alpha, SetAlpha, to, duration).SetTarget(this);
+        DOTween.To(() => alpha, SetAlpha, to, duration).SetId(this);
     }
 
     private void SetAlpha(float value)
