@@ -100,7 +100,8 @@ public class CameraManager : MonoBehaviour
         float timeAtDestination = data.TimeAtDestination * (timeAtDestinationCoef == -1 ? 1 : timeAtDestinationCoef);
         AnimationCurve curve = FxData.Curve != null ? FxData.Curve.CameraTraveling : null;
 
-        DOTween.Kill(this);
+        // A traveling replacing another one: the previous one ends first, its callbacks called
+        DOTween.Kill(this, true);
 
         Sequence seq = DOTween.Sequence().SetUpdate(true).SetId(this)
             .AppendInterval(data.Delay)
@@ -111,8 +112,8 @@ public class CameraManager : MonoBehaviour
                 else if (freezeGame)
                     GameManager.Freeze();
 
-                if (travelRatio == 0)
-                    followPos = transform.position;
+                followPos = transform.position;
+                travelRatio = 0;
                 travelDestination = position;
                 travelZoom = data.Zoom;
             })
