@@ -35,6 +35,12 @@ public abstract class Encounter : MiniBehaviour
         Restore();
     }
 
+    protected override void OnPlayerRestored()
+    {
+        if (Begun)
+            End();
+    }
+
     private void OnTriggerEnter2D(Collider2D collision)
     {
         if (!Begun && !Done && GameManager.InGame && collision.CompareTag("Player"))
