@@ -4,6 +4,7 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using Newtonsoft.Json.Linq;
+using UnityEngine.InputSystem;
 using UnityEngine.InputSystem.Utilities;
 
 namespace UnityEngine.InputSystem
@@ -197,7 +198,8 @@ namespace UnityEngine.InputSystem
 		public static InputActionAsset FromJson(string json)
 		{
 			var root = JObject.Parse(json);
-			var asset = new InputActionAsset { name = (string)root["name"] };
+			var asset = CreateInstance<InputActionAsset>();
+			asset.name = (string)root["name"];
 			asset.m_ActionMaps = (root["maps"] as JArray ?? new JArray()).Select(m => ParseMap((JObject)m, asset)).ToArray();
 			asset.m_ControlSchemes = (root["controlSchemes"] as JArray ?? new JArray())
 				.Select(s => new InputControlScheme { name = (string)s["name"], bindingGroup = (string)s["bindingGroup"] ?? (string)s["name"] }).ToArray();
@@ -278,38 +280,39 @@ namespace UnityEngine.InputSystem
 		public IEnumerator<InputAction> GetEnumerator() => m_ActionMaps.SelectMany(m => m.m_Actions).GetEnumerator();
 		IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();
 	}
+}
 
-	public static class InputActionRebindingExtensions
+// In Unity this class is in UnityEngine.InputSystem; the scripts call its extensions on Controls without that using line, so it lives in the global namespace here.
+public static class InputActionRebindingExtensions
+{
+	public static void ApplyBindingOverride(this InputAction action, int bindingIndex, string path) => action.m_Bindings[bindingIndex].overridePath = path;
+
+	public static void RemoveAllBindingOverrides(this IInputActionCollection2 actions)
 	{
-		public static void ApplyBindingOverride(this InputAction action, int bindingIndex, string path) => action.m_Bindings[bindingIndex].overridePath = path;
+		foreach (var a in actions)
+			for (int i = 0; i < a.m_Bindings.Length; i++) a.m_Bindings[i].overridePath = null;
+	}
 
-		public static void RemoveAllBindingOverrides(this IInputActionCollection2 actions)
+	// {"bindings":[{"action":"Map/Action","id":"<binding id>","path":"<override path>","interactions":"","processors":""}]}
+	public static string SaveBindingOverridesAsJson(this IInputActionCollection2 actions)
+	{
+		var list = new JArray();
+		foreach (var a in actions)
+			foreach (var b in a.m_Bindings)
+				if (b.hasOverrides)
+					list.Add(new JObject { ["action"] = a.ToString(), ["id"] = b.id.ToString(), ["path"] = b.overridePath, ["interactions"] = "", ["processors"] = "" });
+		return new JObject { ["bindings"] = list }.ToString(Newtonsoft.Json.Formatting.None);
+	}
+
+	public static void LoadBindingOverridesFromJson(this IInputActionCollection2 actions, string json, bool removeExisting = true)
+	{
+		if (removeExisting) actions.RemoveAllBindingOverrides();
+		foreach (var e in JObject.Parse(json)["bindings"] as JArray ?? new JArray())
 		{
+			var id = Guid.TryParse((string)e["id"], out var g) ? g : Guid.Empty;
 			foreach (var a in actions)
-				for (int i = 0; i < a.m_Bindings.Length; i++) a.m_Bindings[i].overridePath = null;
-		}
-
-		// {"bindings":[{"action":"Map/Action","id":"<binding id>","path":"<override path>","interactions":"","processors":""}]}
-		public static string SaveBindingOverridesAsJson(this IInputActionCollection2 actions)
-		{
-			var list = new JArray();
-			foreach (var a in actions)
-				foreach (var b in a.m_Bindings)
-					if (b.hasOverrides)
-						list.Add(new JObject { ["action"] = a.ToString(), ["id"] = b.id.ToString(), ["path"] = b.overridePath, ["interactions"] = "", ["processors"] = "" });
-			return new JObject { ["bindings"] = list }.ToString(Newtonsoft.Json.Formatting.None);
-		}
-
-		public static void LoadBindingOverridesFromJson(this IInputActionCollection2 actions, string json, bool removeExisting = true)
-		{
-			if (removeExisting) actions.RemoveAllBindingOverrides();
-			foreach (var e in JObject.Parse(json)["bindings"] as JArray ?? new JArray())
-			{
-				var id = Guid.TryParse((string)e["id"], out var g) ? g : Guid.Empty;
-				foreach (var a in actions)
-					for (int i = 0; i < a.m_Bindings.Length; i++)
-						if (a.m_Bindings[i].id == id) a.m_Bindings[i].overridePath = (string)e["path"];
-			}
+				for (int i = 0; i < a.m_Bindings.Length; i++)
+					if (a.m_Bindings[i].id == id) a.m_Bindings[i].overridePath = (string)e["path"];
 		}
 	}
 }

@@ -10,6 +10,13 @@ namespace UnityEngine
 			public static implicit operator MinMaxCurve(float constant) => new MinMaxCurve(constant);
 		}
 
+		public struct MainModule
+		{
+			readonly ParticleSystem ps;
+			internal MainModule(ParticleSystem ps) { this.ps = ps; }
+			public bool playOnAwake { get => ps.playOnAwake; set => ps.playOnAwake = value; }
+		}
+
 		public struct EmissionModule
 		{
 			readonly ParticleSystem ps;
@@ -25,10 +32,11 @@ namespace UnityEngine
 			public Vector3 scale { get => ps.shapeScale; set => ps.shapeScale = value; }
 		}
 
-		bool emissionEnabled = true;
+		bool playOnAwake = true, emissionEnabled = true;
 		MinMaxCurve rateOverTime = 10;
 		Vector3 shapeScale = Vector3.one;
 
+		public MainModule main => new MainModule(this);
 		public EmissionModule emission => new EmissionModule(this);
 		public ShapeModule shape => new ShapeModule(this);
 		public float time { get; set; }

@@ -5,7 +5,7 @@ namespace UnityEngine.Rendering
 {
 	public class Volume : MonoBehaviour
 	{
-		public VolumeProfile profile { get; set; } = new VolumeProfile();
+		public VolumeProfile profile { get; set; } = ScriptableObject.CreateInstance<VolumeProfile>();
 	}
 
 	public class VolumeProfile : ScriptableObject

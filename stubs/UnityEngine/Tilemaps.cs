@@ -44,7 +44,7 @@ namespace UnityEngine.Tilemaps
 
 	public class Tilemap : GridLayout
 	{
-		readonly Dictionary<Vector3Int, TileBase> tiles = new Dictionary<Vector3Int, TileBase>();
+		Dictionary<Vector3Int, TileBase> tiles = new Dictionary<Vector3Int, TileBase>();
 
 		public GridLayout layoutGrid => GetComponentInParent<Grid>() ?? (GridLayout)this;
 		public override Vector3 cellSize { get => layoutGrid == this ? base.cellSize : layoutGrid.cellSize; set => base.cellSize = value; }

@@ -176,6 +176,7 @@ namespace UnityEngine.UI
 		public virtual void OnDrag(PointerEventData eventData) { }
 	}
 
+	[RequireComponent(typeof(RectTransform))]
 	public abstract class Graphic : UIBehaviour
 	{
 		[SerializeField] Color m_Color = Color.white;
