@@ -1,18 +1,15 @@
 // Stand-in for UnityEngine's audio module (AudioSource, AudioClip, filters): holds its settings and play state, written for this project's scripts.
 namespace UnityEngine
 {
-	public class AudioClip : Object { public float length { get; set; } }
+	public class AudioClip : Object { }
 
 	public class AudioSource : Behaviour
 	{
 		public AudioClip clip { get; set; }
 		public float volume { get; set; } = 1;
-		public float pitch { get; set; } = 1;
-		public bool loop { get; set; }
 		public float time { get; set; }
 		public bool isPlaying { get; private set; }
 		public void Play() { isPlaying = true; time = 0; }
-		public void Stop() => isPlaying = false;
 	}
 
 	public class AudioLowPassFilter : Behaviour

@@ -21,7 +21,6 @@ namespace UnityEngine.EventSystems
 	{
 		public BaseEventData(EventSystem eventSystem) { currentEventSystem = eventSystem; }
 		public EventSystem currentEventSystem { get; }
-		public GameObject selectedObject => currentEventSystem != null ? currentEventSystem.currentSelectedGameObject : null;
 	}
 
 	public class PointerEventData : BaseEventData
@@ -29,14 +28,12 @@ namespace UnityEngine.EventSystems
 		public enum InputButton { Left, Right, Middle }
 		public PointerEventData(EventSystem eventSystem) : base(eventSystem) { }
 		public InputButton button { get; set; }
-		public Vector2 position { get; set; }
 	}
 
 	public class AxisEventData : BaseEventData
 	{
 		public AxisEventData(EventSystem eventSystem) : base(eventSystem) { }
 		public MoveDirection moveDir { get; set; }
-		public Vector2 moveVector { get; set; }
 	}
 
 	public abstract class UIBehaviour : MonoBehaviour
@@ -52,13 +49,11 @@ namespace UnityEngine.EventSystems
 	public class EventSystem : UIBehaviour
 	{
 		public static EventSystem current { get; set; }
-		public GameObject firstSelectedGameObject;
 		public GameObject currentSelectedGameObject { get; private set; }
 		public bool alreadySelecting { get; private set; }
 
 		protected override void OnEnable() { current = this; }
 		protected override void OnDisable() { if (current == this) current = null; }
-		protected override void Start() { if (firstSelectedGameObject != null && currentSelectedGameObject == null) SetSelectedGameObject(firstSelectedGameObject); }
 
 		public void SetSelectedGameObject(GameObject selected) => SetSelectedGameObject(selected, new BaseEventData(this));
 

@@ -18,8 +18,6 @@ namespace UnityEngine.InputSystem
 		public Guid id { get; set; }
 		public string path { get; set; }
 		public string overridePath { get; set; }
-		public string interactions { get; set; }
-		public string processors { get; set; }
 		public string groups { get; set; }
 		public string action { get; set; }
 		public bool isComposite { get; set; }
@@ -32,7 +30,6 @@ namespace UnityEngine.InputSystem
 	public struct InputControlScheme
 	{
 		public string name { get; set; }
-		public string bindingGroup { get; set; }
 	}
 
 	public interface IInputActionCollection : IEnumerable<InputAction>
@@ -60,9 +57,6 @@ namespace UnityEngine.InputSystem
 			internal CallbackContext(InputAction action, InputActionPhase phase, object value) { this.action = action; this.phase = phase; this.value = value; }
 			public InputAction action { get; }
 			public InputActionPhase phase { get; }
-			public bool started => phase == InputActionPhase.Started;
-			public bool performed => phase == InputActionPhase.Performed;
-			public bool canceled => phase == InputActionPhase.Canceled;
 			public TValue ReadValue<TValue>() where TValue : struct => value is TValue v ? v : default;
 		}
 
@@ -74,7 +68,6 @@ namespace UnityEngine.InputSystem
 		public string name { get; }
 		public InputActionType type { get; }
 		public Guid id { get; internal set; } = Guid.NewGuid();
-		public string expectedControlType { get; internal set; }
 		public InputActionMap actionMap { get; internal set; }
 		public ReadOnlyArray<InputBinding> bindings => new ReadOnlyArray<InputBinding>(m_Bindings);
 		public bool enabled { get; private set; }
@@ -202,7 +195,7 @@ namespace UnityEngine.InputSystem
 			asset.name = (string)root["name"];
 			asset.m_ActionMaps = (root["maps"] as JArray ?? new JArray()).Select(m => ParseMap((JObject)m, asset)).ToArray();
 			asset.m_ControlSchemes = (root["controlSchemes"] as JArray ?? new JArray())
-				.Select(s => new InputControlScheme { name = (string)s["name"], bindingGroup = (string)s["bindingGroup"] ?? (string)s["name"] }).ToArray();
+				.Select(s => new InputControlScheme { name = (string)s["name"] }).ToArray();
 			return asset;
 		}
 
@@ -213,7 +206,7 @@ namespace UnityEngine.InputSystem
 			map.m_Actions = (m["actions"] as JArray ?? new JArray()).Select(a =>
 			{
 				var action = new InputAction((string)a["name"], Enum.TryParse((string)a["type"], out InputActionType t) ? t : InputActionType.Value)
-				{ actionMap = map, expectedControlType = (string)a["expectedControlType"] };
+				{ actionMap = map };
 				if (Guid.TryParse((string)a["id"], out var aid)) action.id = aid;
 				return action;
 			}).ToArray();
@@ -230,7 +223,7 @@ namespace UnityEngine.InputSystem
 				var list = perAction[action];
 				var binding = new InputBinding
 				{
-					name = (string)b["name"], path = (string)b["path"], interactions = (string)b["interactions"], processors = (string)b["processors"],
+					name = (string)b["name"], path = (string)b["path"],
 					groups = (string)b["groups"], action = action.name, isComposite = (bool?)b["isComposite"] ?? false, isPartOfComposite = part,
 					id = Guid.TryParse((string)b["id"], out var bid) ? bid : StableId(map.name + "/" + action.name + "/" + list.Count),
 				};

@@ -106,13 +106,6 @@ namespace UnityEngine.InputSystem
 			if (device is Mouse m) Mouse.current = m;
 			return device;
 		}
-
-		public static void RemoveDevice(InputDevice device)
-		{
-			if (device is Gamepad g) { Gamepad.list.Remove(g); if (Gamepad.current == g) Gamepad.current = Gamepad.list.Count > 0 ? Gamepad.list[Gamepad.list.Count - 1] : null; }
-			if (device == Keyboard.current) Keyboard.current = null;
-			if (device == Mouse.current) Mouse.current = null;
-		}
 	}
 
 	public abstract class InputBindingComposite { }
@@ -175,7 +168,7 @@ namespace UnityEngine.InputSystem.Layouts
 	public sealed class InputControlAttribute : Attribute { public string layout { get; set; } }
 
 	[AttributeUsage(AttributeTargets.Class)]
-	public sealed class DisplayStringFormatAttribute : Attribute { public DisplayStringFormatAttribute(string formatString) { this.formatString = formatString; } public string formatString { get; } }
+	public sealed class DisplayStringFormatAttribute : Attribute { public DisplayStringFormatAttribute(string formatString) { } }
 }
 
 namespace UnityEngine.InputSystem.LowLevel

@@ -41,13 +41,12 @@ namespace UnityEngine
 		public ShapeModule shape => new ShapeModule(this);
 		public float time { get; set; }
 		public bool isPlaying { get; private set; }
-		public bool isPaused { get; private set; }
 		public bool isEmitting => isPlaying && emissionEnabled;
 
 		// As in Unity, these act on the child systems too.
-		public void Play() { foreach (var p in Tree()) { p.isPlaying = true; p.isPaused = false; } }
+		public void Play() { foreach (var p in Tree()) p.isPlaying = true; }
 		public void Stop() { foreach (var p in Tree()) p.isPlaying = false; }
-		public void Pause() { foreach (var p in Tree()) { p.isPaused = true; p.isPlaying = false; } }
+		public void Pause() { foreach (var p in Tree()) p.isPlaying = false; }
 		public void Clear() { foreach (var p in Tree()) p.time = 0; }
 		System.Collections.Generic.IEnumerable<ParticleSystem> Tree() => System.Linq.Enumerable.Distinct(System.Linq.Enumerable.Prepend(GetComponentsInChildren<ParticleSystem>(true), this));
 		public bool IsAlive() => isPlaying;

@@ -61,7 +61,6 @@ namespace UnityEngine
 	public struct JointMotor2D
 	{
 		public float motorSpeed { get; set; }
-		public float maxMotorTorque { get; set; }
 	}
 
 	public class HingeJoint2D : Behaviour

@@ -89,7 +89,6 @@ namespace UnityEngine.Rendering.Universal
 		public enum LightType { Parametric, Freeform, Sprite, Point, Global }
 		public LightType lightType { get; set; } = LightType.Point;
 		public float intensity { get; set; } = 1;
-		public Color color { get; set; } = Color.white;
 		public float pointLightOuterRadius { get; set; } = 1;
 	}
 }

@@ -37,7 +37,6 @@ namespace UnityEngine
 		Vector3[] positions = new Vector3[2];
 		public float startWidth { get; set; } = 1;
 		public Color startColor { get; set; } = Color.white;
-		public int positionCount { get => positions.Length; set => System.Array.Resize(ref positions, value); }
 		public void SetPosition(int index, Vector3 position) => positions[index] = position;
 		public Vector3 GetPosition(int index) => positions[index];
 	}
@@ -47,18 +46,9 @@ namespace UnityEngine
 	public class Sprite : Object
 	{
 		public Rect rect { get; set; }
-		public Bounds bounds { get; set; }
-		public Texture2D texture { get; set; }
-		public float pixelsPerUnit { get; set; } = 100;
 	}
 
-	public class Texture : Object
-	{
-		public int width { get; set; }
-		public int height { get; set; }
-	}
-
-	public class Texture2D : Texture { }
+	public class Texture2D : Object { }
 
 	public class Shader : Object
 	{

@@ -15,7 +15,6 @@ namespace UnityEngine
 			return new Vector3Int(Mathf.FloorToInt(p.x / cellSize.x), Mathf.FloorToInt(p.y / cellSize.y), 0);
 		}
 		public Vector3 CellToWorld(Vector3Int cell) => transform.position + new Vector3(cell.x * cellSize.x, cell.y * cellSize.y, 0);
-		public Vector3 GetCellCenterWorld(Vector3Int cell) => CellToWorld(cell) + new Vector3(cellSize.x / 2, cellSize.y / 2, 0);
 	}
 
 	public class Grid : GridLayout { }
@@ -39,7 +38,6 @@ namespace UnityEngine.Tilemaps
 	public class Tile : TileBase
 	{
 		public Sprite sprite;
-		public Color color = Color.white;
 	}
 
 	public class Tilemap : GridLayout

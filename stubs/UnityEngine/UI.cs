@@ -22,7 +22,6 @@ namespace UnityEngine.UI
 				m_Interactable = value;
 				if (!value && EventSystem.current != null && EventSystem.current.currentSelectedGameObject == gameObject)
 					EventSystem.current.SetSelectedGameObject(null);
-				OnSetProperty();
 			}
 		}
 
@@ -41,11 +40,8 @@ namespace UnityEngine.UI
 			return true;
 		}
 
-		protected override void OnEnable() { all.Add(this); OnSetProperty(); }
-		protected override void OnDisable() { all.Remove(this); isPointerInside = isPointerDown = hasSelection = false; OnSetProperty(); }
-
-		void OnSetProperty() => DoStateTransition(currentSelectionState, true);
-		protected virtual void DoStateTransition(SelectionState state, bool instant) { }
+		protected override void OnEnable() => all.Add(this);
+		protected override void OnDisable() { all.Remove(this); isPointerInside = isPointerDown = hasSelection = false; }
 
 		public virtual void Select()
 		{
@@ -77,20 +73,18 @@ namespace UnityEngine.UI
 			if (eventData.button != PointerEventData.InputButton.Left) return;
 			if (IsInteractable() && EventSystem.current != null) EventSystem.current.SetSelectedGameObject(gameObject, eventData);
 			isPointerDown = true;
-			OnSetProperty();
 		}
 
 		public virtual void OnPointerUp(PointerEventData eventData)
 		{
 			if (eventData.button != PointerEventData.InputButton.Left) return;
 			isPointerDown = false;
-			OnSetProperty();
 		}
 
-		public virtual void OnPointerEnter(PointerEventData eventData) { isPointerInside = true; OnSetProperty(); }
-		public virtual void OnPointerExit(PointerEventData eventData) { isPointerInside = false; OnSetProperty(); }
-		public virtual void OnSelect(BaseEventData eventData) { hasSelection = true; OnSetProperty(); }
-		public virtual void OnDeselect(BaseEventData eventData) { hasSelection = false; OnSetProperty(); }
+		public virtual void OnPointerEnter(PointerEventData eventData) => isPointerInside = true;
+		public virtual void OnPointerExit(PointerEventData eventData) => isPointerInside = false;
+		public virtual void OnSelect(BaseEventData eventData) => hasSelection = true;
+		public virtual void OnDeselect(BaseEventData eventData) => hasSelection = false;
 	}
 
 	public class Button : Selectable, IPointerClickHandler, ISubmitHandler
@@ -118,7 +112,6 @@ namespace UnityEngine.UI
 		[SerializeField] bool m_IsOn;
 
 		public bool isOn { get => m_IsOn; set => Set(value, true); }
-		public void SetIsOnWithoutNotify(bool value) => Set(value, false);
 
 		void Set(bool value, bool sendCallback)
 		{
@@ -151,7 +144,6 @@ namespace UnityEngine.UI
 		public float maxValue { get => m_MaxValue; set { m_MaxValue = value; Set(m_Value, true); } }
 		public bool wholeNumbers { get => m_WholeNumbers; set { m_WholeNumbers = value; Set(m_Value, true); } }
 		public float value { get => m_WholeNumbers ? Mathf.Round(m_Value) : m_Value; set => Set(value, true); }
-		public void SetValueWithoutNotify(float input) => Set(input, false);
 
 		float stepSize => m_WholeNumbers ? 1 : (m_MaxValue - m_MinValue) * 0.1f;
 
@@ -182,7 +174,6 @@ namespace UnityEngine.UI
 		[SerializeField] Color m_Color = Color.white;
 		public virtual Color color { get => m_Color; set => m_Color = value; }
 		public Material material { get; set; }
-		public bool raycastTarget { get; set; } = true;
 		public RectTransform rectTransform => transform as RectTransform;
 	}
 
@@ -201,7 +192,6 @@ namespace UnityEngine.UI
 	public class Shadow : BaseMeshEffect
 	{
 		public Color effectColor { get; set; } = new Color(0, 0, 0, 0.5f);
-		public Vector2 effectDistance { get; set; } = new Vector2(1, -1);
 	}
 
 	public class Outline : Shadow { }
