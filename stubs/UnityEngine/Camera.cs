@@ -31,16 +31,19 @@ namespace UnityEngine
 	// The display: a host may set the resolutions it offers; SetResolution records what the game asked for.
 	public static class Screen
 	{
-		public static int width { get; set; } = 1920;
-		public static int height { get; set; } = 1080;
-		public static bool fullScreen { get; set; } = true;
+		static Screen() => Reset();
+
+		public static int width { get; set; }
+		public static int height { get; set; }
+		public static bool fullScreen { get; set; }
 		public static Resolution currentResolution => new Resolution { width = width, height = height };
-		public static Resolution[] resolutions { get; set; } =
+		public static Resolution[] resolutions { get; set; }
+
+		internal static void Reset()
 		{
-			new Resolution { width = 1280, height = 720 },
-			new Resolution { width = 1600, height = 900 },
-			new Resolution { width = 1920, height = 1080 },
-		};
+			width = 1920; height = 1080; fullScreen = true;
+			resolutions = new[] { new Resolution { width = 1280, height = 720 }, new Resolution { width = 1600, height = 900 }, new Resolution { width = 1920, height = 1080 } };
+		}
 
 		public static void SetResolution(int width, int height, bool fullscreen) { Screen.width = width; Screen.height = height; fullScreen = fullscreen; }
 	}

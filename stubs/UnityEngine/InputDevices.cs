@@ -95,6 +95,14 @@ namespace UnityEngine.InputSystem
 	{
 		static readonly Dictionary<string, Type> composites = new Dictionary<string, Type>(StringComparer.OrdinalIgnoreCase);
 
+		internal static void ResetDevices()
+		{
+			Gamepad.list.Clear();
+			Gamepad.current = null;
+			Keyboard.current = new Keyboard();
+			Mouse.current = new Mouse();
+		}
+
 		public static void RegisterBindingComposite<T>(string name = null) => composites[name ?? typeof(T).Name.Replace("Composite", "")] = typeof(T);
 
 		// Stand-in only (Unity's name): plugs a device in; a gamepad becomes Gamepad.current and joins Gamepad.all.

@@ -1,5 +1,21 @@
-// Stand-in for UnityEngine.Serialization, UnityEngine.Profiling and UnityEngine.UIElements (namespaces the scripts import), written for this project's scripts.
+// Stand-in for UnityEngine.Serialization, UnityEngine.Profiling and UnityEngine.UIElements (namespaces the scripts import), plus the reset of the modules' statics, written for this project's scripts.
 using System;
+
+namespace UnityEngine
+{
+	// Stand-in only: gives the modules' statics (devices, UI selection, display) back their fresh-world values; Engine.Reset calls it.
+	internal static class ModulesState
+	{
+		internal static void Reset()
+		{
+			InputSystem.InputSystem.ResetDevices();
+			UI.Selectable.all.Clear();
+			EventSystems.EventSystem.current = null;
+			Screen.Reset();
+			QualitySettings.vSyncCount = 0;
+		}
+	}
+}
 
 namespace UnityEngine.Serialization
 {

@@ -9,7 +9,7 @@ namespace UnityEngine.UI
 	{
 		protected enum SelectionState { Normal, Highlighted, Pressed, Selected, Disabled }
 
-		static readonly List<Selectable> all = new List<Selectable>();
+		internal static readonly List<Selectable> all = new List<Selectable>();
 		[SerializeField] bool m_Interactable = true;
 		bool isPointerInside, isPointerDown, hasSelection;
 
@@ -58,7 +58,7 @@ namespace UnityEngine.UI
 			float bestScore = 0;
 			foreach (var s in all)
 			{
-				if (s == this || !s.IsInteractable()) continue;
+				if (s == this || s == null || !s.IsInteractable()) continue;
 				Vector3 d = s.transform.position - transform.position;
 				float dot = Vector3.Dot(dir, d);
 				if (dot <= 0) continue;
