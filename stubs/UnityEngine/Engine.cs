@@ -87,7 +87,6 @@ namespace UnityEngine
 			SceneManager.Reset();
 			Resources.cache.Clear();
 			Application.Reset();
-			LayerMask.ResetNames();
 			PlayerPrefs.Load();
 		}
 

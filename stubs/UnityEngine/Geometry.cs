@@ -51,7 +51,10 @@ namespace UnityEngine
 	public struct LayerMask
 	{
 		static readonly string[] names = new string[32];
-		static LayerMask() => ResetNames();
+		static LayerMask()
+		{
+			names[0] = "Default"; names[1] = "TransparentFX"; names[2] = "Ignore Raycast"; names[4] = "Water"; names[5] = "UI";
+		}
 
 		int mask;
 		public int value { get => mask; set => mask = value; }
@@ -75,11 +78,5 @@ namespace UnityEngine
 
 		// Stand-in only: the layer names that Unity keeps in the project's tag manager.
 		public static void SetLayerName(int layer, string layerName) => names[layer] = layerName;
-
-		internal static void ResetNames()
-		{
-			Array.Clear(names, 0, 32);
-			names[0] = "Default"; names[1] = "TransparentFX"; names[2] = "Ignore Raycast"; names[4] = "Water"; names[5] = "UI";
-		}
 	}
 }

@@ -87,41 +87,66 @@ namespace UnityEngine
 					if (Serialized(f)) yield return f;
 		}
 
+		static readonly object Skip = new object();
+
 		static void CopyFields(object from, object to, Dictionary<object, object> map)
 		{
 			foreach (FieldInfo f in Fields(from.GetType()))
-				f.SetValue(to, CloneValue(f.GetValue(from), map));
+				Set(f, to, CloneValue(f.GetValue(from), map));
 		}
 
+		static void Set(FieldInfo f, object target, object value)
+		{
+			if (value != Skip) f.SetValue(target, value);
+		}
+
+		// Values that Unity does not serialize (delegates, non-[Serializable] classes, runtime-only system objects) are not carried to the copy.
 		static object CloneValue(object v, Dictionary<object, object> map)
 		{
 			if (v == null) return null;
 			if (v is Object o) return map.TryGetValue(o, out object mapped) ? mapped : o;
 			Type t = v.GetType();
-			if (t.IsPrimitive || t.IsEnum || v is string || v is Delegate) return v;
-			if (t.IsValueType && t.Assembly == standIns) return v;
+			if (t.IsPrimitive || t.IsEnum || v is string) return v;
+			if (v is Delegate) return Skip;
+			if (t.IsValueType && (t.Assembly == standIns || !t.IsSerializable || t.Assembly == typeof(object).Assembly)) return v;
 			if (!t.IsValueType && map.TryGetValue(v, out object done)) return done;
 			if (v is Array array)
 			{
 				Array copy = Array.CreateInstance(t.GetElementType(), array.Length);
 				map[v] = copy;
-				for (int i = 0; i < array.Length; i++) copy.SetValue(CloneValue(array.GetValue(i), map), i);
+				for (int i = 0; i < array.Length; i++)
+				{
+					object item = CloneValue(array.GetValue(i), map);
+					if (item != Skip) copy.SetValue(item, i);
+				}
 				return copy;
 			}
 			if (t.IsGenericType && (v is IList || v is IDictionary))
 			{
 				object copy = Activator.CreateInstance(t);
 				map[v] = copy;
-				if (v is IList list) foreach (object item in list) ((IList)copy).Add(CloneValue(item, map));
-				else foreach (DictionaryEntry e in (IDictionary)v) ((IDictionary)copy)[CloneValue(e.Key, map)] = CloneValue(e.Value, map);
+				if (v is IList list)
+				{
+					foreach (object item in list)
+					{
+						object c = CloneValue(item, map);
+						if (c != Skip) ((IList)copy).Add(c);
+					}
+				}
+				else
+					foreach (DictionaryEntry e in (IDictionary)v)
+					{
+						object key = CloneValue(e.Key, map), value = CloneValue(e.Value, map);
+						if (key != Skip && value != Skip) ((IDictionary)copy)[key] = value;
+					}
 				return copy;
 			}
-			if (t.Assembly.GetName().Name.StartsWith("System") || t.Assembly == typeof(object).Assembly) return v;
+			if (t.Assembly != standIns && (!t.IsSerializable || t.Assembly == typeof(object).Assembly || t.Assembly.GetName().Name.StartsWith("System"))) return Skip;
 			object clone = t.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null
 				? Activator.CreateInstance(t, true) : RuntimeHelpers.GetUninitializedObject(t);
 			if (!t.IsValueType) map[v] = clone;
 			foreach (FieldInfo f in AllFields(t))
-				f.SetValue(clone, CloneValue(f.GetValue(v), map));
+				Set(f, clone, CloneValue(f.GetValue(v), map));
 			return clone;
 		}
 

@@ -82,6 +82,15 @@ namespace UnityEngine
 			}
 		}
 
+		// Art that isn't shipped (a sprite, a material, a clip named by its path) is a blank asset of that name.
+		static Object Blank(string path, Type type)
+		{
+			if (type == typeof(GameObject) || type.IsAbstract || typeof(Component).IsAssignableFrom(type) || typeof(ScriptableObject).IsAssignableFrom(type)) return null;
+			Object blank = (Object)Activator.CreateInstance(type, true);
+			blank.name = Path.GetFileName(path);
+			return blank;
+		}
+
 		// A field holding an asset (Sprite, another data asset...) is written as its Resources path.
 		class AssetReferenceConverter : JsonConverter
 		{
@@ -92,7 +101,11 @@ namespace UnityEngine
 			public override object ReadJson(JsonReader reader, Type objectType, object existingValue, JsonSerializer serializer)
 			{
 				if (reader.TokenType == JsonToken.Null) return null;
-				if (reader.TokenType == JsonToken.String) return Load((string)reader.Value, objectType);
+				if (reader.TokenType == JsonToken.String)
+				{
+					string path = (string)reader.Value;
+					return Prefabs.Find(path, objectType) ?? Load(path, objectType) ?? Blank(path, objectType);
+				}
 				JToken token = JToken.Load(reader);
 				if (objectType == typeof(GameObject) || typeof(Component).IsAssignableFrom(objectType))
 				{
@@ -103,25 +116,44 @@ namespace UnityEngine
 					? ScriptableObject.Create(objectType, so => Fill(token, so))
 					: (Object)Activator.CreateInstance(objectType, true);
 				if (obj is not ScriptableObject) Fill(token, obj);
+				if (token["name"] != null) obj.name = (string)token["name"];
 				return obj;
 			}
 		}
 	}
 
-	// Prefab assets: {"name", "active", "tag", "layer", "position", "eulerAngles", "scale", "components": [{"type": "ClassName", fields...}], "children": [...]}.
+	// Prefab assets: {"name", "active", "tag", "layer", "position", "eulerAngles", "scale", "components": [{"type": "ClassName", "enabled", fields...}], "children": [...]}.
 	// They are not part of any scene: no lifecycle until they are instantiated.
 	internal static class Prefabs
 	{
 		static readonly Dictionary<string, Type> types = new Dictionary<string, Type>();
 
+		static GameObject current;
+
 		internal static GameObject Build(JToken json, string name)
 		{
+			GameObject outer = current;
+			List<(Component, JObject)> fills = new List<(Component, JObject)>();
 			Engine.assetDepth++;
-			try { return Node(json, name); }
-			finally { Engine.assetDepth--; }
+			try
+			{
+				GameObject root = current = Node(json, name, fills);
+				foreach (var (component, fields) in fills) Resources.Fill(fields, component);
+				return root;
+			}
+			finally { Engine.assetDepth--; current = outer; }
 		}
 
-		static GameObject Node(JToken json, string name)
+		// A reference inside a prefab is written as the path of the object from the prefab's root ("." for the root itself).
+		internal static Object Find(string path, Type type)
+		{
+			if (current == null || (type != typeof(GameObject) && !typeof(Component).IsAssignableFrom(type))) return null;
+			Transform t = path == "." ? current.transform : current.transform.Find(path);
+			if (t == null) return null;
+			return type == typeof(GameObject) ? t.gameObject : t.GetComponent(type);
+		}
+
+		static GameObject Node(JToken json, string name, List<(Component, JObject)> fills)
 		{
 			GameObject go = new GameObject((string)json["name"] ?? name);
 			if (json["tag"] != null) go.tag = (string)json["tag"];
@@ -132,20 +164,20 @@ namespace UnityEngine
 			if (json["scale"] != null) t.localScale = json["scale"].ToObject<Vector3>(Resources.Serializer);
 			foreach (JToken c in json["components"] ?? new JArray())
 			{
-				Type type = Find((string)c["type"]);
+				Type type = FindType((string)c["type"]);
 				Component component = go.AddComponent(type);
 				JObject fields = (JObject)c.DeepClone();
 				fields.Remove("type");
 				if (fields.Remove("enabled", out JToken enabled) && component is Behaviour b) b.enabled = (bool)enabled;
-				Resources.Fill(fields, component);
+				fills.Add((component, fields));
 			}
 			foreach (JToken child in json["children"] ?? new JArray())
-				Node(child, "GameObject").transform.SetParent(t, false);
+				Node(child, "GameObject", fills).transform.SetParent(t, false);
 			if (json["active"] != null && !(bool)json["active"]) go.SetActive(false);
 			return go;
 		}
 
-		static Type Find(string name)
+		static Type FindType(string name)
 		{
 			if (types.TryGetValue(name, out Type hit)) return hit;
 			Type found = AppDomain.CurrentDomain.GetAssemblies().SelectMany(a => { try { return a.GetTypes(); } catch (ReflectionTypeLoadException e) { return e.Types.Where(x => x != null); } })
