@@ -138,6 +138,23 @@ namespace UnityEngine
 			Debug.LogException(e);
 		}
 
+		// [RuntimeInitializeOnLoadMethod] static methods, run once as the first scene loads.
+		internal static void RunInitializeOnLoad(bool afterSceneLoad)
+		{
+			foreach (Assembly assembly in AppDomain.CurrentDomain.GetAssemblies())
+			{
+				if (assembly != typeof(Object).Assembly && !assembly.GetReferencedAssemblies().Any(a => a.Name == typeof(Object).Assembly.GetName().Name)) continue;
+				foreach (Type type in assembly.GetTypes())
+					foreach (MethodInfo m in type.GetMethods(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+					{
+						RuntimeInitializeOnLoadMethodAttribute a = m.GetCustomAttribute<RuntimeInitializeOnLoadMethodAttribute>();
+						if (a == null || (a.loadType == RuntimeInitializeLoadType.AfterSceneLoad) != afterSceneLoad) continue;
+						try { m.Invoke(null, null); }
+						catch (TargetInvocationException e) { Report(e.InnerException ?? e); }
+					}
+			}
+		}
+
 		// Lifecycle
 
 		internal static bool IsDeferred(GameObject go) => deferDepth > 0 && deferred.Contains(go);

@@ -35,8 +35,14 @@ namespace UnityEngine
 				foreach (var pair in map.ToArray())
 					if (pair.Key is Component from && pair.Value is Component to && from is not Transform)
 						CopyFields(from, to, map);
-				Transform t = copy.transform;
-				if (parent != null) t.SetParent(parent, worldSpace);
+				Transform t = copy.transform, s = source.transform;
+				t.position = s.position;
+				t.rotation = s.rotation;
+				if (parent != null)
+				{
+					t.SetParent(parent, worldSpace);
+					if (!worldSpace) { t.localPosition = s.localPosition; t.localRotation = s.localRotation; t.localScale = s.localScale; }
+				}
 				if (position.HasValue) t.position = position.Value;
 				if (rotation.HasValue) t.rotation = rotation.Value;
 			}

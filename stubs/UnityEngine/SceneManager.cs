@@ -62,6 +62,7 @@ namespace UnityEngine.SceneManagement
 		static readonly List<SceneData> registered = new List<SceneData>();
 		static readonly List<Load> queue = new List<Load>();
 		static int nextHandle, activeHandle, buildHandle;
+		static bool started;
 		internal static int DontDestroyScene { get; private set; }
 
 		static SceneManager() => Reset();
@@ -149,6 +150,8 @@ namespace UnityEngine.SceneManagement
 					if (h != DontDestroyScene) UnloadSceneAsync(new Scene(h));
 			int handle = Add(new SceneData { name = load.scene.name, buildIndex = load.scene.buildIndex });
 			if (load.mode == LoadSceneMode.Single || !loaded.ContainsKey(activeHandle)) activeHandle = handle;
+			bool first = !started;
+			if (first) { started = true; Engine.RunInitializeOnLoad(false); }
 			int previous = buildHandle;
 			buildHandle = handle;
 			Engine.BeginDefer();
@@ -156,6 +159,7 @@ namespace UnityEngine.SceneManagement
 			catch (Exception e) { Engine.Report(e); }
 			finally { buildHandle = previous; }
 			Engine.EndDefer();
+			if (first) Engine.RunInitializeOnLoad(true);
 			load.op.Complete();
 		}
 	}
