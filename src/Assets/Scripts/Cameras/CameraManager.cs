@@ -124,7 +124,10 @@ public class CameraManager : MonoBehaviour
             .AppendCallback(() =>
             {
                 travelZoom = 0;
-                Player.Instance.SetActive(true, freezeGame);
+                if (Player.Instance != null)
+                    Player.Instance.SetActive(true, freezeGame);
+                else if (freezeGame)
+                    GameManager.Unfreeze();
                 destinationDone?.Invoke();
             });
 
