@@ -57,7 +57,8 @@ public class Checkpoint : MiniBehaviour
     {
         Current = this;
         PlayerState.SetCurrentCheckpoint(name);
-        PlayerState.SetCurrentLocation(Location.Id);
+        if (Location != null)
+            PlayerState.SetCurrentLocation(Location.Id);
         Fx.CheckpointActivate(this);
     }
 }
