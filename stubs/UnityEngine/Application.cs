@@ -7,7 +7,6 @@ namespace UnityEngine
 {
 	public enum SystemLanguage { English = 10, French = 14, Unknown = 42 }
 
-	public enum RuntimePlatform { WindowsPlayer = 2, OSXPlayer = 1, LinuxPlayer = 13 }
 
 	public static class Application
 	{
@@ -21,10 +20,6 @@ namespace UnityEngine
 		}
 
 		public static bool isEditor => false;
-		public static bool isPlaying => true;
-		public static bool isFocused => true;
-		public static RuntimePlatform platform => OperatingSystem.IsWindows() ? RuntimePlatform.WindowsPlayer : OperatingSystem.IsMacOS() ? RuntimePlatform.OSXPlayer : RuntimePlatform.LinuxPlayer;
-		public static string version => "1.0";
 		public static int targetFrameRate { get; set; } = -1;
 		public static SystemLanguage systemLanguage { get; set; } = SystemLanguage.English;
 

@@ -16,12 +16,8 @@ namespace UnityEngine
 		public static Color red => new Color(1, 0, 0, 1);
 		public static Color green => new Color(0, 1, 0, 1);
 		public static Color blue => new Color(0, 0, 1, 1);
-		public static Color yellow => new Color(1f, 0.92156863f, 0.015686275f, 1f);
-		public static Color cyan => new Color(0, 1, 1, 1);
-		public static Color magenta => new Color(1, 0, 1, 1);
 		public static Color grey => new Color(0.5f, 0.5f, 0.5f, 1);
 		public static Color gray => grey;
-		public static Color clear => new Color(0, 0, 0, 0);
 
 		public static Color Lerp(Color a, Color b, float t) => LerpUnclamped(a, b, Mathf.Clamp01(t));
 		public static Color LerpUnclamped(Color a, Color b, float t) => new Color(a.r + (b.r - a.r) * t, a.g + (b.g - a.g) * t, a.b + (b.b - a.b) * t, a.a + (b.a - a.a) * t);

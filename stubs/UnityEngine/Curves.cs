@@ -79,7 +79,6 @@ namespace UnityEngine
 		public GradientAlphaKey[] alphaKeys = { new GradientAlphaKey(1f, 0f), new GradientAlphaKey(1f, 1f) };
 		public GradientMode mode;
 
-		public void SetKeys(GradientColorKey[] colorKeys, GradientAlphaKey[] alphaKeys) { this.colorKeys = colorKeys; this.alphaKeys = alphaKeys; }
 
 		public Color Evaluate(float time)
 		{

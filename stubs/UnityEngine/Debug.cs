@@ -11,10 +11,7 @@ namespace UnityEngine
 		public static void LogWarning(object message, Object context) => LogWarning(message);
 		public static void LogError(object message) => Console.WriteLine("Error: " + message);
 		public static void LogError(object message, Object context) => LogError(message);
-		public static void LogFormat(string format, params object[] args) => Log(string.Format(format, args));
 		public static void LogException(Exception exception) => Console.WriteLine("Exception: " + exception);
-		public static void Assert(bool condition, object message = null) { if (!condition) LogError("Assertion failed" + (message != null ? ": " + message : "")); }
 		public static void DrawLine(Vector3 start, Vector3 end, Color color = default, float duration = 0f, bool depthTest = true) { }
-		public static void DrawRay(Vector3 start, Vector3 dir, Color color = default, float duration = 0f, bool depthTest = true) { }
 	}
 }

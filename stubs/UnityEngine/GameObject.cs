@@ -53,9 +53,7 @@ namespace UnityEngine
 		public Component AddComponent(Type type)
 		{
 			foreach (RequireComponent req in type.GetCustomAttributes<RequireComponent>(true))
-				foreach (Type t in new[] { req.m_Type0, req.m_Type1, req.m_Type2 })
-					if (t != null && GetComponent(t) == null) AddComponent(t);
-			if (type.GetCustomAttribute<DisallowMultipleComponent>(true) != null && GetComponent(type) != null) return null;
+				if (GetComponent(req.m_Type0) == null) AddComponent(req.m_Type0);
 			if (type == typeof(RectTransform) || type == typeof(Transform))
 			{
 				if (type == typeof(RectTransform) && transform is not RectTransform)
@@ -150,8 +148,5 @@ namespace UnityEngine
 			}
 			return null;
 		}
-
-		public static GameObject FindWithTag(string tag) => Engine.objects.FirstOrDefault(g => !g.destroyed && g.activeInHierarchy && g.tagName == tag);
-		public static GameObject[] FindGameObjectsWithTag(string tag) => Engine.objects.Where(g => !g.destroyed && g.activeInHierarchy && g.tagName == tag).ToArray();
 	}
 }

@@ -22,7 +22,6 @@ namespace UnityEngine
 		public float yMax => Math.Max(y, y + height);
 		public bool Contains(Vector2 p) => p.x >= xMin && p.x < xMax && p.y >= yMin && p.y < yMax;
 		public bool Contains(Vector3 p) => Contains((Vector2)p);
-		public bool Overlaps(Rect o) => o.xMax > xMin && o.xMin < xMax && o.yMax > yMin && o.yMin < yMax;
 		public override string ToString() => $"(x:{x:F2}, y:{y:F2}, width:{width:F2}, height:{height:F2})";
 	}
 
@@ -36,15 +35,7 @@ namespace UnityEngine
 		public Vector3 min => center - extents;
 		public Vector3 max => center + extents;
 		public bool Contains(Vector3 p) => p.x >= min.x && p.x <= max.x && p.y >= min.y && p.y <= max.y && p.z >= min.z && p.z <= max.z;
-		public bool Intersects(Bounds o) => min.x <= o.max.x && max.x >= o.min.x && min.y <= o.max.y && max.y >= o.min.y && min.z <= o.max.z && max.z >= o.min.z;
 
-		public void Encapsulate(Vector3 p)
-		{
-			Vector3 lo = new Vector3(Math.Min(min.x, p.x), Math.Min(min.y, p.y), Math.Min(min.z, p.z));
-			Vector3 hi = new Vector3(Math.Max(max.x, p.x), Math.Max(max.y, p.y), Math.Max(max.z, p.z));
-			center = (lo + hi) * 0.5f;
-			extents = (hi - lo) * 0.5f;
-		}
 	}
 
 	[Serializable]
@@ -62,7 +53,6 @@ namespace UnityEngine
 		public static implicit operator int(LayerMask m) => m.mask;
 		public static implicit operator LayerMask(int v) => new LayerMask { mask = v };
 
-		public static string LayerToName(int layer) => layer >= 0 && layer < 32 ? names[layer] ?? "" : "";
 		public static int NameToLayer(string layerName) => Array.IndexOf(names, layerName);
 
 		public static int GetMask(params string[] layerNames)

@@ -62,7 +62,7 @@ namespace UnityEngine
 			ct.localPosition = st.localPosition; ct.localRotation = st.localRotation; ct.localScale = st.localScale;
 			if (st is RectTransform sr && ct is RectTransform cr)
 			{
-				cr.sizeDelta = sr.sizeDelta; cr.anchorMin = sr.anchorMin; cr.anchorMax = sr.anchorMax; cr.pivot = sr.pivot;
+				cr.sizeDelta = sr.sizeDelta;
 			}
 			foreach (Component c in source.components.ToArray())
 			{

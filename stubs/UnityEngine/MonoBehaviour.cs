@@ -20,16 +20,11 @@ namespace UnityEngine
 		}
 
 		public void StopCoroutine(Coroutine routine) => routine?.Stop();
-		public void StopCoroutine(IEnumerator routine) => Engine.coroutines.Find(c => c.owner == this && c.routine == routine)?.Stop();
-		public void StopAllCoroutines() => Engine.StopCoroutines(this);
 
 		public void Invoke(string methodName, float time) => InvokeRepeating(methodName, time, -1f);
 		public void InvokeRepeating(string methodName, float time, float repeatRate) => Engine.invokes.Add(new Engine.Invocation { owner = this, method = methodName, time = Time.time + time, rate = repeatRate });
 		public void CancelInvoke() => Engine.invokes.RemoveAll(i => i.owner == this);
 		public void CancelInvoke(string methodName) => Engine.invokes.RemoveAll(i => i.owner == this && i.method == methodName);
-		public bool IsInvoking(string methodName) => Engine.invokes.Exists(i => i.owner == this && i.method == methodName);
-
-		public static void print(object message) => Debug.Log(message);
 	}
 
 	public class ScriptableObject : Object

@@ -39,8 +39,6 @@ namespace UnityEngine
 			Engine.pendingDestroy.Add((obj, Time.time + Math.Max(0f, t)));
 		}
 
-		public static void DestroyImmediate(Object obj) => Engine.DestroyNow(obj);
-
 		public static void DontDestroyOnLoad(Object target)
 		{
 			GameObject go = target as GameObject ?? (target as Component)?.gameObject;

@@ -33,7 +33,5 @@ namespace UnityEngine
 		public static string GetString(string key, string defaultValue = "") => values.TryGetValue(key, out object v) && v is string s ? s : defaultValue;
 
 		public static bool HasKey(string key) => values.ContainsKey(key);
-		public static void DeleteKey(string key) { values.Remove(key); Save(); }
-		public static void DeleteAll() { values.Clear(); Save(); }
 	}
 }

@@ -61,44 +61,6 @@ namespace UnityEngine
 
 		public static float Dot(Quaternion a, Quaternion b) => a.x * b.x + a.y * b.y + a.z * b.z + a.w * b.w;
 
-		public static float Angle(Quaternion a, Quaternion b)
-		{
-			float d = Math.Min(Math.Abs(Dot(a, b)), 1f);
-			return d > 0.999999f ? 0f : (float)Math.Acos(d) * 2f * Mathf.Rad2Deg;
-		}
-
-		public static Quaternion FromToRotation(Vector3 from, Vector3 to)
-		{
-			Vector3 axis = Vector3.Cross(from, to);
-			float angle = Vector3.Angle(from, to);
-			if (axis.sqrMagnitude < 1e-12f)
-			{
-				if (angle < 90f) return identity;
-				axis = Vector3.Cross(from, Vector3.right);
-				if (axis.sqrMagnitude < 1e-12f) axis = Vector3.Cross(from, Vector3.up);
-			}
-			return AngleAxis(angle, axis);
-		}
-
-		public static Quaternion Slerp(Quaternion a, Quaternion b, float t) => SlerpUnclamped(a, b, Mathf.Clamp01(t));
-
-		public static Quaternion SlerpUnclamped(Quaternion a, Quaternion b, float t)
-		{
-			float d = Dot(a, b);
-			if (d < 0f) { b = new Quaternion(-b.x, -b.y, -b.z, -b.w); d = -d; }
-			float wa, wb;
-			if (d > 0.9995f) { wa = 1f - t; wb = t; }
-			else
-			{
-				double theta = Math.Acos(d), sin = Math.Sin(theta);
-				wa = (float)(Math.Sin((1 - t) * theta) / sin);
-				wb = (float)(Math.Sin(t * theta) / sin);
-			}
-			Quaternion r = new Quaternion(a.x * wa + b.x * wb, a.y * wa + b.y * wb, a.z * wa + b.z * wb, a.w * wa + b.w * wb);
-			float n = (float)Math.Sqrt(Dot(r, r));
-			return new Quaternion(r.x / n, r.y / n, r.z / n, r.w / n);
-		}
-
 		public static Quaternion operator *(Quaternion a, Quaternion b) => new Quaternion(
 			a.w * b.x + a.x * b.w + a.y * b.z - a.z * b.y,
 			a.w * b.y + a.y * b.w + a.z * b.x - a.x * b.z,

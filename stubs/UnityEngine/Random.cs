@@ -33,13 +33,5 @@ namespace UnityEngine
 			return maxExclusive + 1 + (int)(Next() % (uint)((long)minInclusive - maxExclusive));
 		}
 
-		public static Vector2 insideUnitCircle
-		{
-			get
-			{
-				float angle = Range(0f, 2f * Mathf.PI), radius = Mathf.Sqrt(value);
-				return new Vector2(Mathf.Cos(angle) * radius, Mathf.Sin(angle) * radius);
-			}
-		}
 	}
 }

@@ -10,7 +10,6 @@ namespace UnityEngine
 		public float progress { get; internal set; }
 		public bool isDone { get; internal set; }
 		public bool allowSceneActivation { get; set; } = true;
-		public int priority { get; set; }
 		public event Action<AsyncOperation> completed;
 
 		internal void Complete()
@@ -34,9 +33,7 @@ namespace UnityEngine.SceneManagement
 		SceneManager.SceneData Data => SceneManager.loaded.TryGetValue(handle, out SceneManager.SceneData d) ? d : null;
 
 		public string name => Data?.name;
-		public int buildIndex => Data?.buildIndex ?? -1;
 		public bool isLoaded => Data != null;
-		public bool IsValid() => Data != null;
 		internal int handleId => handle;
 
 		public GameObject[] GetRootGameObjects()
@@ -90,21 +87,11 @@ namespace UnityEngine.SceneManagement
 			return nextHandle;
 		}
 
-		public static int sceneCount => loaded.Count(p => p.Key != DontDestroyScene);
 		public static Scene GetActiveScene() => new Scene(activeHandle);
 
-		public static bool SetActiveScene(Scene scene)
-		{
-			if (!scene.isLoaded || scene.handleId == DontDestroyScene) return false;
-			activeHandle = scene.handleId;
-			return true;
-		}
-
 		public static Scene GetSceneByName(string name) => new Scene(loaded.FirstOrDefault(p => p.Key != DontDestroyScene && (p.Value.name == name || System.IO.Path.GetFileNameWithoutExtension(name) == p.Value.name)).Key);
-		public static Scene GetSceneByBuildIndex(int buildIndex) => new Scene(loaded.FirstOrDefault(p => p.Value.buildIndex == buildIndex && buildIndex >= 0).Key);
 
 		public static void LoadScene(string sceneName, LoadSceneMode mode = LoadSceneMode.Single) => Queue(registered.Find(s => s.name == sceneName), sceneName, mode);
-		public static void LoadScene(int sceneBuildIndex, LoadSceneMode mode = LoadSceneMode.Single) => Queue(registered.Find(s => s.buildIndex == sceneBuildIndex), "#" + sceneBuildIndex, mode);
 		public static AsyncOperation LoadSceneAsync(string sceneName, LoadSceneMode mode = LoadSceneMode.Single) => Queue(registered.Find(s => s.name == sceneName), sceneName, mode);
 		public static AsyncOperation LoadSceneAsync(int sceneBuildIndex, LoadSceneMode mode = LoadSceneMode.Single) => Queue(registered.Find(s => s.buildIndex == sceneBuildIndex), "#" + sceneBuildIndex, mode);
 
@@ -120,18 +107,11 @@ namespace UnityEngine.SceneManagement
 			return load.op;
 		}
 
-		public static AsyncOperation UnloadSceneAsync(Scene scene)
+		static void Unload(Scene scene)
 		{
-			AsyncOperation op = new AsyncOperation();
-			if (!scene.isLoaded) return null;
 			foreach (GameObject go in scene.GetRootGameObjects()) Engine.DestroyNow(go);
 			loaded.Remove(scene.handleId);
-			if (activeHandle == scene.handleId) activeHandle = loaded.Keys.FirstOrDefault(k => k != DontDestroyScene);
-			op.Complete();
-			return op;
 		}
-
-		public static AsyncOperation UnloadSceneAsync(string sceneName) => UnloadSceneAsync(GetSceneByName(sceneName));
 
 		internal static void Tick()
 		{
@@ -147,7 +127,7 @@ namespace UnityEngine.SceneManagement
 			queue.RemoveAt(0);
 			if (load.mode == LoadSceneMode.Single)
 				foreach (int h in loaded.Keys.ToArray())
-					if (h != DontDestroyScene) UnloadSceneAsync(new Scene(h));
+					if (h != DontDestroyScene) Unload(new Scene(h));
 			int handle = Add(new SceneData { name = load.scene.name, buildIndex = load.scene.buildIndex });
 			if (load.mode == LoadSceneMode.Single || !loaded.ContainsKey(activeHandle)) activeHandle = handle;
 			bool first = !started;

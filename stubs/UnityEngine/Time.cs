@@ -14,7 +14,7 @@ namespace UnityEngine
 		public static float unscaledDeltaTime => unscaledDelta;
 		public static float smoothDeltaTime => scaledDelta;
 		public static float fixedDeltaTime { get; set; } = 0.02f;
-		public static float fixedTime { get; internal set; }
+		internal static float fixedTime;
 		public static float timeScale { get; set; } = 1f;
 		public static int frameCount { get; private set; }
 

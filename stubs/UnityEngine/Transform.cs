@@ -32,8 +32,8 @@ namespace UnityEngine
 		public Vector3 eulerAngles { get => rotation.eulerAngles; set => rotation = Quaternion.Euler(value); }
 		public Vector3 lossyScale => parentTransform == null ? localScl : Vector3.Scale(parentTransform.lossyScale, localScl);
 
-		public Vector3 right { get => rotation * Vector3.right; set => rotation = Quaternion.FromToRotation(Vector3.right, value); }
-		public Vector3 up { get => rotation * Vector3.up; set => rotation = Quaternion.FromToRotation(Vector3.up, value); }
+		public Vector3 right => rotation * Vector3.right;
+		public Vector3 up => rotation * Vector3.up;
 		public Vector3 forward => rotation * Vector3.forward;
 
 		public Vector3 TransformPoint(Vector3 p)
@@ -53,14 +53,8 @@ namespace UnityEngine
 
 		static Vector3 Inv(Vector3 s) => new Vector3(s.x == 0 ? 0 : 1 / s.x, s.y == 0 ? 0 : 1 / s.y, s.z == 0 ? 0 : 1 / s.z);
 
-		public void Translate(Vector3 translation) => position += translation;
-		public void Rotate(Vector3 eulers) => localRot = localRot * Quaternion.Euler(eulers);
-		public void Rotate(float x, float y, float z) => Rotate(new Vector3(x, y, z));
-
 		public Transform parent { get => parentTransform; set => SetParent(value, true); }
 		public Transform root => parentTransform == null ? this : parentTransform.root;
-		public int childCount => children.Count;
-		public Transform GetChild(int index) => children[index];
 
 		public void SetParent(Transform p) => SetParent(p, true);
 
@@ -113,30 +107,6 @@ namespace UnityEngine
 			return t;
 		}
 
-		public bool IsChildOf(Transform p)
-		{
-			for (Transform t = this; t != null; t = t.parentTransform) if (t == p) return true;
-			return false;
-		}
-
-		public int GetSiblingIndex() => parentTransform == null ? 0 : parentTransform.children.IndexOf(this);
-
-		public void SetSiblingIndex(int index)
-		{
-			if (parentTransform == null) return;
-			List<Transform> list = parentTransform.children;
-			list.Remove(this);
-			list.Insert(Mathf.Clamp(index, 0, list.Count), this);
-		}
-
-		public void SetAsFirstSibling() => SetSiblingIndex(0);
-		public void SetAsLastSibling() => SetSiblingIndex(int.MaxValue);
-
-		public void DetachChildren()
-		{
-			foreach (Transform c in children.ToArray()) c.SetParent(null, true);
-		}
-
 		public IEnumerator GetEnumerator() => children.ToArray().GetEnumerator();
 	}
 
@@ -144,9 +114,6 @@ namespace UnityEngine
 	{
 		public Vector2 anchoredPosition { get => localPosition; set => localPosition = new Vector3(value.x, value.y, localPosition.z); }
 		public Vector2 sizeDelta { get; set; }
-		public Vector2 anchorMin { get; set; }
-		public Vector2 anchorMax { get; set; }
-		public Vector2 pivot { get; set; } = new Vector2(0.5f, 0.5f);
-		public Rect rect => new Rect(-pivot.x * sizeDelta.x, -pivot.y * sizeDelta.y, sizeDelta.x, sizeDelta.y);
+		public Rect rect => new Rect(-sizeDelta.x / 2f, -sizeDelta.y / 2f, sizeDelta.x, sizeDelta.y);
 	}
 }
