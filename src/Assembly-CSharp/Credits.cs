@@ -32,7 +32,7 @@ public class Credits : MonoBehaviour
 	{
 		heart.DOScale(1.1f, 2.5f).From().SetLoops(-1)
 			.SetEase(Ease.OutElastic);
-		Player.Instance.SetActive(isActive: false);
+		Player.Instance.SetActive(active: false);
 		base.gameObject.SetActive(value: true);
 		canvas.alpha = 0f;
 		canvas.DOFade(1f, 6.5f).OnComplete(Appear);
@@ -65,7 +65,7 @@ public class Credits : MonoBehaviour
 		canvas.DOFade(0f, 1f).SetUpdate(isIndependentUpdate: true).OnComplete(delegate
 		{
 			Music.Play(Clips.Town);
-			Player.Instance.SetActive(isActive: true);
+			Player.Instance.SetActive(active: true);
 			CameraManager.Instance.enabled = true;
 			base.gameObject.SetActive(value: false);
 		});

@@ -158,7 +158,7 @@ public class Movable : MonoBehaviour, IMovable
 		else
 		{
 			Player.Instance.Rigid.velocity /= 3.52f;
-			Player.View.PowerSlowOut();
+			Player.View.PowerSlowOut(null);
 			Player.Powers.OnEndSlowMoComplete();
 		}
 

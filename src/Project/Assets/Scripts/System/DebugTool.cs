@@ -102,7 +102,7 @@ public class DebugTool : MonoBehaviour
             WorldState.State = new Dictionary<string, bool>(WorldState.Default);
             var pos = (Vector2)Player.Position;
             Player.Instance.Restore(false, true);
-            Player.Instance.SetPos(pos);
+            Player.Instance.SetPos(pos, Vector2.up);
         };
         control.GodMode               .performed += _ =>
         {
