@@ -46,7 +46,7 @@ public static class ParticleMaster
 
     public static ParticleSystem Play(string id, Vector3 position, float delay = 0f, string suffix = "")
     {
-        if (prefabs == null)
+        if (prefabs == null || container == null)
             Init();
 
         id += suffix;
@@ -67,7 +67,7 @@ public static class ParticleMaster
     /// </summary>
     public static void SleepAll()
     {
-        if (instances == null)
+        if (instances == null || container == null)
             return;
 
         foreach (List<ParticleSystem> list in instances.Values)

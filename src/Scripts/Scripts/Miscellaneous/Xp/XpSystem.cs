@@ -1,11 +1,12 @@
 using System;
+using UnityEngine;
 
 /// <summary>
 /// The player's experience: level and xp inside the level follow PlayerState.XpTotal,
 /// each level reached grants a stats point.
 /// </summary>
 
-public class XpSystem
+public class XpSystem : MonoBehaviour
 {
     private static XpSystem instance = null;
     public static XpSystem Instance
@@ -14,11 +15,17 @@ public class XpSystem
         {
             if (instance == null)
             {
-                instance = new XpSystem();
+                instance = new GameObject("XpSystem").AddComponent<XpSystem>();
+                DontDestroyOnLoad(instance.gameObject);
             }
 
             return instance;
         }
+    }
+
+    private void Awake()
+    {
+        instance = this;
     }
 
     public delegate void XpHandler(int value);
