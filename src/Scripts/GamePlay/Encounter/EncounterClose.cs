@@ -42,7 +42,6 @@ public class EncounterClose : Encounter
 
         if (boss != null)
         {
-            boss.gameObject.SetActive(true);
             EnemyFx.BossAppear(boss).OnComplete(() =>
             {
                 if (Begun)
@@ -83,6 +82,10 @@ public class EncounterClose : Encounter
         if (LocationManager.InArena)
             Done = false;
         base.Restore();
+
+        // The boss shows up when the fight begins
+        if (boss != null)
+            boss.gameObject.SetActive(false);
     }
 
     protected override void Complete()
