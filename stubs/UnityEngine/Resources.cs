@@ -18,6 +18,7 @@ namespace UnityEngine
 
 		public static Object Load(string path, Type type)
 		{
+			if (typeof(Component).IsAssignableFrom(type)) return (Load(path, typeof(GameObject)) as GameObject)?.GetComponent(type);
 			if (cache.TryGetValue((path, type), out Object hit) && hit != null) return hit;
 			string file = Path.Combine(AppContext.BaseDirectory, "Resources", path + ".json");
 			if (!File.Exists(file)) return null;
@@ -26,11 +27,8 @@ namespace UnityEngine
 			Object asset;
 			if (typeof(ScriptableObject).IsAssignableFrom(type))
 				asset = ScriptableObject.Create(type, so => { Fill(json, so); so.name = name; });
-			else if (type == typeof(GameObject) || typeof(Component).IsAssignableFrom(type))
-			{
-				GameObject prefab = Prefabs.Build(json, name);
-				asset = type == typeof(GameObject) ? prefab : prefab.GetComponent(type);
-			}
+			else if (type == typeof(GameObject))
+				asset = Prefabs.Build(json, name);
 			else
 			{
 				asset = (Object)Activator.CreateInstance(type, true);
