@@ -60,7 +60,8 @@ namespace UnityEngine
 
 		public void SetParent(Transform p, bool worldPositionStays)
 		{
-			if (p == parentTransform || p == this) return;
+			if (ReferenceEquals(p, parentTransform)) return;
+			for (Transform t = p; !ReferenceEquals(t, null); t = t.parentTransform) if (ReferenceEquals(t, this)) return;
 			bool before = gameObject.activeInHierarchy;
 			Vector3 pos = position; Quaternion rot = rotation; Vector3 scale = lossyScale;
 			if (parentTransform != null)
