@@ -72,16 +72,20 @@ namespace UnityEngine
 			for (int i = 0; i < frames; i++) Step(dt);
 		}
 
+		// A fresh world, as if the player quit (OnDisable, OnDestroy) and started again.
 		public static void Reset()
 		{
+			deferred.Clear(); deferredBehaviours.Clear(); deferDepth = assetDepth = 0;
+			foreach (GameObject go in objects.ToArray())
+				if (go.transform.parent == null) DestroyNow(go);
+			foreach (ScriptableObject so in scriptables.ToArray()) DestroyNow(so);
 			foreach (GameObject go in objects)
 			{
 				go.destroyed = true;
 				foreach (Component c in go.components) c.destroyed = true;
 			}
-			foreach (ScriptableObject so in scriptables) so.destroyed = true;
 			objects.Clear(); behaviours.Clear(); scriptables.Clear(); coroutines.Clear(); invokes.Clear(); pendingDestroy.Clear();
-			deferred.Clear(); deferredBehaviours.Clear(); deferDepth = 0; fixedAccumulator = 0;
+			deferred.Clear(); deferredBehaviours.Clear(); fixedAccumulator = 0;
 			Exceptions.Clear();
 			Time.Reset();
 			SceneManager.Reset();

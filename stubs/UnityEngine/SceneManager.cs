@@ -16,7 +16,8 @@ namespace UnityEngine
 		{
 			progress = 1f;
 			isDone = true;
-			completed?.Invoke(this);
+			try { completed?.Invoke(this); }
+			catch (Exception e) { Engine.Report(e); }
 		}
 	}
 }
