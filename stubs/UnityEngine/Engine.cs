@@ -3,6 +3,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
+using System.Linq.Expressions;
 using System.Reflection;
 using UnityEngine.SceneManagement;
 
@@ -112,12 +113,25 @@ namespace UnityEngine
 			return methods[(type, name)] = m;
 		}
 
+		static readonly Dictionary<MethodInfo, Func<object, object>> invokers = new Dictionary<MethodInfo, Func<object, object>>();
+
+		static Func<object, object> Invoker(MethodInfo m)
+		{
+			if (invokers.TryGetValue(m, out Func<object, object> f)) return f;
+			var target = Expression.Parameter(typeof(object));
+			Expression call = Expression.Call(Expression.Convert(target, m.DeclaringType), m);
+			call = m.ReturnType == typeof(void)
+				? Expression.Block(call, Expression.Constant(null))
+				: Expression.Convert(call, typeof(object));
+			return invokers[m] = Expression.Lambda<Func<object, object>>(call, target).Compile();
+		}
+
 		internal static object Send(Object target, string message)
 		{
 			MethodInfo m = FindMethod(target.GetType(), message);
 			if (m == null) return null;
-			try { return m.Invoke(target, null); }
-			catch (TargetInvocationException e) { Report(e.InnerException ?? e); }
+			try { return Invoker(m)(target); }
+			catch (Exception e) { Report(e); }
 			return null;
 		}
 
