@@ -1,6 +1,4 @@
 // Stand-in for UnityEngine.EventSystems (EventSystem, event data, handler interfaces), written for this project's scripts.
-using System.Collections.Generic;
-
 namespace UnityEngine.EventSystems
 {
 	public interface IEventSystemHandler { }
@@ -19,8 +17,7 @@ namespace UnityEngine.EventSystems
 
 	public class BaseEventData
 	{
-		public BaseEventData(EventSystem eventSystem) { currentEventSystem = eventSystem; }
-		public EventSystem currentEventSystem { get; }
+		public BaseEventData(EventSystem eventSystem) { }
 	}
 
 	public class PointerEventData : BaseEventData
@@ -40,9 +37,7 @@ namespace UnityEngine.EventSystems
 	{
 		protected virtual void Awake() { }
 		protected virtual void OnEnable() { }
-		protected virtual void Start() { }
 		protected virtual void OnDisable() { }
-		protected virtual void OnDestroy() { }
 		public virtual bool IsActive() => isActiveAndEnabled;
 	}
 

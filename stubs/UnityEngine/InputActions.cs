@@ -140,7 +140,6 @@ namespace UnityEngine.InputSystem
 		public string name { get; }
 		public Guid id { get; internal set; } = Guid.NewGuid();
 		public InputActionAsset asset { get; internal set; }
-		public ReadOnlyArray<InputAction> actions => new ReadOnlyArray<InputAction>(m_Actions);
 		public bool enabled => m_Actions.Any(a => a.enabled);
 		public InputBinding? bindingMask { get; set; }
 		public ReadOnlyArray<InputDevice>? devices { get; set; }
@@ -180,9 +179,7 @@ namespace UnityEngine.InputSystem
 		InputActionMap[] m_ActionMaps = new InputActionMap[0];
 		InputControlScheme[] m_ControlSchemes = new InputControlScheme[0];
 
-		public ReadOnlyArray<InputActionMap> actionMaps => new ReadOnlyArray<InputActionMap>(m_ActionMaps);
 		public ReadOnlyArray<InputControlScheme> controlSchemes => new ReadOnlyArray<InputControlScheme>(m_ControlSchemes);
-		public bool enabled => m_ActionMaps.Any(m => m.enabled);
 		public InputBinding? bindingMask { get; set; }
 		public ReadOnlyArray<InputDevice>? devices { get; set; }
 		public IEnumerable<InputBinding> bindings => m_ActionMaps.SelectMany(m => m.bindings);

@@ -7,11 +7,7 @@ using UnityEngine.InputSystem.Utilities;
 
 namespace UnityEngine.InputSystem
 {
-	public abstract class InputControl
-	{
-		public string name { get; internal set; }
-		public InputDevice device { get; internal set; }
-	}
+	public abstract class InputControl { }
 
 	// Values change through the stand-in-only SetValue; "this frame" is the frame that follows the change, as Unity reads input at the start of a frame.
 	public abstract class InputControl<TValue> : InputControl where TValue : struct
@@ -24,16 +20,13 @@ namespace UnityEngine.InputSystem
 
 		public void SetValue(TValue value)
 		{
-			previous = Time.frameCount == changedFrame ? previous : current;
+			if (changedFrame != Time.frameCount + 1) previous = current;
 			current = value;
 			changedFrame = Time.frameCount + 1;
 		}
 	}
 
-	public class InputDevice : InputControl
-	{
-		protected T Add<T>(string controlName) where T : InputControl, new() => new T { name = controlName, device = this };
-	}
+	public class InputDevice : InputControl { }
 
 	public class Gamepad : InputDevice
 	{
@@ -41,28 +34,18 @@ namespace UnityEngine.InputSystem
 		public static Gamepad current { get; internal set; }
 		public static ReadOnlyArray<Gamepad> all => new ReadOnlyArray<Gamepad>(list.ToArray());
 
-		public Gamepad()
-		{
-			buttonEast = Add<ButtonControl>("buttonEast"); buttonNorth = Add<ButtonControl>("buttonNorth");
-			buttonSouth = Add<ButtonControl>("buttonSouth"); buttonWest = Add<ButtonControl>("buttonWest");
-			selectButton = Add<ButtonControl>("select"); startButton = Add<ButtonControl>("start");
-			leftTrigger = Add<ButtonControl>("leftTrigger"); rightTrigger = Add<ButtonControl>("rightTrigger");
-			leftShoulder = Add<ButtonControl>("leftShoulder"); rightShoulder = Add<ButtonControl>("rightShoulder");
-			leftStick = Add<StickControl>("leftStick"); rightStick = Add<StickControl>("rightStick");
-		}
-
-		public ButtonControl buttonEast { get; }
-		public ButtonControl buttonNorth { get; }
-		public ButtonControl buttonSouth { get; }
-		public ButtonControl buttonWest { get; }
-		public ButtonControl selectButton { get; }
-		public ButtonControl startButton { get; }
-		public ButtonControl leftTrigger { get; }
-		public ButtonControl rightTrigger { get; }
-		public ButtonControl leftShoulder { get; }
-		public ButtonControl rightShoulder { get; }
-		public StickControl leftStick { get; }
-		public StickControl rightStick { get; }
+		public ButtonControl buttonEast { get; } = new ButtonControl();
+		public ButtonControl buttonNorth { get; } = new ButtonControl();
+		public ButtonControl buttonSouth { get; } = new ButtonControl();
+		public ButtonControl buttonWest { get; } = new ButtonControl();
+		public ButtonControl selectButton { get; } = new ButtonControl();
+		public ButtonControl startButton { get; } = new ButtonControl();
+		public ButtonControl leftTrigger { get; } = new ButtonControl();
+		public ButtonControl rightTrigger { get; } = new ButtonControl();
+		public ButtonControl leftShoulder { get; } = new ButtonControl();
+		public ButtonControl rightShoulder { get; } = new ButtonControl();
+		public StickControl leftStick { get; } = new StickControl();
+		public StickControl rightStick { get; } = new StickControl();
 
 		// Stand-in only: the motor speeds last asked for (rumble).
 		public float lowFrequencyMotor { get; private set; }
@@ -73,28 +56,20 @@ namespace UnityEngine.InputSystem
 	public class Keyboard : InputDevice
 	{
 		public static Keyboard current { get; internal set; } = new Keyboard();
-		public Keyboard() { anyKey = Add<AnyKeyControl>("anyKey"); }
-		public AnyKeyControl anyKey { get; }
+		public AnyKeyControl anyKey { get; } = new AnyKeyControl();
 	}
 
 	public class Mouse : InputDevice
 	{
 		public static Mouse current { get; internal set; } = new Mouse();
-		public Mouse()
-		{
-			position = Add<Vector2Control>("position");
-			leftButton = Add<ButtonControl>("leftButton"); rightButton = Add<ButtonControl>("rightButton"); middleButton = Add<ButtonControl>("middleButton");
-		}
-		public Vector2Control position { get; }
-		public ButtonControl leftButton { get; }
-		public ButtonControl rightButton { get; }
-		public ButtonControl middleButton { get; }
+		public Vector2Control position { get; } = new Vector2Control();
+		public ButtonControl leftButton { get; } = new ButtonControl();
+		public ButtonControl rightButton { get; } = new ButtonControl();
+		public ButtonControl middleButton { get; } = new ButtonControl();
 	}
 
 	public static class InputSystem
 	{
-		static readonly Dictionary<string, Type> composites = new Dictionary<string, Type>(StringComparer.OrdinalIgnoreCase);
-
 		internal static void ResetDevices()
 		{
 			Gamepad.list.Clear();
@@ -103,7 +78,8 @@ namespace UnityEngine.InputSystem
 			Mouse.current = new Mouse();
 		}
 
-		public static void RegisterBindingComposite<T>(string name = null) => composites[name ?? typeof(T).Name.Replace("Composite", "")] = typeof(T);
+		// The stand-in does not evaluate bindings (a host sets action values directly), so registering a composite changes nothing.
+		public static void RegisterBindingComposite<T>(string name = null) { }
 
 		// Stand-in only (Unity's name): plugs a device in; a gamepad becomes Gamepad.current and joins Gamepad.all.
 		public static TDevice AddDevice<TDevice>() where TDevice : InputDevice, new()
