@@ -10,7 +10,6 @@ namespace DG.Tweening
 	public abstract class Tween
 	{
 		internal object id, target;
-		internal float timeScale = 1f;
 		internal bool autoKill = true, unscaled, isRelative;
 		internal UpdateType updateType;
 		internal float delay, duration;
@@ -22,7 +21,6 @@ namespace DG.Tweening
 
 		internal bool active = true, playing = true, complete, setupDone, sequenced;
 		internal float delayElapsed, elapsed;
-		internal int completedLoops;
 
 		// Time inside the current loop (excluding the delay).
 		public float position { get; private set; }
@@ -41,7 +39,6 @@ namespace DG.Tweening
 		internal void Advance(float dt)
 		{
 			if (!active || !playing || complete) return;
-			dt *= timeScale;
 			if (delayElapsed < delay)
 			{
 				delayElapsed += dt;
@@ -67,12 +64,11 @@ namespace DG.Tweening
 				loop = (int)(elapsed / duration);
 				pos = elapsed - loop * duration;
 			}
-			completedLoops = done ? Math.Max(loops, 1) : loop;
 			position = pos;
 			Apply(pos, loop);
 			if (!active) return;
 			onUpdate?.Invoke();
-			if (done && !complete && active)
+			if (done && !complete)
 			{
 				complete = true;
 				onComplete?.Invoke();
@@ -85,7 +81,6 @@ namespace DG.Tweening
 		{
 			elapsed = 0f;
 			delayElapsed = 0f;
-			completedLoops = 0;
 			complete = false;
 			position = 0f;
 		}
