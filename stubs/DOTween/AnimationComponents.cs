@@ -34,8 +34,6 @@ namespace DG.Tweening.Core
 
 		public void DORewind() => tween.Rewind();
 
-		public void DOKill() => tween.Kill();
-
 		public void DORestart()
 		{
 			if (!tween.IsActive()) CreateTween();
