@@ -43,8 +43,9 @@ namespace DG.Tweening
 				}
 				catch (Exception e)
 				{
-					// As DOTween's safe mode: a tween whose target or callback fails is killed, the game goes on.
-					Debug.LogWarning("DOTween: tween killed after an error: " + e);
+					// As DOTween's safe mode: a tween whose target or callback fails is killed, the game goes on
+					// (the error is reported like any error thrown from a script's message).
+					Engine.Report(e);
 					t.DoKill();
 				}
 			}
