@@ -31,7 +31,7 @@ public class Dungeon5Destruction : MiniBehaviour
 
          particleDestruction.Play();
          Sounds.Play(Sfx.Dungeon5Destruction);
-         DOVirtual.DelayedCall(4.5f, () => CameraFx.ShakeAngle(0.7f));
+         DOVirtual.DelayedCall(4.5f, () => CameraFx.ShakeAngle(0.7f, 1));
          DOVirtual.DelayedCall(7, () => CameraFx.ShakeAngle(0.5f, 2f));
          DOVirtual.DelayedCall(8.4f, () => CameraFx.ShakeAngle(1f, 4f));
          DOVirtual.DelayedCall(11.8f, () => CameraFx.ShakeAngle(1f, 4f));

@@ -111,7 +111,7 @@ public class FxDataStru
             // falls back to the base sound if the suffixed one doesn't exist
             foreach (var soundId in sounds)
             {
-                Sounds.Play3D(DarkTonic.MasterAudio.MasterAudio.SoundGroupExists(soundId + trySuffix) ? soundId + trySuffix : soundId, transform, 1f, pitchImpact: soundId.Contains("Impact") ? pitchImpact : null);
+                Sounds.Play3D(DarkTonic.MasterAudio.MasterAudio.SoundGroupExists(soundId + trySuffix) ? soundId + trySuffix : soundId, transform, 1f, pitch: soundId.Contains("Impact") ? pitchImpact : null);
             }
         }
         if (playParticles)

@@ -94,7 +94,7 @@ public partial class Fx
             pickup.ParticlesPop.Play();
             if (!isMajor)
             {
-                Sounds.Play("PickupJingle" + pickup.Rarity, volumeChange: 0.25f);
+                Sounds.Play("PickupJingle" + pickup.Rarity, volumePercent: 0.25f);
             }
         })
         .Append(pickup.transform.DOMove(pickup.transform.position + Vector3.up * coefSize, upTime).SetEase(FxData.Curve.Smooth))

@@ -22,6 +22,12 @@ public static class SyreToMaterial
         return material.DOFloat(endValue, FlashIntensity, duration).SetUpdate(timeIndependent);
     }
 
+    /// <summary> Tweens the flash intensity of the material. </summary>
+    public static Tweener DOFlashIntensity(this Material material, float endValue, float duration)
+    {
+        return material.DOFloat(endValue, FlashIntensity, duration);
+    }
+
     /// <summary> Stops any flash of the material and resets its flash intensity. </summary>
     public static void KillAndResetFlashIntensity(this Material material)
     {

@@ -1,4 +1,5 @@
 using System;
+using System.Text.RegularExpressions;
 using UnityEngine;
 
 /// <summary> Set of utils and extension methods related to strings </summary>
@@ -13,6 +14,12 @@ public static class SyreToString
     public static string GetLastChars(this string str, int count = 1)
     {
         return count >= str.Length ? str : str.Substring(str.Length - count);
+    }
+
+    /// <summary> The camel case words spaced (e.g. "FollowRandom" gives "Follow Random"). </summary>
+    public static string CamelSpace(this string str)
+    {
+        return Regex.Replace(str, "(?<=[a-z0-9])([A-Z])", " $1");
     }
 
     public static string FirstToUpper(this string str)

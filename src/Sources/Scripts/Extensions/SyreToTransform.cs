@@ -91,6 +91,13 @@ public static class SyreToTransform
         t.anchoredPosition = pos;
     }
 
+    public static void SetSizeDeltaY(this RectTransform t, float y)
+    {
+        Vector2 size = t.sizeDelta;
+        size.y = y;
+        t.sizeDelta = size;
+    }
+
     #endregion
     #region Public static methods (Tweens)
 

@@ -25,6 +25,12 @@ public static class SyreToVector
         return Maths.VectorToAngle360(vector);
     }
 
+    /// <summary> The vector turned by 90 degrees, clockwise or not. </summary>
+    public static Vector2 Perpendicular(this Vector2 vector, bool clockwise)
+    {
+        return clockwise ? new Vector2(vector.y, -vector.x) : new Vector2(-vector.y, vector.x);
+    }
+
     public static Vector2 DirectionFromEnum(this Vector4D direction)
     {
         switch (direction)
