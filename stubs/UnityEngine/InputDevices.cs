@@ -95,6 +95,14 @@ namespace UnityEngine.InputSystem
 	{
 		static readonly Dictionary<string, Type> composites = new Dictionary<string, Type>(StringComparer.OrdinalIgnoreCase);
 
+		internal static void ResetDevices()
+		{
+			Gamepad.list.Clear();
+			Gamepad.current = null;
+			Keyboard.current = new Keyboard();
+			Mouse.current = new Mouse();
+		}
+
 		public static void RegisterBindingComposite<T>(string name = null) => composites[name ?? typeof(T).Name.Replace("Composite", "")] = typeof(T);
 
 		// Stand-in only (Unity's name): plugs a device in; a gamepad becomes Gamepad.current and joins Gamepad.all.
@@ -105,13 +113,6 @@ namespace UnityEngine.InputSystem
 			if (device is Keyboard k) Keyboard.current = k;
 			if (device is Mouse m) Mouse.current = m;
 			return device;
-		}
-
-		public static void RemoveDevice(InputDevice device)
-		{
-			if (device is Gamepad g) { Gamepad.list.Remove(g); if (Gamepad.current == g) Gamepad.current = Gamepad.list.Count > 0 ? Gamepad.list[Gamepad.list.Count - 1] : null; }
-			if (device == Keyboard.current) Keyboard.current = null;
-			if (device == Mouse.current) Mouse.current = null;
 		}
 	}
 
@@ -175,7 +176,7 @@ namespace UnityEngine.InputSystem.Layouts
 	public sealed class InputControlAttribute : Attribute { public string layout { get; set; } }
 
 	[AttributeUsage(AttributeTargets.Class)]
-	public sealed class DisplayStringFormatAttribute : Attribute { public DisplayStringFormatAttribute(string formatString) { this.formatString = formatString; } public string formatString { get; } }
+	public sealed class DisplayStringFormatAttribute : Attribute { public DisplayStringFormatAttribute(string formatString) { } }
 }
 
 namespace UnityEngine.InputSystem.LowLevel
