@@ -55,16 +55,13 @@ namespace I2.Loc
 			return rows;
 		}
 
-		public static event Action OnLocalizeEvent;
-
 		public static string CurrentLanguage
 		{
 			get { Load(); return currentLanguage; }
 			set
 			{
-				if (!HasLanguage(value) || value == currentLanguage) return;
-				currentLanguage = value;
-				OnLocalizeEvent?.Invoke();
+				Load();
+				if (languages.Contains(value)) currentLanguage = value;
 			}
 		}
 
@@ -74,18 +71,12 @@ namespace I2.Loc
 			return new List<string>(languages);
 		}
 
-		public static bool HasLanguage(string Language, bool AllowDiscartingRegion = true, bool Initialize = true, bool SkipDisabled = true)
-		{
-			Load();
-			return languages.Contains(Language);
-		}
-
 		// null when the term is unknown; falls back to the first language when the current one has no text
 		public static string GetTranslation(string Term, bool FixForRTL = true, int maxLineLengthForRTL = 0, bool ignoreRTLnumbers = true, bool applyParameters = false, GameObject localParametersRoot = null, string overrideLanguage = null, bool allowLocalizedParameters = true)
 		{
 			Load();
 			if (Term == null || !terms.TryGetValue(Term, out string[] texts)) return null;
-			int index = languages.IndexOf(overrideLanguage != null && HasLanguage(overrideLanguage) ? overrideLanguage : currentLanguage);
+			int index = languages.IndexOf(overrideLanguage != null && languages.Contains(overrideLanguage) ? overrideLanguage : currentLanguage);
 			string text = index < texts.Length ? texts[index] : "";
 			return text != "" ? text : texts[0];
 		}
