@@ -23,7 +23,12 @@ namespace DarkTonic.MasterAudio
 		public static float MasterVolumeLevel { get; set; } = 1;
 		public static float PlaylistMasterVolume { get; set; } = 1;
 
-		void Awake() => instance = this;
+		// a new device starts with nothing playing
+		void Awake()
+		{
+			instance = this;
+			Playing.Clear();
+		}
 
 		public static bool SoundGroupExists(string soundGroupName) => SoundGroups.Contains(soundGroupName);
 

@@ -47,7 +47,7 @@ namespace DarkTonic.MasterAudio
 			MasterAudio.Log.Add("TriggerPlaylistClip:" + clipName);
 			CurrentPlaylistClip = clipName;
 			CurrentPlaylistSource.clip = new AudioClip { name = clipName };
-			CurrentPlaylistSource.time = 0;
+			CurrentPlaylistSource.Play();
 		}
 
 		public void FadeToVolume(float targetVolume, float fadeTime, Action callback = null)
