@@ -31,7 +31,7 @@ public abstract class Encounter : MiniBehaviour
 
     protected override void OnGameStateLoaded()
     {
-        Done = GameManager.SaveEncounters && WorldState.Get(name);
+        Done = Persistent && GameManager.SaveEncounters && WorldState.Get(name);
         Restore();
     }
 
@@ -76,10 +76,15 @@ public abstract class Encounter : MiniBehaviour
 
     protected virtual bool EnemiesVisibleAtRest => true;
 
+    /// <summary>
+    /// Done for good once won (saved in the world state).
+    /// </summary>
+    protected virtual bool Persistent => true;
+
     protected virtual void Complete()
     {
         Done = true;
-        if (GameManager.SaveEncounters)
+        if (Persistent && GameManager.SaveEncounters)
             WorldState.Set(name, true);
         End();
     }

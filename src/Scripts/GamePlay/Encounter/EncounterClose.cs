@@ -76,10 +76,14 @@ public class EncounterClose : Encounter
         StaticEnded?.Invoke();
     }
 
+    // Arena fights can be fought again
+    private bool InArena => enemies.Length > 0 && enemies[0].IsInArena;
+
+    protected override bool Persistent => !InArena;
+
     public override void Restore()
     {
-        // Arena fights can be fought again
-        if (LocationManager.InArena)
+        if (InArena)
             Done = false;
         base.Restore();
 
@@ -98,7 +102,7 @@ public class EncounterClose : Encounter
         if (boss == null)
             Music.ResumeAfterBattle();
 
-        if (LocationManager.InArena)
+        if (InArena)
             ArenaManager.CompleteArenaEncounter(name, wellDone);
     }
 
