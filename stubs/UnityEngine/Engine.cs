@@ -72,22 +72,25 @@ namespace UnityEngine
 			for (int i = 0; i < frames; i++) Step(dt);
 		}
 
+		// A fresh world, as if the player quit (OnDisable, OnDestroy) and started again.
 		public static void Reset()
 		{
+			deferred.Clear(); deferredBehaviours.Clear(); deferDepth = assetDepth = 0;
+			foreach (GameObject go in objects.ToArray())
+				if (go.transform.parent == null) DestroyNow(go);
+			foreach (ScriptableObject so in scriptables.ToArray()) DestroyNow(so);
 			foreach (GameObject go in objects)
 			{
 				go.destroyed = true;
 				foreach (Component c in go.components) c.destroyed = true;
 			}
-			foreach (ScriptableObject so in scriptables) so.destroyed = true;
 			objects.Clear(); behaviours.Clear(); scriptables.Clear(); coroutines.Clear(); invokes.Clear(); pendingDestroy.Clear();
-			deferred.Clear(); deferredBehaviours.Clear(); deferDepth = 0; fixedAccumulator = 0;
+			deferred.Clear(); deferredBehaviours.Clear(); fixedAccumulator = 0;
 			Exceptions.Clear();
 			Time.Reset();
 			SceneManager.Reset();
 			Resources.cache.Clear();
 			Application.Reset();
-			LayerMask.ResetNames();
 			PlayerPrefs.Load();
 		}
 
@@ -137,6 +140,23 @@ namespace UnityEngine
 		{
 			Exceptions.Add(e);
 			Debug.LogException(e);
+		}
+
+		// [RuntimeInitializeOnLoadMethod] static methods, run once as the first scene loads.
+		internal static void RunInitializeOnLoad(bool afterSceneLoad)
+		{
+			foreach (Assembly assembly in AppDomain.CurrentDomain.GetAssemblies())
+			{
+				if (assembly != typeof(Object).Assembly && !assembly.GetReferencedAssemblies().Any(a => a.Name == typeof(Object).Assembly.GetName().Name)) continue;
+				foreach (Type type in assembly.GetTypes())
+					foreach (MethodInfo m in type.GetMethods(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+					{
+						RuntimeInitializeOnLoadMethodAttribute a = m.GetCustomAttribute<RuntimeInitializeOnLoadMethodAttribute>();
+						if (a == null || (a.loadType == RuntimeInitializeLoadType.AfterSceneLoad) != afterSceneLoad) continue;
+						try { m.Invoke(null, null); }
+						catch (TargetInvocationException e) { Report(e.InnerException ?? e); }
+					}
+			}
 		}
 
 		// Lifecycle

@@ -42,7 +42,6 @@ public class EncounterClose : Encounter
 
         if (boss != null)
         {
-            boss.gameObject.SetActive(true);
             EnemyFx.BossAppear(boss).OnComplete(() =>
             {
                 if (Begun)
@@ -77,12 +76,20 @@ public class EncounterClose : Encounter
         StaticEnded?.Invoke();
     }
 
+    // Arena fights can be fought again
+    private bool InArena => enemies.Length > 0 && enemies[0].IsInArena;
+
+    protected override bool Persistent => !InArena;
+
     public override void Restore()
     {
-        // Arena fights can be fought again
-        if (LocationManager.InArena)
+        if (InArena)
             Done = false;
         base.Restore();
+
+        // The boss shows up when the fight begins
+        if (boss != null)
+            boss.gameObject.SetActive(false);
     }
 
     protected override void Complete()
@@ -95,7 +102,7 @@ public class EncounterClose : Encounter
         if (boss == null)
             Music.ResumeAfterBattle();
 
-        if (LocationManager.InArena)
+        if (InArena)
             ArenaManager.CompleteArenaEncounter(name, wellDone);
     }
 
