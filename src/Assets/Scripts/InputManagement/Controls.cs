@@ -102,8 +102,8 @@ public partial class @Controls: IInputActionCollection2, IDisposable
                 {""name"": ""DeleteSave"", ""type"": ""Button"", ""id"": ""290e4457-372f-5140-8234-cf16b277ca7c"", ""expectedControlType"": ""Button"", ""processors"": """", ""interactions"": """", ""initialStateCheck"": false}
             ],
             ""bindings"": [
-                {""name"": """", ""id"": ""abe9454c-a584-5eff-a50a-1a5d817c81ad"", ""path"": ""<Gamepad>/leftStick"", ""interactions"": """", ""processors"": """", ""groups"": ""Gamepad"", ""action"": ""Navigate"", ""isComposite"": false, ""isPartOfComposite"": false},
                 {""name"": """", ""id"": ""3f7e753d-90ae-5def-bde2-eff5ff736655"", ""path"": ""<Gamepad>/dpad"", ""interactions"": """", ""processors"": """", ""groups"": ""Gamepad"", ""action"": ""Navigate"", ""isComposite"": false, ""isPartOfComposite"": false},
+                {""name"": """", ""id"": ""abe9454c-a584-5eff-a50a-1a5d817c81ad"", ""path"": ""<Gamepad>/leftStick"", ""interactions"": """", ""processors"": """", ""groups"": ""Gamepad"", ""action"": ""Navigate"", ""isComposite"": false, ""isPartOfComposite"": false},
                 {""name"": ""WASD"", ""id"": ""91afb6fe-108e-5a22-9fb7-7cc2ce57844d"", ""path"": ""2DVector"", ""interactions"": """", ""processors"": """", ""groups"": """", ""action"": ""Navigate"", ""isComposite"": true, ""isPartOfComposite"": false},
                 {""name"": ""up"", ""id"": ""cb082f12-6024-57df-911d-1e45cdd95ce6"", ""path"": ""<Keyboard>/w"", ""interactions"": """", ""processors"": """", ""groups"": ""KeyboardMouse"", ""action"": ""Navigate"", ""isComposite"": false, ""isPartOfComposite"": true},
                 {""name"": ""down"", ""id"": ""e88d8452-5970-58e0-827a-e502716131f0"", ""path"": ""<Keyboard>/s"", ""interactions"": """", ""processors"": """", ""groups"": ""KeyboardMouse"", ""action"": ""Navigate"", ""isComposite"": false, ""isPartOfComposite"": true},

@@ -55,7 +55,7 @@ public class ArenaManager : MiniBehaviour
         {
             var bossIndex = bossIndexes.IndexOf(encounterIndex) + 1;
             Debug.Log($"{encounterName} > {encounterIndex} > {bossIndex}");
-            UIManager.TextMessage.Pop(Loc.Get("Dialogs/ArenaBoss" + bossIndex), () => StartTeleportSequence(1f), true, fadeDelay: 2.2f);
+            UIManager.TextMessage.Pop(Loc.Get("Dialogs/ArenaBoss" + bossIndex), () => StartTeleportSequence(1f), true, fadeDurationCoef: 2.2f);
         }
         else
         {
