@@ -25,14 +25,12 @@ namespace UnityEngine.Serialization
 
 namespace UnityEngine.Profiling
 {
-	public static class Profiler
-	{
-		public static void BeginSample(string name) { }
-		public static void EndSample() { }
-	}
+	// Only imported by the scripts; keeps the namespace.
+	public static class Profiler { }
 }
 
 namespace UnityEngine.UIElements
 {
+	// Only imported by the scripts; keeps the namespace.
 	public class VisualElement { }
 }

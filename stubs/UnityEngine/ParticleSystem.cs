@@ -21,7 +21,6 @@ namespace UnityEngine
 		{
 			readonly ParticleSystem ps;
 			internal EmissionModule(ParticleSystem ps) { this.ps = ps; }
-			public bool enabled { get => ps.emissionEnabled; set => ps.emissionEnabled = value; }
 			public MinMaxCurve rateOverTime { get => ps.rateOverTime; set => ps.rateOverTime = value; }
 		}
 
@@ -32,7 +31,7 @@ namespace UnityEngine
 			public Vector3 scale { get => ps.shapeScale; set => ps.shapeScale = value; }
 		}
 
-		bool playOnAwake = true, emissionEnabled = true;
+		bool playOnAwake = true;
 		MinMaxCurve rateOverTime = 10;
 		Vector3 shapeScale = Vector3.one;
 
@@ -41,7 +40,7 @@ namespace UnityEngine
 		public ShapeModule shape => new ShapeModule(this);
 		public float time { get; set; }
 		public bool isPlaying { get; private set; }
-		public bool isEmitting => isPlaying && emissionEnabled;
+		public bool isEmitting => isPlaying;
 
 		// As in Unity, these act on the child systems too.
 		public void Play() { foreach (var p in Tree()) p.isPlaying = true; }
@@ -51,6 +50,4 @@ namespace UnityEngine
 		System.Collections.Generic.IEnumerable<ParticleSystem> Tree() => System.Linq.Enumerable.Distinct(System.Linq.Enumerable.Prepend(GetComponentsInChildren<ParticleSystem>(true), this));
 		public bool IsAlive() => isPlaying;
 	}
-
-	public class ParticleSystemRenderer : Renderer { }
 }

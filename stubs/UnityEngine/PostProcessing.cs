@@ -23,23 +23,23 @@ namespace UnityEngine.Rendering
 
 	public class VolumeParameter<T>
 	{
-		public VolumeParameter(T value, bool overrideState = false) { this.value = value; this.overrideState = overrideState; }
-		public virtual T value { get; set; }
-		public bool overrideState { get; set; }
+		protected T m_Value;
+		public VolumeParameter(T value) { m_Value = value; }
+		public virtual T value { get => m_Value; set => m_Value = value; }
 	}
 
 	public class FloatParameter : VolumeParameter<float> { public FloatParameter(float value) : base(value) { } }
 	public class ClampedFloatParameter : VolumeParameter<float>
 	{
 		readonly float min, max;
-		public ClampedFloatParameter(float value, float min, float max) : base(value) { this.min = min; this.max = max; this.value = value; }
-		public override float value { get => base.value; set => base.value = max > min ? Mathf.Clamp(value, min, max) : value; }
+		public ClampedFloatParameter(float value, float min, float max) : base(value) { this.min = min; this.max = max; }
+		public override float value { get => m_Value; set => m_Value = Mathf.Clamp(value, min, max); }
 	}
 	public class MinFloatParameter : VolumeParameter<float>
 	{
 		readonly float min;
 		public MinFloatParameter(float value, float min) : base(value) { this.min = min; }
-		public override float value { get => base.value; set => base.value = Mathf.Max(value, min); }
+		public override float value { get => m_Value; set => m_Value = Mathf.Max(value, min); }
 	}
 	public class ColorParameter : VolumeParameter<Color> { public ColorParameter(Color value) : base(value) { } }
 	public class Vector4Parameter : VolumeParameter<Vector4> { public Vector4Parameter(Vector4 value) : base(value) { } }
