@@ -47,7 +47,7 @@ public class Checkpoint : MiniBehaviour
 
     private void OnTriggerEnter2D(Collider2D collision)
     {
-        if (!collision.CompareTag("Player") || Current == this)
+        if (!collision.CompareTag("Player") || PlayerState.CurrCheckpoint == name)
             return;
 
         Activate();
@@ -57,8 +57,6 @@ public class Checkpoint : MiniBehaviour
     {
         Current = this;
         PlayerState.SetCurrentCheckpoint(name);
-        if (Location != null)
-            PlayerState.SetCurrentLocation(Location.Id);
         Fx.CheckpointActivate(this);
     }
 }
