@@ -16,7 +16,7 @@ public partial class CrystalNpc
         }
 
         npcPath.gameObject.SetActive(true);
-        npcPath.DOPlay();
+        npcPath.DORestart();
 
         if (npcPath.tween != null)
             npcPath.tween.OnComplete(OnDoPathComplete);
