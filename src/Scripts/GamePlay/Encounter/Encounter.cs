@@ -68,9 +68,9 @@ public abstract class Encounter : MiniBehaviour
         Begun = false;
         foreach (Enemy enemy in enemies)
         {
-            enemy.gameObject.SetActive(!Done && EnemiesVisibleAtRest);
             if (!Done && enemy.AIRestorable != null)
-                enemy.AIRestorable.Restore();
+                enemy.AIRestorable.Restore(!EnemiesVisibleAtRest);
+            enemy.gameObject.SetActive(!Done && EnemiesVisibleAtRest);
         }
     }
 

@@ -39,6 +39,7 @@ public class EncounterClose : Encounter
             Fx.DoorAnim(door, false);
 
         Music.PlayBattle(boss);
+        StaticBegun?.Invoke();
 
         if (boss != null)
         {
@@ -52,8 +53,6 @@ public class EncounterClose : Encounter
         {
             ActivateEnemies(true);
         }
-
-        StaticBegun?.Invoke();
     }
 
     public override void End()
