@@ -9,6 +9,8 @@ public class CurrencyView : MonoBehaviour
     [SerializeField]
     private Currency currency;
     [SerializeField]
+    private bool inHud;
+    [SerializeField]
     private float stayDuration = 2f;
     private TMP_Text value;
     private CanvasGroup canvasGroup;
@@ -20,7 +22,8 @@ public class CurrencyView : MonoBehaviour
         value = GetComponentInChildren<TMP_Text>(true);
         canvasGroup = GetComponent<CanvasGroup>();
 
-        PlayerState.CurrencyChanged += OnCurrencyChanged;
+        if (inHud)
+            PlayerState.CurrencyChanged += OnCurrencyChanged;
     }
 
     private void OnCurrencyChanged(Currency type)
