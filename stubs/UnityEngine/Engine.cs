@@ -92,6 +92,7 @@ namespace UnityEngine
 			SceneManager.Reset();
 			Resources.cache.Clear();
 			Application.Reset();
+			ModulesState.Reset();
 			PlayerPrefs.Load();
 		}
 
