@@ -57,7 +57,6 @@ namespace UnityEngine
 	{
 		public float alpha { get; set; } = 1;
 		public bool interactable { get; set; } = true;
-		public bool blocksRaycasts { get; set; } = true;
 		public bool ignoreParentGroups { get; set; }
 	}
 }

@@ -9,7 +9,6 @@ namespace UnityEngine
 		public bool enabled { get; set; } = true;
 		public string sortingLayerName { get; set; } = "Default";
 		public int sortingOrder { get; set; }
-		public Bounds bounds { get; set; }
 		// As in Unity, reading material gives this renderer its own copy of the shared one.
 		public Material material { get => instance ??= new Material(shared); set => instance = value; }
 		public Material sharedMaterial { get => instance ?? shared; set { shared = value; instance = null; } }
@@ -61,16 +60,14 @@ namespace UnityEngine
 	{
 		readonly Dictionary<int, object> props = new Dictionary<int, object>();
 
-		public Material(Shader shader) { this.shader = shader; }
+		public Material(Shader shader) { }
 		public Material(Material source)
 		{
 			if (source == null) return;
-			shader = source.shader;
 			name = source.name;
 			foreach (var p in source.props) props[p.Key] = p.Value;
 		}
 
-		public Shader shader { get; set; }
 		public Color color { get => GetColor("_Color"); set => SetColor("_Color", value); }
 
 		public bool HasProperty(string name) => props.ContainsKey(Shader.PropertyToID(name));

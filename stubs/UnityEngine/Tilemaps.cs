@@ -8,7 +8,7 @@ namespace UnityEngine
 	// Cells are cellSize-wide squares laid from the layout's position.
 	public class GridLayout : Behaviour
 	{
-		public virtual Vector3 cellSize { get; set; } = new Vector3(1, 1, 0);
+		public Vector3 cellSize { get; set; } = new Vector3(1, 1, 0);
 		public Vector3Int WorldToCell(Vector3 position)
 		{
 			var p = position - transform.position;
@@ -45,7 +45,6 @@ namespace UnityEngine.Tilemaps
 		Dictionary<Vector3Int, TileBase> tiles = new Dictionary<Vector3Int, TileBase>();
 
 		public GridLayout layoutGrid => GetComponentInParent<Grid>() ?? (GridLayout)this;
-		public override Vector3 cellSize { get => layoutGrid == this ? base.cellSize : layoutGrid.cellSize; set => base.cellSize = value; }
 		public Color color { get; set; } = Color.white;
 
 		public BoundsInt cellBounds
@@ -60,7 +59,6 @@ namespace UnityEngine.Tilemaps
 		}
 
 		public TileBase GetTile(Vector3Int position) => tiles.TryGetValue(position, out var t) ? t : null;
-		public bool HasTile(Vector3Int position) => tiles.ContainsKey(position);
 		public void SetTile(Vector3Int position, TileBase tile) { if (tile == null) tiles.Remove(position); else tiles[position] = tile; }
 		public Sprite GetSprite(Vector3Int position) => (GetTile(position) as Tile)?.sprite;
 	}
