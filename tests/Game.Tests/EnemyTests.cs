@@ -1,0 +1,187 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using Newtonsoft.Json;
+using Newtonsoft.Json.Converters;
+using Newtonsoft.Json.Serialization;
+using UnityEngine;
+using Xunit;
+
+public class EnemyTests : GameTest
+{
+	const BindingFlags All = BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
+
+	// Serialized data written as the inspector holds it (private fields too).
+	class Fields : DefaultContractResolver
+	{
+		protected override List<MemberInfo> GetSerializableMembers(Type t) =>
+			(t.BaseType == null ? Enumerable.Empty<MemberInfo>() : GetSerializableMembers(t.BaseType)).Concat(t.GetFields(All & ~BindingFlags.Static)).ToList();
+		protected override JsonProperty CreateProperty(MemberInfo m, MemberSerialization s) { JsonProperty p = base.CreateProperty(m, s); p.Readable = p.Writable = true; return p; }
+	}
+	static readonly JsonSerializerSettings Json = new() { ContractResolver = new Fields(), Converters = { new StringEnumConverter() } };
+	static T Data<T>(string json) => JsonConvert.DeserializeObject<T>(json.Replace('\'', '"'), Json);
+
+	static void Set(object o, string name, object v)
+	{
+		for (Type t = o as Type ?? o.GetType(); t != null; t = t.BaseType)
+		{
+			if (t.GetField(name, All) is FieldInfo f) { f.SetValue(o is Type ? null : o, v); return; }
+			if (t.GetProperty(name, All) is PropertyInfo p) { p.SetValue(o is Type ? null : o, v); return; }
+		}
+		throw new MissingMemberException(name);
+	}
+	// Unity serializes unset strings, arrays, lists and plain classes of a scene object as empty ones.
+	static T Inspector<T>(T c) where T : Component => Fill(c, c.GetType(), 0);
+	static T Fill<T>(T o, Type type, int depth)
+	{
+		for (Type t = type; t != null && t != typeof(MonoBehaviour) && t != typeof(object); t = t.BaseType)
+			foreach (FieldInfo f in t.GetFields(All & ~BindingFlags.Static))
+				if ((f.IsPublic || f.IsDefined(typeof(SerializeField))) && f.GetValue(o) == null && !f.IsInitOnly && depth < 4)
+				{
+					Type ft = f.FieldType;
+					if (ft == typeof(string)) f.SetValue(o, "");
+					else if (ft.IsArray) f.SetValue(o, Array.CreateInstance(ft.GetElementType(), 0));
+					else if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>)) f.SetValue(o, Activator.CreateInstance(ft));
+					else if (ft.IsClass && ft.IsSerializable && !typeof(UnityEngine.Object).IsAssignableFrom(ft) && ft.GetConstructor(Type.EmptyTypes) != null)
+						f.SetValue(o, Fill(Activator.CreateInstance(ft), ft, depth + 1));
+				}
+		return o;
+	}
+	static void Raise(string gameEvent) => ((Action)typeof(GameManager).GetField(gameEvent, All).GetValue(null))?.Invoke();
+
+	static PatternStep Step(float duration, params AIPatternAction[] actions) => Data<PatternStep>("{stepDuration:{value:" + duration + "},stepDurationRand:{value:0}}").With(s => Set(s, "actions", actions.ToList()));
+	static AIPatternAction Act(MonoBehaviour component, string json)
+	{
+		AIPatternAction a = new AIPatternAction { component = component };
+		FieldInfo f = typeof(AIPatternAction).GetField(component.GetType().Name + "Data");
+		f.SetValue(a, JsonConvert.DeserializeObject(json.Replace('\'', '"'), f.FieldType, Json));
+		return a;
+	}
+
+	static GameObject Child(GameObject parent, string name)
+	{
+		GameObject go = new GameObject(name);
+		go.transform.SetParent(parent.transform);
+		return go;
+	}
+
+	// a blank debris prefab (inactive): body, sprite that bounces, shadow
+	static MiniParticle Debris()
+	{
+		GameObject go = new GameObject("Debris");
+		go.SetActive(false);
+		go.AddComponent<Rigidbody2D>();
+		go.AddComponent<CircleCollider2D>();
+		GameObject sprite = Child(go, "Sprite");
+		sprite.AddComponent<SpriteRenderer>();
+		sprite.AddComponent<Bounce>();
+		Child(go, "Shadow").AddComponent<SpriteRenderer>();
+		return Inspector(go.AddComponent<MiniParticle>());
+	}
+
+	// A player where the enemies look for it (position and velocity only).
+	static Player NewPlayer(Vector2 at)
+	{
+		GameObject go = new GameObject("Player");
+		go.SetActive(false);
+		go.transform.position = at;
+		Player p = go.AddComponent<Player>();
+		Set(typeof(Player), "Instance", p);
+		Set(p, "Movable", go.AddComponent<Movable>());
+		Set(p, "powers", go.AddComponent<PlayerPowers>());
+		Destroyable d = go.AddComponent<Destroyable>();
+		Set(p, "Destroyable", d);
+		d.SetHpMax(3);
+		return p;
+	}
+
+	// An enemy as the scene holds it, inactive until Build(): a sprite, a destroyable, one emitter under "Weapons".
+	static Enemy NewEnemy(string name, params Type[] ais)
+	{
+		GameObject go = new GameObject(name) { tag = "Enemy" };
+		go.SetActive(false);
+		go.AddComponent<Rigidbody2D>();
+		go.AddComponent<CircleCollider2D>();
+		Child(go, "Sprite").AddComponent<SpriteRenderer>();
+		Child(Child(go, "Weapons"), "Emitter").AddComponent<BulletEmitter>();
+		Destroyable d = Inspector(go.AddComponent<Destroyable>());
+		Set(d, "hpMax", 2);
+		Set(d, "getHitBy", new[] { "PlayerEmission" });
+		Enemy e = Inspector(go.AddComponent<Enemy>());
+		Set(e, "OnActivated", new List<string> { "EnemyHum" });
+		if (!ais.Contains(typeof(AIRotable))) go.AddComponent<Rotable>();
+		foreach (Type t in ais) Inspector(go.AddComponent(t));
+		return e;
+	}
+
+	// Gives the enemy its pattern, wakes it and loads the location and state as GameManager does.
+	static AIPatternManager Build(Enemy e, params PatternStep[] steps)
+	{
+		AIPatternManager pm = e.gameObject.AddComponent<AIPatternManager>();
+		Set(pm, "pattern", steps.ToList());
+		Set(pm, "offset", new FloatGrid4());
+		Set(pm, "initialStep", Step(0));
+		e.gameObject.SetActive(true);
+		Raise("GameLocationLoaded");
+		Raise("GameStateLoaded");
+		return pm;
+	}
+
+	static void Prepare()
+	{
+		GameManager.State = GameState.Game;
+		GameSettings.Difficulty = 1;
+		EmissionPools.BulletPools.Clear();
+		DarkTonic.MasterAudio.MasterAudio.Log.Clear();
+		DarkTonic.MasterAudio.MasterAudio.RegisterGroups(new[] { "EnemyHum" });
+		Transform holder = new GameObject("EmissionPools").transform;
+		// the Fx object of the global scene, its pools drawing blank drops and debris
+		GameObject fx = new GameObject("Fx");
+		fx.SetActive(false);
+		Child(fx, "BlackScreen").AddComponent<UnityEngine.UI.Image>();
+		Child(fx, "WhiteScreen").AddComponent<UnityEngine.UI.Image>();
+		Fx f = fx.AddComponent<Fx>();
+		Drop drop = Inspector(Debris().gameObject.AddComponent<Drop>());
+		MiniParticle debris = Debris();
+		foreach (string name in new[] { "crystalEnergy", "crystapHp", "crystalSuper", "crystalXp" }) Set(f, name, drop);
+		foreach (string name in new[] { "debrisBlock", "debrisBlockDungeon", "debrisShipBoss", "debrisShip", "debrisCrystalEmpty", "debrisCrystalLock", "debrisJar" }) Set(f, name, debris);
+		fx.SetActive(true);
+		GameObject cam = new GameObject("CameraManager");
+		cam.SetActive(false);
+		Child(Child(cam, "Tweenable"), "Camera").AddComponent<Camera>();
+		cam.AddComponent<CameraManager>();
+		cam.SetActive(true);
+		foreach (Bullet bullet in EnemyData.BulletTypes)
+			EmissionPools.BulletPools.Add(bullet, new Pool<Bullet>(bullet, bullet.name, holder));
+	}
+
+	static int ActiveBullets => EmissionPools.BulletPools.Values.Sum(p => p.Active.Count);
+
+	[Fact]
+	public void EnemyActivatesRunsItsPatternShootsAndDies()
+	{
+		Prepare();
+		NewPlayer(new Vector2(10, 0));
+		Enemy e = NewEnemy("EnemyS1T1", typeof(AIWeapon));
+		Build(e, Step(1f, Act(e.AIWeapon ?? e.GetComponent<AIWeapon>(), "{quantity:3,duration:{value:0.5},weaponGroups:[],bulletData:{Speed:5}}")));
+		bool destroyed = false;
+		e.Destroyed += () => destroyed = true;
+
+		e.SetActive(true);
+		Assert.Contains(DarkTonic.MasterAudio.MasterAudio.Log, s => s.EndsWith(":EnemyHum"));
+		Frames(60);
+		Assert.Equal(3, ActiveBullets);
+
+		GameObject playerBullet = new GameObject("Bullet") { tag = "PlayerEmission" };
+		e.Destroyable.CheckCollision(playerBullet, 5, Vector2.zero);
+		Frames(1);
+		Assert.True(destroyed);
+		Assert.False(e.gameObject.activeSelf);
+	}
+}
+
+static class TestExtensions
+{
+	public static T With<T>(this T o, Action<T> a) { a(o); return o; }
+}
