@@ -55,7 +55,7 @@ public class EnemyTests : GameTest
 	{
 		AIPatternAction a = new AIPatternAction { component = component };
 		FieldInfo f = typeof(AIPatternAction).GetField(component.GetType().Name + "Data");
-		f.SetValue(a, JsonConvert.DeserializeObject(json.Replace('\'', '"'), f.FieldType, Json));
+		f.SetValue(a, Fill(JsonConvert.DeserializeObject(json.Replace('\'', '"'), f.FieldType, Json), f.FieldType, 0));
 		return a;
 	}
 
@@ -88,7 +88,9 @@ public class EnemyTests : GameTest
 		go.transform.position = at;
 		Player p = go.AddComponent<Player>();
 		Set(typeof(Player), "Instance", p);
-		Set(p, "Movable", go.AddComponent<Movable>());
+		Movable m = go.AddComponent<Movable>();
+		Set(m, "Rigid", go.AddComponent<Rigidbody2D>());
+		Set(p, "Movable", m);
 		Set(p, "powers", go.AddComponent<PlayerPowers>());
 		Destroyable d = go.AddComponent<Destroyable>();
 		Set(p, "Destroyable", d);
@@ -134,7 +136,8 @@ public class EnemyTests : GameTest
 		GameSettings.Difficulty = 1;
 		EmissionPools.BulletPools.Clear();
 		DarkTonic.MasterAudio.MasterAudio.Log.Clear();
-		DarkTonic.MasterAudio.MasterAudio.RegisterGroups(new[] { "EnemyHum" });
+		DarkTonic.MasterAudio.MasterAudio.RegisterGroups(new[] { "EnemyHum", "StepA", "StepB", Sfx.JumpLand.Str() });
+		Sounds.PlayedThisFrame.Clear();
 		Transform holder = new GameObject("EmissionPools").transform;
 		// the Fx object of the global scene, its pools drawing blank drops and debris
 		GameObject fx = new GameObject("Fx");
@@ -179,6 +182,55 @@ public class EnemyTests : GameTest
 		Assert.True(destroyed);
 		Assert.False(e.gameObject.activeSelf);
 	}
+
+	static List<string> Played => DarkTonic.MasterAudio.MasterAudio.Log.Where(l => l.Contains(":Step")).Select(l => l.Substring(l.Length - 5)).ToList();
+
+	[Fact]
+	public void PatternManagerRunsItsStepsInOrderThenLoops()
+	{
+		Prepare();
+		NewPlayer(new Vector2(10, 0));
+		Enemy e = NewEnemy("EnemyS1T1", typeof(AIScriptable));
+		Build(e, Step(0.5f, Act(e.GetComponent<AIScriptable>(), "{sound:'StepA'}")), Step(0.5f, Act(e.GetComponent<AIScriptable>(), "{sound:'StepB'}")));
+
+		e.SetActive(true);
+		Frames(40);
+		Assert.Equal(new[] { "StepA", "StepB" }, Played);
+		Frames(30);
+		Assert.Equal(new[] { "StepA", "StepB", "StepA" }, Played);
+
+		e.SetActive(false);
+		Frames(60);
+		Assert.Equal(3, Played.Count);
+	}
+
+	[Fact]
+	public void MovingPatternsMoveAsTheirDataSays()
+	{
+		Prepare();
+		NewPlayer(new Vector2(10, 0));
+		// grid: two cells to the right in one second, then snapped and stopped
+		Enemy grid = NewEnemy("GridS1T1", typeof(AIGrid));
+		Build(grid, Step(5f, Act(grid.GetComponent<AIGrid>(), "{moveMode:'Bounce',direction:'Right',distance:2,stepDuration:{value:1}}")));
+		// follow: heads to the player for one second
+		Enemy follow = NewEnemy("FollowS1T1", typeof(Movable), typeof(AIFollow));
+		follow.transform.position = new Vector2(0, 5);
+		Build(follow, Step(5f, Act(follow.GetComponent<AIFollow>(), "{followMode:'Follow',targetType:'Player',duration:{value:1}}")));
+		// rotable: turns 90° in half a second
+		Enemy rot = NewEnemy("RotS1T1", typeof(AIRotable));
+		Build(rot, Step(5f, Act(rot.GetComponent<AIRotable>(), "{rotateMode:'Pattern',angle:90,duration:{value:0.5}}")));
+
+		foreach (Enemy e in new[] { grid, follow, rot }) e.SetActive(true);
+		Frames(10);
+		Assert.True(follow.Movable.Activated);
+		Assert.Equal(new Vector2(10, -5).normalized, follow.Movable.Direction);
+		Frames(60);
+		Assert.Equal(new Vector3(2, 0, 0), grid.transform.position);
+		Assert.False(grid.AIGrid.Activated);
+		Assert.False(follow.Movable.Activated);
+		Assert.Equal(90f, rot.transform.eulerAngles.z, 1);
+	}
+
 }
 
 static class TestExtensions

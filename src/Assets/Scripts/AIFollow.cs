@@ -69,7 +69,7 @@ public class AIFollow : MiniBehaviour, IPatternable
         if (!Activated || enemy.Status.Stunned) return;
 
         var direction = Vector2.zero;
-        toTarget = Data.TargetType == FollowTargetType.Self ? (Vector2)(Player.Position - transform.position) : targetPos - (Vector2)transform.localPosition;
+        toTarget = Data.TargetType != FollowTargetType.Position ? (Vector2)(Player.Position - transform.position) : targetPos - (Vector2)transform.localPosition;
 
         switch (Data.FollowMode)
         {
