@@ -105,7 +105,7 @@ public class EnemyTests : GameTest
 		go.SetActive(false);
 		go.AddComponent<Rigidbody2D>();
 		go.AddComponent<CircleCollider2D>();
-		Child(go, "Sprite").AddComponent<SpriteRenderer>();
+		Child(Child(go, "Tweenable"), "Sprite").AddComponent<SpriteRenderer>();
 		Child(Child(go, "Weapons"), "Emitter").AddComponent<BulletEmitter>();
 		Destroyable d = Inspector(go.AddComponent<Destroyable>());
 		Set(d, "hpMax", 2);
@@ -229,6 +229,63 @@ public class EnemyTests : GameTest
 		Assert.False(grid.AIGrid.Activated);
 		Assert.False(follow.Movable.Activated);
 		Assert.Equal(90f, rot.transform.eulerAngles.z, 1);
+	}
+
+
+	[Fact]
+	public void HidingPatternsWaitForTheirCue()
+	{
+		Prepare();
+		Player player = NewPlayer(new Vector2(10, 0));
+		// busher: hidden, its pattern held until the player comes near
+		Enemy busher = NewEnemy("BusherS1T1", typeof(AIBusher), typeof(AIScriptable));
+		Build(busher, Step(0.5f, Act(busher.GetComponent<AIBusher>(), "{distanceAppear:3}")), Step(0.5f, Act(busher.GetComponent<AIScriptable>(), "{sound:'StepB'}")));
+		// jumper: leaves the ground (no hits) for the jump, lands with a sound
+		Enemy jumper = NewEnemy("JumperS1T1", typeof(Movable), typeof(AIJumper));
+		Build(jumper, Step(5f, Act(jumper.GetComponent<AIJumper>(), "{JumpDuration:0.5,JumpHeight:2}")));
+
+		busher.SetActive(true);
+		jumper.SetActive(true);
+		Frames(10);
+		Assert.False(jumper.ColliderHit.enabled);
+		Assert.True(jumper.Tweenable.localPosition.x > 0);
+		Frames(50);
+		Assert.True(jumper.ColliderHit.enabled);
+		Assert.Contains("PlaySound3DAtTransformAndForget:" + Sfx.JumpLand.Str(), DarkTonic.MasterAudio.MasterAudio.Log);
+		Assert.Empty(Played);
+		Assert.False(busher.ColliderHit.enabled);
+
+		player.transform.position = new Vector2(2, 0);
+		Frames(5);
+		Assert.True(busher.ColliderHit.enabled);
+		Assert.Equal(new[] { "StepB" }, Played);
+	}
+
+	[Fact]
+	public void ChargerAndHomingBulletAimAtTheirTarget()
+	{
+		Prepare();
+		NewPlayer(new Vector2(10, 10));
+		// charger: waits its pause, then dashes at the player
+		Enemy charger = NewEnemy("ChargerS1T1", typeof(Movable), typeof(AICharge));
+		Build(charger, Step(5f, Act(charger.GetComponent<AICharge>(), "{pauseDuration:{value:0.5},handleOutOfSight:false}")));
+		charger.SetActive(true);
+		Frames(20);
+		Assert.False(charger.Movable.Activated);
+		Frames(20);
+		Assert.True(charger.Movable.Activated);
+		Assert.Equal(new Vector2(1, 1).normalized, charger.Movable.Direction);
+
+		// homing bullet: launched upward, turns towards its target
+		GameObject go = new GameObject("BulletPlayer");
+		go.SetActive(false);
+		Set(Child(go, "Homing").AddComponent<Homing>(), "power", 0.2f);
+		Bullet bullet = Inspector(go.AddComponent<Bullet>());
+		go.SetActive(true);
+		bullet.Launch(new BulletData { Speed = 1, Range = 20 }, 1, 90, Vector2.zero, homingTarget: charger, searchHoming: false);
+		bullet.transform.position = new Vector2(5, 0);
+		Frames(20);
+		Assert.Equal(180f, bullet.transform.eulerAngles.z, 0);
 	}
 
 }
