@@ -77,7 +77,9 @@ public class EnemyTests : GameTest
 		sprite.AddComponent<SpriteRenderer>();
 		sprite.AddComponent<Bounce>();
 		Child(go, "Shadow").AddComponent<SpriteRenderer>();
-		return Inspector(go.AddComponent<MiniParticle>());
+		MiniParticle m = Inspector(go.AddComponent<MiniParticle>());
+		Set(m, "duration", -1f); // lies until picked up
+		return m;
 	}
 
 	// A player where the enemies look for it (position and velocity only).
@@ -98,8 +100,27 @@ public class EnemyTests : GameTest
 		return p;
 	}
 
+	// What Player.SetActive reaches, on the same player.
+	static Player NewPlayerFull()
+	{
+		Player p = NewPlayer(new Vector2(10, 0));
+		PlayerView view = p.gameObject.AddComponent<PlayerView>();
+		Set(view, "player", p);
+		Set(p, "view", view);
+		Set(p, "weapon", p.gameObject.AddComponent<PlayerWeapon>());
+		Set(p, "control", p.gameObject.AddComponent<PlayerControl>());
+		Set(p, "Animator", p.gameObject.AddComponent<Animator>());
+		Set(p, "SurfaceHandler", p.gameObject.AddComponent<SurfaceHandler>());
+		Set(p, "ColliderHit", p.gameObject.AddComponent<CircleCollider2D>());
+		Set(p, "Rotable", p.gameObject.AddComponent<Rotable>());
+		Set(p, "Rigid", p.Movable.Rigid);
+		Set(p.Movable, "Trails", new TrailRenderer[0]);
+		return p;
+	}
+
 	// An enemy as the scene holds it, inactive until Build(): a sprite, a destroyable, one emitter under "Weapons".
-	static Enemy NewEnemy(string name, params Type[] ais)
+	static Enemy NewEnemy(string name, params Type[] ais) => NewEnemy<Enemy>(name, ais);
+	static T NewEnemy<T>(string name, params Type[] ais) where T : Enemy
 	{
 		GameObject go = new GameObject(name) { tag = "Enemy" };
 		go.SetActive(false);
@@ -110,7 +131,7 @@ public class EnemyTests : GameTest
 		Destroyable d = Inspector(go.AddComponent<Destroyable>());
 		Set(d, "hpMax", 2);
 		Set(d, "getHitBy", new[] { "PlayerEmission" });
-		Enemy e = Inspector(go.AddComponent<Enemy>());
+		T e = Inspector(go.AddComponent<T>());
 		Set(e, "OnActivated", new List<string> { "EnemyHum" });
 		if (!ais.Contains(typeof(AIRotable))) go.AddComponent<Rotable>();
 		foreach (Type t in ais) Inspector(go.AddComponent(t));
@@ -134,6 +155,7 @@ public class EnemyTests : GameTest
 	{
 		GameManager.State = GameState.Game;
 		GameSettings.Difficulty = 1;
+		WorldState.State = new(WorldState.Default);
 		EmissionPools.BulletPools.Clear();
 		DarkTonic.MasterAudio.MasterAudio.Log.Clear();
 		DarkTonic.MasterAudio.MasterAudio.RegisterGroups(new[] { "EnemyHum", "StepA", "StepB", Sfx.JumpLand.Str() });
@@ -150,6 +172,15 @@ public class EnemyTests : GameTest
 		foreach (string name in new[] { "crystalEnergy", "crystapHp", "crystalSuper", "crystalXp" }) Set(f, name, drop);
 		foreach (string name in new[] { "debrisBlock", "debrisBlockDungeon", "debrisShipBoss", "debrisShip", "debrisCrystalEmpty", "debrisCrystalLock", "debrisJar" }) Set(f, name, debris);
 		fx.SetActive(true);
+		GameObject post = new GameObject("PostProcess");
+		post.SetActive(false);
+		post.AddComponent<UnityEngine.Rendering.Volume>().profile.components.Add(ScriptableObject.CreateInstance<UnityEngine.Rendering.Universal.Bloom>());
+		post.AddComponent<PostProcessManager>();
+		post.SetActive(true);
+		GameObject gm = new GameObject("GameManager");
+		gm.SetActive(false);
+		Set(typeof(GameManager), "Instance", gm.AddComponent<GameManager>());
+		Set(GameManager.Instance, "saveEncounters", true);
 		GameObject cam = new GameObject("CameraManager");
 		cam.SetActive(false);
 		Child(Child(cam, "Tweenable"), "Camera").AddComponent<Camera>();
@@ -286,6 +317,50 @@ public class EnemyTests : GameTest
 		bullet.transform.position = new Vector2(5, 0);
 		Frames(20);
 		Assert.Equal(180f, bullet.transform.eulerAngles.z, 0);
+	}
+
+
+	[Fact]
+	public void BossGoesThroughItsPhasesAsPartsBreakAndIsDefeated()
+	{
+		Prepare();
+		NewPlayerFull();
+		Boss boss = NewEnemy<Boss>("Boss1S3T1");
+		GameObject parts = Child(boss.gameObject, "Parts");
+		BossPhaseData[] phases = new[] { "StepA", "StepB" }.Select(sound =>
+		{
+			BossPart part = Inspector(Child(parts, "Part" + sound).AddComponent<BossPart>());
+			part.gameObject.AddComponent<SpriteRenderer>();
+			Set(part, "states", new[] { new BossPartData(), new BossPartData() });
+			GameObject phase = Child(boss.gameObject, "Phase" + sound);
+			AIScriptable ai = Inspector(phase.AddComponent<AIScriptable>());
+			AIPatternManager pm = phase.AddComponent<AIPatternManager>();
+			Set(pm, "pattern", new List<PatternStep> { Step(5f, Act(ai, "{sound:'" + sound + "'}")) });
+			Set(pm, "offset", new FloatGrid4());
+			Set(pm, "initialStep", Step(0));
+			return new BossPhaseData { PartToDestroy = new[] { part }, Pattern = pm };
+		}).ToArray();
+		Set(boss, "phases", phases);
+		Build(boss);
+		GameObject bullet = new GameObject("Bullet") { tag = "PlayerEmission" };
+
+		boss.SetActive(true);
+		Frames(2);
+		Assert.Equal(new[] { "StepA" }, Played);
+		boss.Destroyable.CheckCollision(bullet, 0.6f * boss.Destroyable.HpMax / boss.Destroyable.DefenseMod, Vector2.zero);
+		Assert.Equal(1, boss.CurrPhase);
+		Assert.True(phases[0].PartToDestroy[0].IsFullyDestroyed);
+		Assert.True(boss.Destroyable.Invincible);
+		Frames(2);
+		Assert.Equal(new[] { "StepA", "StepB" }, Played);
+		Frames(100);
+		Assert.False(boss.Destroyable.Invincible);
+
+		boss.Destroyable.CheckCollision(bullet, boss.Destroyable.HpMax / boss.Destroyable.DefenseMod, Vector2.zero);
+		Frames(150, 0.1f);
+		Assert.False(boss.gameObject.activeSelf);
+		Assert.True(WorldState.Get(Achievements.BeatBoss1.Str()));
+		Assert.True(WorldState.Get(boss.name));
 	}
 
 }
