@@ -158,7 +158,7 @@ public class EnemyTests : GameTest
 		WorldState.State = new(WorldState.Default);
 		EmissionPools.BulletPools.Clear();
 		DarkTonic.MasterAudio.MasterAudio.Log.Clear();
-		DarkTonic.MasterAudio.MasterAudio.RegisterGroups(new[] { "EnemyHum", "StepA", "StepB", Sfx.JumpLand.Str() });
+		DarkTonic.MasterAudio.MasterAudio.RegisterGroups(new[] { "EnemyHum", "StepA", "StepB", Sfx.JumpLand.Str(), Sfx.ArenaComplete.Str(), Sfx.ArenaPerfect.Str() });
 		Sounds.PlayedThisFrame.Clear();
 		Transform holder = new GameObject("EmissionPools").transform;
 		// the Fx object of the global scene, its pools drawing blank drops and debris
@@ -177,6 +177,7 @@ public class EnemyTests : GameTest
 		post.AddComponent<UnityEngine.Rendering.Volume>().profile.components.Add(ScriptableObject.CreateInstance<UnityEngine.Rendering.Universal.Bloom>());
 		post.AddComponent<PostProcessManager>();
 		post.SetActive(true);
+		new GameObject(Music.PlaylistControler).AddComponent<DarkTonic.MasterAudio.PlaylistController>();
 		GameObject gm = new GameObject("GameManager");
 		gm.SetActive(false);
 		Set(typeof(GameManager), "Instance", gm.AddComponent<GameManager>());
@@ -361,6 +362,50 @@ public class EnemyTests : GameTest
 		Assert.False(boss.gameObject.activeSelf);
 		Assert.True(WorldState.Get(Achievements.BeatBoss1.Str()));
 		Assert.True(WorldState.Get(boss.name));
+	}
+
+
+	[Fact]
+	public void ArenaStageWonIsRecordedThenShownAtItsEntrance()
+	{
+		Prepare();
+		Player player = NewPlayerFull();
+		player.tag = "Player";
+		GameObject arena = new GameObject("Arena");
+		arena.SetActive(false);
+		ArenaEntrance[] entrances = Enumerable.Range(0, 10).Select(i =>
+		{
+			ArenaEntrance entrance = Inspector(Child(arena, "Entrance" + i).AddComponent<ArenaEntrance>());
+			Set(entrance, "medalFill", Child(entrance.gameObject, "MedalFill").AddComponent<SpriteRenderer>());
+			Set(entrance, "perfectMedal", entrance.gameObject.AddComponent<ParticleSystem>());
+			return entrance;
+		}).ToArray();
+		GameObject encounters = Child(arena, "Encounters");
+		EncounterClose stage = Child(encounters, "1 - ArenaEncounterClose0").AddComponent<EncounterClose>();
+		stage.gameObject.AddComponent<BoxCollider2D>();
+		Enemy enemy = NewEnemy("EnemyS1T1");
+		enemy.IsInArena = true;
+		enemy.transform.SetParent(stage.transform);
+		ArenaManager manager = Inspector(arena.AddComponent<ArenaManager>());
+		Set(manager, "entrances", entrances);
+		Set(manager, "Encounters", encounters);
+		arena.SetActive(true);
+		Build(enemy);
+		Assert.True(entrances[0].MedalCurrentlyEmpty);
+
+		Engine.SendMessage(stage.gameObject, "OnTriggerEnter2D", player.ColliderHit);
+		Frames(60);
+		Assert.True(enemy.Active);
+		enemy.Destroyable.CheckCollision(new GameObject("Bullet") { tag = "PlayerEmission" }, 10, Vector2.zero);
+		Assert.True(WorldState.ArenaIsDone(0));
+		Assert.True(WorldState.ArenaIsDoneClean(0));
+
+		manager.CheckProgress();
+		Frames(240);
+		Assert.Equal(0, SGTime.GameFreezeScale); // while the camera shows the entrance
+		Assert.Contains("PlaySound:" + Sfx.ArenaComplete.Str(), DarkTonic.MasterAudio.MasterAudio.Log);
+		Assert.Contains("PlaySound:" + Sfx.ArenaPerfect.Str(), DarkTonic.MasterAudio.MasterAudio.Log);
+		Assert.False(entrances[0].MedalCurrentlyEmpty);
 	}
 
 }

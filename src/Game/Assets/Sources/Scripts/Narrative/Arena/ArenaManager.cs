@@ -128,7 +128,7 @@ public class ArenaManager : MiniBehaviour
                 var sharedDuration = (firstTimeCompletion ? 2.5f : 0) + (firstTimePerfect ? 2.5f : 0);
                 CameraManager.Instance.Traveling(entrances[i].transform.position, FxData.Traveling.Unlock, null, sharedDuration);
 
-                Sequence sequence = DOTween.Sequence();
+                Sequence sequence = DOTween.Sequence().SetUpdate(true);
                 sequence.AppendInterval(2);
 
                 if (firstTimeCompletion)
