@@ -108,7 +108,7 @@ public class Map : MonoBehaviour, IScreen
 
     private void Update()
     {
-        if (!IsOpen || IsLockingInput)
+        if (!IsOpen || IsLockingInput || PlayerInputs.Controls == null)
             return;
 
         var move = PlayerInputs.MenuNavigate;
