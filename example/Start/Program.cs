@@ -17,7 +17,6 @@ public static class Program
 		}
 		Directory.CreateDirectory(data);
 		Application.persistentDataPath = data;
-		Engine.Reset();
 
 		Scenes.Start();
 		Engine.Run(frames);

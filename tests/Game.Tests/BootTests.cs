@@ -19,9 +19,10 @@ public class BootTests : GameTest
 		Assert.Same(UIManager.StarterScreen, UIManager.CurrentScreen);
 		Assert.True(UIManager.StarterScreen.IsOpen);
 		Assert.False(UIManager.TitleMenu.IsOpen);
-		Assert.Equal(GameState.Loading, GameManager.State);
 
-		// The player reads the texts, confirms, then picks a controller type in the pop-up
+		// The player reads the texts (the OK button only comes after them), confirms, then picks a controller type in the pop-up
+		EventSystem.current.Submit();
+		Assert.True(UIManager.StarterScreen.IsOpen);
 		Frames(12, 1f);
 		EventSystem.current.Submit();
 		Assert.True(UIManager.PopUpController.IsOpen);
@@ -33,7 +34,8 @@ public class BootTests : GameTest
 		Assert.True(UIManager.TitleMenu.IsOpen);
 		Assert.Equal(GameState.Title, GameManager.State);
 		Assert.True(UserSettingsData.StarterScreenSeen);
-		Assert.Equal("Xbox", UserSettingsData.ControllerType);
+		Assert.Equal("XboxOne", UserSettingsData.ControllerType);
+		Assert.Equal(GamepadType.XboxOne, DeviceManager.GamepadType);
 
 		// The next launch goes straight to the title
 		Engine.Reset();
