@@ -64,9 +64,8 @@ public class EnemyTests : GameTest
 
 	static PatternStep Step(float duration, params AIPatternAction[] actions)
 	{
-		PatternStep s = new PatternStep();
+		PatternStep s = (PatternStep)Fill(new PatternStep(), typeof(PatternStep), 0);
 		Set(s, "stepDuration", new FloatGrid4 { value = duration });
-		Set(s, "stepDurationRand", new FloatGrid4());
 		Set(s, "actions", actions.ToList());
 		return s;
 	}
@@ -79,10 +78,8 @@ public class EnemyTests : GameTest
 	}
 	static AIPatternManager Pattern(GameObject go, params PatternStep[] steps)
 	{
-		AIPatternManager pm = go.AddComponent<AIPatternManager>();
+		AIPatternManager pm = Add<AIPatternManager>(go);
 		Set(pm, "pattern", steps.ToList());
-		Set(pm, "offset", new FloatGrid4());
-		Set(pm, "initialStep", Step(0));
 		return pm;
 	}
 
@@ -258,17 +255,34 @@ public class EnemyTests : GameTest
 		// busher: hidden, its pattern held until the player comes near
 		Enemy busher = NewEnemy("BusherS1T1", typeof(AIBusher), typeof(AIScriptable));
 		Build(busher, Step(0.5f, Act(busher.gameObject, typeof(AIBusher), "{distanceAppear:3}")), Step(0.5f, Act(busher.gameObject, typeof(AIScriptable), "{sound:'StepB'}")));
+		// sneak: hidden, appears somewhere free in its spawn area
+		GameObject location = Go("Location");
+		foreach (string name in new[] { "Elements", "Decoration", "Encounters" }) Go(name, location);
+		foreach (string name in new[] { "Open", "Close", "Hidden" }) Go(name, location.transform.Find("Encounters").gameObject);
+		Go("Water", location).AddComponent<UnityEngine.Tilemaps.Tilemap>();
+		location.AddComponent<ActivationManager>();
+		location.AddComponent<Location>();
+		Enemy sneak = NewEnemy("SneakS1T1", typeof(AISneak));
+		RectTransform area = Go("SpawnArea", sneak.gameObject).AddComponent<RectTransform>();
+		area.position = new Vector2(20, 20);
+		area.sizeDelta = new Vector2(4, 4);
+		sneak.transform.SetParent(location.transform);
+		location.SetActive(true);
+		LocationManager.AllLocationsLoaded.Clear();
+		Build(sneak, Step(5f, Act(sneak.gameObject, typeof(AISneak), "{sneakAction:'Appear'}")));
 		// jumper: can't be hit while in the air, lands with a sound
 		Enemy jumper = NewEnemy("JumperS1T1", typeof(Movable), typeof(AIJumper));
 		Build(jumper, Step(5f, Act(jumper.gameObject, typeof(AIJumper), "{JumpDuration:0.5,JumpHeight:2}")));
 
-		busher.SetActive(true);
-		jumper.SetActive(true);
+		foreach (Enemy e in new[] { busher, jumper, sneak }) e.SetActive(true);
 		Frames(10);
+		Assert.InRange(sneak.transform.position.x, 17, 23);
+		Assert.False(sneak.ColliderHit.enabled);
 		Assert.False(jumper.ColliderHit.enabled);
 		Assert.True(jumper.Tweenable.localPosition.x > 0);
 		Frames(50);
 		Assert.True(jumper.ColliderHit.enabled);
+		Assert.True(sneak.ColliderHit.enabled);
 		Assert.Contains("PlaySound3DAtTransformAndForget:" + Sfx.JumpLand.Str(), MasterAudio.Log);
 		Assert.Empty(Played);
 		Assert.False(busher.ColliderHit.enabled);
