@@ -336,8 +336,10 @@ public class EnemyTests : GameTest
 			return new BossPhaseData { PartToDestroy = new[] { part }, Pattern = Pattern(phase, Step(5f, Act(phase, typeof(AIScriptable), "{sound:'" + sound + "'}"))) };
 		}).ToArray();
 		Set(boss, "phases", phases);
+		boss.gameObject.AddComponent<BossCameraManager>();
 		Build(boss).SetActive(true);
 		Frames(2);
+		Assert.Equal(boss.transform, CameraManager.Instance.StickyPoint);
 		Assert.Equal(new[] { "StepA" }, Played);
 
 		boss.Destroyable.CheckCollision(PlayerBullet, 0.6f * boss.Destroyable.HpMax / boss.Destroyable.DefenseMod, Vector2.zero);
@@ -352,6 +354,7 @@ public class EnemyTests : GameTest
 		boss.Destroyable.CheckCollision(PlayerBullet, boss.Destroyable.HpMax / boss.Destroyable.DefenseMod, Vector2.zero);
 		Frames(150, 0.1f);
 		Assert.False(boss.gameObject.activeSelf);
+		Assert.Null(CameraManager.Instance.StickyPoint);
 		Assert.True(WorldState.Get(Achievements.BeatBoss1.Str()));
 		Assert.True(WorldState.Get(boss.name)); // stays beaten
 	}
