@@ -159,8 +159,8 @@ public class EnemyTests : GameTest
 		Fx f = fx.AddComponent<Fx>();
 		Drop drop = Add<Drop>(Debris().gameObject);
 		MiniParticle debris = Debris();
-		foreach (string name in new[] { "crystalEnergy", "crystapHp", "crystalSuper", "crystalXp" }) Set(f, name, drop);
-		foreach (string name in new[] { "debrisBlock", "debrisBlockDungeon", "debrisShipBoss", "debrisShip", "debrisCrystalEmpty", "debrisCrystalLock", "debrisJar" }) Set(f, name, debris);
+		foreach (FieldInfo field in typeof(Fx).GetFields(All & ~BindingFlags.Static).Where(i => i.IsDefined(typeof(SerializeField))))
+			field.SetValue(f, field.FieldType == typeof(Drop) ? drop : debris);
 		GameObject post = Go("PostProcess");
 		post.AddComponent<UnityEngine.Rendering.Volume>().profile.components.Add(ScriptableObject.CreateInstance<UnityEngine.Rendering.Universal.Bloom>());
 		post.AddComponent<PostProcessManager>();
