@@ -159,7 +159,7 @@ public static class SaveManager
         PlayerState.Skills = ES3.Load<Dictionary<Skill, bool>>(Id.Skills, CurrentFile, PlayerState.SkillsDefault);
         PlayerState.StatsLevel = ES3.Load<Dictionary<Stats, int>>(Id.StatsLevel, CurrentFile, PlayerState.StatsLevelDefault);
         PlayerState.StatsPoints = ES3.Load<int>(Id.StatsPoints, CurrentFile, 0);
-        PlayerState.UniqueKeys = ES3.Load<Dictionary<KeyUse, bool>>(Id.UniqueKeys, CurrentFile, PlayerState.UniqueKeys);
+        PlayerState.UniqueKeys = ES3.Load<Dictionary<KeyUse, bool>>(Id.UniqueKeys, CurrentFile, PlayerState.UniqueKeysDefault);
         PlayerState.XpTotal = ES3.Load<int>(Id.XpTotal, CurrentFile, 0);
         WorldState.State = ES3.Load<Dictionary<string, bool>>(Id.WorldState, CurrentFile, WorldState.Default);
 

@@ -1,0 +1,126 @@
+using System.IO;
+using System.Reflection;
+using TMPro;
+using UnityEngine;
+using Xunit;
+
+public class SaveTests : GameTest
+{
+	// The GameManager of the first scene, with the build settings of its GameBuilder asset.
+	static void Game(float version = 1.1f)
+	{
+		var go = new GameObject("GameManager");
+		go.SetActive(false);
+		var gm = go.AddComponent<GameManager>();
+		var builder = ScriptableObject.CreateInstance<GameBuilder>();
+		Set(builder, "buildSettings", new BuildSettings { Version = version, OldestCompatibleVersion = 0.5f });
+		Set(gm, "gameBuilder", builder);
+		go.SetActive(true);
+	}
+
+	static void Set(object target, string field, object value) =>
+		target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).SetValue(target, value);
+
+	// A title screen save slot, as SaveManager.CheckSaveState sees it (its "restored" label).
+	static SaveSlot Slot(string name)
+	{
+		var go = new GameObject(name);
+		go.SetActive(false);
+		var slot = go.AddComponent<SaveSlot>();
+		var restored = new GameObject("Restored").AddComponent<TextMeshProUGUI>();
+		restored.alpha = 0;
+		Set(slot, "restored", restored);
+		return slot;
+	}
+
+	string FilePath(int slot) => Path.Combine(DataFolder, SaveManager.GetFileName(slot));
+
+	[Fact]
+	public void SavedSlotLoadsBackPlayerWorldAndSettings()
+	{
+		Game();
+		SaveManager.CurrentSlot = 1;
+		SaveManager.LoadSlot();
+		PlayerState.SetCrystalized(false);
+		GameSettings.SetDifficulty(2);
+		PlayerState.SetXpTotal(120);
+		PlayerState.SetCurrentLocation("Overworld");
+		PlayerState.SetModule(Modules.IdolSlow, true);
+		PlayerState.SetUniqueKey(KeyUse.Boss, true);
+		WorldState.Set("OverworldStrongDoor3", true);
+		// kept in the cache until stored
+		Assert.DoesNotContain("XpTotal", File.ReadAllText(FilePath(1)));
+		SaveManager.StoreSaveFile(true);
+
+		PlayerState.XpTotal = 0;
+		PlayerState.CurrLocation = "Cave";
+		PlayerState.Modules[Modules.IdolSlow] = false;
+		PlayerState.UniqueKeys[KeyUse.Boss] = false;
+		GameSettings.Difficulty = 1;
+		WorldState.State = new(WorldState.Default);
+		SaveManager.LoadSlot();
+
+		Assert.False(PlayerState.Crystalized);
+		Assert.Equal(120, PlayerState.XpTotal);
+		Assert.Equal("Overworld", PlayerState.CurrLocation);
+		Assert.True(PlayerState.Modules[Modules.IdolSlow]);
+		Assert.True(PlayerState.UniqueKeys[KeyUse.Boss]);
+		Assert.Equal(2, GameSettings.Difficulty);
+		Assert.True(WorldState.Get("OverworldStrongDoor3"));
+		// loading updates old saves: the door opened means the second dungeon was reached
+		Assert.True(WorldState.Get("Dungeon2Reached"));
+		// loading also makes the backup
+		Assert.True(File.Exists(FilePath(1) + ".bac"));
+
+		// a new game in another slot starts from defaults, nothing carried over
+		SaveManager.CurrentSlot = 2;
+		SaveManager.LoadSlot();
+		Assert.Equal(0, PlayerState.XpTotal);
+		Assert.False(PlayerState.UniqueKeys[KeyUse.Boss]);
+		Assert.False(WorldState.Get("OverworldStrongDoor3"));
+	}
+
+	[Fact]
+	public void NothingIsSavedWhileCrystalizedOrWithSavingOff()
+	{
+		Game();
+		SaveManager.CurrentSlot = 0;
+		SaveManager.LoadSlot();
+		PlayerState.Crystalized = true;
+		PlayerState.SetXpTotal(5);
+		SaveManager.StoreSaveFile(true);
+		Assert.DoesNotContain("XpTotal", File.ReadAllText(FilePath(0)));
+
+		PlayerState.Crystalized = false;
+		GameManager.Instance.saveGame = false;
+		PlayerState.SetXpTotal(5);
+		SaveManager.StoreSaveFile(true);
+		Assert.DoesNotContain("XpTotal", File.ReadAllText(FilePath(0)));
+	}
+
+	[Fact]
+	public void TitleRestoresBackupOfUnreadableSlotAndDeletesIncompatibleOne()
+	{
+		Game();
+		var slots = new[] { Slot("SaveSlot0"), Slot("SaveSlot1"), Slot("SaveSlot2") };
+		// slot 0 unreadable, with a backup; slot 1 from a too old version; slot 2 unreadable, no backup
+		ES3.Save(SaveManager.Id.XpTotal, 7, SaveManager.GetFileName(0));
+		ES3.CreateBackup(SaveManager.GetFileName(0));
+		File.WriteAllText(FilePath(0), "{ broken");
+		ES3.Save(SaveManager.Id.Version, 0.4f, SaveManager.GetFileName(1));
+		ES3.CreateBackup(SaveManager.GetFileName(1));
+		File.WriteAllText(FilePath(2), "{ broken");
+
+		SaveManager.CheckSaveState(slots);
+
+		Assert.Equal(7, ES3.Load(SaveManager.Id.XpTotal, SaveManager.GetFileName(0), 0));
+		Assert.Equal(1, GetRestored(slots[0]));
+		Assert.False(File.Exists(FilePath(1)));
+		Assert.False(File.Exists(FilePath(1) + ".bac"));
+		Assert.False(File.Exists(FilePath(2)));
+		Assert.Equal(0, GetRestored(slots[2]));
+	}
+
+	static float GetRestored(SaveSlot slot) =>
+		((TMP_Text)typeof(SaveSlot).GetField("restored", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(slot)).alpha;
+}
