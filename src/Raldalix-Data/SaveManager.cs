@@ -226,6 +226,7 @@ public static class SaveManager
             lastSaveTime = Time.time;
             ES3.StoreCachedFile(CurrentFile, cacheSettings);
         }
+        else return;
         mustStoreFile = false;
     }
 }

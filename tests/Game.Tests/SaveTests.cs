@@ -15,6 +15,7 @@ public class SaveTests : GameTest
 		var builder = ScriptableObject.CreateInstance<GameBuilder>();
 		Set(builder, "buildSettings", new BuildSettings { Version = version, OldestCompatibleVersion = 0.5f });
 		Set(gm, "gameBuilder", builder);
+		gm.enabled = false; // awake, without starting the boot
 		go.SetActive(true);
 	}
 
@@ -78,6 +79,27 @@ public class SaveTests : GameTest
 		Assert.Equal(0, PlayerState.XpTotal);
 		Assert.False(PlayerState.UniqueKeys[KeyUse.Boss]);
 		Assert.False(WorldState.Get("OverworldStrongDoor3"));
+	}
+
+	[Fact]
+	public void ChangeMadeSoonAfterAStoreIsStoredWhenTheDelayIsOver()
+	{
+		Game();
+		SaveManager.CurrentSlot = 0;
+		SaveManager.LoadSlot();
+		PlayerState.Crystalized = false;
+		PlayerState.SetXpTotal(10);
+		SaveManager.StoreSaveFile(true);
+		Assert.Equal(10, ES3.Load(SaveManager.Id.XpTotal, SaveManager.GetFileName(0), 0));
+
+		// what GameManager does each frame in game: store at most every 5 s
+		PlayerState.SetXpTotal(5);
+		Frames(60);
+		SaveManager.StoreSaveFile(false);
+		Assert.Equal(10, ES3.Load(SaveManager.Id.XpTotal, SaveManager.GetFileName(0), 0));
+		Frames(300);
+		SaveManager.StoreSaveFile(false);
+		Assert.Equal(15, ES3.Load(SaveManager.Id.XpTotal, SaveManager.GetFileName(0), 0));
 	}
 
 	[Fact]
