@@ -1,3 +1,4 @@
+using SY;
 using System.IO;
 using System.Reflection;
 using TMPro;
@@ -48,6 +49,10 @@ public class SaveTests : GameTest
 		PlayerState.SetCurrentLocation("Overworld");
 		PlayerState.SetModule(Modules.IdolSlow, true);
 		PlayerState.SetUniqueKey(KeyUse.Boss, true);
+		PlayerState.SetMap(MapRegion.Beach, MapRegionState.Scanned);
+		PlayerState.SetCurrency(Currency.Scarab, 3);
+		PlayerState.SetStatsLevel(Stats.BoostSpeed, 2);
+		PlayerState.SetGameStats(GameStatsId.Playtime, 42);
 		WorldState.Set("OverworldStrongDoor3", true);
 		// kept in the cache until stored
 		Assert.DoesNotContain("XpTotal", File.ReadAllText(FilePath(1)));
@@ -59,6 +64,10 @@ public class SaveTests : GameTest
 		PlayerState.UniqueKeys[KeyUse.Boss] = false;
 		GameSettings.Difficulty = 1;
 		WorldState.State = new(WorldState.Default);
+		PlayerState.Map = PlayerState.MapDefault;
+		PlayerState.Currency = PlayerState.CurrencyDefault;
+		PlayerState.StatsLevel = PlayerState.StatsLevelDefault;
+		PlayerState.GameStats = PlayerState.GameStatsDefault;
 		SaveManager.LoadSlot();
 
 		Assert.False(PlayerState.Crystalized);
@@ -67,6 +76,10 @@ public class SaveTests : GameTest
 		Assert.True(PlayerState.Modules[Modules.IdolSlow]);
 		Assert.True(PlayerState.UniqueKeys[KeyUse.Boss]);
 		Assert.Equal(2, GameSettings.Difficulty);
+		Assert.Equal(MapRegionState.Scanned, PlayerState.Map[MapRegion.Beach]);
+		Assert.Equal(3, PlayerState.Currency[Currency.Scarab]);
+		Assert.Equal(2, PlayerState.StatsLevel[Stats.BoostSpeed]);
+		Assert.Equal(42, PlayerState.GameStats[GameStatsId.Playtime]);
 		Assert.True(WorldState.Get("OverworldStrongDoor3"));
 		// loading updates old saves: the door opened means the second dungeon was reached
 		Assert.True(WorldState.Get("Dungeon2Reached"));
@@ -100,6 +113,18 @@ public class SaveTests : GameTest
 		Frames(300);
 		SaveManager.StoreSaveFile(false);
 		Assert.Equal(15, ES3.Load(SaveManager.Id.XpTotal, SaveManager.GetFileName(0), 0));
+	}
+
+	[Theory]
+	[InlineData(1.0f, 0)] // saves older than 1.021 had no lowest difficulty: the current one is taken
+	[InlineData(1.1f, 3)]
+	public void LowestDifficultyOfOldSavesIsTheirDifficulty(float version, int lowest)
+	{
+		ES3.Save(SaveManager.Id.Version, version, SaveManager.GetFileName(0));
+		ES3.Save(SaveManager.Id.Difficulty, 0, SaveManager.GetFileName(0));
+		SaveManager.CurrentSlot = 0;
+		SaveManager.LoadSlot();
+		Assert.Equal(lowest, GameSettings.DifficultyLowestChosen);
 	}
 
 	[Fact]

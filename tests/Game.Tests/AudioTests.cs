@@ -1,0 +1,125 @@
+using System.Linq;
+using System.Reflection;
+using DarkTonic.MasterAudio;
+using UnityEngine;
+using Xunit;
+
+public class AudioTests : GameTest
+{
+	static void Set(object target, string field, object value) =>
+		target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).SetValue(target, value);
+
+	// The MasterAudio object and the music's playlist controller of the global objects, with the game's sound groups.
+	static PlaylistController Audio()
+	{
+		new GameObject("MasterAudio").AddComponent<MasterAudio>();
+		var playlist = new GameObject(Music.PlaylistControler).AddComponent<PlaylistController>();
+		MasterAudio.RegisterGroups(EnumHelper.ToArray<Sfx>().Select(s => s.ToString()));
+		MasterAudio.Log.Clear();
+		Sounds.PlayedThisFrame.Clear();
+		WorldState.State = new(WorldState.Default);
+		return playlist;
+	}
+
+	// A sound emitter of a level, playing its sound every 1 to 2 s.
+	static SoundPlayer Emitter(string sound)
+	{
+		var go = new GameObject("SoundPlayer");
+		go.SetActive(false);
+		var player = go.AddComponent<SoundPlayer>();
+		Set(player, "sound", sound);
+		Set(player, "playAtRandomInterval", true);
+		Set(player, "interval", new Couple(1, 2));
+		go.SetActive(true);
+		return player;
+	}
+
+	static int Count(string entry) => MasterAudio.Log.Count(e => e == entry);
+
+	[Fact]
+	public void GameSoundsAndMusicReachMasterAudioAtTheSettingsVolume()
+	{
+		var playlist = Audio();
+
+		// entering a biome starts its music after a short delay, then another clip replaces it
+		Music.PlayBiome(Biome.Forest);
+		Frames(20);
+		Assert.Equal(1, Count("StartPlaylist:" + Music.PlaylistId));
+		Assert.Equal("Forest", playlist.CurrentPlaylistClip);
+		Music.Play(Clips.TitleScreen);
+		Assert.Equal("TitleScreen", playlist.CurrentPlaylistSource.clip.name);
+		Assert.Equal(Clips.Forest, Music.Previous);
+		Music.Play(Clips.TitleScreen);
+		Assert.Equal(1, Count("TriggerPlaylistClip:TitleScreen"));
+		// a battle has its music, then the level's comes back
+		typeof(BiomeManager).GetField("currentBiome", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, Biome.Forest);
+		Music.PlayBattle(null);
+		Assert.Equal("Boss1", playlist.CurrentPlaylistClip);
+		Music.ResumeAfterBattle();
+		Assert.Equal("TitleScreen", playlist.CurrentPlaylistClip);
+
+		// a level's emitter plays its sound at its interval
+		var emitter = Emitter(Sfx.AmbientForest.ToString());
+		Frames(130);
+		Assert.True(Count("PlaySound3DAtTransformAndForget:AmbientForest") >= 1);
+		emitter.SetActive(false);
+		Assert.Contains("StopAllOfSound:AmbientForest", MasterAudio.Log);
+
+		// volumes of the options, also for the scene's own audio sources
+		var source = new GameObject("Waterfall").AddComponent<AudioSource>();
+		source.volume = 0.5f;
+		source.gameObject.AddComponent<AudioSourceVolumeUpdater>();
+		UserSettingsData.MusicVolume = 0.5f;
+		UserSettingsData.SoundsVolume = 0.8f;
+		MasterVolume.SetSettingVolume(0.5f);
+		Assert.Equal(0.25f, MasterAudio.PlaylistMasterVolume, 3);
+		Assert.Equal(0.4f, MasterAudio.MasterVolumeLevel, 3);
+		Assert.Equal(0.2f, source.volume, 3);
+		Music.SetSettingVolume(1);
+		Assert.Equal(0.5f, MasterAudio.PlaylistMasterVolume, 3);
+		Assert.Equal(1f, UserSettingsData.MusicVolume);
+	}
+
+	[Fact]
+	public void AmbientLoopsOfTheBiomePlayAndStop()
+	{
+		Audio();
+		AmbientSfx.Init();
+		AmbientSfx.Play(Biome.Snow);
+		Assert.True(MasterAudio.IsSoundGroupPlaying("AmbientSnowA") && MasterAudio.IsSoundGroupPlaying("AmbientSnowB"));
+		Assert.False(MasterAudio.IsSoundGroupPlaying("AmbientCave"));
+		AmbientSfx.Play(Biome.Snow);
+		Assert.Equal(1, Count("PlaySound:AmbientSnowA"));
+		AmbientSfx.StopAll();
+		Assert.False(MasterAudio.IsSoundGroupPlaying("AmbientSnowA"));
+
+		// the junkyard is silent once the final boss is beaten
+		WorldState.State["FinalBossBeaten"] = true;
+		AmbientSfx.Play(Biome.Junkyard);
+		Assert.False(MasterAudio.IsSoundGroupPlaying("AmbientJunkyard"));
+	}
+
+	[Fact]
+	public void A3DSoundPlaysOncePerFrame()
+	{
+		Audio();
+		var at = new GameObject("Source").transform;
+		Sounds.Play3D(Sfx.AmbientCave, at);
+		Sounds.Play3D(Sfx.AmbientCave, at);
+		Assert.Equal(1, Count("PlaySound3DAtTransformAndForget:AmbientCave"));
+	}
+
+	[Fact]
+	public void TownMusicFollowsTheNpcsFreed()
+	{
+		var playlist = Audio();
+		Music.Play(Clips.Overworld);
+		Music.Play(Clips.Town);
+		Assert.Equal("TownA", playlist.CurrentPlaylistClip);
+		foreach (NpcIds npc in WorldState.ListNpcToFree) WorldState.State[npc.Str()] = true;
+		for (int i = 1; i <= 8; i++) WorldState.State[WorldState.NpcTiny + i] = true;
+		Music.Play(Clips.Overworld);
+		Music.Play(Clips.Town);
+		Assert.Equal("TownD", playlist.CurrentPlaylistClip);
+	}
+}
