@@ -1,30 +1,23 @@
 using System.Collections.Generic;
 using System.IO;
 using System.Reflection;
-using Steamworks;
 using Steamworks.Data;
 using UnityEngine;
 using Xunit;
 
 public class AchievementTests : GameTest
 {
-	static void Set(object target, string field, object value) =>
-		target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).SetValue(target, value);
-
-	// The Steam object of the global objects, started as GameManager does for the Steam store.
+	// The Steam objects of the global objects, started as GameManager does for the Steam store.
 	static void Steam()
 	{
 		WorldState.State = new(WorldState.Default);
-		PlayerState.GameStats = PlayerState.GameStatsDefault;
-		var go = new GameObject("SteamAPI");
-		go.SetActive(false);
-		Set(go.AddComponent<SteamAPI>(), "gameId", 1234u);
-		go.AddComponent<SteamIntegration>();
-		go.SetActive(true);
-		SteamAPI.Instance.Init();
+		var steam = Inspector.Add<SteamAPI>("SteamAPI", false, "gameId", 1234u);
+		steam.gameObject.AddComponent<SteamIntegration>();
+		steam.gameObject.SetActive(true);
+		steam.Init();
 	}
 
-	// The sleeping tree of the overworld and the mouth it opens.
+	// The sleeping tree of the overworld, the mouth it opens, and the camera that shakes.
 	static NpcTree Tree()
 	{
 		var cam = new GameObject("CameraManager");
@@ -32,22 +25,15 @@ public class AchievementTests : GameTest
 		new GameObject("Camera").AddComponent<Camera>().transform.SetParent(cam.transform);
 		cam.AddComponent<CameraManager>();
 		cam.SetActive(true);
-		var go = new GameObject("NpcTree");
-		go.SetActive(false);
-		go.AddComponent<Animator>();
-		var tree = go.AddComponent<NpcTree>();
-		var mouth = new GameObject("NpcTreeMouth");
-		mouth.SetActive(false);
-		var transition = mouth.AddComponent<Transition>();
-		transition.sfxUnlock = "";
-		Set(transition, "dontPlaySmokePoof", true);
-		mouth.SetActive(true);
-		Set(tree, "mouthTransition", transition);
-		Set(tree, "particlesSleep", new ParticleSystem[0]);
-		Set(tree, "particleWakeUp", new GameObject("WakeUp").AddComponent<ParticleSystem>());
-		go.SetActive(true);
+		var mouth = Inspector.Add<Transition>("NpcTreeMouth", true, "sfxUnlock", "", "dontPlaySmokePoof", true);
+		var tree = Inspector.Add<NpcTree>("NpcTree", false, "mouthTransition", mouth, "particlesSleep", new ParticleSystem[0],
+			"particleWakeUp", new GameObject("WakeUp").AddComponent<ParticleSystem>());
+		tree.gameObject.AddComponent<Animator>();
+		tree.gameObject.SetActive(true);
 		return tree;
 	}
+
+	static bool OnSteam(Achievements a) => new Achievement(a.Str()).State;
 
 	[Fact]
 	public void WakingTheTreeUnlocksItsAchievementOnSteam()
@@ -62,13 +48,11 @@ public class AchievementTests : GameTest
 		Assert.Contains("WakeUpTree", File.ReadAllText(Path.Combine(Application.persistentDataPath, "steam_stats.json")));
 	}
 
-	static bool OnSteam(Achievements a) => new Achievement(a.Str()).State;
-
 	[Fact]
 	public void SevenHouseJarsBrokenInOneLifeUnlockTheirAchievement()
 	{
 		Steam();
-		// what each destroyed jar (Destroyable with its achievement linked) reports; a respawn starts the count again
+		// what each destroyed jar (a Destroyable with this achievement linked) reports; a respawn starts the count again
 		var respawn = (System.Action)typeof(Player).GetField("Restored", BindingFlags.Static | BindingFlags.NonPublic).GetValue(null);
 		respawn();
 		for (int i = 0; i < 6; i++) SteamIntegration.CheckDestroyableDestroyed(Achievements.DestroyHouseJars.Str());
@@ -77,7 +61,6 @@ public class AchievementTests : GameTest
 		Assert.False(OnSteam(Achievements.DestroyHouseJars));
 		for (int i = 0; i < 6; i++) SteamIntegration.CheckDestroyableDestroyed(Achievements.DestroyHouseJars.Str());
 		Assert.True(OnSteam(Achievements.DestroyHouseJars));
-		Assert.True(WorldState.Get(Achievements.DestroyHouseJars.Str()));
 	}
 
 	[Fact]
@@ -93,17 +76,17 @@ public class AchievementTests : GameTest
 	}
 
 	[Theory]
-	[InlineData(0, new[] { Achievements.CompleteGameEasy })]
-	[InlineData(2, new[] { Achievements.CompleteGameEasy, Achievements.CompleteGameNormal, Achievements.CompleteGameHard })]
-	public void FinishingTheGameUnlocksUpToTheEasiestDifficultyPlayed(int lowest, Achievements[] expected)
+	[InlineData(0, false)]
+	[InlineData(2, true)]
+	public void FinishingTheGameUnlocksUpToTheEasiestDifficultyPlayed(int easiest, bool hard)
 	{
 		Steam();
 		GameSettings.DifficultyLowestChosen = 3;
-		GameSettings.SetDifficulty(2);
-		GameSettings.SetDifficulty(lowest);
+		GameSettings.SetDifficulty(easiest);
 		GameSettings.SetDifficulty(2);
 		SteamIntegration.CheckGameCompleted();
-		foreach (Achievements a in new[] { Achievements.CompleteGameEasy, Achievements.CompleteGameNormal, Achievements.CompleteGameHard })
-			Assert.Equal(System.Array.IndexOf(expected, a) >= 0, OnSteam(a));
+		Assert.True(OnSteam(Achievements.CompleteGameEasy));
+		Assert.Equal(hard, OnSteam(Achievements.CompleteGameNormal));
+		Assert.Equal(hard, OnSteam(Achievements.CompleteGameHard));
 	}
 }

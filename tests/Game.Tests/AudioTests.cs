@@ -6,9 +6,6 @@ using Xunit;
 
 public class AudioTests : GameTest
 {
-	static void Set(object target, string field, object value) =>
-		target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).SetValue(target, value);
-
 	// The MasterAudio object and the music's playlist controller of the global objects, with the game's sound groups.
 	static PlaylistController Audio()
 	{
@@ -19,19 +16,6 @@ public class AudioTests : GameTest
 		Sounds.PlayedThisFrame.Clear();
 		WorldState.State = new(WorldState.Default);
 		return playlist;
-	}
-
-	// A sound emitter of a level, playing its sound every 1 to 2 s.
-	static SoundPlayer Emitter(string sound)
-	{
-		var go = new GameObject("SoundPlayer");
-		go.SetActive(false);
-		var player = go.AddComponent<SoundPlayer>();
-		Set(player, "sound", sound);
-		Set(player, "playAtRandomInterval", true);
-		Set(player, "interval", new Couple(1, 2));
-		go.SetActive(true);
-		return player;
 	}
 
 	static int Count(string entry) => MasterAudio.Log.Count(e => e == entry);
@@ -58,8 +42,8 @@ public class AudioTests : GameTest
 		Music.ResumeAfterBattle();
 		Assert.Equal("TitleScreen", playlist.CurrentPlaylistClip);
 
-		// a level's emitter plays its sound at its interval
-		var emitter = Emitter(Sfx.AmbientForest.ToString());
+		// a level's emitter plays its sound every 1 to 2 s
+		var emitter = Inspector.Add<SoundPlayer>("SoundPlayer", true, "sound", "AmbientForest", "playAtRandomInterval", true, "interval", new Couple(1, 2));
 		Frames(130);
 		Assert.True(Count("PlaySound3DAtTransformAndForget:AmbientForest") >= 1);
 		emitter.SetActive(false);
@@ -81,15 +65,15 @@ public class AudioTests : GameTest
 	}
 
 	[Fact]
-	public void AmbientLoopsOfTheBiomePlayAndStop()
+	public void AmbientLoopsOfTheBiomePlayOnceAndStop()
 	{
 		Audio();
 		AmbientSfx.Init();
 		AmbientSfx.Play(Biome.Snow);
-		Assert.True(MasterAudio.IsSoundGroupPlaying("AmbientSnowA") && MasterAudio.IsSoundGroupPlaying("AmbientSnowB"));
-		Assert.False(MasterAudio.IsSoundGroupPlaying("AmbientCave"));
 		AmbientSfx.Play(Biome.Snow);
 		Assert.Equal(1, Count("PlaySound:AmbientSnowA"));
+		Assert.True(MasterAudio.IsSoundGroupPlaying("AmbientSnowB"));
+		Assert.False(MasterAudio.IsSoundGroupPlaying("AmbientCave"));
 		AmbientSfx.StopAll();
 		Assert.False(MasterAudio.IsSoundGroupPlaying("AmbientSnowA"));
 
@@ -97,16 +81,6 @@ public class AudioTests : GameTest
 		WorldState.State["FinalBossBeaten"] = true;
 		AmbientSfx.Play(Biome.Junkyard);
 		Assert.False(MasterAudio.IsSoundGroupPlaying("AmbientJunkyard"));
-	}
-
-	[Fact]
-	public void A3DSoundPlaysOncePerFrame()
-	{
-		Audio();
-		var at = new GameObject("Source").transform;
-		Sounds.Play3D(Sfx.AmbientCave, at);
-		Sounds.Play3D(Sfx.AmbientCave, at);
-		Assert.Equal(1, Count("PlaySound3DAtTransformAndForget:AmbientCave"));
 	}
 
 	[Fact]

@@ -1,4 +1,3 @@
-using System.Reflection;
 using I2.Loc;
 using TMPro;
 using UnityEngine;
@@ -6,21 +5,15 @@ using Xunit;
 
 public class LocTests : GameTest
 {
-	static void Set(object target, string field, object value) =>
-		target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).SetValue(target, value);
-
 	// A scrolling selection of the options screen, with its label.
 	static ScrollingSelection Selection(bool localized, params string[] options)
 	{
-		var go = new GameObject("Selection");
-		go.SetActive(false);
-		var selection = go.AddComponent<ScrollingSelection>();
-		Set(selection, "label", go.AddComponent<TextMeshProUGUI>());
-		selection.SetOptions(localized, options);
-		return selection;
+		var s = Inspector.Add<ScrollingSelection>("Selection", false, "label", new GameObject("Label").AddComponent<TextMeshProUGUI>());
+		s.SetOptions(localized, options);
+		return s;
 	}
 
-	static string Label(ScrollingSelection s) => ((TMP_Text)typeof(ScrollingSelection).GetField("label", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(s)).text;
+	static string Label(ScrollingSelection s) => Inspector.Get<TMP_Text>(s, "label").text;
 
 	[Fact]
 	public void LanguageChosenInOptionsTranslatesTextsAndIsKept()
@@ -29,13 +22,10 @@ public class LocTests : GameTest
 		Loc.Init();
 		Assert.Equal("Control mode", ScriptLocalization.Menu_Options.ControlMode);
 
-		// the options screen's language list and control mode list
+		// the options screen's language and control mode lists
 		var languages = Selection(false, Loc.LanguagesDisplay);
-		var controlMode = Selection(true, "Menu/Options/ControlModeManual", "Menu/Options/ControlModeAimAssist", "Menu/Options/ControlModeAutoFire");
-		var optionsGo = new GameObject("Options");
-		optionsGo.SetActive(false);
-		var options = optionsGo.AddComponent<Options>();
-		Set(options, "controlMode", controlMode);
+		var controlMode = Selection(true, "Menu/Options/ControlModeManual", "Menu/Options/ControlModeAimAssist");
+		var options = Inspector.Add<Options>("Options", false, "controlMode", controlMode);
 		Assert.Equal("Manual", Label(controlMode));
 
 		languages.SetValue(1);
