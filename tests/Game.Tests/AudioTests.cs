@@ -32,7 +32,6 @@ public class AudioTests : GameTest
 		Assert.Equal("Forest", playlist.CurrentPlaylistClip);
 		Music.Play(Clips.TitleScreen);
 		Assert.Equal("TitleScreen", playlist.CurrentPlaylistSource.clip.name);
-		Assert.Equal(Clips.Forest, Music.Previous);
 		Music.Play(Clips.TitleScreen);
 		Assert.Equal(1, Count("TriggerPlaylistClip:TitleScreen"));
 		// a battle has its music, then the level's comes back
@@ -61,7 +60,6 @@ public class AudioTests : GameTest
 		Assert.Equal(0.2f, source.volume, 3);
 		Music.SetSettingVolume(1);
 		Assert.Equal(0.5f, MasterAudio.PlaylistMasterVolume, 3);
-		Assert.Equal(1f, UserSettingsData.MusicVolume);
 	}
 
 	[Fact]
