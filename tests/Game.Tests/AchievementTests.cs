@@ -11,6 +11,7 @@ public class AchievementTests : GameTest
 	static void Steam()
 	{
 		WorldState.State = new(WorldState.Default);
+		PlayerState.Crystalized = true; // no save slot in play
 		var steam = Inspector.Add<SteamAPI>("SteamAPI", false, "gameId", 1234u);
 		steam.gameObject.AddComponent<SteamIntegration>();
 		steam.gameObject.SetActive(true);
@@ -53,7 +54,8 @@ public class AchievementTests : GameTest
 	{
 		Steam();
 		// what each destroyed jar (a Destroyable with this achievement linked) reports; a respawn starts the count again
-		var respawn = (System.Action)typeof(Player).GetField("Restored", BindingFlags.Static | BindingFlags.NonPublic).GetValue(null);
+		var restored = typeof(SteamIntegration).GetMethod("OnPlayerRestored", BindingFlags.Instance | BindingFlags.NonPublic);
+		System.Action respawn = () => restored.Invoke(SteamIntegration.Instance, null); // what Player.Restored calls on it
 		respawn();
 		for (int i = 0; i < 6; i++) SteamIntegration.CheckDestroyableDestroyed(Achievements.DestroyHouseJars.Str());
 		respawn();
