@@ -149,6 +149,8 @@ public class EnemyTests : GameTest
 	{
 		GameManager.State = GameState.Game;
 		GameSettings.Difficulty = 1;
+		SGTime.GameSpeedScale = 1;
+		SGTime.Init();
 		WorldState.State = new(WorldState.Default);
 		MasterAudio.Log.Clear();
 		MasterAudio.RegisterGroups(new[] { "EnemyHum", "StepA", "StepB", Sfx.JumpLand.Str(), Sfx.ArenaComplete.Str(), Sfx.ArenaPerfect.Str() });
@@ -352,7 +354,7 @@ public class EnemyTests : GameTest
 		Assert.False(boss.Destroyable.Invincible);
 
 		boss.Destroyable.CheckCollision(PlayerBullet, boss.Destroyable.HpMax / boss.Destroyable.DefenseMod, Vector2.zero);
-		Frames(150, 0.1f);
+		Frames(300, 0.1f); // the boss explodes (in slow motion)
 		Assert.False(boss.gameObject.activeSelf);
 		Assert.Null(CameraManager.Instance.StickyPoint);
 		Assert.True(WorldState.Get(Achievements.BeatBoss1.Str()));
@@ -387,7 +389,7 @@ public class EnemyTests : GameTest
 		Assert.True(entrances[0].MedalCurrentlyEmpty);
 
 		Engine.SendMessage(stage, "OnTriggerEnter2D", player.ColliderHit);
-		Frames(60);
+		Frames(70);
 		Assert.True(enemy.Active);
 		enemy.Destroyable.CheckCollision(PlayerBullet, 10, Vector2.zero);
 		Assert.True(WorldState.ArenaIsDone(0));
