@@ -1,0 +1,102 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Reflection;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.SceneManagement;
+using Xunit;
+
+public class TitleTests : GameTest
+{
+	const BindingFlags All = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
+
+	static GameObject Add(GameObject parent, string name, params Type[] types)
+	{
+		GameObject go = new GameObject(name);
+		if (parent) go.transform.SetParent(parent.transform, false); else go.SetActive(false);
+		foreach (Type t in types) Blank(go.AddComponent(t));
+		return go;
+	}
+
+	static void Blank(object o)
+	{
+		for (Type t = o.GetType(); t != typeof(MonoBehaviour) && t != typeof(Component) && t != null; t = t.BaseType)
+			foreach (FieldInfo f in t.GetFields(All))
+				if (f.GetValue(o) == null && (f.IsPublic || f.IsDefined(typeof(SerializeField))) && !typeof(UnityEngine.Object).IsAssignableFrom(f.FieldType))
+					f.SetValue(o, f.FieldType == typeof(string) ? "" : f.FieldType.IsArray ? Array.CreateInstance(f.FieldType.GetElementType(), 0)
+						: f.FieldType.IsInterface || f.FieldType.IsAbstract ? null : Activator.CreateInstance(f.FieldType));
+	}
+
+	static T Wire<T>(T c) where T : Component
+	{
+		for (Type t = c.GetType(); t != typeof(MonoBehaviour); t = t.BaseType)
+			foreach (FieldInfo f in t.GetFields(All))
+				if (f.GetValue(c) as UnityEngine.Object == null && (f.IsPublic || f.IsDefined(typeof(SerializeField))) && (f.FieldType == typeof(GameObject) || typeof(Component).IsAssignableFrom(f.FieldType)))
+				{
+					Type type = f.FieldType == typeof(TMPro.TMP_Text) ? typeof(TMPro.TextMeshProUGUI) : f.FieldType;
+					GameObject go = Add(c.gameObject, f.Name, type == typeof(GameObject) || type == typeof(Transform) ? new Type[0] : new[] { type });
+					f.SetValue(c, type == typeof(GameObject) ? go : go.GetComponent(type));
+				}
+		return c;
+	}
+
+	// The cave scene: its location with a checkpoint, and the player's ship.
+	static void BuildCave()
+	{
+		GameObject wrapper = Add(null, "Cave", typeof(SceneAsyncActivationGO), typeof(ActivationManager), typeof(Location));
+		foreach (string child in new[] { "Elements", "Decoration" }) Add(wrapper, child);
+		GameObject encounters = Add(wrapper, "Encounters");
+		foreach (string child in new[] { "Open", "Close", "Hidden" }) Add(encounters, child);
+		Add(Add(wrapper, "CaveCheckpoint0", typeof(Checkpoint)), "ParticleActivate", typeof(ParticleSystem));
+		wrapper.SetActive(true);
+		GameObject p = Add(null, "Player", typeof(Player), typeof(Rigidbody2D), typeof(Destroyable), typeof(Movable), typeof(Rotable), typeof(PlayerView), typeof(PlayerEmote),
+			typeof(PlayerPowers), typeof(PlayerWeapon), typeof(PlayerControl), typeof(PlayerUpgradeView), typeof(PlayerLevelUpView));
+		p.tag = "Player";
+		Add(p, "ColliderHit", typeof(CircleCollider2D)).tag = "Player";
+		Add(Add(Add(p, "Tweenable"), "TweenableWobble"), "Sprite", typeof(SpriteRenderer), typeof(Animator));
+		Add(p, "Surface", typeof(SurfaceHandler));
+		Add(p, "CrystalShineEffect", typeof(ShineEffect));
+		foreach (string emote in new[] { "EmoteCircle", "EmoteCircleLarge", "EmoteSparks", "EmoteSparksLarge", "EmoteSweat", "EmoteSweatLarge", "EmoteSweatMid" }) Add(p, emote, typeof(ParticleSystem));
+		typeof(PlayerPowers).GetField("prefabAlly", All).SetValue(p.GetComponent<PlayerPowers>(), Add(null, "Ally", typeof(NpcTinyAlly)).GetComponent<NpcTinyAlly>());
+		Wire(p.GetComponent<Player>());
+		Wire(p.GetComponent<PlayerUpgradeView>());
+		Wire(p.GetComponent<PlayerLevelUpView>());
+		Wire(p.GetComponent<PlayerView>());
+		p.SetActive(true);
+	}
+
+	static void Boot()
+	{
+		UIManager.CurrentScreen = null;
+		UserSettingsData.StarterScreenSeen = true;
+		UserSettingsData.ControllerType = "XboxOne";
+		Scenes.Start();
+		SceneManager.Register("Cave", SRScenes.Cave, BuildCave);
+		Frames(30);
+	}
+
+	[Fact]
+	public void NewGame()
+	{
+		Boot();
+		Assert.Same(UIManager.TitleMenu, UIManager.CurrentScreen);
+		EventSystem.current.Submit(); // Play
+		Frames(10);
+		EventSystem.current.Submit(); // slot 0 empty -> creation
+		Frames(10);
+		Assert.True(SaveSlot.SlotCreationOpen);
+		var slot = UIManager.TitleMenu.ButtonSaveSlots[0];
+		EventSystem.current.SetSelectedGameObject(((Component)typeof(SaveSlot).GetField("confirmCreation", All).GetValue(slot)).gameObject);
+		EventSystem.current.Submit();
+		Frames(60);
+		Assert.True(UIManager.PopUpDifficulty.IsOpen);
+		EventSystem.current.Submit();
+		Frames(120);
+		Assert.True(CutsceneIntro.IsRunning);
+		Frames(80, 0.5f);
+		Assert.False(CutsceneIntro.IsRunning);
+		Assert.Equal(GameState.Game, GameManager.State);
+		Assert.True(File.Exists(Path.Combine(DataFolder, "Slot0.es3")));
+	}
+}
