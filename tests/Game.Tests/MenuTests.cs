@@ -7,7 +7,8 @@ using UnityEngine.EventSystems;
 using UnityEngine.SceneManagement;
 using Xunit;
 
-public class TitleTests : GameTest
+// Jobs 2, 4, 6, 23, 24: title and save slots, options, pause/inventory/map/HUD, cutscenes and credits, debug tool.
+public class MenuTests : GameTest
 {
 	const BindingFlags All = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
 
@@ -56,6 +57,8 @@ public class TitleTests : GameTest
 		Add(p, "ColliderHit", typeof(CircleCollider2D)).tag = "Player";
 		Add(Add(Add(p, "Tweenable"), "TweenableWobble"), "Sprite", typeof(SpriteRenderer), typeof(Animator));
 		Add(p, "Surface", typeof(SurfaceHandler));
+		Add(p, "SpiritDashParticles", typeof(ParticleSystem));
+		Add(p, "SpiritDashTrail", typeof(TrailRenderer));
 		Add(p, "CrystalShineEffect", typeof(ShineEffect));
 		foreach (string emote in new[] { "EmoteCircle", "EmoteCircleLarge", "EmoteSparks", "EmoteSparksLarge", "EmoteSweat", "EmoteSweatLarge", "EmoteSweatMid" }) Add(p, emote, typeof(ParticleSystem));
 		typeof(PlayerPowers).GetField("prefabAlly", All).SetValue(p.GetComponent<PlayerPowers>(), Add(null, "Ally", typeof(NpcTinyAlly)).GetComponent<NpcTinyAlly>());
@@ -74,6 +77,55 @@ public class TitleTests : GameTest
 		Scenes.Start();
 		SceneManager.Register("Cave", SRScenes.Cave, BuildCave);
 		Frames(30);
+	}
+
+	static SGButton Field(object o, string name) => (SGButton)o.GetType().GetField(name, All).GetValue(o);
+
+	static void Select(Component c) => EventSystem.current.SetSelectedGameObject(c.gameObject);
+
+	// Slots 1 and 2 hold games already out of the intro
+	static void SaveUsedSlots()
+	{
+		for (SaveManager.CurrentSlot = 1; SaveManager.CurrentSlot < 3; SaveManager.CurrentSlot++)
+		{
+			SaveManager.LoadSlot();
+			PlayerState.Crystalized = false;
+			SaveManager.SaveSlot(true);
+			SaveManager.StoreSaveFile(true);
+		}
+	}
+
+	[Fact]
+	public void UsedSlotContinuesAndDeletingASlotRemovesItsFile()
+	{
+		Boot();
+		SaveUsedSlots();
+		EventSystem.current.Submit();
+		SaveSlot[] slots = UIManager.TitleMenu.ButtonSaveSlots;
+		// Delete slot 2: the action opens the confirmation, cancel keeps the file, confirm removes it
+		Select(slots[2]);
+		PlayerInputs.Controls.Menu.DeleteSave.Press();
+		Assert.True(SaveSlot.SlotDeletionOpen);
+		EventSystem.current.Submit(); // cancel is selected
+		Assert.False(SaveSlot.SlotDeletionOpen);
+		Assert.True(File.Exists(Path.Combine(DataFolder, "Slot2.es3")));
+		PlayerInputs.Controls.Menu.DeleteSave.Release();
+		PlayerInputs.Controls.Menu.DeleteSave.Press();
+		Select(Field(slots[2], "confirmDeletion"));
+		EventSystem.current.Submit();
+		Assert.False(File.Exists(Path.Combine(DataFolder, "Slot2.es3")));
+		// An empty slot has nothing to delete
+		PlayerInputs.Controls.Menu.DeleteSave.Release();
+		PlayerInputs.Controls.Menu.DeleteSave.Press();
+		Assert.False(SaveSlot.SlotDeletionOpen);
+		// Slot 1 continues the game at once, without the difficulty pop-up or the intro
+		Select(slots[1]);
+		EventSystem.current.Submit();
+		Frames(120);
+		Assert.False(UIManager.PopUpDifficulty.IsOpen);
+		Assert.False(CutsceneIntro.IsRunning);
+		Assert.Equal(GameState.Game, GameManager.State);
+		Assert.Equal(1, SaveManager.CurrentSlot);
 	}
 
 	[Fact]
