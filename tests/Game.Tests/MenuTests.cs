@@ -72,6 +72,7 @@ public class MenuTests : GameTest
 	static void Boot()
 	{
 		UIManager.CurrentScreen = null;
+		LocationManager.AllLocationsLoaded.Clear();
 		UserSettingsData.StarterScreenSeen = true;
 		UserSettingsData.ControllerType = "XboxOne";
 		Scenes.Start();
