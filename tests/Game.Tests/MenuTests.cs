@@ -56,7 +56,7 @@ public class MenuTests : GameTest
 		p.tag = "Player";
 		Add(p, "ColliderHit", typeof(CircleCollider2D)).tag = "Player";
 		Add(Add(Add(p, "Tweenable"), "TweenableWobble"), "Sprite", typeof(SpriteRenderer), typeof(Animator));
-		Add(p, "Surface", typeof(SurfaceHandler));
+		typeof(SurfaceHandler).GetField("surfaceColliders", All).SetValue(Add(p, "Surface", typeof(SurfaceHandler)).GetComponent<SurfaceHandler>(), new Collider2D[] { p.GetComponentInChildren<Collider2D>() });
 		Add(p, "SpiritDashParticles", typeof(ParticleSystem));
 		Add(p, "SpiritDashTrail", typeof(TrailRenderer));
 		Add(p, "CrystalShineEffect", typeof(ShineEffect));
@@ -151,5 +151,53 @@ public class MenuTests : GameTest
 		Assert.False(CutsceneIntro.IsRunning);
 		Assert.Equal(GameState.Game, GameManager.State);
 		Assert.True(File.Exists(Path.Combine(DataFolder, "Slot0.es3")));
+	}
+
+	// Boots and continues the game of slot 1
+	static void InGame()
+	{
+		Boot();
+		SaveUsedSlots();
+		EventSystem.current.Submit();
+		Select(UIManager.TitleMenu.ButtonSaveSlots[1]);
+		EventSystem.current.Submit();
+		Frames(120);
+		Assert.Equal(GameState.Game, GameManager.State);
+	}
+
+	static void Press(UnityEngine.InputSystem.InputAction action)
+	{
+		action.Press();
+		Frames();
+		action.Release();
+		Frames();
+	}
+
+	[Fact]
+	public void PauseInventoryAndMapScreensPauseTheGame()
+	{
+		InGame();
+		Press(PlayerInputs.Controls.Menu.Pause);
+		Assert.True(UIManager.PauseMenu.IsOpen);
+		Assert.True(PauseManager.IsPaused);
+		Assert.Equal(0f, Time.timeScale);
+		Assert.False(UIManager.HUD.gameObject.activeSelf);
+		Press(PlayerInputs.Controls.Menu.Escape);
+		Assert.False(UIManager.PauseMenu.IsOpen);
+		Assert.False(PauseManager.IsPaused);
+		Assert.Equal(1f, Time.timeScale);
+		Assert.True(UIManager.HUD.gameObject.activeSelf);
+		// The map only opens once the player has one
+		Press(PlayerInputs.Controls.Gameplay.Map);
+		Assert.False(UIManager.Map.IsOpen);
+		PlayerState.Map[MapRegion.Green] = MapRegionState.Unlocked;
+		Press(PlayerInputs.Controls.Gameplay.Map);
+		Assert.True(UIManager.Map.IsOpen);
+		Press(PlayerInputs.Controls.Menu.Cancel);
+		Assert.False(UIManager.Map.IsOpen);
+		Assert.False(PauseManager.IsPaused);
+		Press(PlayerInputs.Controls.Gameplay.Inventory);
+		Assert.True(UIManager.Inventory.IsOpen);
+		Assert.True(PauseManager.IsPaused);
 	}
 }
