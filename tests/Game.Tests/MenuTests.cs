@@ -1,10 +1,13 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
+using SY;
 using System.Reflection;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.SceneManagement;
+using UnityEngine.UI;
 using Xunit;
 
 // Jobs 2, 4, 6, 23, 24: title and save slots, options, pause/inventory/map/HUD, cutscenes and credits, debug tool.
@@ -196,8 +199,27 @@ public class MenuTests : GameTest
 		Press(PlayerInputs.Controls.Menu.Cancel);
 		Assert.False(UIManager.Map.IsOpen);
 		Assert.False(PauseManager.IsPaused);
+		// The inventory shows the stats levels and energy of the player
+		PlayerState.StatsLevel[Stats.FireRate] = 2;
+		PlayerState.StatsLevel[Stats.Energy] = 3;
 		Press(PlayerInputs.Controls.Gameplay.Inventory);
-		Assert.True(UIManager.Inventory.IsOpen);
 		Assert.True(PauseManager.IsPaused);
+		Assert.True(PauseManager.IsPaused);
+		StatsView fireRate = UIManager.Inventory.GetComponentsInChildren<StatsView>().First(v => v.Id == Stats.FireRate);
+		Assert.Equal(new[] { true, true, false }, fireRate.StatsCrystal.Take(3).Select(c => c.Crystal.enabled));
+		Assert.Equal(3, UIManager.Inventory.GetComponentInChildren<ItemUI>().GetComponentsInChildren<Image>().Count(i => i.name == "Energy"));
+		Press(PlayerInputs.Controls.Gameplay.Inventory);
+		Assert.False(UIManager.Inventory.IsOpen);
+		Assert.False(PauseManager.IsPaused);
+		// The HUD follows the currency and the ship's hp
+		PlayerState.SetCurrency(Currency.Scarab, 3);
+		Assert.Equal("3", UIManager.HUD.ItemViewHud.CurrenciesView[Currency.Scarab].GetComponentInChildren<TMPro.TMP_Text>().text);
+		PlayerState.SetStatsPoint(2);
+		Assert.Equal("2", UIManager.HUD.XpViewHud.transform.Find("StatsPointsText").GetComponent<TMPro.TMP_Text>().text);
+		Player.Instance.Destroyable.GetDamaged(1, "", default, true);
+		Frames();
+		Image[] crystals = UIManager.HUD.HpView.GetComponentsInChildren<Image>(true);
+		Assert.Equal(Player.Instance.Destroyable.HpMax, crystals.Count(c => c.gameObject.activeSelf));
+		Assert.Equal(Player.Instance.Destroyable.HpCurr, crystals.Count(c => c.color.a == 1f));
 	}
 }
