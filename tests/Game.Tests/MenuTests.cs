@@ -52,7 +52,7 @@ public class MenuTests : GameTest
 		foreach (string child in new[] { "Elements", "Decoration" }) Add(wrapper, child);
 		GameObject encounters = Add(wrapper, "Encounters");
 		foreach (string child in new[] { "Open", "Close", "Hidden" }) Add(encounters, child);
-		Add(Add(wrapper, "CaveCheckpoint0", typeof(Checkpoint)), "ParticleActivate", typeof(ParticleSystem));
+		for (int i = 0; i < 2; i++) Add(Add(wrapper, "CaveCheckpoint" + i, typeof(Checkpoint)), "ParticleActivate", typeof(ParticleSystem)).transform.parent.position = new Vector3(5 * i, 7 * i);
 		wrapper.SetActive(true);
 		GameObject p = Add(null, "Player", typeof(Player), typeof(Rigidbody2D), typeof(Destroyable), typeof(Movable), typeof(Rotable), typeof(PlayerView), typeof(PlayerEmote),
 			typeof(PlayerPowers), typeof(PlayerWeapon), typeof(PlayerControl), typeof(PlayerUpgradeView), typeof(PlayerLevelUpView));
@@ -72,15 +72,18 @@ public class MenuTests : GameTest
 		p.SetActive(true);
 	}
 
-	static void Boot()
+	static void Boot(bool debug = false)
 	{
+		PlayerInputs.Controls = null;
 		UIManager.CurrentScreen = null;
 		LocationManager.AllLocationsLoaded.Clear();
 		UserSettingsData.StarterScreenSeen = true;
 		UserSettingsData.ControllerType = "XboxOne";
 		Scenes.Start();
 		SceneManager.Register("Cave", SRScenes.Cave, BuildCave);
-		Frames(30);
+		while (UnityEngine.Object.FindObjectOfType<GameManager>() == null) Frames();
+		typeof(BuildSettings).GetField("debugMode", All).SetValue(GameManager.BuildSettings, debug);
+		Frames(28);
 	}
 
 	static SGButton Field(object o, string name) => (SGButton)o.GetType().GetField(name, All).GetValue(o);
@@ -157,9 +160,9 @@ public class MenuTests : GameTest
 	}
 
 	// Boots and continues the game of slot 1
-	static void InGame()
+	static void InGame(bool debug = false)
 	{
-		Boot();
+		Boot(debug);
 		SaveUsedSlots();
 		EventSystem.current.Submit();
 		Select(UIManager.TitleMenu.ButtonSaveSlots[1]);
@@ -221,5 +224,25 @@ public class MenuTests : GameTest
 		Image[] crystals = UIManager.HUD.HpView.GetComponentsInChildren<Image>(true);
 		Assert.Equal(Player.Instance.Destroyable.HpMax, crystals.Count(c => c.gameObject.activeSelf));
 		Assert.Equal(Player.Instance.Destroyable.HpCurr, crystals.Count(c => c.color.a == 1f));
+	}
+
+	[Theory, InlineData(true), InlineData(false)]
+	public void DebugActionsWorkOnlyInADebugBuild(bool debug)
+	{
+		InGame(debug);
+		var actions = PlayerInputs.Controls.Debug;
+		bool god = DebugTool.GodModOn;
+		Press(actions.GodMode);
+		Assert.Equal(god != debug, DebugTool.GodModOn);
+		int points = PlayerState.StatsPoints, scarabs = PlayerState.Currency[Currency.Scarab];
+		Press(actions.IncreaseXp);
+		Assert.Equal(points + (debug ? 1 : 0), PlayerState.StatsPoints);
+		Assert.Equal(scarabs + (debug ? 1 : 0), PlayerState.Currency[Currency.Scarab]);
+		Press(actions.CheckpointNext);
+		Assert.Equal(debug ? new Vector3(5, 7) : Vector3.zero, Player.Position);
+		// Paused, the debug actions wait
+		Press(PlayerInputs.Controls.Menu.Pause);
+		Press(actions.IncreaseXp);
+		Assert.Equal(points + (debug ? 1 : 0), PlayerState.StatsPoints);
 	}
 }
