@@ -74,7 +74,10 @@ public class MenuTests : GameTest
 
 	static void Boot(bool debug = false)
 	{
+		// A fresh launch: new controls, no handler left from an earlier run
 		PlayerInputs.Controls = null;
+		foreach (FieldInfo f in typeof(PlayerInputs).GetFields(BindingFlags.Static | BindingFlags.NonPublic))
+			if (typeof(Delegate).IsAssignableFrom(f.FieldType)) f.SetValue(null, null);
 		UIManager.CurrentScreen = null;
 		LocationManager.AllLocationsLoaded.Clear();
 		UserSettingsData.StarterScreenSeen = true;
