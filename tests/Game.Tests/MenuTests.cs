@@ -248,4 +248,48 @@ public class MenuTests : GameTest
 		Press(actions.IncreaseXp);
 		Assert.Equal(points + (debug ? 1 : 0), PlayerState.StatsPoints);
 	}
+
+	static T Option<T>(string name) where T : Component => UIManager.Options.transform.Find(name).GetComponent<T>();
+
+	[Fact]
+	public void OptionsControlsApplyAndStoreTheSettings()
+	{
+		Boot();
+		Select(UIManager.TitleMenu.GetComponentsInChildren<SGButton>()[1]);
+		EventSystem.current.Submit();
+		Assert.True(UIManager.Options.IsOpen);
+		// Sliders: master and music reach the playlist's volume
+		Select(Option<SGSlider>("master"));
+		EventSystem.current.Move(MoveDirection.Left);
+		Select(Option<SGSlider>("music"));
+		for (int i = 0; i < 10; i++) EventSystem.current.Move(MoveDirection.Left);
+		Assert.Equal(0.95f, UserSettingsData.MasterVolume, 3);
+		Assert.Equal(0.5f, UserSettingsData.MusicVolume, 3);
+		Assert.Equal(0.475f, DarkTonic.MasterAudio.MasterAudio.PlaylistMasterVolume, 3);
+		// Toggle: fullscreen
+		Select(Option<SGToggle>("fullscreen"));
+		EventSystem.current.Submit();
+		Assert.False(Screen.fullScreen);
+		Assert.False(UserSettingsData.Fullscreen);
+		// Scrolling selections with Menu Right/Left: resolution and language
+		Select(Option<ScrollingSelection>("resolution"));
+		int resolution = UserSettingsData.Resolution;
+		Press(PlayerInputs.Controls.Menu.Left);
+		Assert.Equal((resolution + 2) % 3, UserSettingsData.Resolution);
+		Assert.Equal(ScreenManager.Resolutions[UserSettingsData.Resolution].width, Screen.width);
+		Select(Option<ScrollingSelection>("languages"));
+		string language = UserSettingsData.Language;
+		Press(PlayerInputs.Controls.Menu.Right);
+		Assert.NotEqual(language, UserSettingsData.Language);
+		Assert.Equal(UserSettingsData.Language, I2.Loc.LocalizationManager.CurrentLanguage);
+		// Closing goes back to the title; the settings are kept for the next launch
+		Press(PlayerInputs.Controls.Menu.Cancel);
+		Assert.False(UIManager.Options.IsOpen);
+		Assert.True(UIManager.TitleMenu.IsOpen);
+		PlayerPrefs.Save();
+		Engine.Reset();
+		Boot();
+		Assert.Equal(0.95f, UserSettingsData.MasterVolume, 3);
+		Assert.False(Screen.fullScreen);
+	}
 }
