@@ -292,4 +292,23 @@ public class MenuTests : GameTest
 		Assert.Equal(0.95f, UserSettingsData.MasterVolume, 3);
 		Assert.False(Screen.fullScreen);
 	}
+
+	[Fact]
+	public void InGameOptionsSetDifficultyAndAccessibility()
+	{
+		InGame();
+		GameSettings.SetInvincibility(false);
+		Press(PlayerInputs.Controls.Menu.Pause);
+		Select(UIManager.PauseMenu.GetComponentsInChildren<SGButton>()[1]);
+		EventSystem.current.Submit();
+		Assert.True(UIManager.Options.IsOpen);
+		Select(Option<SGToggle>("Hard"));
+		EventSystem.current.Submit();
+		Select(Option<SGToggle>("invincibility"));
+		EventSystem.current.Submit();
+		Assert.True(GameSettings.Invincibility);
+		Press(PlayerInputs.Controls.Menu.Cancel);
+		Assert.Equal(2, GameSettings.Difficulty);
+		Assert.True(UIManager.PauseMenu.IsOpen);
+	}
 }
