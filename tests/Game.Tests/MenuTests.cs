@@ -311,4 +311,58 @@ public class MenuTests : GameTest
 		Assert.Equal(2, GameSettings.Difficulty);
 		Assert.True(UIManager.PauseMenu.IsOpen);
 	}
+
+	// Reads the text messages out, as the player does
+	static void ReadMessages(int count)
+	{
+		for (int i = 0; i < count; i++)
+		{
+			Frames(60, 0.5f);
+			Assert.True(UIManager.TextMessage.IsOpen);
+			Press(PlayerInputs.Controls.Menu.Submit);
+		}
+	}
+
+	[Fact]
+	public void EndingRollsTheCreditsAndTrueEndingErasesTheSave()
+	{
+		EndingCutscene.Ended = null;
+		Credits.Ended = null;
+		InGame();
+		// The ending's place and the credits, as the town scene holds them
+		GameObject ending = Add(null, "Ending", typeof(EndingCutscene), typeof(TrueEndingCutscene));
+		typeof(EndingCutscene).GetField("radius", All).SetValue(ending.GetComponent<EndingCutscene>(), 3f);
+		ending.transform.position = new Vector3(50, 0);
+		Wire(ending.GetComponent<TrueEndingCutscene>());
+		GameObject credits = Add(null, "Credits", typeof(RectTransform), typeof(CanvasGroup), typeof(Credits));
+		Wire(credits.GetComponent<Credits>());
+		typeof(Credits).GetField("positions", All).SetValue(credits.GetComponent<Credits>(), new Couple(0, 100));
+		typeof(Credits).GetField("scrollingSpeed", All).SetValue(credits.GetComponent<Credits>(), 10f);
+		ending.SetActive(true);
+		credits.SetActive(true);
+		WorldState.Set(Ids.Dungeon5Destroyed, true);
+		Frames();
+		Assert.False(EndingCutscene.IsRunning);
+		// The player comes close: the ending plays its steps, then the credits roll and end on two messages
+		Player.Instance.transform.position = ending.transform.position;
+		Frames();
+		Assert.True(EndingCutscene.IsRunning);
+		Assert.False(Player.Instance.Active);
+		Frames(90, 0.5f);
+		Assert.True(credits.activeSelf);
+		Assert.False(WorldState.Get(Ids.CreditSeen));
+		ReadMessages(2);
+		Frames(10, 0.5f);
+		Assert.True(WorldState.Get(Ids.CreditSeen));
+		Assert.False(EndingCutscene.IsRunning);
+		Assert.False(credits.activeSelf);
+		Assert.True(Player.Instance.Active);
+		// The true ending: three lines, to white, then the save is erased and the game quits
+		Assert.True(File.Exists(Path.Combine(DataFolder, SaveManager.CurrentFile)));
+		TrueEndingCutscene.Instance.Begin();
+		ReadMessages(3);
+		Frames(80, 0.5f);
+		Assert.False(File.Exists(Path.Combine(DataFolder, SaveManager.CurrentFile)));
+		Assert.True(Application.QuitRequested);
+	}
 }
