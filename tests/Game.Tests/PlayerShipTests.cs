@@ -4,6 +4,7 @@ using System;
 using System.Reflection;
 using UnityEngine;
 using UnityEngine.InputSystem;
+using UnityEngine.Rendering.Universal;
 using Xunit;
 
 // Jobs 7-9 and 25: fly the ship, shoot, powers, input devices and prompts.
@@ -40,6 +41,19 @@ public class PlayerShipTests : GameTest
 		return c;
 	}
 
+	// A ship's body: what Movable and Rotable need.
+	static GameObject Ship(GameObject parent, string name)
+	{
+		GameObject go = Child(parent, name, typeof(Rigidbody2D));
+		Child(go, "Sprite", typeof(SpriteRenderer));
+		var movable = go.AddComponent<Movable>();
+		foreach (string m in new[] { "baseMove", "boostMove", "waterMove" })
+			Set(movable, m, new MoveDataStru { speedMax = 10, acceleration = 5, dashForce = 30 });
+		Set(movable, "trailsBoost", new TrailRenderer[0]);
+		Set(go.AddComponent<Rotable>(), "rotateSpeed", 10f);
+		return go;
+	}
+
 	static BulletEmitter Emitter(GameObject parent, string name) => Child(parent, name).AddComponent<BulletEmitter>();
 
 	static void Fire(string gameManagerEvent) => ((Delegate)typeof(GameManager).GetField(gameManagerEvent, BindingFlags.Static | BindingFlags.NonPublic).GetValue(null))?.DynamicInvoke();
@@ -61,6 +75,14 @@ public class PlayerShipTests : GameTest
 		cam.AddComponent<CameraManager>();
 		cam.SetActive(true);
 
+		var post = new GameObject("PostProcess");
+		post.SetActive(false);
+		var profile = post.AddComponent<UnityEngine.Rendering.Volume>().profile;
+		foreach (Type t in new[] { typeof(Bloom), typeof(Vignette), typeof(ColorAdjustments), typeof(ChromaticAberration), typeof(WhiteBalance) })
+			profile.components.Add((UnityEngine.Rendering.VolumeComponent)Activator.CreateInstance(t));
+		post.AddComponent<PostProcessManager>();
+		post.SetActive(true);
+
 		PlayerInputs.Controls = null;
 		PlayerInputs.Init();
 		WorldState.State = new(WorldState.Default);
@@ -69,20 +91,23 @@ public class PlayerShipTests : GameTest
 		PlayerState.Modules = new(PlayerState.ModulesDefault);
 		PlayerState.StatsLevel = new(PlayerState.StatsLevelDefault);
 		PlayerState.Crystalized = false;
+		PlayerState.StatsLevel[Stats.PowerBombLevel] = PlayerState.StatsLevel[Stats.PowerSlowLevel] = PlayerState.StatsLevel[Stats.PowerAllyLevel] = 1;
 
 		var pools = new GameObject("EmissionPools");
 		EmissionPools.BulletPools.Clear();
+		foreach (Bullet b in PlayerData.BulletAllyTypes) EmissionPools.BulletPools.Add(b, new Pool<Bullet>(b, b.name, pools.transform));
 		foreach (Bullet b in PlayerData.BulletTypes) EmissionPools.BulletPools.Add(b, new Pool<Bullet>(b, b.name, pools.transform));
 		foreach (Bullet b in EnemyData.BulletTypes) EmissionPools.BulletPools.Add(b, new Pool<Bullet>(b, b.name, pools.transform));
 		var bombs = (System.Collections.IDictionary)typeof(EmissionPools).GetField("bombPools", BindingFlags.Static | BindingFlags.NonPublic).GetValue(null);
 		bombs.Clear();
 		foreach (Bomb b in PlayerData.BombTypes) bombs.Add(b, new Pool<Bomb>(b, b.name, pools.transform));
 
-		var go = new GameObject("Player") { tag = "Player" };
-		go.SetActive(false);
-		go.AddComponent<Rigidbody2D>();
+		var holder = new GameObject("Level");
+		holder.SetActive(false);
+		GameObject go = Ship(holder, "Player");
+		go.tag = "Player";
 		Child(go, "ColliderHit", typeof(CircleCollider2D));
-		Child(Child(Child(go, "Tweenable"), "TweenableWobble"), "Sprite", typeof(SpriteRenderer));
+		go.transform.Find("Sprite").SetParent(Child(Child(go, "Tweenable"), "TweenableWobble").transform, false);
 		Child(go, "Effects");
 		Child(go, "Animator", typeof(Animator));
 		Child(go, "SpiritDashParticles", typeof(ParticleSystem));
@@ -91,14 +116,8 @@ public class PlayerShipTests : GameTest
 		var weapons = Child(go, "Weapons");
 
 		go.AddComponent<Destroyable>();
-		var movable = go.AddComponent<Movable>();
-		Set(movable, "baseMove", new MoveDataStru { speedMax = 10, acceleration = 5, dashForce = 30 });
-		Set(movable, "boostMove", new MoveDataStru { speedMax = 20, acceleration = 5, dashForce = 30 });
-		Set(movable, "waterMove", new MoveDataStru { speedMax = 10, acceleration = 5, dashForce = 30 });
-		Set(movable, "trailsBoost", new TrailRenderer[0]);
-		movable.dashDuration = .3f;
-		movable.dashCooldown = .5f;
-		Set(go.AddComponent<Rotable>(), "rotateSpeed", 10f);
+		go.GetComponent<Movable>().dashDuration = .3f;
+		go.GetComponent<Movable>().dashCooldown = .5f;
 
 		Fill(go.AddComponent<PlayerView>());
 		foreach (string p in new[] { "EmoteCircle", "EmoteCircleLarge", "EmoteSparks", "EmoteSparksLarge", "EmoteSweat", "EmoteSweatLarge", "EmoteSweatMid" })
@@ -106,12 +125,20 @@ public class PlayerShipTests : GameTest
 		Child(go, "CrystalShineEffect", typeof(ShineEffect));
 		go.AddComponent<PlayerEmote>();
 
-		var ally = new GameObject("TinyAlly");
-		ally.SetActive(false);
-		ally.AddComponent<Rigidbody2D>();
-		ally.AddComponent<Movable>();
-		ally.AddComponent<Rotable>();
-		Set(go.AddComponent<PlayerPowers>(), "prefabAlly", ally.AddComponent<NpcTinyAlly>());
+		// The ally prefab, active under an inactive holder as an asset is.
+		var prefabs = new GameObject("Prefabs");
+		prefabs.SetActive(false);
+		GameObject ally = Ship(prefabs, "TinyAlly");
+		Child(ally, "TinySpiritAppear", typeof(ParticleSystem));
+		Child(ally, "TinySpiritDisappear", typeof(ParticleSystem));
+		ally.AddComponent<SoundLoopPlayer>();
+		var tiny = ally.AddComponent<NpcTinyAlly>();
+		tiny.OtherSpritesCastingShadows = new SpriteRenderer[0];
+		Set(tiny, "mainGun", new[] { new EmitterGroup { Emitters = new[] { Emitter(ally, "Gun") } } });
+		Set(tiny, "bulletPrefab", PlayerData.BulletAllyTypes[0]);
+		Set(tiny, "speedFollowPlayer", 8f);
+		typeof(Fx).GetField("particleStunned", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, Resources.Load<ParticleSystem>("ParticleStun"));
+		Set(go.AddComponent<PlayerPowers>(), "prefabAlly", tiny);
 
 		var weapon = go.AddComponent<PlayerWeapon>();
 		var guns = new EmitterGroup[5];
@@ -129,7 +156,7 @@ public class PlayerShipTests : GameTest
 		var player = go.AddComponent<Player>();
 		foreach (string p in new[] { "inputPrompt", "inputPromptLiteLeft", "inputPromptLiteRight" })
 			Set(player, p, Child(go, p).AddComponent<InputPrompt>());
-		go.SetActive(true);
+		holder.SetActive(true);
 
 		// What GameManager does once the save is loaded, and the restore that follows.
 		player.Shadows = new System.Collections.Generic.List<SpriteShadow>();
@@ -255,5 +282,74 @@ public class PlayerShipTests : GameTest
 		Assert.True(PlayerEnergy.RanOutSupershoting);
 		Assert.False(Player.Weapon.IsSupershot);
 		Assert.True(Active(PlayerData.BulletTypes[0]) > 0);
+	}
+
+	static void UsePower(InputAction action)
+	{
+		action.Press();
+		action.Release();
+		Frames(2);
+	}
+
+	[Fact]
+	public void BombPowerBlowsEnemyBulletsAwayOnceLoaded()
+	{
+		Player player = BuildPlayer();
+		Bullet enemyBullet = EmissionPools.Get(EnemyData.BulletTypes[0]).Draw();
+		enemyBullet.transform.position = player.transform.position + new Vector3(.3f, 0);
+		UsePower(PlayerInputs.Controls.Gameplay.PowerBomb);
+		Assert.True(enemyBullet.gameObject.activeSelf);
+
+		Player.Powers.Reload(Power.Bomb, 1f);
+		UsePower(PlayerInputs.Controls.Gameplay.PowerBomb);
+		Assert.False(enemyBullet.gameObject.activeSelf);
+		Assert.Equal(0f, Player.Powers.LoadRatio[Power.Bomb]);
+	}
+
+	[Fact]
+	public void SlowPowerSlowsTimeForItsDuration()
+	{
+		BuildPlayer();
+		Player.Powers.Reload(Power.Slow, 1f);
+		UsePower(PlayerInputs.Controls.Gameplay.PowerSlow);
+		Frames(30);
+		Assert.True(Player.Powers.InSlowMo);
+		Assert.True(SGTime.SlowMotionScale < 1f);
+		Frames(70, .1f);
+		Assert.False(Player.Powers.InSlowMo);
+		Assert.Equal(1f, SGTime.SlowMotionScale);
+	}
+
+	[Fact]
+	public void AllyPowerCallsTinyWhoFollows()
+	{
+		Player player = BuildPlayer();
+		Player.Powers.Reload(Power.Ally, 1f);
+		UsePower(PlayerInputs.Controls.Gameplay.PowerAlly);
+		Assert.True(Player.Powers.AllyActive);
+		NpcTinyAlly tiny = UnityEngine.Object.FindObjectOfType<NpcTinyAlly>();
+		tiny.transform.position = player.transform.position + new Vector3(5, 0);
+		Frames(10);
+		Assert.True(tiny.Movable.Velocity.x < -1f);
+	}
+
+	[Fact]
+	public void FriendOnTheSecondGamepadFliesAndShoots()
+	{
+		BuildPlayer();
+		var level = new GameObject("Level");
+		level.SetActive(false);
+		GameObject friend = Ship(level, "Friend");
+		var pf = friend.AddComponent<PlayerFriend>();
+		Set(pf, "mainGun", new EmitterGroup { Emitters = new[] { Emitter(friend, "Gun") } });
+		Set(pf, "bulletPrefab", PlayerData.BulletAllyTypes[0]);
+		level.SetActive(true);
+		InputSystem.AddDevice<Gamepad>();
+		Gamepad pad = InputSystem.AddDevice<Gamepad>();
+		pad.leftStick.SetValue(new Vector2(0, 1));
+		pad.rightStick.SetValue(new Vector2(1, 0));
+		Frames(45);
+		Assert.True(pf.Movable.Velocity.y > 1f);
+		Assert.True(Active(PlayerData.BulletAllyTypes[0]) > 0);
 	}
 }
