@@ -36,7 +36,8 @@ public class PlayerShipTests : GameTest
 				if (f.GetValue(c) == null && (f.FieldType == typeof(GameObject) || typeof(Component).IsAssignableFrom(f.FieldType)) && f.IsDefined(typeof(SerializeField)))
 				{
 					GameObject go = Child(c.gameObject, f.Name);
-					f.SetValue(c, f.FieldType == typeof(GameObject) ? go : go.AddComponent(f.FieldType.IsAbstract ? typeof(TMPro.TextMeshPro) : f.FieldType));
+					f.SetValue(c, f.FieldType == typeof(GameObject) ? go : f.FieldType == typeof(Transform) ? go.transform
+						: go.AddComponent(f.FieldType.IsAbstract ? typeof(TMPro.TextMeshPro) : f.FieldType));
 				}
 		return c;
 	}
@@ -351,5 +352,61 @@ public class PlayerShipTests : GameTest
 		Frames(45);
 		Assert.True(pf.Movable.Velocity.y > 1f);
 		Assert.True(Active(PlayerData.BulletAllyTypes[0]) > 0);
+	}
+
+	static InputIcon Icon(GameObject prefabs, string name)
+	{
+		var icon = Fill(Child(prefabs, name).AddComponent<InputIcon>());
+		Set(icon, "keySymbolIcons", new SpriteRenderer[0]);
+		Set(icon, "spritesBotToTop", new SpriteRenderer[0]);
+		return icon;
+	}
+
+	[Fact]
+	public void PromptShowsTheIconOfTheDeviceInUseAndItsBinding()
+	{
+		PlayerInputs.Controls = null;
+		PlayerInputs.Init();
+		UserSettingsData.ControllerType = "";
+		InputIconList.Init();
+		var prefabs = new GameObject("Prefabs");
+		prefabs.SetActive(false);
+		var icons = (System.Collections.Generic.Dictionary<string, InputIcon>)typeof(InputIconList).GetField("icons", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(InputIconList.Instance);
+		foreach (string id in new[] { "XboxOneLeftTrigger", "PS4LeftTrigger", "KeyBig", "KeySmall" }) icons[id] = Icon(prefabs, id);
+		new GameObject("DeviceManager").AddComponent<DeviceManager>();
+		Gamepad pad = InputSystem.AddDevice<Gamepad>();
+		Mouse.current.leftButton.Press();
+		Frames(1);
+		var prompt = new GameObject("Prompt").AddComponent<InputPrompt>();
+		prompt.PopIn("Boost", "Boost");
+		Func<InputIcon> shown = () => prompt.GetComponentInChildren<InputIcon>();
+		Assert.Equal("KeyBig", shown().name);
+		Assert.Equal("SPACE", ((TMPro.TMP_Text)typeof(InputIcon).GetField("keySymbolText", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(shown())).text);
+
+		int switched = 0;
+		Action onSwitch = () => switched++;
+		DeviceManager.SwitchedKeyboardAndGamepad += onSwitch;
+		pad.leftTrigger.Press();
+		Frames(2);
+		DeviceManager.SwitchedKeyboardAndGamepad -= onSwitch;
+		Assert.Equal(1, switched);
+		Assert.Equal("XboxOneLeftTrigger", shown().name);
+		DeviceManager.SetController("PS4");
+		Frames(1);
+		Assert.Equal("PS4LeftTrigger", shown().name);
+
+		PlayerInputs.Controls.Gameplay.Boost.ApplyBindingOverride(1, "<Keyboard>/b");
+		Keyboard.current.anyKey.Press();
+		Frames(2);
+		Assert.Equal(KeyboardInputId.B, InputHelper.GetInputFromAction<KeyboardInputId>("Boost"));
+		Assert.Equal("KeySmall", shown().name);
+	}
+
+	[Fact]
+	public void CustomCompositeScalesTheStickByTheAxis()
+	{
+		var composite = new CustomComposite { multiplier = 1, stick = 2, scaleFactor = 2 };
+		var context = new InputBindingCompositeContext(part => part == 2 ? new Vector2(0, .5f) : .25f);
+		Assert.Equal(new Vector2(0, .25f), composite.ReadValue(ref context));
 	}
 }
