@@ -1,6 +1,8 @@
 using SY;
 using CA;
 using System;
+using System.Collections.Generic;
+using System.Linq;
 using System.Reflection;
 using UnityEngine;
 using UnityEngine.InputSystem;
@@ -10,14 +12,21 @@ using Xunit;
 // Jobs 7-9 and 25: fly the ship, shoot, powers, input devices and prompts.
 public class PlayerShipTests : GameTest
 {
-	static void Set(object o, string field, object value)
+	const BindingFlags Any = BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
+
+	static FieldInfo Field(Type type, string name)
 	{
-		for (Type t = o.GetType(); t != null; t = t.BaseType)
-		{
-			FieldInfo f = t.GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
-			if (f != null) { f.SetValue(o, value); return; }
-		}
-		throw new ArgumentException(field);
+		for (Type t = type; ; t = t.BaseType)
+			if (t.GetField(name, Any) is FieldInfo f) return f;
+	}
+
+	static void Set(object o, string field, object value) => Field(o.GetType(), field).SetValue(o, value);
+
+	static GameObject Inactive(string name)
+	{
+		var go = new GameObject(name);
+		go.SetActive(false);
+		return go;
 	}
 
 	static GameObject Child(GameObject parent, string name, params Type[] components)
@@ -32,7 +41,7 @@ public class PlayerShipTests : GameTest
 	static T Fill<T>(T c) where T : Component
 	{
 		for (Type t = c.GetType(); t != typeof(MonoBehaviour); t = t.BaseType)
-			foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+			foreach (FieldInfo f in t.GetFields(Any))
 				if (f.GetValue(c) == null && (f.FieldType == typeof(GameObject) || typeof(Component).IsAssignableFrom(f.FieldType)) && f.IsDefined(typeof(SerializeField)))
 				{
 					GameObject go = Child(c.gameObject, f.Name);
@@ -57,27 +66,22 @@ public class PlayerShipTests : GameTest
 
 	static BulletEmitter Emitter(GameObject parent, string name) => Child(parent, name).AddComponent<BulletEmitter>();
 
-	static void Fire(string gameManagerEvent) => ((Delegate)typeof(GameManager).GetField(gameManagerEvent, BindingFlags.Static | BindingFlags.NonPublic).GetValue(null))?.DynamicInvoke();
-
 	// The game as the scene holds it while playing: GameManager (disabled: nothing loads), input actions, pools, the player ship.
 	static Player BuildPlayer(params Skill[] skills)
 	{
-		var gm = new GameObject("GameManager");
-		gm.SetActive(false);
+		GameObject gm = Inactive("GameManager");
 		var builder = ScriptableObject.CreateInstance<GameBuilder>();
 		Set(builder, "buildSettings", new BuildSettings());
 		Set(gm.AddComponent<GameManager>(), "gameBuilder", builder);
 		gm.GetComponent<GameManager>().enabled = gm.GetComponent<GameManager>().saveGame = false;
 		gm.SetActive(true);
 
-		var cam = new GameObject("CameraManager");
-		cam.SetActive(false);
+		GameObject cam = Inactive("CameraManager");
 		Child(cam, "Camera", typeof(Camera));
 		cam.AddComponent<CameraManager>();
 		cam.SetActive(true);
 
-		var post = new GameObject("PostProcess");
-		post.SetActive(false);
+		GameObject post = Inactive("PostProcess");
 		var profile = post.AddComponent<UnityEngine.Rendering.Volume>().profile;
 		foreach (Type t in new[] { typeof(Bloom), typeof(Vignette), typeof(ColorAdjustments), typeof(ChromaticAberration), typeof(WhiteBalance) })
 			profile.components.Add((UnityEngine.Rendering.VolumeComponent)Activator.CreateInstance(t));
@@ -94,17 +98,16 @@ public class PlayerShipTests : GameTest
 		PlayerState.Crystalized = false;
 		PlayerState.StatsLevel[Stats.PowerBombLevel] = PlayerState.StatsLevel[Stats.PowerSlowLevel] = PlayerState.StatsLevel[Stats.PowerAllyLevel] = 1;
 
+		// The pools EmissionPools makes, without its pre-warming.
 		var pools = new GameObject("EmissionPools");
 		EmissionPools.BulletPools.Clear();
-		foreach (Bullet b in PlayerData.BulletAllyTypes) EmissionPools.BulletPools.Add(b, new Pool<Bullet>(b, b.name, pools.transform));
-		foreach (Bullet b in PlayerData.BulletTypes) EmissionPools.BulletPools.Add(b, new Pool<Bullet>(b, b.name, pools.transform));
-		foreach (Bullet b in EnemyData.BulletTypes) EmissionPools.BulletPools.Add(b, new Pool<Bullet>(b, b.name, pools.transform));
-		var bombs = (System.Collections.IDictionary)typeof(EmissionPools).GetField("bombPools", BindingFlags.Static | BindingFlags.NonPublic).GetValue(null);
+		foreach (Bullet b in PlayerData.BulletAllyTypes.Concat(PlayerData.BulletTypes).Concat(EnemyData.BulletTypes))
+			EmissionPools.BulletPools.Add(b, new Pool<Bullet>(b, b.name, pools.transform));
+		var bombs = (System.Collections.IDictionary)Field(typeof(EmissionPools), "bombPools").GetValue(null);
 		bombs.Clear();
 		foreach (Bomb b in PlayerData.BombTypes) bombs.Add(b, new Pool<Bomb>(b, b.name, pools.transform));
 
-		var holder = new GameObject("Level");
-		holder.SetActive(false);
+		GameObject holder = Inactive("Level");
 		GameObject go = Ship(holder, "Player");
 		go.tag = "Player";
 		Child(go, "ColliderHit", typeof(CircleCollider2D));
@@ -127,9 +130,7 @@ public class PlayerShipTests : GameTest
 		go.AddComponent<PlayerEmote>();
 
 		// The ally prefab, active under an inactive holder as an asset is.
-		var prefabs = new GameObject("Prefabs");
-		prefabs.SetActive(false);
-		GameObject ally = Ship(prefabs, "TinyAlly");
+		GameObject ally = Ship(Inactive("Prefabs"), "TinyAlly");
 		Child(ally, "TinySpiritAppear", typeof(ParticleSystem));
 		Child(ally, "TinySpiritDisappear", typeof(ParticleSystem));
 		ally.AddComponent<SoundLoopPlayer>();
@@ -138,7 +139,7 @@ public class PlayerShipTests : GameTest
 		Set(tiny, "mainGun", new[] { new EmitterGroup { Emitters = new[] { Emitter(ally, "Gun") } } });
 		Set(tiny, "bulletPrefab", PlayerData.BulletAllyTypes[0]);
 		Set(tiny, "speedFollowPlayer", 8f);
-		typeof(Fx).GetField("particleStunned", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, Resources.Load<ParticleSystem>("ParticleStun"));
+		Field(typeof(Fx), "particleStunned").SetValue(null, Resources.Load<ParticleSystem>("ParticleStun"));
 		Set(go.AddComponent<PlayerPowers>(), "prefabAlly", tiny);
 
 		var weapon = go.AddComponent<PlayerWeapon>();
@@ -160,8 +161,8 @@ public class PlayerShipTests : GameTest
 		holder.SetActive(true);
 
 		// What GameManager does once the save is loaded, and the restore that follows.
-		player.Shadows = new System.Collections.Generic.List<SpriteShadow>();
-		Fire("GameStateLoaded");
+		player.Shadows = new List<SpriteShadow>();
+		((Action)Field(typeof(GameManager), "GameStateLoaded").GetValue(null)).Invoke();
 		SGTime.Init();
 		GameManager.State = GameState.Game;
 		Player.Energy.Restore();
@@ -185,12 +186,16 @@ public class PlayerShipTests : GameTest
 		PlayerInputs.Controls.Gameplay.Move.SetValue(new Vector2(0, 1));
 		Frames(30);
 		Assert.True(player.Movable.Velocity.y > PlayerStats.MoveSpeed * .8f);
-		Assert.True(player.Rotable.Direction.y > .9f, "dir=" + player.Rotable.Direction);
+		Assert.True(player.Rotable.Direction.y > .9f);
 		Assert.True(player.SurfaceHandler.Water.CanOver);
+		PlayerInputs.Controls.Gameplay.Boost.Press(); // without their skills
+		PlayerInputs.Controls.Gameplay.Dash.Press();
+		Assert.False(player.Movable.Dashing);
 
 		PlayerInputs.Controls.Gameplay.MoveSlow.Press();
 		Frames(60);
 		Assert.Equal(PlayerStats.MoveSpeed / 2, player.Movable.Velocity.y, .1f);
+		Assert.False(player.Movable.Boosting);
 		PlayerInputs.Controls.Gameplay.Move.SetValue(Vector2.zero);
 		Frames(60);
 		Assert.True(player.Movable.Velocity.magnitude < .5f);
@@ -218,18 +223,6 @@ public class PlayerShipTests : GameTest
 		boost.Press();
 		Frames(5);
 		Assert.True(player.Movable.Boosting);
-	}
-
-	[Fact]
-	public void BoostNeedsItsSkill()
-	{
-		Player player = BuildPlayer();
-		PlayerInputs.Controls.Gameplay.Boost.Press();
-		Frames(30);
-		Assert.False(player.Movable.Boosting);
-		PlayerInputs.Controls.Gameplay.Dash.Press();
-		Frames(1);
-		Assert.False(player.Movable.Dashing);
 	}
 
 	[Fact]
@@ -338,8 +331,7 @@ public class PlayerShipTests : GameTest
 	public void FriendOnTheSecondGamepadFliesAndShoots()
 	{
 		BuildPlayer();
-		var level = new GameObject("Level");
-		level.SetActive(false);
+		GameObject level = Inactive("Level");
 		GameObject friend = Ship(level, "Friend");
 		var pf = friend.AddComponent<PlayerFriend>();
 		Set(pf, "mainGun", new EmitterGroup { Emitters = new[] { Emitter(friend, "Gun") } });
@@ -369,9 +361,8 @@ public class PlayerShipTests : GameTest
 		PlayerInputs.Init();
 		UserSettingsData.ControllerType = "";
 		InputIconList.Init();
-		var prefabs = new GameObject("Prefabs");
-		prefabs.SetActive(false);
-		var icons = (System.Collections.Generic.Dictionary<string, InputIcon>)typeof(InputIconList).GetField("icons", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(InputIconList.Instance);
+		GameObject prefabs = Inactive("Prefabs");
+		var icons = (Dictionary<string, InputIcon>)Field(typeof(InputIconList), "icons").GetValue(InputIconList.Instance);
 		foreach (string id in new[] { "XboxOneLeftTrigger", "PS4LeftTrigger", "KeyBig", "KeySmall" }) icons[id] = Icon(prefabs, id);
 		new GameObject("DeviceManager").AddComponent<DeviceManager>();
 		Gamepad pad = InputSystem.AddDevice<Gamepad>();
@@ -381,7 +372,7 @@ public class PlayerShipTests : GameTest
 		prompt.PopIn("Boost", "Boost");
 		Func<InputIcon> shown = () => prompt.GetComponentInChildren<InputIcon>();
 		Assert.Equal("KeyBig", shown().name);
-		Assert.Equal("SPACE", ((TMPro.TMP_Text)typeof(InputIcon).GetField("keySymbolText", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(shown())).text);
+		Assert.Equal("SPACE", ((TMPro.TMP_Text)Field(typeof(InputIcon), "keySymbolText").GetValue(shown())).text);
 
 		int switched = 0;
 		Action onSwitch = () => switched++;
