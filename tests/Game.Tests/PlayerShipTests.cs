@@ -247,17 +247,19 @@ public class PlayerShipTests : GameTest
 	}
 
 	[Fact]
-	public void AimingShootsBulletsThatFlyAndVanish()
+	public void AimingWithTheMouseShootsBulletsThatFlyAndVanish()
 	{
 		Player player = BuildPlayer();
 		UseGamepad();
-		PlayerInputs.Controls.Gameplay.Shoot.SetValue(new Vector2(1, 0));
+		Mouse.current.position.SetValue(new Vector2(Screen.width / 2, Screen.height)); // the mouse moves: back to keyboard and mouse, aiming up
+		PlayerInputs.Controls.Gameplay.ShootMouse.Press();
 		Frames(16);
+		Assert.True(player.Rotable.Direction.y > .99f);
 		Bullet bullet = EmissionPools.Get(PlayerData.BulletTypes[0]).Active[0];
-		float x = bullet.transform.position.x;
+		float y = bullet.transform.position.y;
 		Frames(5);
-		Assert.True(bullet.transform.position.x > x + 1f);
-		PlayerInputs.Controls.Gameplay.Shoot.SetValue(Vector2.zero);
+		Assert.True(bullet.transform.position.y > y + 1f);
+		PlayerInputs.Controls.Gameplay.ShootMouse.Release();
 		Frames(60);
 		Assert.Equal(0, Active(PlayerData.BulletTypes[0]));
 	}
