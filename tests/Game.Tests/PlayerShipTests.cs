@@ -361,7 +361,6 @@ public class PlayerShipTests : GameTest
 	{
 		PlayerInputs.Controls = null;
 		PlayerInputs.Init();
-		UserSettingsData.ControllerType = "";
 		InputIconList.Init();
 		GameObject prefabs = Inactive("Prefabs");
 		var icons = (Dictionary<string, InputIcon>)Field(typeof(InputIconList), "icons").GetValue(InputIconList.Instance);
@@ -388,9 +387,15 @@ public class PlayerShipTests : GameTest
 		Frames(1);
 		Assert.Equal("PS4LeftTrigger", shown().name);
 
-		PlayerInputs.Controls.Gameplay.Boost.ApplyBindingOverride(1, "<Keyboard>/b");
 		Keyboard.current.anyKey.Press();
 		Frames(2);
+		Assert.Equal("KeyBig", shown().name);
+		PlayerInputs.Controls.Gameplay.Boost.ApplyBindingOverride(1, "<Keyboard>/b"); // rebound, saved, read on the next launch
+		PlayerInputs.SaveCustomControls();
+		PlayerInputs.Controls = null;
+		PlayerInputs.Init();
+		DeviceManager.InputRebinded();
+		Frames(1);
 		Assert.Equal(KeyboardInputId.B, InputHelper.GetInputFromAction<KeyboardInputId>("Boost"));
 		Assert.Equal("KeySmall", shown().name);
 	}
