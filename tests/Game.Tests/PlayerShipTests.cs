@@ -20,7 +20,11 @@ public class PlayerShipTests : GameTest
 			if (t.GetField(name, Any) is FieldInfo f) return f;
 	}
 
-	static void Set(object o, string field, object value) => Field(o.GetType(), field).SetValue(o, value);
+	static object Set(object o, string field, object value)
+	{
+		Field(o.GetType(), field).SetValue(o, value);
+		return value;
+	}
 
 	static GameObject Inactive(string name)
 	{
@@ -90,6 +94,7 @@ public class PlayerShipTests : GameTest
 
 		PlayerInputs.Controls = null;
 		PlayerInputs.Init();
+		PauseManager.Resume();
 		WorldState.State = new(WorldState.Default);
 		PlayerState.Skills = new(PlayerState.SkillsDefault);
 		foreach (Skill skill in skills) PlayerState.Skills[skill] = true;
@@ -311,9 +316,11 @@ public class PlayerShipTests : GameTest
 		Frames(30);
 		Assert.True(Player.Powers.InSlowMo);
 		Assert.True(SGTime.SlowMotionScale < 1f);
+		Assert.True(Player.Instance.Movable.SpeedCoef > 1f); // the ship keeps its pace
 		Frames(70, .1f);
 		Assert.False(Player.Powers.InSlowMo);
 		Assert.Equal(1f, SGTime.SlowMotionScale);
+		Assert.Equal(1f, Player.Instance.Movable.SpeedCoef);
 	}
 
 	[Fact]
@@ -348,14 +355,6 @@ public class PlayerShipTests : GameTest
 		Assert.True(Active(PlayerData.BulletAllyTypes[0]) > 0);
 	}
 
-	static InputIcon Icon(GameObject prefabs, string name)
-	{
-		var icon = Fill(Child(prefabs, name).AddComponent<InputIcon>());
-		Set(icon, "keySymbolIcons", new SpriteRenderer[0]);
-		Set(icon, "spritesBotToTop", new SpriteRenderer[0]);
-		return icon;
-	}
-
 	[Fact]
 	public void PromptShowsTheIconOfTheDeviceInUseAndItsBinding()
 	{
@@ -364,7 +363,11 @@ public class PlayerShipTests : GameTest
 		InputIconList.Init();
 		GameObject prefabs = Inactive("Prefabs");
 		var icons = (Dictionary<string, InputIcon>)Field(typeof(InputIconList), "icons").GetValue(InputIconList.Instance);
-		foreach (string id in new[] { "XboxOneLeftTrigger", "PS4LeftTrigger", "KeyBig", "KeySmall" }) icons[id] = Icon(prefabs, id);
+		foreach (string id in new[] { "XboxOneLeftTrigger", "PS4LeftTrigger", "KeyBig", "KeySmall" })
+		{
+			icons[id] = Fill(Child(prefabs, id).AddComponent<InputIcon>());
+			Set(icons[id], "keySymbolIcons", Set(icons[id], "spritesBotToTop", new SpriteRenderer[0]));
+		}
 		new GameObject("DeviceManager").AddComponent<DeviceManager>();
 		Gamepad pad = InputSystem.AddDevice<Gamepad>();
 		Mouse.current.leftButton.Press();
