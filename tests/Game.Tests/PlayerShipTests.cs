@@ -68,7 +68,7 @@ public class PlayerShipTests : GameTest
 		return go;
 	}
 
-	static BulletEmitter Emitter(GameObject parent, string name) => Child(parent, name).AddComponent<BulletEmitter>();
+	static EmitterGroup Gun(GameObject parent, string name) => new EmitterGroup { Emitters = new[] { Child(parent, name).AddComponent<BulletEmitter>() } };
 
 	// The game as the scene holds it while playing: GameManager (disabled: nothing loads), input actions, pools, the player ship.
 	static Player BuildPlayer(params Skill[] skills)
@@ -86,9 +86,8 @@ public class PlayerShipTests : GameTest
 		cam.SetActive(true);
 
 		GameObject post = Inactive("PostProcess");
-		var profile = post.AddComponent<UnityEngine.Rendering.Volume>().profile;
-		foreach (Type t in new[] { typeof(Bloom), typeof(Vignette), typeof(ColorAdjustments), typeof(ChromaticAberration), typeof(WhiteBalance) })
-			profile.components.Add((UnityEngine.Rendering.VolumeComponent)Activator.CreateInstance(t));
+		post.AddComponent<UnityEngine.Rendering.Volume>().profile.components.AddRange(new UnityEngine.Rendering.VolumeComponent[]
+			{ new Bloom(), new Vignette(), new ColorAdjustments(), new ChromaticAberration(), new WhiteBalance() });
 		post.AddComponent<PostProcessManager>();
 		post.SetActive(true);
 
@@ -119,7 +118,6 @@ public class PlayerShipTests : GameTest
 		go.transform.Find("Sprite").SetParent(Child(Child(go, "Tweenable"), "TweenableWobble").transform, false);
 		Child(go, "Effects");
 		Child(go, "Animator", typeof(Animator));
-		Child(go, "SpiritDashParticles", typeof(ParticleSystem));
 		Child(go, "SpiritDashTrail", typeof(TrailRenderer));
 		Child(go, "Surface", typeof(SurfaceHandler));
 		var weapons = Child(go, "Weapons");
@@ -129,7 +127,7 @@ public class PlayerShipTests : GameTest
 		go.GetComponent<Movable>().dashCooldown = .5f;
 
 		Fill(go.AddComponent<PlayerView>());
-		foreach (string p in new[] { "EmoteCircle", "EmoteCircleLarge", "EmoteSparks", "EmoteSparksLarge", "EmoteSweat", "EmoteSweatLarge", "EmoteSweatMid" })
+		foreach (string p in new[] { "SpiritDashParticles", "EmoteCircle", "EmoteCircleLarge", "EmoteSparks", "EmoteSparksLarge", "EmoteSweat", "EmoteSweatLarge", "EmoteSweatMid" })
 			Child(go, p, typeof(ParticleSystem));
 		Child(go, "CrystalShineEffect", typeof(ShineEffect));
 		go.AddComponent<PlayerEmote>();
@@ -141,18 +139,15 @@ public class PlayerShipTests : GameTest
 		ally.AddComponent<SoundLoopPlayer>();
 		var tiny = ally.AddComponent<NpcTinyAlly>();
 		tiny.OtherSpritesCastingShadows = new SpriteRenderer[0];
-		Set(tiny, "mainGun", new[] { new EmitterGroup { Emitters = new[] { Emitter(ally, "Gun") } } });
+		Set(tiny, "mainGun", new[] { Gun(ally, "Gun") });
 		Set(tiny, "bulletPrefab", PlayerData.BulletAllyTypes[0]);
 		Set(tiny, "speedFollowPlayer", 8f);
 		Field(typeof(Fx), "particleStunned").SetValue(null, Resources.Load<ParticleSystem>("ParticleStun"));
 		Set(go.AddComponent<PlayerPowers>(), "prefabAlly", tiny);
 
 		var weapon = go.AddComponent<PlayerWeapon>();
-		var guns = new EmitterGroup[5];
-		for (int i = 0; i < guns.Length; i++) guns[i] = new EmitterGroup { Emitters = new[] { Emitter(weapons, "Gun" + i) } };
-		Set(weapon, "mainGun", guns);
-		Set(weapon, "supershotExtra", new[] { new EmitterGroup { Emitters = new[] { Emitter(weapons, "Extra") } } });
-		Set(weapon, "burstEmitters", new BulletEmitter[0]);
+		Set(weapon, "mainGun", Enumerable.Range(0, 5).Select(i => Gun(weapons, "Gun" + i)).ToArray());
+		Set(weapon, "supershotExtra", new[] { Gun(weapons, "Extra") });
 		Set(weapon, "bulletPrefab", PlayerData.BulletTypes[0]);
 		Set(weapon, "bulletPrefabSupershotExtra", PlayerData.BulletTypes[2]);
 
@@ -343,7 +338,7 @@ public class PlayerShipTests : GameTest
 		GameObject level = Inactive("Level");
 		GameObject friend = Ship(level, "Friend");
 		var pf = friend.AddComponent<PlayerFriend>();
-		Set(pf, "mainGun", new EmitterGroup { Emitters = new[] { Emitter(friend, "Gun") } });
+		Set(pf, "mainGun", Gun(friend, "Gun"));
 		Set(pf, "bulletPrefab", PlayerData.BulletAllyTypes[0]);
 		level.SetActive(true);
 		InputSystem.AddDevice<Gamepad>();
