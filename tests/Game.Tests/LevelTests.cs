@@ -1,0 +1,214 @@
+using System;
+using System.Reflection;
+using UnityEngine;
+using Xunit;
+
+// Locks and unlockers, encounters and locations, the race, surfaces.
+public class LevelTests : GameTest
+{
+	static T Add<T>(string name, Transform parent = null, params string[] children) where T : Component
+	{
+		var go = new GameObject(name);
+		go.SetActive(false);
+		if (parent) go.transform.SetParent(parent);
+		foreach (string child in children)
+		{
+			var c = new GameObject(child);
+			c.transform.SetParent(go.transform);
+			if (child.StartsWith("Emote") || child.StartsWith("Particle") || child.StartsWith("Signal")) c.AddComponent<ParticleSystem>();
+			else if (child.Contains("Shine")) c.AddComponent<ShineEffect>();
+			else if (child != "Tweenable") c.AddComponent<SpriteRenderer>();
+		}
+		return go.AddComponent<T>();
+	}
+
+	static void Set(object o, string field, object value)
+	{
+		for (Type t = o.GetType(); t != null; t = t.BaseType)
+		{
+			FieldInfo f = t.GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
+			if (f != null) { f.SetValue(o, value); return; }
+		}
+		throw new ArgumentException(field);
+	}
+
+	static void Raise(string gameEvent) =>
+		((Action)typeof(GameManager).GetField(gameEvent, BindingFlags.Static | BindingFlags.NonPublic).GetValue(null))?.Invoke();
+
+	static GameObject Activate(Component c)
+	{
+		c.gameObject.SetActive(true);
+		return c.gameObject;
+	}
+
+	static Collider2D Ship()
+	{
+		var go = new GameObject("Ship") { tag = "Player" };
+		return go.AddComponent<BoxCollider2D>();
+	}
+
+	static Player Player()
+	{
+		var camera = Add<CameraManager>("CameraManager", null, "Tweenable");
+		new GameObject("Camera").AddComponent<Camera>().transform.SetParent(camera.transform.Find("Tweenable"));
+		Activate(camera);
+		var player = Add<Player>("Player", null, "TweenableWobble", "Tweenable", "Sprite", "CrystalShineEffect",
+			"EmoteCircle", "EmoteCircleLarge", "EmoteSparks", "EmoteSparksLarge", "EmoteSweat", "EmoteSweatLarge", "EmoteSweatMid");
+		var go = player.gameObject;
+		go.tag = "Player";
+		go.AddComponent<Rigidbody2D>();
+		go.AddComponent<BoxCollider2D>();
+		go.AddComponent<Animator>();
+		go.AddComponent<Destroyable>();
+		var movable = go.AddComponent<Movable>();
+		foreach (string move in new[] { "baseMove", "boostMove", "waterMove" }) Set(movable, move, new MoveDataStru());
+		go.AddComponent<Rotable>();
+		go.AddComponent<PlayerView>();
+		go.AddComponent<PlayerEmote>();
+		Set(go.AddComponent<PlayerPowers>(), "prefabAlly", Add<NpcTinyAlly>("Ally"));
+		go.AddComponent<PlayerWeapon>();
+		go.AddComponent<PlayerControl>();
+		var surface = Add<SurfaceHandler>("Surface", go.transform);
+		Set(surface, "surfaceColliders", new Collider2D[] { surface.gameObject.AddComponent<BoxCollider2D>() });
+		surface.gameObject.SetActive(true);
+		go.SetActive(true);
+		return player;
+	}
+
+	static void Fresh()
+	{
+		WorldState.State = new(WorldState.Default);
+		PlayerState.Crystalized = true;
+		PlayerState.DungeonKeys = PlayerState.DungeonKeyDefault;
+		PlayerState.UniqueKeys = PlayerState.UniqueKeysDefault;
+	}
+
+	static Unlocker Unlocker(string name, Lock target, KeyUse keyUse, params Unlocker[] group)
+	{
+		var u = Add<Unlocker>(name, null, "SignalUnlocker", "Top", "Bot");
+		u.gameObject.AddComponent<BoxCollider2D>();
+		Set(u, "target", target);
+		Set(u, "keyUse", keyUse);
+		Set(u, "travelingToTarget", false);
+		Set(u, "group", group);
+		Activate(u);
+		return u;
+	}
+
+	[Fact]
+	public void KeyHeldOpensItsDoorAndIsUsed()
+	{
+		Fresh();
+		var door = Add<DoorLocked>("DoorA", null, "Above", "Under");
+		Activate(door);
+		var unlocker = Unlocker("UnlockerA", door, KeyUse.Normal);
+		Raise("GameStateLoaded");
+		var ship = Ship();
+
+		Engine.SendMessage(unlocker.gameObject, "OnTriggerEnter2D", ship);
+		Assert.False(door.Unlocked);
+
+		PlayerState.DungeonKeys[0] = 1;
+		Engine.SendMessage(unlocker.gameObject, "OnTriggerEnter2D", ship);
+		Frames(90);
+
+		Assert.True(WorldState.Get("DoorA"));
+		Assert.Equal(0, PlayerState.DungeonKeys[0]);
+		Assert.Equal(0.65f, door.SpriteAbove.size.y, 3);
+	}
+
+	[Fact]
+	public void GroupedUnlockersOpenOnlyOnceAllArePressed()
+	{
+		Fresh();
+		var door = Add<DoorLocked>("DoorB", null, "Above", "Under");
+		Activate(door);
+		var group = new Unlocker[2];
+		group[0] = Unlocker("U1", door, KeyUse.None, group);
+		group[1] = Unlocker("U2", door, KeyUse.None, group);
+		Raise("GameStateLoaded");
+
+		Engine.SendMessage(group[0].gameObject, "OnTriggerEnter2D", Ship());
+		Assert.False(door.Unlocked);
+		Engine.SendMessage(group[1].gameObject, "OnTriggerEnter2D", Ship());
+		Assert.True(door.Unlocked);
+	}
+
+	static UnlockerTorch Torch(string name, Lock target, UnlockerTorch[] group)
+	{
+		var t = Add<UnlockerTorch>(name);
+		Activate(Add<Torch>("Torch", t.transform, "ParticleActivated", "ParticleFire"));
+		Set(t, "target", target);
+		Set(t, "torchGroup", group);
+		Set(t, "travelingToTarget", false);
+		Activate(t);
+		return t;
+	}
+
+	[Fact]
+	public void TorchesLitTogetherOpenTheirLockAndAreRelitIfNotSaved()
+	{
+		Fresh();
+		var door = Add<DoorLocked>("DoorC", null, "Above", "Under");
+		Activate(door);
+		var group = new UnlockerTorch[2];
+		group[0] = Torch("T1", door, group);
+		group[1] = Torch("T2", door, group);
+		Raise("GameStateLoaded");
+		Player();
+
+		group[0].Lite();
+		Frames(60);
+		Assert.False(door.Unlocked);
+		group[1].Lite();
+		Frames(60);
+		Assert.True(door.Unlocked);
+
+		// Torches saved lit while their door was not: they must be lit again
+		WorldState.State = new() { ["T1"] = true, ["T2"] = true };
+		group[0].RestoreWorldStateIfTargetLocked();
+		Assert.False(group[0].Activated || group[1].Activated);
+	}
+
+	[Theory]
+	[InlineData(8, true)]
+	[InlineData(7, false)]
+	public void SpiritTowerOpensWithEightTinySpiritsFreed(int freed, bool opens)
+	{
+		Fresh();
+		for (int i = 0; i < freed; i++) WorldState.State[WorldState.NpcTiny + i] = true;
+		var door = Add<DoorLocked>("DoorD", null, "Above", "Under");
+		Activate(door);
+		var tower = Add<SpiritTowerUnlocker>("Tower");
+		var slots = new SpiritLockSlot[8];
+		for (int i = 0; i < 8; i++)
+		{
+			slots[i] = Add<SpiritLockSlot>("Slot", tower.transform, "Active");
+			Set(slots[i], "spriteActive", slots[i].GetComponentInChildren<SpriteRenderer>(true));
+			Set(slots[i], "particleActivate", slots[i].gameObject.AddComponent<ParticleSystem>());
+			Set(slots[i], "particleMissing", slots[i].gameObject.AddComponent<ParticleSystem>());
+			Activate(slots[i]);
+		}
+		Set(tower, "spiritSlots", slots);
+		Set(tower, "target", door);
+		Activate(tower);
+		Raise("GameStateLoaded");
+		Player();
+
+		Engine.SendMessage(tower.gameObject, "OnTriggerEnter2D", Ship());
+		Frames(300);
+		Assert.Equal(opens, door.Unlocked);
+	}
+
+	[Fact]
+	public void Scratch()
+	{
+		Fresh();
+		var p = Player();
+		Frames(2);
+		p.SetActive(false);
+		Frames(2);
+		p.SetActive(true);
+		Frames(2);
+	}
+}
