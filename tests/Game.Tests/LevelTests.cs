@@ -81,6 +81,7 @@ public class LevelTests : GameTest
 		PlayerState.Crystalized = true;
 		PlayerState.DungeonKeys = PlayerState.DungeonKeyDefault;
 		PlayerState.UniqueKeys = PlayerState.UniqueKeysDefault;
+		new GameObject(Music.PlaylistControler).AddComponent<DarkTonic.MasterAudio.PlaylistController>();
 	}
 
 	static Unlocker Unlocker(string name, Lock target, KeyUse keyUse, params Unlocker[] group)
@@ -198,6 +199,67 @@ public class LevelTests : GameTest
 		Engine.SendMessage(tower.gameObject, "OnTriggerEnter2D", Ship());
 		Frames(300);
 		Assert.Equal(opens, door.Unlocked);
+	}
+
+	static RaceManager Race(Lock target, out RaceCheckpoint start, out RaceCheckpoint checkpoint)
+	{
+		var race = Add<RaceManager>("Race");
+		Set(race, "target", target);
+		Set(race, "travelingToTarget", false);
+		Set(race, "duration", 2.7247f);
+		var checkpoints = new RaceCheckpoint[2];
+		for (int i = 0; i < 2; i++)
+		{
+			checkpoints[i] = Add<RaceCheckpoint>("Checkpoint" + i, race.transform);
+			for (int t = 0; t < 2; t++) Activate(Add<Torch>("Torch", checkpoints[i].transform, "ParticleActivated", "ParticleFire"));
+			Activate(checkpoints[i]);
+		}
+		Set(checkpoints[0], "isStartCheckpoint", true);
+		Activate(race);
+		start = checkpoints[0];
+		checkpoint = checkpoints[1];
+		return race;
+	}
+
+	[Fact]
+	public void RaceWonByLightingEveryCheckpointInTimeOpensItsLock()
+	{
+		Fresh();
+		var door = Add<DoorLocked>("DoorR", null, "Above", "Under");
+		Activate(door);
+		var race = Race(door, out var start, out var checkpoint);
+		Raise("GameStateLoaded");
+		var player = Player();
+
+		Engine.SendMessage(checkpoint.gameObject, "OnTriggerEnter2D", Ship());
+		Assert.False(checkpoint.Activated);
+		Engine.SendMessage(start.gameObject, "OnTriggerEnter2D", Ship());
+		Assert.True(race.Running);
+		Frames(60);
+		Engine.SendMessage(checkpoint.gameObject, "OnTriggerEnter2D", Ship());
+		Assert.False(race.Running);
+		Assert.True(race.Completed);
+		Frames(120);
+		Assert.True(door.Unlocked);
+		Assert.True(player.Active);
+	}
+
+	[Fact]
+	public void RaceLostWhenTimeRunsOut()
+	{
+		Fresh();
+		var door = Add<DoorLocked>("DoorR", null, "Above", "Under");
+		Activate(door);
+		var race = Race(door, out var start, out var checkpoint);
+		Raise("GameStateLoaded");
+		Player();
+
+		Engine.SendMessage(start.gameObject, "OnTriggerEnter2D", Ship());
+		Frames(30, 0.1f);
+		Assert.False(race.Running);
+		Assert.False(start.Activated);
+		Engine.SendMessage(checkpoint.gameObject, "OnTriggerEnter2D", Ship());
+		Assert.False(checkpoint.Activated || race.Completed || door.Unlocked);
 	}
 
 	[Fact]
