@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine's 2D physics module: rigidbodies and colliders hold their values, queries answer "no hit" (collision messages are sent by the host), written for this project's scripts.
+// Stand-in for UnityEngine's 2D physics module: rigidbodies and colliders hold their values, queries answer "no hit" but for touching layers (bounds overlap); collision messages are sent by the host. Written for this project's scripts.
 namespace UnityEngine
 {
 	public enum ForceMode2D { Force, Impulse }
@@ -75,7 +75,18 @@ namespace UnityEngine
 		public static RaycastHit2D BoxCast(Vector2 origin, Vector2 size, float angle, Vector2 direction, float distance, int layerMask) => default;
 		public static int CircleCastNonAlloc(Vector2 origin, float radius, Vector2 direction, RaycastHit2D[] results, float distance, int layerMask) => 0;
 		public static Collider2D[] OverlapCircleAll(Vector2 point, float radius, int layerMask) => new Collider2D[0];
-		public static bool IsTouchingLayers(Collider2D collider, int layerMask) => false;
+		// Touching: another enabled collider, on an active object of a layer in the mask, whose bounds overlap.
+		public static bool IsTouchingLayers(Collider2D collider, int layerMask)
+		{
+			if (collider == null || !collider.enabled || !collider.gameObject.activeInHierarchy) return false;
+			Bounds a = collider.bounds;
+			foreach (GameObject go in Engine.objects)
+				if (go.activeInHierarchy && (layerMask & (1 << go.layer)) != 0)
+					foreach (Collider2D c in go.GetComponents<Collider2D>())
+						if (c != collider && c.enabled && a.min.x <= c.bounds.max.x && c.bounds.min.x <= a.max.x && a.min.y <= c.bounds.max.y && c.bounds.min.y <= a.max.y)
+							return true;
+			return false;
+		}
 		public static bool IsTouching(Collider2D collider1, Collider2D collider2) => false;
 	}
 }

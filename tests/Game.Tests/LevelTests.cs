@@ -17,6 +17,7 @@ public class LevelTests : GameTest
 			c.transform.SetParent(go.transform);
 			if (child.StartsWith("Emote") || child.StartsWith("Particle") || child.StartsWith("Signal")) c.AddComponent<ParticleSystem>();
 			else if (child.Contains("Shine")) c.AddComponent<ShineEffect>();
+			else if (child.EndsWith("Screen")) c.AddComponent<UnityEngine.UI.Image>();
 			else if (child != "Tweenable") c.AddComponent<SpriteRenderer>();
 		}
 		return go.AddComponent<T>();
@@ -47,6 +48,15 @@ public class LevelTests : GameTest
 		return go.AddComponent<BoxCollider2D>();
 	}
 
+	static void GlobalFx()
+	{
+		var fx = Add<Fx>("Fx", null, "BlackScreen", "WhiteScreen");
+		foreach (string drop in new[] { "crystalEnergy", "crystapHp", "crystalSuper", "crystalXp" }) Set(fx, drop, Add<Drop>(drop));
+		foreach (string debris in new[] { "debrisBlock", "debrisBlockDungeon", "debrisShipBoss", "debrisShip", "debrisCrystalEmpty", "debrisCrystalLock", "debrisJar" })
+			Set(fx, debris, Add<MiniParticle>(debris));
+		Activate(fx);
+	}
+
 	static Player Player()
 	{
 		var camera = Add<CameraManager>("CameraManager", null, "Tweenable");
@@ -55,6 +65,7 @@ public class LevelTests : GameTest
 		var player = Add<Player>("Player", null, "TweenableWobble", "Tweenable", "Sprite", "CrystalShineEffect",
 			"EmoteCircle", "EmoteCircleLarge", "EmoteSparks", "EmoteSparksLarge", "EmoteSweat", "EmoteSweatLarge", "EmoteSweatMid");
 		var go = player.gameObject;
+		player.OtherSpritesCastingShadows = new SpriteRenderer[0];
 		go.tag = "Player";
 		go.AddComponent<Rigidbody2D>();
 		go.AddComponent<BoxCollider2D>();
@@ -62,6 +73,7 @@ public class LevelTests : GameTest
 		go.AddComponent<Destroyable>();
 		var movable = go.AddComponent<Movable>();
 		foreach (string move in new[] { "baseMove", "boostMove", "waterMove" }) Set(movable, move, new MoveDataStru());
+		Set(movable, "trailsBoost", new TrailRenderer[0]);
 		go.AddComponent<Rotable>();
 		go.AddComponent<PlayerView>();
 		go.AddComponent<PlayerEmote>();
@@ -79,6 +91,7 @@ public class LevelTests : GameTest
 	{
 		WorldState.State = new(WorldState.Default);
 		PlayerState.Crystalized = true;
+		GameManager.State = GameState.Game;
 		PlayerState.DungeonKeys = PlayerState.DungeonKeyDefault;
 		PlayerState.UniqueKeys = PlayerState.UniqueKeysDefault;
 		new GameObject(Music.PlaylistControler).AddComponent<DarkTonic.MasterAudio.PlaylistController>();
@@ -262,11 +275,40 @@ public class LevelTests : GameTest
 		Assert.False(checkpoint.Activated || race.Completed || door.Unlocked);
 	}
 
+	[Theory]
+	[InlineData(16, true)] // hole
+	[InlineData(4, true)] // water
+	[InlineData(6, false)] // deep water, the ship hovers over it
+	public void ShipOverASurfaceItCannotCrossFallsAndIsPutBackWhereItWasSafe(int layer, bool falls)
+	{
+		Fresh();
+		GlobalFx();
+		var player = Player();
+		Raise("GameLocationLoaded");
+		bool fallen = false;
+		player.SurfaceHandler.Fallen += () => fallen = true;
+		var surface = new GameObject("Surface") { layer = layer };
+		surface.AddComponent<BoxCollider2D>().size = new Vector2(4, 4);
+		surface.transform.position = new Vector3(10, 0, 0);
+		Frames(5);
+
+		player.transform.position = new Vector3(10, 0, 0);
+		Frames(10);
+		Assert.Equal(!falls, player.Active);
+		Frames(120);
+		Assert.Equal(falls, fallen);
+		Assert.True(player.Active);
+		Assert.Equal(falls ? 0 : 10, player.transform.position.x);
+	}
+
 	[Fact]
 	public void Scratch()
 	{
 		Fresh();
+		GlobalFx();
+		Frames(2);
 		var p = Player();
+		Raise("GameLocationLoaded");
 		Frames(2);
 		p.SetActive(false);
 		Frames(2);
