@@ -20,7 +20,19 @@ public class LevelTests : GameTest
 			else if (child.EndsWith("Screen")) c.AddComponent<UnityEngine.UI.Image>();
 			else if (child != "Tweenable") c.AddComponent<SpriteRenderer>();
 		}
-		return go.AddComponent<T>();
+		return Comp<T>(go);
+	}
+
+	// A component as the inspector holds it: serialized strings, arrays, lists and plain classes never null
+	static T Comp<T>(GameObject go) where T : Component
+	{
+		T comp = go.AddComponent<T>();
+		for (Type t = typeof(T); t != typeof(MonoBehaviour); t = t.BaseType)
+			foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+				if (f.GetValue(comp) == null && (f.IsPublic || f.IsDefined(typeof(SerializeField))) && !f.FieldType.IsSubclassOf(typeof(UnityEngine.Object)))
+					f.SetValue(comp, f.FieldType == typeof(string) ? "" : f.FieldType.IsArray ? Array.CreateInstance(f.FieldType.GetElementType(), 0)
+						: f.FieldType.IsSerializable && !f.FieldType.IsAbstract && !f.FieldType.IsSubclassOf(typeof(Delegate)) ? Activator.CreateInstance(f.FieldType) : null);
+		return comp;
 	}
 
 	static void Set(object o, string field, object value)
@@ -48,32 +60,39 @@ public class LevelTests : GameTest
 		return go.AddComponent<BoxCollider2D>();
 	}
 
+	// Fx and its pools, as the GlobalObjects scene holds them
 	static void GlobalFx()
 	{
+		new GameObject("GameManager").AddComponent<GameManager>().enabled = false; // its inspector values, not started
 		var fx = Add<Fx>("Fx", null, "BlackScreen", "WhiteScreen");
-		foreach (string drop in new[] { "crystalEnergy", "crystapHp", "crystalSuper", "crystalXp" }) Set(fx, drop, Add<Drop>(drop));
-		foreach (string debris in new[] { "debrisBlock", "debrisBlockDungeon", "debrisShipBoss", "debrisShip", "debrisCrystalEmpty", "debrisCrystalLock", "debrisJar" })
-			Set(fx, debris, Add<MiniParticle>(debris));
+		foreach (string name in new[] { "crystalEnergy", "crystapHp", "crystalSuper", "crystalXp", "debrisBlock", "debrisBlockDungeon", "debrisShipBoss", "debrisShip", "debrisCrystalEmpty", "debrisCrystalLock", "debrisJar" })
+		{
+			var prefab = Add<MiniParticle>(name, null, "Sprite", "Shadow");
+			prefab.transform.Find("Sprite").gameObject.AddComponent<Bounce>();
+			prefab.gameObject.AddComponent<Rigidbody2D>();
+			prefab.gameObject.AddComponent<CircleCollider2D>();
+			Set(fx, name, name.StartsWith("debris") ? prefab : Comp<Drop>(prefab.gameObject));
+		}
 		Activate(fx);
 	}
 
 	static Player Player()
 	{
-		var camera = Add<CameraManager>("CameraManager", null, "Tweenable");
-		new GameObject("Camera").AddComponent<Camera>().transform.SetParent(camera.transform.Find("Tweenable"));
-		Activate(camera);
+		if (!CameraManager.Instance)
+		{
+			var camera = Add<CameraManager>("CameraManager", null, "Tweenable");
+			new GameObject("Camera").AddComponent<Camera>().transform.SetParent(camera.transform.Find("Tweenable"));
+			Activate(camera);
+		}
 		var player = Add<Player>("Player", null, "TweenableWobble", "Tweenable", "Sprite", "CrystalShineEffect",
 			"EmoteCircle", "EmoteCircleLarge", "EmoteSparks", "EmoteSparksLarge", "EmoteSweat", "EmoteSweatLarge", "EmoteSweatMid");
 		var go = player.gameObject;
-		player.OtherSpritesCastingShadows = new SpriteRenderer[0];
 		go.tag = "Player";
 		go.AddComponent<Rigidbody2D>();
 		go.AddComponent<BoxCollider2D>();
 		go.AddComponent<Animator>();
-		go.AddComponent<Destroyable>();
-		var movable = go.AddComponent<Movable>();
-		foreach (string move in new[] { "baseMove", "boostMove", "waterMove" }) Set(movable, move, new MoveDataStru());
-		Set(movable, "trailsBoost", new TrailRenderer[0]);
+		Comp<Destroyable>(go);
+		Comp<Movable>(go);
 		go.AddComponent<Rotable>();
 		go.AddComponent<PlayerView>();
 		go.AddComponent<PlayerEmote>();
@@ -87,11 +106,11 @@ public class LevelTests : GameTest
 		return player;
 	}
 
-	static void Fresh()
+	static void Fresh(GameState state = GameState.Loading)
 	{
 		WorldState.State = new(WorldState.Default);
 		PlayerState.Crystalized = true;
-		GameManager.State = GameState.Game;
+		GameManager.State = state;
 		PlayerState.DungeonKeys = PlayerState.DungeonKeyDefault;
 		PlayerState.UniqueKeys = PlayerState.UniqueKeysDefault;
 		new GameObject(Music.PlaylistControler).AddComponent<DarkTonic.MasterAudio.PlaylistController>();
@@ -281,7 +300,7 @@ public class LevelTests : GameTest
 	[InlineData(6, false)] // deep water, the ship hovers over it
 	public void ShipOverASurfaceItCannotCrossFallsAndIsPutBackWhereItWasSafe(int layer, bool falls)
 	{
-		Fresh();
+		Fresh(GameState.Game);
 		GlobalFx();
 		var player = Player();
 		Raise("GameLocationLoaded");
@@ -301,10 +320,48 @@ public class LevelTests : GameTest
 		Assert.Equal(falls ? 0 : 10, player.transform.position.x);
 	}
 
+	static Enemy Enemy(Transform encounter)
+	{
+		var enemy = Add<Enemy>("Enemy", encounter, "Sprite");
+		enemy.gameObject.AddComponent<Rigidbody2D>();
+		enemy.gameObject.AddComponent<BoxCollider2D>();
+		Comp<Destroyable>(enemy.gameObject);
+		enemy.gameObject.SetActive(true);
+		return enemy;
+	}
+
+	[Fact]
+	public void ClosedEncounterShutsItsDoorsUntilItsEnemiesAreDestroyedThenSaves()
+	{
+		Fresh(GameState.Game);
+		GlobalFx();
+		var encounter = Add<EncounterClose>("EncounterX");
+		encounter.gameObject.AddComponent<BoxCollider2D>();
+		var door = Add<DoorLocked>("DoorE", encounter.transform, "Above", "Under");
+		door.gameObject.SetActive(true);
+		var enemies = new[] { Enemy(encounter.transform), Enemy(encounter.transform) };
+		Activate(encounter);
+		Raise("GameLocationLoaded");
+		Raise("GameStateLoaded");
+		Player();
+		Raise("GameLocationLoaded");
+
+		Engine.SendMessage(encounter.gameObject, "OnTriggerEnter2D", Ship());
+		Frames(60);
+		Assert.Same(encounter, EncounterClose.Current);
+		Assert.Equal(2.1f, door.SpriteUnder.size.y, 3);
+		enemies[0].Destroyable.GetDestroyed();
+		Assert.True(encounter.Begun);
+		enemies[1].Destroyable.GetDestroyed();
+		Assert.True(encounter.Done && !encounter.Begun);
+		Assert.Null(EncounterClose.Current);
+		Assert.True(WorldState.Get("EncounterX"));
+	}
+
 	[Fact]
 	public void Scratch()
 	{
-		Fresh();
+		Fresh(GameState.Game);
 		GlobalFx();
 		Frames(2);
 		var p = Player();
