@@ -76,14 +76,18 @@ public class LevelTests : GameTest
 		Activate(fx);
 	}
 
+	static CameraManager Cam()
+	{
+		if (CameraManager.Instance) return CameraManager.Instance;
+		var camera = Add<CameraManager>("CameraManager", null, "Tweenable");
+		new GameObject("Camera").AddComponent<Camera>().transform.SetParent(camera.transform.Find("Tweenable"));
+		Activate(camera);
+		return camera;
+	}
+
 	static Player Player()
 	{
-		if (!CameraManager.Instance)
-		{
-			var camera = Add<CameraManager>("CameraManager", null, "Tweenable");
-			new GameObject("Camera").AddComponent<Camera>().transform.SetParent(camera.transform.Find("Tweenable"));
-			Activate(camera);
-		}
+		Cam();
 		var player = Add<Player>("Player", null, "TweenableWobble", "Tweenable", "Sprite", "CrystalShineEffect",
 			"EmoteCircle", "EmoteCircleLarge", "EmoteSparks", "EmoteSparksLarge", "EmoteSweat", "EmoteSweatLarge", "EmoteSweatMid");
 		var go = player.gameObject;
@@ -113,6 +117,8 @@ public class LevelTests : GameTest
 		GameManager.State = state;
 		PlayerState.DungeonKeys = PlayerState.DungeonKeyDefault;
 		PlayerState.UniqueKeys = PlayerState.UniqueKeysDefault;
+		LocationManager.AllLocationsLoaded.Clear();
+		LocationManager.TransitionsLoaded.Clear();
 		new GameObject(Music.PlaylistControler).AddComponent<DarkTonic.MasterAudio.PlaylistController>();
 	}
 
@@ -309,12 +315,12 @@ public class LevelTests : GameTest
 		var surface = new GameObject("Surface") { layer = layer };
 		surface.AddComponent<BoxCollider2D>().size = new Vector2(4, 4);
 		surface.transform.position = new Vector3(10, 0, 0);
-		Frames(5);
+		Frames(2);
 
 		player.transform.position = new Vector3(10, 0, 0);
-		Frames(10);
+		Frames(4);
 		Assert.Equal(!falls, player.Active);
-		Frames(120);
+		Frames(12, 0.1f);
 		Assert.Equal(falls, fallen);
 		Assert.True(player.Active);
 		Assert.Equal(falls ? 0 : 10, player.transform.position.x);
@@ -359,17 +365,35 @@ public class LevelTests : GameTest
 	}
 
 	[Fact]
-	public void Scratch()
+	public void LocationEnteredActivatesItsObjectsNearTheCameraOnly()
 	{
 		Fresh(GameState.Game);
-		GlobalFx();
-		Frames(2);
-		var p = Player();
+		var camera = Cam();
+		var go = new GameObject("Overworld");
+		go.SetActive(false);
+		go.AddComponent<ActivationManager>();
+		var location = go.AddComponent<Location>();
+		var encounters = new GameObject("Encounters").transform;
+		encounters.SetParent(go.transform);
+		foreach (string child in new[] { "Open", "Close", "Hidden" }) new GameObject(child).transform.SetParent(encounters);
+		new GameObject("Decoration").transform.SetParent(go.transform);
+		var elements = new GameObject("Elements").transform;
+		elements.SetParent(go.transform);
+		var near = Add<DoorLocked>("Near", elements, "Above", "Under");
+		var far = Add<DoorLocked>("Far", elements, "Above", "Under");
+		far.transform.position = new Vector3(200, 0, 0);
+		Activate(near); Activate(far); Activate(location);
 		Raise("GameLocationLoaded");
-		Frames(2);
-		p.SetActive(false);
-		Frames(2);
-		p.SetActive(true);
-		Frames(2);
+		Assert.Same(location, LocationManager.AllLocationsLoaded["Overworld"]);
+		Assert.False(near.gameObject.activeSelf);
+
+		location.SetActive(true);
+		Frames();
+		Assert.True(near.gameObject.activeSelf);
+		Assert.False(far.gameObject.activeSelf);
+		camera.transform.position = far.transform.position;
+		Frames();
+		Assert.True(far.gameObject.activeSelf);
+		Assert.False(near.gameObject.activeSelf);
 	}
 }
