@@ -173,6 +173,27 @@ public class LevelTests : GameTest
 		Assert.True(door.Unlocked);
 	}
 
+	[Fact]
+	public void HiddenTransitionIsShutUntilItsUnlockerRevealsIt()
+	{
+		Fresh();
+		Cam();
+		var transition = Add<Transition>("Secret", null, "Sprite", "EntryPoint");
+		transition.isUnlockable = true;
+		Activate(transition);
+		var unlocker = Unlocker("U3", transition, KeyUse.None);
+		Raise("GameStateLoaded");
+		var sprite = transition.GetComponentInChildren<SpriteRenderer>();
+		Assert.False(sprite.enabled);
+		Engine.SendMessage(transition.gameObject, "OnTriggerEnter2D", Ship());
+		Assert.NotSame(transition, Transition.LastTransition);
+
+		Engine.SendMessage(unlocker.gameObject, "OnTriggerEnter2D", Ship());
+		Frames(70);
+		Assert.True(WorldState.Get("Secret"));
+		Assert.True(sprite.enabled);
+	}
+
 	static UnlockerTorch Torch(string name, Lock target, UnlockerTorch[] group)
 	{
 		var t = Add<UnlockerTorch>(name);
