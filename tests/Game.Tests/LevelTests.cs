@@ -35,24 +35,25 @@ public class LevelTests : GameTest
 		return comp;
 	}
 
-	static void Set(object o, string field, object value)
+	// Serialized fields as the inspector sets them: name, value, name, value...
+	static T Set<T>(T o, params object[] fields)
 	{
-		for (Type t = o.GetType(); t != null; t = t.BaseType)
-		{
-			FieldInfo f = t.GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
-			if (f != null) { f.SetValue(o, value); return; }
-		}
-		throw new ArgumentException(field);
+		for (int i = 0; i < fields.Length; i += 2)
+			for (Type t = o.GetType(); t != null; t = t.BaseType)
+				t.GetField((string)fields[i], BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)?.SetValue(o, fields[i + 1]);
+		return o;
 	}
 
 	static void Raise(string gameEvent) =>
 		((Action)typeof(GameManager).GetField(gameEvent, BindingFlags.Static | BindingFlags.NonPublic).GetValue(null))?.Invoke();
 
-	static GameObject Activate(Component c)
+	static T On<T>(T c) where T : Component
 	{
 		c.gameObject.SetActive(true);
-		return c.gameObject;
+		return c;
 	}
+
+	static DoorLocked Door(string name, Transform parent = null) => On(Add<DoorLocked>(name, parent, "Above", "Under"));
 
 	static Collider2D Ship()
 	{
@@ -73,7 +74,7 @@ public class LevelTests : GameTest
 			prefab.gameObject.AddComponent<CircleCollider2D>();
 			Set(fx, name, name.StartsWith("debris") ? prefab : Comp<Drop>(prefab.gameObject));
 		}
-		Activate(fx);
+		On(fx);
 	}
 
 	static CameraManager Cam()
@@ -81,7 +82,7 @@ public class LevelTests : GameTest
 		if (CameraManager.Instance) return CameraManager.Instance;
 		var camera = Add<CameraManager>("CameraManager", null, "Tweenable");
 		new GameObject("Camera").AddComponent<Camera>().transform.SetParent(camera.transform.Find("Tweenable"));
-		Activate(camera);
+		On(camera);
 		return camera;
 	}
 
@@ -104,8 +105,7 @@ public class LevelTests : GameTest
 		go.AddComponent<PlayerWeapon>();
 		go.AddComponent<PlayerControl>();
 		var surface = Add<SurfaceHandler>("Surface", go.transform);
-		Set(surface, "surfaceColliders", new Collider2D[] { surface.gameObject.AddComponent<BoxCollider2D>() });
-		surface.gameObject.SetActive(true);
+		On(Set(surface, "surfaceColliders", new Collider2D[] { surface.gameObject.AddComponent<BoxCollider2D>() }));
 		go.SetActive(true);
 		return player;
 	}
@@ -126,20 +126,14 @@ public class LevelTests : GameTest
 	{
 		var u = Add<Unlocker>(name, null, "SignalUnlocker", "Top", "Bot");
 		u.gameObject.AddComponent<BoxCollider2D>();
-		Set(u, "target", target);
-		Set(u, "keyUse", keyUse);
-		Set(u, "travelingToTarget", false);
-		Set(u, "group", group);
-		Activate(u);
-		return u;
+		return On(Set(u, "target", target, "keyUse", keyUse, "travelingToTarget", false, "group", group));
 	}
 
 	[Fact]
 	public void KeyHeldOpensItsDoorAndIsUsed()
 	{
 		Fresh();
-		var door = Add<DoorLocked>("DoorA", null, "Above", "Under");
-		Activate(door);
+		var door = Door("DoorA");
 		var unlocker = Unlocker("UnlockerA", door, KeyUse.Normal);
 		Raise("GameStateLoaded");
 		var ship = Ship();
@@ -160,8 +154,7 @@ public class LevelTests : GameTest
 	public void GroupedUnlockersOpenOnlyOnceAllArePressed()
 	{
 		Fresh();
-		var door = Add<DoorLocked>("DoorB", null, "Above", "Under");
-		Activate(door);
+		var door = Door("DoorB");
 		var group = new Unlocker[2];
 		group[0] = Unlocker("U1", door, KeyUse.None, group);
 		group[1] = Unlocker("U2", door, KeyUse.None, group);
@@ -178,9 +171,7 @@ public class LevelTests : GameTest
 	{
 		Fresh();
 		Cam();
-		var transition = Add<Transition>("Secret", null, "Sprite", "EntryPoint");
-		transition.isUnlockable = true;
-		Activate(transition);
+		var transition = On(Set(Add<Transition>("Secret", null, "Sprite", "EntryPoint"), "isUnlockable", true));
 		var unlocker = Unlocker("U3", transition, KeyUse.None);
 		Raise("GameStateLoaded");
 		var sprite = transition.GetComponentInChildren<SpriteRenderer>();
@@ -197,20 +188,15 @@ public class LevelTests : GameTest
 	static UnlockerTorch Torch(string name, Lock target, UnlockerTorch[] group)
 	{
 		var t = Add<UnlockerTorch>(name);
-		Activate(Add<Torch>("Torch", t.transform, "ParticleActivated", "ParticleFire"));
-		Set(t, "target", target);
-		Set(t, "torchGroup", group);
-		Set(t, "travelingToTarget", false);
-		Activate(t);
-		return t;
+		On(Add<Torch>("Torch", t.transform, "ParticleActivated", "ParticleFire"));
+		return On(Set(t, "target", target, "torchGroup", group, "travelingToTarget", false));
 	}
 
 	[Fact]
 	public void TorchesLitTogetherOpenTheirLockAndAreRelitIfNotSaved()
 	{
 		Fresh();
-		var door = Add<DoorLocked>("DoorC", null, "Above", "Under");
-		Activate(door);
+		var door = Door("DoorC");
 		var group = new UnlockerTorch[2];
 		group[0] = Torch("T1", door, group);
 		group[1] = Torch("T2", door, group);
@@ -237,21 +223,16 @@ public class LevelTests : GameTest
 	{
 		Fresh();
 		for (int i = 0; i < freed; i++) WorldState.State[WorldState.NpcTiny + i] = true;
-		var door = Add<DoorLocked>("DoorD", null, "Above", "Under");
-		Activate(door);
+		var door = Door("DoorD");
 		var tower = Add<SpiritTowerUnlocker>("Tower");
 		var slots = new SpiritLockSlot[8];
 		for (int i = 0; i < 8; i++)
 		{
-			slots[i] = Add<SpiritLockSlot>("Slot", tower.transform, "Active");
-			Set(slots[i], "spriteActive", slots[i].GetComponentInChildren<SpriteRenderer>(true));
-			Set(slots[i], "particleActivate", slots[i].gameObject.AddComponent<ParticleSystem>());
-			Set(slots[i], "particleMissing", slots[i].gameObject.AddComponent<ParticleSystem>());
-			Activate(slots[i]);
+			slots[i] = Add<SpiritLockSlot>("Slot", tower.transform, "Active", "ParticleActivate", "ParticleMissing");
+			var particles = slots[i].GetComponentsInChildren<ParticleSystem>(true);
+			On(Set(slots[i], "spriteActive", slots[i].GetComponentInChildren<SpriteRenderer>(true), "particleActivate", particles[0], "particleMissing", particles[1]));
 		}
-		Set(tower, "spiritSlots", slots);
-		Set(tower, "target", door);
-		Activate(tower);
+		On(Set(tower, "spiritSlots", slots, "target", door));
 		Raise("GameStateLoaded");
 		Player();
 
@@ -262,30 +243,24 @@ public class LevelTests : GameTest
 
 	static RaceManager Race(Lock target, out RaceCheckpoint start, out RaceCheckpoint checkpoint)
 	{
-		var race = Add<RaceManager>("Race");
-		Set(race, "target", target);
-		Set(race, "travelingToTarget", false);
-		Set(race, "duration", 2.7247f);
+		var race = Set(Add<RaceManager>("Race"), "target", target, "travelingToTarget", false, "duration", 2.7247f); // one music loop
 		var checkpoints = new RaceCheckpoint[2];
 		for (int i = 0; i < 2; i++)
 		{
 			checkpoints[i] = Add<RaceCheckpoint>("Checkpoint" + i, race.transform);
-			for (int t = 0; t < 2; t++) Activate(Add<Torch>("Torch", checkpoints[i].transform, "ParticleActivated", "ParticleFire"));
-			Activate(checkpoints[i]);
+			for (int t = 0; t < 2; t++) On(Add<Torch>("Torch", checkpoints[i].transform, "ParticleActivated", "ParticleFire"));
+			On(checkpoints[i]);
 		}
 		Set(checkpoints[0], "isStartCheckpoint", true);
-		Activate(race);
-		start = checkpoints[0];
-		checkpoint = checkpoints[1];
-		return race;
+		(start, checkpoint) = (checkpoints[0], checkpoints[1]);
+		return On(race);
 	}
 
 	[Fact]
 	public void RaceWonByLightingEveryCheckpointInTimeOpensItsLock()
 	{
 		Fresh();
-		var door = Add<DoorLocked>("DoorR", null, "Above", "Under");
-		Activate(door);
+		var door = Door("DoorR");
 		var race = Race(door, out var start, out var checkpoint);
 		Raise("GameStateLoaded");
 		var player = Player();
@@ -307,8 +282,7 @@ public class LevelTests : GameTest
 	public void RaceLostWhenTimeRunsOut()
 	{
 		Fresh();
-		var door = Add<DoorLocked>("DoorR", null, "Above", "Under");
-		Activate(door);
+		var door = Door("DoorR");
 		var race = Race(door, out var start, out var checkpoint);
 		Raise("GameStateLoaded");
 		Player();
@@ -364,10 +338,9 @@ public class LevelTests : GameTest
 		GlobalFx();
 		var encounter = Add<EncounterClose>("EncounterX");
 		encounter.gameObject.AddComponent<BoxCollider2D>();
-		var door = Add<DoorLocked>("DoorE", encounter.transform, "Above", "Under");
-		door.gameObject.SetActive(true);
+		var door = Door("DoorE", encounter.transform);
 		var enemies = new[] { Enemy(encounter.transform), Enemy(encounter.transform) };
-		Activate(encounter);
+		On(encounter);
 		Raise("GameLocationLoaded");
 		Raise("GameStateLoaded");
 		Player();
@@ -390,20 +363,13 @@ public class LevelTests : GameTest
 	{
 		Fresh(GameState.Game);
 		var camera = Cam();
-		var go = new GameObject("Overworld");
-		go.SetActive(false);
-		go.AddComponent<ActivationManager>();
+		var go = Add<ActivationManager>("Overworld", null, "Encounters", "Decoration", "Elements").gameObject;
 		var location = go.AddComponent<Location>();
-		var encounters = new GameObject("Encounters").transform;
-		encounters.SetParent(go.transform);
-		foreach (string child in new[] { "Open", "Close", "Hidden" }) new GameObject(child).transform.SetParent(encounters);
-		new GameObject("Decoration").transform.SetParent(go.transform);
-		var elements = new GameObject("Elements").transform;
-		elements.SetParent(go.transform);
-		var near = Add<DoorLocked>("Near", elements, "Above", "Under");
-		var far = Add<DoorLocked>("Far", elements, "Above", "Under");
+		foreach (string child in new[] { "Open", "Close", "Hidden" }) new GameObject(child).transform.SetParent(go.transform.Find("Encounters"));
+		var near = Door("Near", go.transform.Find("Elements"));
+		var far = Door("Far", go.transform.Find("Elements"));
 		far.transform.position = new Vector3(200, 0, 0);
-		Activate(near); Activate(far); Activate(location);
+		On(location);
 		Raise("GameLocationLoaded");
 		Assert.Same(location, LocationManager.AllLocationsLoaded["Overworld"]);
 		Assert.False(near.gameObject.activeSelf);
