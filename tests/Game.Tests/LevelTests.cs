@@ -1,6 +1,8 @@
 using System;
+using System.Linq;
 using System.Reflection;
 using UnityEngine;
+using UnityEngine.Rendering.Universal;
 using Xunit;
 
 // Locks and unlockers, encounters and locations, the race, surfaces.
@@ -15,7 +17,7 @@ public class LevelTests : GameTest
 		{
 			var c = new GameObject(child);
 			c.transform.SetParent(go.transform);
-			if (child.StartsWith("Emote") || child.StartsWith("Particle") || child.StartsWith("Signal")) c.AddComponent<ParticleSystem>();
+			if (child.StartsWith("Emote") || child.StartsWith("Particle") || child.StartsWith("Signal") || child.StartsWith("Dungeon")) c.AddComponent<ParticleSystem>();
 			else if (child.Contains("Shine")) c.AddComponent<ShineEffect>();
 			else if (child.EndsWith("Screen")) c.AddComponent<UnityEngine.UI.Image>();
 			else if (child != "Tweenable") c.AddComponent<SpriteRenderer>();
@@ -382,5 +384,57 @@ public class LevelTests : GameTest
 		Frames();
 		Assert.True(far.gameObject.activeSelf);
 		Assert.False(near.gameObject.activeSelf);
+	}
+
+	// A location scene: its location holding a doorway to another location
+	static void LocationScene(string name, int index, string destination, Vector3 doorway) => UnityEngine.SceneManagement.SceneManager.Register(name, index, () =>
+	{
+		var go = Add<Location>(name, null, "Encounters", "Decoration", "Elements");
+		foreach (string child in new[] { "Open", "Close", "Hidden" }) new GameObject(child).transform.SetParent(go.transform.Find("Encounters"));
+		On(go.gameObject.AddComponent<ActivationManager>());
+		var transition = Set(Add<Transition>("Doorway", go.transform.Find("Elements"), "EntryPoint"), "destinationLocation", destination, "direction", CA.Vector4D.Up, "biomeTrigger", Biome.Cave);
+		transition.transform.position = doorway;
+		On(transition);
+	});
+
+	[Fact]
+	public void TransitionTakesThePlayerToItsTargetInTheOtherLocation()
+	{
+		Fresh();
+		GlobalFx();
+		var pp = new GameObject("PostProcessManager");
+		pp.SetActive(false);
+		var profile = pp.AddComponent<UnityEngine.Rendering.Volume>().profile;
+		foreach (Type t in new[] { typeof(Bloom), typeof(LensDistortion), typeof(Vignette), typeof(ColorAdjustments), typeof(ChromaticAberration), typeof(WhiteBalance), typeof(ShadowsMidtonesHighlights) })
+			profile.components.Add((UnityEngine.Rendering.VolumeComponent)ScriptableObject.CreateInstance(t));
+		pp.AddComponent<PostProcessManager>();
+		pp.SetActive(true);
+		On(Add<Light2D>("Lights")).gameObject.AddComponent<LightManager>();
+		On(Add<ParticlesAmbientManager>("Ambient", null, "Dungeon2", "Dungeon5"));
+		var hud = new GameObject("HUD");
+		hud.SetActive(false);
+		hud.AddComponent<RectTransform>();
+		hud.AddComponent<CanvasGroup>();
+		var images = new[] { "TrapBlur", "TrapSpikes", "TrapShadow" }.SelectMany(n => new object[] { n, new GameObject(n).AddComponent<UnityEngine.UI.Image>() }).ToArray();
+		typeof(UIManager).GetProperty("HUD").SetValue(null, On(Set(hud.AddComponent<HUD>(), images)));
+		typeof(UIManager).GetProperty("TextMessage").SetValue(null, On(Set(Add<TextMessage>("TextMessage"), "canvas", new GameObject().AddComponent<CanvasGroup>())));
+		LocationScene("Overworld", 50, "Cave", new Vector3(0, 5, 0));
+		LocationScene("Cave", 51, "Overworld", new Vector3(100, 0, 0));
+		UnityEngine.SceneManagement.SceneManager.LoadSceneAsync("Overworld", UnityEngine.SceneManagement.LoadSceneMode.Additive);
+		UnityEngine.SceneManagement.SceneManager.LoadSceneAsync("Cave", UnityEngine.SceneManagement.LoadSceneMode.Additive);
+		Frames(8);
+		GameManager.State = GameState.Game;
+		var player = Player();
+		Raise("GameLocationLoaded");
+		LocationManager.SetLocation("Overworld");
+		Frames(60);
+
+		Engine.SendMessage(LocationManager.TransitionsLoaded["Overworld > Cave_0"].gameObject, "OnTriggerEnter2D", player.ColliderHit);
+		Frames(60, 0.1f);
+		Assert.Equal("Cave", LocationManager.Current.Id);
+		Assert.Equal("Cave", PlayerState.CurrLocation);
+		Assert.Equal(new Vector2(100, -2.1f), (Vector2)player.transform.position);
+		Assert.False(LocationManager.AllLocationsLoaded["Overworld"].Elements.Find("Doorway").gameObject.activeSelf);
+		Assert.True(player.Active);
 	}
 }
