@@ -3,6 +3,7 @@ using System.Linq;
 using System.Reflection;
 using UnityEngine;
 using UnityEngine.Rendering.Universal;
+using UnityEngine.SceneManagement;
 using Xunit;
 
 // Locks and unlockers, encounters and locations, the race, surfaces.
@@ -57,11 +58,9 @@ public class LevelTests : GameTest
 
 	static DoorLocked Door(string name, Transform parent = null) => On(Add<DoorLocked>(name, parent, "Above", "Under"));
 
-	static Collider2D Ship()
-	{
-		var go = new GameObject("Ship") { tag = "Player" };
-		return go.AddComponent<BoxCollider2D>();
-	}
+	// The physics engine telling a trigger that the player's ship came in
+	static void Enter(Component trigger, Collider2D ship = null) =>
+		Engine.SendMessage(trigger.gameObject, "OnTriggerEnter2D", ship ?? new GameObject("Ship") { tag = "Player" }.AddComponent<BoxCollider2D>());
 
 	// Fx and its pools, as the GlobalObjects scene holds them
 	static void GlobalFx()
@@ -138,13 +137,12 @@ public class LevelTests : GameTest
 		var door = Door("DoorA");
 		var unlocker = Unlocker("UnlockerA", door, KeyUse.Normal);
 		Raise("GameStateLoaded");
-		var ship = Ship();
 
-		Engine.SendMessage(unlocker.gameObject, "OnTriggerEnter2D", ship);
+		Enter(unlocker);
 		Assert.False(door.Unlocked);
 
 		PlayerState.DungeonKeys[0] = 1;
-		Engine.SendMessage(unlocker.gameObject, "OnTriggerEnter2D", ship);
+		Enter(unlocker);
 		Frames(90);
 
 		Assert.True(WorldState.Get("DoorA"));
@@ -162,9 +160,9 @@ public class LevelTests : GameTest
 		group[1] = Unlocker("U2", door, KeyUse.None, group);
 		Raise("GameStateLoaded");
 
-		Engine.SendMessage(group[0].gameObject, "OnTriggerEnter2D", Ship());
+		Enter(group[0]);
 		Assert.False(door.Unlocked);
-		Engine.SendMessage(group[1].gameObject, "OnTriggerEnter2D", Ship());
+		Enter(group[1]);
 		Assert.True(door.Unlocked);
 	}
 
@@ -178,10 +176,10 @@ public class LevelTests : GameTest
 		Raise("GameStateLoaded");
 		var sprite = transition.GetComponentInChildren<SpriteRenderer>();
 		Assert.False(sprite.enabled);
-		Engine.SendMessage(transition.gameObject, "OnTriggerEnter2D", Ship());
+		Enter(transition);
 		Assert.NotSame(transition, Transition.LastTransition);
 
-		Engine.SendMessage(unlocker.gameObject, "OnTriggerEnter2D", Ship());
+		Enter(unlocker);
 		Frames(70);
 		Assert.True(WorldState.Get("Secret"));
 		Assert.True(sprite.enabled);
@@ -238,7 +236,7 @@ public class LevelTests : GameTest
 		Raise("GameStateLoaded");
 		Player();
 
-		Engine.SendMessage(tower.gameObject, "OnTriggerEnter2D", Ship());
+		Enter(tower);
 		Frames(300);
 		Assert.Equal(opens, door.Unlocked);
 	}
@@ -267,12 +265,12 @@ public class LevelTests : GameTest
 		Raise("GameStateLoaded");
 		var player = Player();
 
-		Engine.SendMessage(checkpoint.gameObject, "OnTriggerEnter2D", Ship());
+		Enter(checkpoint);
 		Assert.False(checkpoint.Activated);
-		Engine.SendMessage(start.gameObject, "OnTriggerEnter2D", Ship());
+		Enter(start);
 		Assert.True(race.Running);
 		Frames(60);
-		Engine.SendMessage(checkpoint.gameObject, "OnTriggerEnter2D", Ship());
+		Enter(checkpoint);
 		Assert.False(race.Running);
 		Assert.True(race.Completed);
 		Frames(120);
@@ -289,11 +287,11 @@ public class LevelTests : GameTest
 		Raise("GameStateLoaded");
 		Player();
 
-		Engine.SendMessage(start.gameObject, "OnTriggerEnter2D", Ship());
+		Enter(start);
 		Frames(30, 0.1f);
 		Assert.False(race.Running);
 		Assert.False(start.Activated);
-		Engine.SendMessage(checkpoint.gameObject, "OnTriggerEnter2D", Ship());
+		Enter(checkpoint);
 		Assert.False(checkpoint.Activated || race.Completed || door.Unlocked);
 	}
 
@@ -348,7 +346,7 @@ public class LevelTests : GameTest
 		Player();
 		Raise("GameLocationLoaded");
 
-		Engine.SendMessage(encounter.gameObject, "OnTriggerEnter2D", Ship());
+		Enter(encounter);
 		Frames(60);
 		Assert.Same(encounter, EncounterClose.Current);
 		Assert.Equal(2.1f, door.SpriteUnder.size.y, 3);
@@ -360,41 +358,17 @@ public class LevelTests : GameTest
 		Assert.True(WorldState.Get("EncounterX"));
 	}
 
-	[Fact]
-	public void LocationEnteredActivatesItsObjectsNearTheCameraOnly()
-	{
-		Fresh(GameState.Game);
-		var camera = Cam();
-		var go = Add<ActivationManager>("Overworld", null, "Encounters", "Decoration", "Elements").gameObject;
-		var location = go.AddComponent<Location>();
-		foreach (string child in new[] { "Open", "Close", "Hidden" }) new GameObject(child).transform.SetParent(go.transform.Find("Encounters"));
-		var near = Door("Near", go.transform.Find("Elements"));
-		var far = Door("Far", go.transform.Find("Elements"));
-		far.transform.position = new Vector3(200, 0, 0);
-		On(location);
-		Raise("GameLocationLoaded");
-		Assert.Same(location, LocationManager.AllLocationsLoaded["Overworld"]);
-		Assert.False(near.gameObject.activeSelf);
-
-		location.SetActive(true);
-		Frames();
-		Assert.True(near.gameObject.activeSelf);
-		Assert.False(far.gameObject.activeSelf);
-		camera.transform.position = far.transform.position;
-		Frames();
-		Assert.True(far.gameObject.activeSelf);
-		Assert.False(near.gameObject.activeSelf);
-	}
-
 	// A location scene: its location holding a doorway to another location
-	static void LocationScene(string name, int index, string destination, Vector3 doorway) => UnityEngine.SceneManagement.SceneManager.Register(name, index, () =>
+	static void LocationScene(string name, int index, string destination, Vector3 doorway) => SceneManager.Register(name, index, () =>
 	{
-		var go = Add<Location>(name, null, "Encounters", "Decoration", "Elements");
+		var go = Add<ActivationManager>(name, null, "Encounters", "Decoration", "Elements"); // before Location: it gathers the objects before Location hides them
+		go.gameObject.AddComponent<Location>();
 		foreach (string child in new[] { "Open", "Close", "Hidden" }) new GameObject(child).transform.SetParent(go.transform.Find("Encounters"));
-		On(go.gameObject.AddComponent<ActivationManager>());
 		var transition = Set(Add<Transition>("Doorway", go.transform.Find("Elements"), "EntryPoint"), "destinationLocation", destination, "direction", CA.Vector4D.Up, "biomeTrigger", Biome.Cave);
 		transition.transform.position = doorway;
 		On(transition);
+		Door("Far", go.transform.Find("Elements")).transform.position = doorway + new Vector3(200, 0, 0);
+		On(go);
 	});
 
 	[Fact]
@@ -420,21 +394,25 @@ public class LevelTests : GameTest
 		typeof(UIManager).GetProperty("TextMessage").SetValue(null, On(Set(Add<TextMessage>("TextMessage"), "canvas", new GameObject().AddComponent<CanvasGroup>())));
 		LocationScene("Overworld", 50, "Cave", new Vector3(0, 5, 0));
 		LocationScene("Cave", 51, "Overworld", new Vector3(100, 0, 0));
-		UnityEngine.SceneManagement.SceneManager.LoadSceneAsync("Overworld", UnityEngine.SceneManagement.LoadSceneMode.Additive);
-		UnityEngine.SceneManagement.SceneManager.LoadSceneAsync("Cave", UnityEngine.SceneManagement.LoadSceneMode.Additive);
+		SceneManager.LoadSceneAsync("Overworld", LoadSceneMode.Additive);
+		SceneManager.LoadSceneAsync("Cave", LoadSceneMode.Additive);
 		Frames(8);
 		GameManager.State = GameState.Game;
 		var player = Player();
 		Raise("GameLocationLoaded");
 		LocationManager.SetLocation("Overworld");
 		Frames(60);
+		var overworld = LocationManager.AllLocationsLoaded["Overworld"].Elements;
+		Assert.True(overworld.Find("Doorway").gameObject.activeSelf);
+		Assert.False(overworld.Find("Far").gameObject.activeSelf); // too far from the camera
 
-		Engine.SendMessage(LocationManager.TransitionsLoaded["Overworld > Cave_0"].gameObject, "OnTriggerEnter2D", player.ColliderHit);
+		Enter(LocationManager.TransitionsLoaded["Overworld > Cave_0"], player.ColliderHit);
 		Frames(60, 0.1f);
 		Assert.Equal("Cave", LocationManager.Current.Id);
 		Assert.Equal("Cave", PlayerState.CurrLocation);
 		Assert.Equal(new Vector2(100, -2.1f), (Vector2)player.transform.position);
-		Assert.False(LocationManager.AllLocationsLoaded["Overworld"].Elements.Find("Doorway").gameObject.activeSelf);
+		Assert.False(overworld.Find("Doorway").gameObject.activeSelf);
+		Assert.True(LocationManager.AllLocationsLoaded["Cave"].Elements.Find("Doorway").gameObject.activeSelf);
 		Assert.True(player.Active);
 	}
 }
