@@ -76,6 +76,7 @@ namespace UnityEngine
 		internal Component AddComponentInternal(Type type)
 		{
 			Component c = (Component)Activator.CreateInstance(type, true);
+			Cloner.FillEmpty(c);
 			c.owner = this;
 			components.Add(c);
 			if (c is Transform tr && transform == null) transform = tr;

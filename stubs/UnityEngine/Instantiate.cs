@@ -93,6 +93,22 @@ namespace UnityEngine
 					if (Serialized(f)) yield return f;
 		}
 
+		// Unity gives a new script's serialized fields their empty values: "" for strings, empty arrays and lists, new [Serializable] objects.
+		internal static void FillEmpty(object target, int depth = 0)
+		{
+			foreach (FieldInfo f in Fields(target.GetType()))
+			{
+				Type t = f.FieldType;
+				if (f.DeclaringType.Assembly == standIns || f.GetValue(target) != null || depth > 7) continue;
+				object v = t == typeof(string) ? "" : t.IsArray ? Array.CreateInstance(t.GetElementType(), 0)
+					: t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>) ? Activator.CreateInstance(t)
+					: t.IsClass && t.IsSerializable && !typeof(Object).IsAssignableFrom(t) && t.Assembly != typeof(object).Assembly && t.GetConstructor(Type.EmptyTypes) != null ? Activator.CreateInstance(t) : null;
+				if (v == null) continue;
+				f.SetValue(target, v);
+				if (!(v is string) && !(v is IList)) FillEmpty(v, depth + 1);
+			}
+		}
+
 		static readonly object Skip = new object();
 
 		static void CopyFields(object from, object to, Dictionary<object, object> map)

@@ -37,6 +37,7 @@ namespace UnityEngine
 		{
 			ScriptableObject so = (ScriptableObject)Activator.CreateInstance(type, true);
 			so.name = "";
+			Cloner.FillEmpty(so);
 			fill?.Invoke(so);
 			Engine.scriptables.Add(so);
 			Engine.Send(so, "Awake");
