@@ -15,6 +15,9 @@ public abstract class GameTest : IDisposable
 		Directory.CreateDirectory(DataFolder);
 		Application.persistentDataPath = DataFolder;
 		Engine.Reset();
+		// The game's clock is static: a test starts unpaused at normal speed
+		PauseManager.Resume();
+		SGTime.Init();
 	}
 
 	public virtual void Dispose()

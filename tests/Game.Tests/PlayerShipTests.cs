@@ -93,7 +93,6 @@ public class PlayerShipTests : GameTest
 
 		PlayerInputs.Controls = null;
 		PlayerInputs.Init();
-		PauseManager.Resume();
 		WorldState.State = new(WorldState.Default);
 		PlayerState.Skills = new(PlayerState.SkillsDefault);
 		foreach (Skill skill in skills) PlayerState.Skills[skill] = true;
