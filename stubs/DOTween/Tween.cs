@@ -225,7 +225,7 @@ namespace DG.Tweening
 				float local = pos - item.at - child.delay;
 				if (local < 0f || child.complete) continue;
 				child.delayElapsed = child.delay;
-				child.GoTo(Math.Min(local, child.FullDuration));
+				child.GoTo(local >= child.FullDuration - 1e-4f ? child.FullDuration : local);
 			}
 		}
 
