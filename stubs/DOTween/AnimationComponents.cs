@@ -15,12 +15,13 @@ namespace DG.Tweening.Core
 		public bool autoKill = true;
 		public bool isRelative;
 		[System.NonSerialized] public Tween tween;
+		public UnityEngine.Events.UnityEvent onComplete = new UnityEngine.Events.UnityEvent();
 
 		protected abstract Tweener CreateTweener();
 
 		protected void CreateTween()
 		{
-			tween = CreateTweener().SetEase(easeType).SetLoops(loops, loopType).SetAutoKill(autoKill);
+			tween = CreateTweener().SetEase(easeType).SetLoops(loops, loopType).SetAutoKill(autoKill).OnComplete(onComplete.Invoke);
 			if (!autoPlay) tween.Pause();
 		}
 
