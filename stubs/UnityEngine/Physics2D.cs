@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine's 2D physics module: rigidbodies and colliders hold their values, queries answer "no hit" (collision messages are sent by the host), written for this project's scripts.
+// Stand-in for UnityEngine's 2D physics module: rigidbodies and colliders hold their values, queries answer "no hit" except IsTouching (bounds overlap); collision messages are sent by the host, written for this project's scripts.
 namespace UnityEngine
 {
 	public enum ForceMode2D { Force, Impulse }
@@ -76,6 +76,9 @@ namespace UnityEngine
 		public static int CircleCastNonAlloc(Vector2 origin, float radius, Vector2 direction, RaycastHit2D[] results, float distance, int layerMask) => 0;
 		public static Collider2D[] OverlapCircleAll(Vector2 point, float radius, int layerMask) => new Collider2D[0];
 		public static bool IsTouchingLayers(Collider2D collider, int layerMask) => false;
-		public static bool IsTouching(Collider2D collider1, Collider2D collider2) => false;
+		// two enabled colliders touch when their bounds overlap
+		public static bool IsTouching(Collider2D collider1, Collider2D collider2) =>
+			collider1.enabled && collider2.enabled && collider1.bounds.min.x <= collider2.bounds.max.x && collider2.bounds.min.x <= collider1.bounds.max.x
+			&& collider1.bounds.min.y <= collider2.bounds.max.y && collider2.bounds.min.y <= collider1.bounds.max.y;
 	}
 }
