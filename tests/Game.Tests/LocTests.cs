@@ -1,0 +1,58 @@
+using I2.Loc;
+using TMPro;
+using UnityEngine;
+using Xunit;
+
+public class LocTests : GameTest
+{
+	// A scrolling selection of the options screen, with its label.
+	static ScrollingSelection Selection(bool localized, params string[] options)
+	{
+		var s = Inspector.Add<ScrollingSelection>("Selection", false, "label", new GameObject("Label").AddComponent<TextMeshProUGUI>());
+		s.SetOptions(localized, options);
+		return s;
+	}
+
+	static string Label(ScrollingSelection s) => Inspector.Get<TMP_Text>(s, "label").text;
+
+	[Fact]
+	public void LanguageChosenInOptionsTranslatesTextsAndIsKept()
+	{
+		UserSettingsData.Language = "English";
+		Loc.Init();
+		Assert.Equal("Control mode", ScriptLocalization.Menu_Options.ControlMode);
+
+		// the options screen's language and control mode lists
+		var languages = Selection(false, Loc.LanguagesDisplay);
+		var controlMode = Selection(true, "Menu/Options/ControlModeManual", "Menu/Options/ControlModeAimAssist");
+		var options = Inspector.Add<Options>("Options", false, "controlMode", controlMode);
+		Assert.Equal("Manual", Label(controlMode));
+
+		languages.SetValue(1);
+		options.SetLanguages(languages);
+
+		Assert.Equal("Français", Label(languages));
+		Assert.Equal("Mode de contrôle", ScriptLocalization.Menu_Options.ControlMode);
+		Assert.Equal("Manuel", Label(controlMode));
+		Assert.Equal("French", UserSettingsData.Language);
+
+		// kept for the next start of the game
+		Engine.Reset();
+		LocalizationManager.CurrentLanguage = "English";
+		Loc.Init();
+		Assert.Equal("Mode de contrôle", Loc.Get("Menu/Options/ControlMode"));
+	}
+
+	[Theory]
+	[InlineData(SystemLanguage.French, "French")]
+	[InlineData(SystemLanguage.Unknown, "English")]
+	public void FirstStartUsesTheDeviceLanguageIfTheGameHasIt(SystemLanguage device, string expected)
+	{
+		Application.systemLanguage = device;
+		UserSettingsData.InitDefaultValue();
+		Loc.Init();
+		Application.systemLanguage = SystemLanguage.English;
+		Assert.Equal(expected, UserSettingsData.Language);
+		Assert.Equal(expected, LocalizationManager.CurrentLanguage);
+	}
+}
