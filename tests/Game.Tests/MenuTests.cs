@@ -1,5 +1,4 @@
 using System;
-using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using SY;
@@ -19,18 +18,11 @@ public class MenuTests : GameTest
 	{
 		GameObject go = new GameObject(name);
 		if (parent) go.transform.SetParent(parent.transform, false); else go.SetActive(false);
-		foreach (Type t in types) Blank(go.AddComponent(t));
+		foreach (Type t in types) go.AddComponent(t);
 		return go;
 	}
 
-	static void Blank(object o)
-	{
-		for (Type t = o.GetType(); t != typeof(MonoBehaviour) && t != typeof(Component) && t != null; t = t.BaseType)
-			foreach (FieldInfo f in t.GetFields(All))
-				if (f.GetValue(o) == null && (f.IsPublic || f.IsDefined(typeof(SerializeField))) && !typeof(UnityEngine.Object).IsAssignableFrom(f.FieldType))
-					f.SetValue(o, f.FieldType == typeof(string) ? "" : f.FieldType.IsArray ? Array.CreateInstance(f.FieldType.GetElementType(), 0)
-						: f.FieldType.IsInterface || f.FieldType.IsAbstract ? null : Activator.CreateInstance(f.FieldType));
-	}
+	static void Set(object o, string field, object value) => o.GetType().GetField(field, All).SetValue(o, value);
 
 	static T Wire<T>(T c) where T : Component
 	{
@@ -59,16 +51,13 @@ public class MenuTests : GameTest
 		p.tag = "Player";
 		Add(p, "ColliderHit", typeof(CircleCollider2D)).tag = "Player";
 		Add(Add(Add(p, "Tweenable"), "TweenableWobble"), "Sprite", typeof(SpriteRenderer), typeof(Animator));
-		typeof(SurfaceHandler).GetField("surfaceColliders", All).SetValue(Add(p, "Surface", typeof(SurfaceHandler)).GetComponent<SurfaceHandler>(), new Collider2D[] { p.GetComponentInChildren<Collider2D>() });
+		Set(Add(p, "Surface", typeof(SurfaceHandler)).GetComponent<SurfaceHandler>(), "surfaceColliders", new[] { p.GetComponentInChildren<Collider2D>() });
 		Add(p, "SpiritDashParticles", typeof(ParticleSystem));
 		Add(p, "SpiritDashTrail", typeof(TrailRenderer));
 		Add(p, "CrystalShineEffect", typeof(ShineEffect));
 		foreach (string emote in new[] { "EmoteCircle", "EmoteCircleLarge", "EmoteSparks", "EmoteSparksLarge", "EmoteSweat", "EmoteSweatLarge", "EmoteSweatMid" }) Add(p, emote, typeof(ParticleSystem));
-		typeof(PlayerPowers).GetField("prefabAlly", All).SetValue(p.GetComponent<PlayerPowers>(), Add(null, "Ally", typeof(NpcTinyAlly)).GetComponent<NpcTinyAlly>());
-		Wire(p.GetComponent<Player>());
-		Wire(p.GetComponent<PlayerUpgradeView>());
-		Wire(p.GetComponent<PlayerLevelUpView>());
-		Wire(p.GetComponent<PlayerView>());
+		Set(p.GetComponent<PlayerPowers>(), "prefabAlly", Add(null, "Ally", typeof(NpcTinyAlly)).GetComponent<NpcTinyAlly>());
+		foreach (Type t in new[] { typeof(Player), typeof(PlayerUpgradeView), typeof(PlayerLevelUpView), typeof(PlayerView) }) Wire(p.GetComponent(t));
 		p.SetActive(true);
 	}
 
@@ -85,11 +74,11 @@ public class MenuTests : GameTest
 		Scenes.Start();
 		SceneManager.Register("Cave", SRScenes.Cave, BuildCave);
 		while (UnityEngine.Object.FindObjectOfType<GameManager>() == null) Frames();
-		typeof(BuildSettings).GetField("debugMode", All).SetValue(GameManager.BuildSettings, debug);
+		Set(GameManager.BuildSettings, "debugMode", debug);
 		Frames(28);
 	}
 
-	static SGButton Field(object o, string name) => (SGButton)o.GetType().GetField(name, All).GetValue(o);
+	static SGButton Button(SaveSlot slot, string name) => (SGButton)typeof(SaveSlot).GetField(name, All).GetValue(slot);
 
 	static void Select(Component c) => EventSystem.current.SetSelectedGameObject(c.gameObject);
 
@@ -114,19 +103,17 @@ public class MenuTests : GameTest
 		SaveSlot[] slots = UIManager.TitleMenu.ButtonSaveSlots;
 		// Delete slot 2: the action opens the confirmation, cancel keeps the file, confirm removes it
 		Select(slots[2]);
-		PlayerInputs.Controls.Menu.DeleteSave.Press();
+		Press(PlayerInputs.Controls.Menu.DeleteSave);
 		Assert.True(SaveSlot.SlotDeletionOpen);
 		EventSystem.current.Submit(); // cancel is selected
 		Assert.False(SaveSlot.SlotDeletionOpen);
 		Assert.True(File.Exists(Path.Combine(DataFolder, "Slot2.es3")));
-		PlayerInputs.Controls.Menu.DeleteSave.Release();
-		PlayerInputs.Controls.Menu.DeleteSave.Press();
-		Select(Field(slots[2], "confirmDeletion"));
+		Press(PlayerInputs.Controls.Menu.DeleteSave);
+		Select(Button(slots[2], "confirmDeletion"));
 		EventSystem.current.Submit();
 		Assert.False(File.Exists(Path.Combine(DataFolder, "Slot2.es3")));
 		// An empty slot has nothing to delete
-		PlayerInputs.Controls.Menu.DeleteSave.Release();
-		PlayerInputs.Controls.Menu.DeleteSave.Press();
+		Press(PlayerInputs.Controls.Menu.DeleteSave);
 		Assert.False(SaveSlot.SlotDeletionOpen);
 		// Slot 1 continues the game at once, without the difficulty pop-up or the intro
 		Select(slots[1]);
@@ -139,27 +126,28 @@ public class MenuTests : GameTest
 	}
 
 	[Fact]
-	public void NewGame()
+	public void EmptySlotAsksTheDifficultyThenCreatesTheSaveAndPlaysTheIntro()
 	{
 		Boot();
 		Assert.Same(UIManager.TitleMenu, UIManager.CurrentScreen);
 		EventSystem.current.Submit(); // Play
-		Frames(10);
-		EventSystem.current.Submit(); // slot 0 empty -> creation
-		Frames(10);
+		EventSystem.current.Submit(); // slot 0 is empty: creation asked
 		Assert.True(SaveSlot.SlotCreationOpen);
-		var slot = UIManager.TitleMenu.ButtonSaveSlots[0];
-		EventSystem.current.SetSelectedGameObject(((Component)typeof(SaveSlot).GetField("confirmCreation", All).GetValue(slot)).gameObject);
+		Select(Button(UIManager.TitleMenu.ButtonSaveSlots[0], "confirmCreation"));
 		EventSystem.current.Submit();
 		Frames(60);
 		Assert.True(UIManager.PopUpDifficulty.IsOpen);
+		Select(UIManager.PopUpDifficulty.Selectables[2]);
 		EventSystem.current.Submit();
 		Frames(120);
+		Assert.Equal(2, GameSettings.Difficulty);
 		Assert.True(CutsceneIntro.IsRunning);
+		Assert.Equal(GameState.Intro, GameManager.State);
 		Frames(80, 0.5f);
+		// The intro hands over to the game, which stores the new save
 		Assert.False(CutsceneIntro.IsRunning);
 		Assert.Equal(GameState.Game, GameManager.State);
-		Assert.True(File.Exists(Path.Combine(DataFolder, "Slot0.es3")));
+		Assert.Equal(2, ES3.Load("Difficulty", "Slot0.es3", -1));
 	}
 
 	// Boots and continues the game of slot 1
@@ -331,13 +319,13 @@ public class MenuTests : GameTest
 		InGame();
 		// The ending's place and the credits, as the town scene holds them
 		GameObject ending = Add(null, "Ending", typeof(EndingCutscene), typeof(TrueEndingCutscene));
-		typeof(EndingCutscene).GetField("radius", All).SetValue(ending.GetComponent<EndingCutscene>(), 3f);
+		Set(ending.GetComponent<EndingCutscene>(), "radius", 3f);
 		ending.transform.position = new Vector3(50, 0);
 		Wire(ending.GetComponent<TrueEndingCutscene>());
 		GameObject credits = Add(null, "Credits", typeof(RectTransform), typeof(CanvasGroup), typeof(Credits));
 		Wire(credits.GetComponent<Credits>());
-		typeof(Credits).GetField("positions", All).SetValue(credits.GetComponent<Credits>(), new Couple(0, 100));
-		typeof(Credits).GetField("scrollingSpeed", All).SetValue(credits.GetComponent<Credits>(), 10f);
+		Set(credits.GetComponent<Credits>(), "positions", new Couple(0, 100));
+		Set(credits.GetComponent<Credits>(), "scrollingSpeed", 10f);
 		ending.SetActive(true);
 		credits.SetActive(true);
 		WorldState.Set(Ids.Dungeon5Destroyed, true);
