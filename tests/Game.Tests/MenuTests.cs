@@ -225,6 +225,8 @@ public class MenuTests : GameTest
 		bool god = DebugTool.GodModOn;
 		Press(actions.GodMode);
 		Assert.Equal(god != debug, DebugTool.GodModOn);
+		Press(actions.GodMode);
+		Assert.Equal(god, DebugTool.GodModOn);
 		int points = PlayerState.StatsPoints, scarabs = PlayerState.Currency[Currency.Scarab];
 		Press(actions.IncreaseXp);
 		Assert.Equal(points + (debug ? 1 : 0), PlayerState.StatsPoints);
@@ -279,6 +281,7 @@ public class MenuTests : GameTest
 		Boot();
 		Assert.Equal(0.95f, UserSettingsData.MasterVolume, 3);
 		Assert.False(Screen.fullScreen);
+		Loc.SetLanguage(language);
 	}
 
 	[Fact]
