@@ -4,6 +4,8 @@ using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.Rendering.Universal;
 using UnityEngine.UI;
+using SY;
+using CA;
 using Xunit;
 
 // Jobs 10-13: damage, death and respawn; xp and stats; pickups; shops.
@@ -147,6 +149,7 @@ public class LootTests : GameTest
 		Set(p.GetComponent<PlayerPowers>(), "prefabAlly", Add(null, "Ally", typeof(NpcTinyAlly)).GetComponent<NpcTinyAlly>());
 		Wire(p.GetComponent<Player>());
 		Wire(p.GetComponent<PlayerUpgradeView>());
+		Wire(p.GetComponent<PlayerView>());
 		Wire(p.GetComponent<PlayerLevelUpView>());
 		Set(p.GetComponent<Destroyable>(), "getHitBy", new[] { "Enemy" });
 		p.SetActive(true);
@@ -162,6 +165,20 @@ public class LootTests : GameTest
 		Set(e.GetComponent<Destroyable>(), "getHitBy", new[] { "PlayerEmission" });
 		e.SetActive(true);
 		return e.GetComponent<Enemy>();
+	}
+
+	// The inventory's stats panel with one line of stats (the first in StatsUI's order: bullet damage).
+	static GameObject BuildStatsUI()
+	{
+		GameObject ui = Add(null, "Stats", typeof(StatsUI));
+		GameObject view = Add(ui, "BulletDamage", typeof(RectTransform), typeof(UIElement), typeof(SGButton), typeof(StatsView));
+		Add(view, "Icon", typeof(Image), typeof(Outline));
+		Add(view, "FrameMaxed", typeof(Image));
+		Add(view, "ParticleMaxed", typeof(ParticleSystem));
+		Add(view, "ParticleUp", typeof(ParticleSystem));
+		for (int i = 0; i < 7; i++) Add(Add(view, "Crystal" + i, typeof(StatsCrystal)), "Icon", typeof(Image));
+		ui.SetActive(true);
+		return view;
 	}
 
 	// The player's ship touches the object, as the physics engine reports it.
@@ -199,5 +216,17 @@ public class LootTests : GameTest
 		Assert.Equal(21, PlayerState.XpTotal);
 		Assert.Equal(1, XpSystem.Instance.Level);
 		Assert.Equal(1, PlayerState.StatsPoints);
+
+		// the point buys a level of bullet damage, which raises the ally's damage too; then there is none left to spend
+		float damage = PlayerStats.BulletDamage, allyDamage = PlayerStatsDerived.AllyDamage;
+		EventSystem.current.SetSelectedGameObject(BuildStatsUI());
+		Frames(1);
+		EventSystem.current.Submit();
+		Assert.Equal(1, PlayerState.StatsLevel[Stats.BulletDamage]);
+		Assert.Equal(0, PlayerState.StatsPoints);
+		Assert.True(PlayerStats.BulletDamage > damage && PlayerStatsDerived.AllyDamage > allyDamage);
+		EventSystem.current.Submit();
+		Assert.Equal(1, PlayerState.StatsLevel[Stats.BulletDamage]);
+		Assert.Equal(0, PlayerState.StatsPoints);
 	}
 }
