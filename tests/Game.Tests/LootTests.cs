@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Reflection;
 using UnityEngine;
 using UnityEngine.EventSystems;
@@ -143,7 +144,8 @@ public class LootTests : GameTest
 		p.tag = "Player";
 		Add(p, "ColliderHit", typeof(CircleCollider2D)).tag = "Player";
 		Add(Add(Add(p, "Tweenable"), "TweenableWobble"), "Sprite", typeof(SpriteRenderer), typeof(Animator));
-		Add(p, "Surface", typeof(SurfaceHandler));
+		GameObject surface = Add(p, "Surface", typeof(SurfaceHandler), typeof(CircleCollider2D));
+		Set(surface.GetComponent<SurfaceHandler>(), "surfaceColliders", new Collider2D[] { surface.GetComponent<Collider2D>() });
 		Add(p, "CrystalShineEffect", typeof(ShineEffect));
 		foreach (string emote in new[] { "EmoteCircle", "EmoteCircleLarge", "EmoteSparks", "EmoteSparksLarge", "EmoteSweat", "EmoteSweatLarge", "EmoteSweatMid" }) Add(p, emote, typeof(ParticleSystem));
 		Set(p.GetComponent<PlayerPowers>(), "prefabAlly", Add(null, "Ally", typeof(NpcTinyAlly)).GetComponent<NpcTinyAlly>());
@@ -179,6 +181,18 @@ public class LootTests : GameTest
 		for (int i = 0; i < 7; i++) Add(Add(view, "Crystal" + i, typeof(StatsCrystal)), "Icon", typeof(Image));
 		ui.SetActive(true);
 		return view;
+	}
+
+	// A pickup lying in the level, with the children its animation looks up.
+	static Pickup BuildPickup(Type kind, string name, Rarity rarity, params (string field, object value)[] fields)
+	{
+		GameObject go = Add(null, name, typeof(BoxCollider2D), kind);
+		foreach (string child in new[] { "Sprite", "Shadow" }) Add(go, child, typeof(SpriteRenderer));
+		foreach (string child in new[] { "PickupPop", "PickupPopBlue", "EpicRays" }) Add(go, child, typeof(ParticleSystem), typeof(Renderer));
+		Set(go.GetComponent(kind), "rarity", rarity);
+		foreach (var (field, value) in fields) Set(go.GetComponent(kind), field, value);
+		go.SetActive(true);
+		return (Pickup)go.GetComponent(kind);
 	}
 
 	// The player's ship touches the object, as the physics engine reports it.
@@ -228,5 +242,21 @@ public class LootTests : GameTest
 		EventSystem.current.Submit();
 		Assert.Equal(1, PlayerState.StatsLevel[Stats.BulletDamage]);
 		Assert.Equal(0, PlayerState.StatsPoints);
+	}
+
+	[Fact]
+	public void TouchedPickupGivesItsContentAndIsTracked()
+	{
+		NewGame();
+		CollectableData.Instance.CollectableOutdoor[MapRegion.Green] = new List<string> { "GreenKey" };
+		Pickup key = BuildPickup(typeof(CrystalKey), "GreenKey", Rarity.Key);
+		Assert.Equal(0f, ProgressTracker.GetRegionProgress(MapRegion.Green));
+		Touch(key);
+		Frames(300);
+		Assert.Equal(1, PlayerState.DungeonKeys[0]);
+		Assert.True(key.Owned);
+		Assert.False(key.gameObject.activeSelf);
+		Assert.True(player.Active);
+		Assert.Equal(1f, ProgressTracker.GetRegionProgress(MapRegion.Green));
 	}
 }
