@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Reflection;
 using UnityEngine;
 using UnityEngine.EventSystems;
@@ -16,6 +17,27 @@ public class LootTests : GameTest
 
 	static Player player;
 	static Enemy enemy;
+
+	public LootTests() => PruneDeadHandlers();
+
+	public override void Dispose()
+	{
+		base.Dispose();
+		PruneDeadHandlers();
+	}
+
+	static FieldInfo[] staticEvents;
+
+	// Static events outlive the world: drop the handlers of destroyed objects (of this test or an earlier one).
+	static void PruneDeadHandlers()
+	{
+		staticEvents ??= Array.FindAll(typeof(Player).Assembly.GetTypes(), t => !t.IsGenericTypeDefinition)
+			.SelectMany(t => t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+			.Where(f => typeof(Delegate).IsAssignableFrom(f.FieldType) && !f.IsLiteral && !f.IsInitOnly).ToArray();
+		foreach (FieldInfo f in staticEvents)
+			if (f.GetValue(null) is Delegate d)
+				f.SetValue(null, Delegate.Combine(Array.FindAll(d.GetInvocationList(), h => !(h.Target is UnityEngine.Object o) || o != null)));
+	}
 
 	// Adds an object under parent (or inactive at the root, so that fields are set before Awake), with components.
 	static GameObject Add(GameObject parent, string name, params Type[] types)
@@ -62,7 +84,7 @@ public class LootTests : GameTest
 	static void Raise(string gameEvent) => ((Action)typeof(GameManager).GetField(gameEvent, BindingFlags.Static | BindingFlags.NonPublic).GetValue(null))?.Invoke();
 
 	// A new game: fresh state, the global objects the jobs use, a loaded cave with two checkpoints, the player and an enemy.
-	static void NewGame()
+	static void NewGame(Action scene = null)
 	{
 		SaveManager.LoadSlot();
 		Add(null, "EventSystem", typeof(EventSystem)).SetActive(true);
@@ -87,6 +109,13 @@ public class LootTests : GameTest
 		GameObject debris = Add(null, "XpDebrisUI", typeof(Rigidbody2D));
 		Set(Add(Add(hud, "XpView", typeof(XpViewHUD)), "XpDebris", typeof(XpDebrisUIView)).GetComponent<XpDebrisUIView>(), "xpDebrisUI", new[] { debris, debris, debris, debris });
 		Wire(hud.GetComponentInChildren<XpViewHUD>(true));
+		GameObject crystals = Add(hud, "CurrencyCrystalSuper", typeof(CanvasGroup), typeof(CurrencyView));
+		Add(crystals, "Icon", typeof(Image));
+		Add(crystals, "Value", typeof(TMPro.TextMeshProUGUI));
+		Set(crystals.GetComponent<CurrencyView>(), "currency", Currency.SuperCrystal);
+		typeof(ItemViewHud).GetProperty("CurrenciesView").SetValue(Add(hud, "Items").AddComponent<ItemViewHud>(),
+			new Dictionary<Currency, CurrencyView> { { Currency.SuperCrystal, crystals.GetComponent<CurrencyView>() } });
+		hud.transform.Find("Items").gameObject.SetActive(false);
 		hud.SetActive(true);
 		typeof(UIManager).GetProperty("HUD").SetValue(null, hud.GetComponent<HUD>());
 		typeof(UIManager).GetProperty("TextMessage").SetValue(null, Add(null, "TextMessage", typeof(TextMessage)).GetComponent<TextMessage>());
@@ -104,6 +133,7 @@ public class LootTests : GameTest
 		cave.SetActive(true);
 		player = BuildPlayer();
 		enemy = BuildEnemy();
+		scene?.Invoke();
 		Raise("GameLocationLoaded");
 		Raise("GameStateLoaded");
 	}
@@ -160,7 +190,7 @@ public class LootTests : GameTest
 
 	static Enemy BuildEnemy()
 	{
-		GameObject e = Add(null, "EnemyS1T1", typeof(Enemy), typeof(Rigidbody2D), typeof(CircleCollider2D), typeof(Destroyable));
+		GameObject e = Add(null, "EnemyS2T1", typeof(Enemy), typeof(Rigidbody2D), typeof(CircleCollider2D), typeof(Destroyable));
 		e.tag = "Enemy";
 		Add(e, "Sprite", typeof(SpriteRenderer));
 		Set(e.GetComponent<Destroyable>(), "hpMax", 2);
@@ -186,13 +216,30 @@ public class LootTests : GameTest
 	// A pickup lying in the level, with the children its animation looks up.
 	static Pickup BuildPickup(Type kind, string name, Rarity rarity, params (string field, object value)[] fields)
 	{
-		GameObject go = Add(null, name, typeof(BoxCollider2D), kind);
+		bool forSale = fields.Any(f => f.field == "price");
+		GameObject go = Add(null, name, forSale ? new[] { typeof(BoxCollider2D), kind, typeof(CircleCollider2D), typeof(Buyable) } : new[] { typeof(BoxCollider2D), kind });
 		foreach (string child in new[] { "Sprite", "Shadow" }) Add(go, child, typeof(SpriteRenderer));
-		foreach (string child in new[] { "PickupPop", "PickupPopBlue", "EpicRays" }) Add(go, child, typeof(ParticleSystem), typeof(Renderer));
+		foreach (string child in new[] { "PickupPop", "PickupPopBlue", "PickupBeam", "EpicRays" }) Add(go, child, typeof(ParticleSystem), typeof(Renderer));
 		Set(go.GetComponent(kind), "rarity", rarity);
-		foreach (var (field, value) in fields) Set(go.GetComponent(kind), field, value);
+		foreach (var (field, value) in fields) Set(field == "price" ? go.GetComponent<Buyable>() : go.GetComponent(kind), field, value);
+		if (forSale) Set(go.GetComponent<Buyable>(), "isForSale", true);
 		go.SetActive(true);
 		return (Pickup)go.GetComponent(kind);
+	}
+
+	// A freed merchant who sells a module for 3 super crystals.
+	static void BuildShop()
+	{
+		WorldState.State["MercantHub"] = true;
+		GameObject npc = Add(null, "MercantHub", typeof(Npc), typeof(Rigidbody2D), typeof(Rotable), typeof(NpcInteraction));
+		Add(Add(npc, "Tweenable"), "Sprite", typeof(SpriteRenderer));
+		Set(npc.GetComponent<Npc>(), "id", NpcIds.MercantHub);
+		NpcInteraction shop = npc.GetComponent<NpcInteraction>();
+		Set(shop, "interaction", Interaction.Trade);
+		Set(shop, "itemType", ItemType.NextPickup);
+		Set(shop, "currency", Currency.SuperCrystal);
+		Set(shop, "pickups", new[] { BuildPickup(typeof(ModulePickup), "ShopModule", Rarity.Item, ("id", Modules.HpDrop), ("price", 3)) });
+		npc.SetActive(true);
 	}
 
 	// The player's ship touches the object, as the physics engine reports it.
@@ -227,7 +274,7 @@ public class LootTests : GameTest
 		enemy.Destroyable.CheckCollision(bullet, 99, Vector2.zero);
 		Assert.True(enemy.Destroyable.IsDestroyed);
 		Frames(300);
-		Assert.Equal(21, PlayerState.XpTotal);
+		Assert.Equal(19 + PlayerData.ComputeXpGain(2, 2, 0), PlayerState.XpTotal);
 		Assert.Equal(1, XpSystem.Instance.Level);
 		Assert.Equal(1, PlayerState.StatsPoints);
 
@@ -258,5 +305,27 @@ public class LootTests : GameTest
 		Assert.False(key.gameObject.activeSelf);
 		Assert.True(player.Active);
 		Assert.Equal(1f, ProgressTracker.GetRegionProgress(MapRegion.Green));
+	}
+
+	[Fact]
+	public void BuyingTakesThePriceAndGivesTheItemElseRefuses()
+	{
+		PlayerInputs.Init();
+		NewGame(BuildShop);
+		Buyable buyable = UnityEngine.Object.FindObjectOfType<Buyable>();
+		PlayerState.Currency[Currency.SuperCrystal] = 2;
+		Touch(buyable);
+		PlayerInputs.Controls.Gameplay.Interact.Press();
+		Assert.Equal(2, PlayerState.Currency[Currency.SuperCrystal]);
+		Assert.False(PlayerState.Modules[Modules.HpDrop]);
+		Assert.True(DG.Tweening.DOTween.IsTweening(UIManager.HUD.ItemViewHud.CurrenciesView[Currency.SuperCrystal].Icon)); // CantBuy flashes the crystals' icon
+		PlayerInputs.Controls.Gameplay.Interact.Release();
+		PlayerState.SetCurrency(Currency.SuperCrystal, 1);
+		PlayerInputs.Controls.Gameplay.Interact.Press();
+		Assert.Equal(0, PlayerState.Currency[Currency.SuperCrystal]);
+		Assert.True(PlayerState.Modules[Modules.HpDrop]);
+		Frames(400);
+		Assert.True(buyable.Pickup.Owned);
+		Assert.False(buyable.gameObject.activeSelf);
 	}
 }
