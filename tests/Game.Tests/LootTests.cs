@@ -217,7 +217,7 @@ public class LootTests : GameTest
 	static Pickup BuildPickup(Type kind, string name, Rarity rarity, params (string field, object value)[] fields)
 	{
 		bool forSale = fields.Any(f => f.field == "price");
-		GameObject go = Add(null, name, forSale ? new[] { typeof(BoxCollider2D), kind, typeof(CircleCollider2D), typeof(Buyable) } : new[] { typeof(BoxCollider2D), kind });
+		GameObject go = Add(null, name, forSale ? new[] { typeof(BoxCollider2D), kind, typeof(CircleCollider2D), typeof(Buyable) } : new[] { typeof(BoxCollider2D), kind, typeof(SoundLoopPlayer) });
 		foreach (string child in new[] { "Sprite", "Shadow" }) Add(go, child, typeof(SpriteRenderer));
 		foreach (string child in new[] { "PickupPop", "PickupPopBlue", "PickupBeam", "EpicRays" }) Add(go, child, typeof(ParticleSystem), typeof(Renderer));
 		Set(go.GetComponent(kind), "rarity", rarity);
@@ -305,6 +305,25 @@ public class LootTests : GameTest
 		Assert.False(key.gameObject.activeSelf);
 		Assert.True(player.Active);
 		Assert.Equal(1f, ProgressTracker.GetRegionProgress(MapRegion.Green));
+	}
+
+	[Theory]
+	[InlineData(typeof(BossKey), null, null)]
+	[InlineData(typeof(KeyUnique), "keyId", KeyUse.Normal)]
+	[InlineData(typeof(LorePickup), null, null)]
+	[InlineData(typeof(ModulePickup), "id", Modules.XpGain)]
+	[InlineData(typeof(SkillPickup), "skillId", Skill.Boost)]
+	[InlineData(typeof(StatsPickup), "statsId", Stats.FireRate)]
+	public void EachKindOfPickupGivesItsOwnContent(Type kind, string field, object value)
+	{
+		NewGame();
+		Pickup pickup = BuildPickup(kind, "Pickup", Rarity.Key, field == null ? new (string, object)[0] : new[] { (field, value) });
+		Touch(pickup);
+		Frames(300);
+		Assert.True(pickup.Owned && !pickup.gameObject.activeSelf);
+		Assert.True(kind == typeof(BossKey) ? PlayerState.DungeonBossKeys[0] == 1 : kind == typeof(KeyUnique) ? PlayerState.UniqueKeys[KeyUse.Normal]
+			: kind == typeof(LorePickup) ? PlayerState.Currency[Currency.Lore] == 1 : kind == typeof(ModulePickup) ? PlayerState.Modules[Modules.XpGain]
+			: kind == typeof(SkillPickup) ? PlayerState.Skills[Skill.Boost] : PlayerState.StatsLevel[Stats.FireRate] == 1);
 	}
 
 	[Fact]
