@@ -87,6 +87,8 @@ public class LootTests : GameTest
 	static void NewGame(Action scene = null)
 	{
 		SaveManager.LoadSlot();
+		PauseManager.Resume();
+		SGTime.Init();
 		Add(null, "EventSystem", typeof(EventSystem)).SetActive(true);
 		GameObject gm = Add(null, "GameManager", typeof(GameManager));
 		gm.GetComponent<GameManager>().enabled = false;
