@@ -9,6 +9,7 @@ using UnityEngine.UI;
 using SY;
 using CA;
 using Xunit;
+using Rendering = UnityEngine.Rendering;
 
 // Jobs 10-13: damage, death and respawn; xp and stats; pickups; shops.
 public class LootTests : GameTest
@@ -39,6 +40,11 @@ public class LootTests : GameTest
 				f.SetValue(null, Delegate.Combine(Array.FindAll(d.GetInvocationList(), h => !(h.Target is UnityEngine.Object o) || o != null)));
 	}
 
+	static void Kids(GameObject parent, Type type, params string[] names)
+	{
+		foreach (string name in names) Add(parent, name, type);
+	}
+
 	// Adds an object under parent (or inactive at the root, so that fields are set before Awake), with components.
 	static GameObject Add(GameObject parent, string name, params Type[] types)
 	{
@@ -59,7 +65,7 @@ public class LootTests : GameTest
 	}
 
 	// Gives each unset object field of the component a child of its own, named as the field.
-	static T Wire<T>(T c) where T : Component
+	static void Wire(Component c)
 	{
 		for (Type t = c.GetType(); t != typeof(MonoBehaviour); t = t.BaseType)
 			foreach (FieldInfo f in t.GetFields(All))
@@ -69,15 +75,15 @@ public class LootTests : GameTest
 					GameObject go = Add(c.gameObject, f.Name, type == typeof(GameObject) || type == typeof(Transform) ? new Type[0] : new[] { type });
 					f.SetValue(c, type == typeof(GameObject) ? go : go.GetComponent(type));
 				}
-		return c;
 	}
 
-	// Sets a serialized field as the inspector does.
-	static void Set(object o, string field, object value)
+	// Sets a serialized field as the inspector does, on the first component of the object that has it.
+	static void Set(GameObject go, string field, object value)
 	{
-		for (Type t = o.GetType(); t != null; t = t.BaseType)
-			if (t.GetField(field, All) is FieldInfo f) { f.SetValue(o, value); return; }
-		throw new MissingFieldException(o.GetType().Name, field);
+		foreach (Component c in go.GetComponents<Component>())
+			for (Type t = c.GetType(); t != null; t = t.BaseType)
+				if (t.GetField(field, All) is FieldInfo f) { f.SetValue(c, value); return; }
+		throw new MissingFieldException(go.name, field);
 	}
 
 	// Raises one of GameManager's load events, as its load coroutines do.
@@ -91,46 +97,43 @@ public class LootTests : GameTest
 		SGTime.Init();
 		Add(null, "EventSystem", typeof(EventSystem)).SetActive(true);
 		GameObject gm = Add(null, "GameManager", typeof(GameManager));
-		gm.GetComponent<GameManager>().enabled = false;
+		gm.GetComponent<GameManager>().enabled = false; // its Start would boot the whole game
 		gm.SetActive(true);
 		GameManager.State = GameState.Game;
 		BuildFx();
 		GameObject pools = Add(null, "EmissionPools", typeof(EmissionPools));
-		pools.SetActive(true);
-		pools.SetActive(false); // stops the prewarming: the pools fill as bullets are drawn
-		pools.SetActive(true);
+		pools.SetActive(true); pools.SetActive(false); pools.SetActive(true); // stops the prewarming: pools fill as items are drawn
 		GameObject cam = Add(null, "CameraManager", typeof(CameraManager));
 		Add(Add(cam, "Tweenable"), "Camera", typeof(Camera));
 		cam.SetActive(true);
-		GameObject post = Add(null, "PostProcess", typeof(UnityEngine.Rendering.Volume), typeof(PostProcessManager));
-		foreach (Type t in new[] { typeof(Bloom), typeof(LensDistortion), typeof(Vignette), typeof(ColorAdjustments), typeof(ChromaticAberration), typeof(WhiteBalance), typeof(ShadowsMidtonesHighlights) })
-			post.GetComponent<UnityEngine.Rendering.Volume>().profile.components.Add((UnityEngine.Rendering.VolumeComponent)ScriptableObject.CreateInstance(t));
+		GameObject post = Add(null, "PostProcess", typeof(Rendering.Volume), typeof(PostProcessManager));
+		foreach (Type t in typeof(Bloom).Assembly.GetTypes().Where(t => t.IsSubclassOf(typeof(Rendering.VolumeComponent))))
+			post.GetComponent<Rendering.Volume>().profile.components.Add((Rendering.VolumeComponent)ScriptableObject.CreateInstance(t));
 		post.SetActive(true);
 		GameObject hud = Add(null, "HUD", typeof(RectTransform), typeof(CanvasGroup), typeof(HUD));
 		Wire(hud.GetComponent<HUD>());
 		GameObject debris = Add(null, "XpDebrisUI", typeof(Rigidbody2D));
-		Set(Add(Add(hud, "XpView", typeof(XpViewHUD)), "XpDebris", typeof(XpDebrisUIView)).GetComponent<XpDebrisUIView>(), "xpDebrisUI", new[] { debris, debris, debris, debris });
+		Set(Add(Add(hud, "XpView", typeof(XpViewHUD)), "XpDebris", typeof(XpDebrisUIView)), "xpDebrisUI", new[] { debris, debris, debris, debris });
 		Wire(hud.GetComponentInChildren<XpViewHUD>(true));
 		GameObject crystals = Add(hud, "CurrencyCrystalSuper", typeof(CanvasGroup), typeof(CurrencyView));
 		Add(crystals, "Icon", typeof(Image));
 		Add(crystals, "Value", typeof(TMPro.TextMeshProUGUI));
-		Set(crystals.GetComponent<CurrencyView>(), "currency", Currency.SuperCrystal);
-		typeof(ItemViewHud).GetProperty("CurrenciesView").SetValue(Add(hud, "Items").AddComponent<ItemViewHud>(),
-			new Dictionary<Currency, CurrencyView> { { Currency.SuperCrystal, crystals.GetComponent<CurrencyView>() } });
-		hud.transform.Find("Items").gameObject.SetActive(false);
+		Set(crystals, "currency", Currency.SuperCrystal);
+		GameObject items = Add(hud, "Items"); // the HUD's items view, off: only its currencies are used
+		items.SetActive(false);
+		typeof(ItemViewHud).GetProperty("CurrenciesView").SetValue(items.AddComponent<ItemViewHud>(), new Dictionary<Currency, CurrencyView> { { Currency.SuperCrystal, crystals.GetComponent<CurrencyView>() } });
 		hud.SetActive(true);
 		typeof(UIManager).GetProperty("HUD").SetValue(null, hud.GetComponent<HUD>());
 		typeof(UIManager).GetProperty("TextMessage").SetValue(null, Add(null, "TextMessage", typeof(TextMessage)).GetComponent<TextMessage>());
 		Add(null, "Lights", typeof(Light2D), typeof(LightManager)).SetActive(true);
 		GameObject ambient = Add(null, "ParticlesAmbient", typeof(ParticlesAmbientManager));
-		foreach (string dungeon in new[] { "Dungeon2", "Dungeon5", "Dungeon5EarthQuake" }) Add(ambient, dungeon, typeof(ParticleSystem));
+		Kids(ambient, typeof(ParticleSystem), "Dungeon2", "Dungeon5", "Dungeon5EarthQuake");
 		ambient.SetActive(true);
 		Add(null, "PlaylistController", typeof(DarkTonic.MasterAudio.PlaylistController)).SetActive(true);
 		LocationManager.AllLocationsLoaded.Clear();
 		GameObject cave = Add(null, "Cave", typeof(ActivationManager), typeof(Location));
-		foreach (string child in new[] { "Elements", "Decoration" }) Add(cave, child);
-		GameObject encounters = Add(cave, "Encounters");
-		foreach (string child in new[] { "Open", "Close", "Hidden" }) Add(encounters, child);
+		Kids(cave, typeof(Transform), "Elements", "Decoration");
+		Kids(Add(cave, "Encounters"), typeof(Transform), "Open", "Close", "Hidden");
 		for (int i = 0; i < 2; i++) Add(Add(cave, "CaveCheckpoint" + i, typeof(Checkpoint)), "ParticleActivate", typeof(ParticleSystem)).transform.parent.position = new Vector3(5 * i, 7 * i);
 		cave.SetActive(true);
 		player = BuildPlayer();
@@ -144,18 +147,17 @@ public class LootTests : GameTest
 	static void BuildFx()
 	{
 		GameObject fx = Add(null, "Fx", typeof(Fx));
-		Add(fx, "BlackScreen", typeof(Image));
-		Add(fx, "WhiteScreen", typeof(Image));
+		Kids(fx, typeof(Image), "BlackScreen", "WhiteScreen");
 		foreach ((string field, Drop.Type type) in new[] { ("crystalEnergy", Drop.Type.CrystalEnergy), ("crystapHp", Drop.Type.CrystalHp), ("crystalSuper", Drop.Type.CrystalSuper), ("crystalXp", Drop.Type.CrystalXp) })
 		{
 			GameObject drop = Particle(type.ToString(), typeof(Drop));
-			Set(drop.GetComponent<Drop>(), "type", type);
-			Set(drop.GetComponent<Drop>(), "speedLimits", new Couple(20, 20));
-			Set(fx.GetComponent<Fx>(), field, drop.GetComponent<Drop>());
+			Set(drop, "type", type);
+			Set(drop, "speedLimits", new Couple(20, 20));
+			Set(fx, field, drop.GetComponent<Drop>());
 		}
 		GameObject debris = Particle("Debris");
 		foreach (string field in new[] { "debrisBlock", "debrisBlockDungeon", "debrisShipBoss", "debrisShip", "debrisCrystalEmpty", "debrisCrystalLock", "debrisJar" })
-			Set(fx.GetComponent<Fx>(), field, debris.GetComponent<MiniParticle>());
+			Set(fx, field, debris.GetComponent<MiniParticle>());
 		fx.SetActive(true);
 	}
 
@@ -177,15 +179,11 @@ public class LootTests : GameTest
 		Add(p, "ColliderHit", typeof(CircleCollider2D)).tag = "Player";
 		Add(Add(Add(p, "Tweenable"), "TweenableWobble"), "Sprite", typeof(SpriteRenderer), typeof(Animator));
 		GameObject surface = Add(p, "Surface", typeof(SurfaceHandler), typeof(CircleCollider2D));
-		Set(surface.GetComponent<SurfaceHandler>(), "surfaceColliders", new Collider2D[] { surface.GetComponent<Collider2D>() });
+		Set(surface, "surfaceColliders", new Collider2D[] { surface.GetComponent<Collider2D>() });
 		Add(p, "CrystalShineEffect", typeof(ShineEffect));
-		foreach (string emote in new[] { "EmoteCircle", "EmoteCircleLarge", "EmoteSparks", "EmoteSparksLarge", "EmoteSweat", "EmoteSweatLarge", "EmoteSweatMid" }) Add(p, emote, typeof(ParticleSystem));
-		Set(p.GetComponent<PlayerPowers>(), "prefabAlly", Add(null, "Ally", typeof(NpcTinyAlly)).GetComponent<NpcTinyAlly>());
-		Wire(p.GetComponent<Player>());
-		Wire(p.GetComponent<PlayerUpgradeView>());
-		Wire(p.GetComponent<PlayerView>());
-		Wire(p.GetComponent<PlayerLevelUpView>());
-		Set(p.GetComponent<Destroyable>(), "getHitBy", new[] { "Enemy" });
+		Kids(p, typeof(ParticleSystem), "EmoteCircle", "EmoteCircleLarge", "EmoteSparks", "EmoteSparksLarge", "EmoteSweat", "EmoteSweatLarge", "EmoteSweatMid");
+		Set(p, "prefabAlly", Add(null, "Ally", typeof(NpcTinyAlly)).GetComponent<NpcTinyAlly>());
+		foreach (Type t in new[] { typeof(Player), typeof(PlayerUpgradeView), typeof(PlayerView), typeof(PlayerLevelUpView) }) Wire(p.GetComponent(t));
 		p.SetActive(true);
 		return p.GetComponent<Player>();
 	}
@@ -195,8 +193,8 @@ public class LootTests : GameTest
 		GameObject e = Add(null, "EnemyS2T1", typeof(Enemy), typeof(Rigidbody2D), typeof(CircleCollider2D), typeof(Destroyable));
 		e.tag = "Enemy";
 		Add(e, "Sprite", typeof(SpriteRenderer));
-		Set(e.GetComponent<Destroyable>(), "hpMax", 2);
-		Set(e.GetComponent<Destroyable>(), "getHitBy", new[] { "PlayerEmission" });
+		Set(e, "hpMax", 2);
+		Set(e, "getHitBy", new[] { "PlayerEmission" });
 		e.SetActive(true);
 		return e.GetComponent<Enemy>();
 	}
@@ -207,9 +205,8 @@ public class LootTests : GameTest
 		GameObject ui = Add(null, "Stats", typeof(StatsUI));
 		GameObject view = Add(ui, "BulletDamage", typeof(RectTransform), typeof(UIElement), typeof(SGButton), typeof(StatsView));
 		Add(view, "Icon", typeof(Image), typeof(Outline));
-		Add(view, "FrameMaxed", typeof(Image));
-		Add(view, "ParticleMaxed", typeof(ParticleSystem));
-		Add(view, "ParticleUp", typeof(ParticleSystem));
+		Kids(view, typeof(Image), "FrameMaxed");
+		Kids(view, typeof(ParticleSystem), "ParticleMaxed", "ParticleUp");
 		for (int i = 0; i < 7; i++) Add(Add(view, "Crystal" + i, typeof(StatsCrystal)), "Icon", typeof(Image));
 		ui.SetActive(true);
 		return view;
@@ -220,11 +217,11 @@ public class LootTests : GameTest
 	{
 		bool forSale = fields.Any(f => f.field == "price");
 		GameObject go = Add(null, name, forSale ? new[] { typeof(BoxCollider2D), kind, typeof(CircleCollider2D), typeof(Buyable) } : new[] { typeof(BoxCollider2D), kind, typeof(SoundLoopPlayer) });
-		foreach (string child in new[] { "Sprite", "Shadow" }) Add(go, child, typeof(SpriteRenderer));
+		Kids(go, typeof(SpriteRenderer), "Sprite", "Shadow");
 		foreach (string child in new[] { "PickupPop", "PickupPopBlue", "PickupBeam", "EpicRays" }) Add(go, child, typeof(ParticleSystem), typeof(Renderer));
-		Set(go.GetComponent(kind), "rarity", rarity);
-		foreach (var (field, value) in fields) Set(field == "price" ? go.GetComponent<Buyable>() : go.GetComponent(kind), field, value);
-		if (forSale) Set(go.GetComponent<Buyable>(), "isForSale", true);
+		Set(go, "rarity", rarity);
+		foreach (var (field, value) in fields) Set(go, field, value);
+		if (forSale) Set(go, "isForSale", true);
 		go.SetActive(true);
 		return (Pickup)go.GetComponent(kind);
 	}
@@ -235,12 +232,11 @@ public class LootTests : GameTest
 		WorldState.State["MercantHub"] = true;
 		GameObject npc = Add(null, "MercantHub", typeof(Npc), typeof(Rigidbody2D), typeof(Rotable), typeof(NpcInteraction));
 		Add(Add(npc, "Tweenable"), "Sprite", typeof(SpriteRenderer));
-		Set(npc.GetComponent<Npc>(), "id", NpcIds.MercantHub);
-		NpcInteraction shop = npc.GetComponent<NpcInteraction>();
-		Set(shop, "interaction", Interaction.Trade);
-		Set(shop, "itemType", ItemType.NextPickup);
-		Set(shop, "currency", Currency.SuperCrystal);
-		Set(shop, "pickups", new[] { BuildPickup(typeof(ModulePickup), "ShopModule", Rarity.Item, ("id", Modules.HpDrop), ("price", 3)) });
+		Set(npc, "id", NpcIds.MercantHub);
+		Set(npc, "interaction", Interaction.Trade);
+		Set(npc, "itemType", ItemType.NextPickup);
+		Set(npc, "currency", Currency.SuperCrystal);
+		Set(npc, "pickups", new[] { BuildPickup(typeof(ModulePickup), "ShopModule", Rarity.Item, ("id", Modules.HpDrop), ("price", 3)) });
 		npc.SetActive(true);
 	}
 
@@ -263,8 +259,7 @@ public class LootTests : GameTest
 		Assert.True(player.Destroyable.IsDestroyed);
 		Frames(300);
 		Assert.Equal(checkpoint.transform.position, player.transform.position);
-		Assert.False(player.Destroyable.IsDestroyed);
-		Assert.Equal(player.Destroyable.HpMax, player.Destroyable.HpCurr);
+		Assert.True(!player.Destroyable.IsDestroyed && player.Destroyable.HpCurr == player.Destroyable.HpMax);
 	}
 
 	[Fact]
@@ -276,21 +271,16 @@ public class LootTests : GameTest
 		enemy.Destroyable.CheckCollision(bullet, 99, Vector2.zero);
 		Assert.True(enemy.Destroyable.IsDestroyed);
 		Frames(300);
-		Assert.Equal(19 + PlayerData.ComputeXpGain(2, 2, 0), PlayerState.XpTotal);
-		Assert.Equal(1, XpSystem.Instance.Level);
-		Assert.Equal(1, PlayerState.StatsPoints);
+		Assert.Equal((19 + PlayerData.ComputeXpGain(2, 2, 0), 1, 1), (PlayerState.XpTotal, XpSystem.Instance.Level, PlayerState.StatsPoints));
 
 		// the point buys a level of bullet damage, which raises the ally's damage too; then there is none left to spend
 		float damage = PlayerStats.BulletDamage, allyDamage = PlayerStatsDerived.AllyDamage;
 		EventSystem.current.SetSelectedGameObject(BuildStatsUI());
 		Frames(1);
 		EventSystem.current.Submit();
-		Assert.Equal(1, PlayerState.StatsLevel[Stats.BulletDamage]);
-		Assert.Equal(0, PlayerState.StatsPoints);
 		Assert.True(PlayerStats.BulletDamage > damage && PlayerStatsDerived.AllyDamage > allyDamage);
 		EventSystem.current.Submit();
-		Assert.Equal(1, PlayerState.StatsLevel[Stats.BulletDamage]);
-		Assert.Equal(0, PlayerState.StatsPoints);
+		Assert.Equal((1, 0), (PlayerState.StatsLevel[Stats.BulletDamage], PlayerState.StatsPoints));
 	}
 
 	[Fact]
@@ -303,9 +293,7 @@ public class LootTests : GameTest
 		Touch(key);
 		Frames(300);
 		Assert.Equal(1, PlayerState.DungeonKeys[0]);
-		Assert.True(key.Owned);
-		Assert.False(key.gameObject.activeSelf);
-		Assert.True(player.Active);
+		Assert.True(key.Owned && !key.gameObject.activeSelf && player.Active);
 		Assert.Equal(1f, ProgressTracker.GetRegionProgress(MapRegion.Green));
 	}
 
@@ -337,16 +325,13 @@ public class LootTests : GameTest
 		PlayerState.Currency[Currency.SuperCrystal] = 2;
 		Touch(buyable);
 		PlayerInputs.Controls.Gameplay.Interact.Press();
-		Assert.Equal(2, PlayerState.Currency[Currency.SuperCrystal]);
-		Assert.False(PlayerState.Modules[Modules.HpDrop]);
+		Assert.Equal((2, false), (PlayerState.Currency[Currency.SuperCrystal], PlayerState.Modules[Modules.HpDrop]));
 		Assert.True(DG.Tweening.DOTween.IsTweening(UIManager.HUD.ItemViewHud.CurrenciesView[Currency.SuperCrystal].Icon)); // CantBuy flashes the crystals' icon
 		PlayerInputs.Controls.Gameplay.Interact.Release();
 		PlayerState.SetCurrency(Currency.SuperCrystal, 1);
 		PlayerInputs.Controls.Gameplay.Interact.Press();
-		Assert.Equal(0, PlayerState.Currency[Currency.SuperCrystal]);
-		Assert.True(PlayerState.Modules[Modules.HpDrop]);
+		Assert.Equal((0, true), (PlayerState.Currency[Currency.SuperCrystal], PlayerState.Modules[Modules.HpDrop]));
 		Frames(400);
-		Assert.True(buyable.Pickup.Owned);
-		Assert.False(buyable.gameObject.activeSelf);
+		Assert.True(buyable.Pickup.Owned && !buyable.gameObject.activeSelf);
 	}
 }
