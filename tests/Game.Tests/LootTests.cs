@@ -50,18 +50,8 @@ public class LootTests : GameTest
 	{
 		GameObject go = new GameObject(name);
 		if (parent) go.transform.SetParent(parent.transform, false); else go.SetActive(false);
-		foreach (Type t in types) Blank(go.AddComponent(t));
+		foreach (Type t in types) go.AddComponent(t);
 		return go;
-	}
-
-	// As a scene holds them: serialized strings, arrays, lists and plain classes are never null.
-	static void Blank(object o)
-	{
-		for (Type t = o.GetType(); t != typeof(MonoBehaviour) && t != typeof(Component) && t != null; t = t.BaseType)
-			foreach (FieldInfo f in t.GetFields(All))
-				if (f.GetValue(o) == null && (f.IsPublic || f.IsDefined(typeof(SerializeField))) && !typeof(UnityEngine.Object).IsAssignableFrom(f.FieldType))
-					f.SetValue(o, f.FieldType == typeof(string) ? "" : f.FieldType.IsArray ? Array.CreateInstance(f.FieldType.GetElementType(), 0)
-						: f.FieldType.IsInterface || f.FieldType.IsAbstract ? null : Activator.CreateInstance(f.FieldType));
 	}
 
 	// Gives each unset object field of the component a child of its own, named as the field.
@@ -93,8 +83,6 @@ public class LootTests : GameTest
 	static void NewGame(Action scene = null)
 	{
 		SaveManager.LoadSlot();
-		PauseManager.Resume();
-		SGTime.Init();
 		Add(null, "EventSystem", typeof(EventSystem)).SetActive(true);
 		GameObject gm = Add(null, "GameManager", typeof(GameManager));
 		gm.GetComponent<GameManager>().enabled = false; // its Start would boot the whole game
@@ -165,7 +153,7 @@ public class LootTests : GameTest
 	static GameObject Particle(string name, params Type[] types)
 	{
 		GameObject go = Add(null, name, typeof(Rigidbody2D), typeof(CircleCollider2D), typeof(MiniParticle));
-		foreach (Type t in types) Blank(go.AddComponent(t));
+		foreach (Type t in types) go.AddComponent(t);
 		Add(go, "Shadow", typeof(SpriteRenderer));
 		Add(go, "Sprite", typeof(SpriteRenderer), typeof(Bounce));
 		return go;
@@ -320,6 +308,7 @@ public class LootTests : GameTest
 	public void BuyingTakesThePriceAndGivesTheItemElseRefuses()
 	{
 		PlayerInputs.Init();
+		PlayerInputs.Controls.Gameplay.Interact.Release();
 		NewGame(BuildShop);
 		Buyable buyable = UnityEngine.Object.FindObjectOfType<Buyable>();
 		PlayerState.Currency[Currency.SuperCrystal] = 2;
@@ -333,5 +322,6 @@ public class LootTests : GameTest
 		Assert.Equal((0, true), (PlayerState.Currency[Currency.SuperCrystal], PlayerState.Modules[Modules.HpDrop]));
 		Frames(400);
 		Assert.True(buyable.Pickup.Owned && !buyable.gameObject.activeSelf);
+		PlayerInputs.Controls.Gameplay.Interact.Release();
 	}
 }
