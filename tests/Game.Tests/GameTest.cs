@@ -1,5 +1,7 @@
 using System;
 using System.IO;
+using System.Linq;
+using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -18,12 +20,29 @@ public abstract class GameTest : IDisposable
 		// The game's clock is static: a test starts unpaused at normal speed
 		PauseManager.Resume();
 		SGTime.Init();
+		// A new launch: input actions not created yet, nothing held
+		PlayerInputs.Controls = null;
+		PruneDeadHandlers();
 	}
 
 	public virtual void Dispose()
 	{
 		Engine.Reset();
+		PruneDeadHandlers();
 		Directory.Delete(DataFolder, true);
+	}
+
+	static FieldInfo[] staticEvents;
+
+	// Static events outlive the world: drop the handlers of destroyed objects (of this test or an earlier one).
+	static void PruneDeadHandlers()
+	{
+		staticEvents ??= Array.FindAll(typeof(Player).Assembly.GetTypes(), t => !t.IsGenericTypeDefinition)
+			.SelectMany(t => t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+			.Where(f => typeof(Delegate).IsAssignableFrom(f.FieldType) && !f.IsLiteral && !f.IsInitOnly).ToArray();
+		foreach (FieldInfo f in staticEvents)
+			if (f.GetValue(null) is Delegate d)
+				f.SetValue(null, Delegate.Combine(Array.FindAll(d.GetInvocationList(), h => !(h.Target is UnityEngine.Object o) || o != null)));
 	}
 
 	// Runs frames and fails on any exception a script threw meanwhile.

@@ -19,27 +19,6 @@ public class LootTests : GameTest
 	static Player player;
 	static Enemy enemy;
 
-	public LootTests() => PruneDeadHandlers();
-
-	public override void Dispose()
-	{
-		base.Dispose();
-		PruneDeadHandlers();
-	}
-
-	static FieldInfo[] staticEvents;
-
-	// Static events outlive the world: drop the handlers of destroyed objects (of this test or an earlier one).
-	static void PruneDeadHandlers()
-	{
-		staticEvents ??= Array.FindAll(typeof(Player).Assembly.GetTypes(), t => !t.IsGenericTypeDefinition)
-			.SelectMany(t => t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-			.Where(f => typeof(Delegate).IsAssignableFrom(f.FieldType) && !f.IsLiteral && !f.IsInitOnly).ToArray();
-		foreach (FieldInfo f in staticEvents)
-			if (f.GetValue(null) is Delegate d)
-				f.SetValue(null, Delegate.Combine(Array.FindAll(d.GetInvocationList(), h => !(h.Target is UnityEngine.Object o) || o != null)));
-	}
-
 	static void Kids(GameObject parent, Type type, params string[] names)
 	{
 		foreach (string name in names) Add(parent, name, type);

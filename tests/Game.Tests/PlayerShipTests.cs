@@ -91,7 +91,6 @@ public class PlayerShipTests : GameTest
 		post.AddComponent<PostProcessManager>();
 		post.SetActive(true);
 
-		PlayerInputs.Controls = null;
 		PlayerInputs.Init();
 		WorldState.State = new(WorldState.Default);
 		PlayerState.Skills = new(PlayerState.SkillsDefault);
@@ -352,7 +351,6 @@ public class PlayerShipTests : GameTest
 	[Fact]
 	public void PromptShowsTheIconOfTheDeviceInUseAndItsBinding()
 	{
-		PlayerInputs.Controls = null;
 		PlayerInputs.Init();
 		InputIconList.Init();
 		GameObject prefabs = Inactive("Prefabs");
