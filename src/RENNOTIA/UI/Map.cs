@@ -99,7 +99,7 @@ public class Map : MonoBehaviour, IScreen
         {
             var state = PlayerState.Map[pair.Key];
 
-            pair.Value.enabled = state > MapRegionState.Locked;
+            pair.Value.enabled = state != MapRegionState.Locked;
 
             foreach (Transform marker in pair.Value.transform)
                 marker.gameObject.SetActive(state == MapRegionState.Scanned);

@@ -3,10 +3,10 @@ using DG.Tweening;
 
 public enum MapRegionState
 {
-    Invisible,
     Locked,
     Unlocked,
     Scanned,
+    Invisible = Locked,
 }
 
 public enum MapRegion
