@@ -6,7 +6,7 @@ public enum MapRegionState
     Locked,
     Unlocked,
     Scanned,
-    Invisible,
+    Invisible = Locked,
 }
 
 public enum MapRegion

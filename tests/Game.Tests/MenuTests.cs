@@ -1,0 +1,359 @@
+using System;
+using System.IO;
+using System.Linq;
+using SY;
+using System.Reflection;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+using Xunit;
+
+// Jobs 2, 4, 6, 23, 24: title and save slots, options, pause/inventory/map/HUD, cutscenes and credits, debug tool.
+public class MenuTests : GameTest
+{
+	const BindingFlags All = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
+
+	static GameObject Add(GameObject parent, string name, params Type[] types)
+	{
+		GameObject go = new GameObject(name);
+		if (parent) go.transform.SetParent(parent.transform, false); else go.SetActive(false);
+		foreach (Type t in types) go.AddComponent(t);
+		return go;
+	}
+
+	static void Set(object o, string field, object value) => o.GetType().GetField(field, All).SetValue(o, value);
+
+	static T Wire<T>(T c) where T : Component
+	{
+		for (Type t = c.GetType(); t != typeof(MonoBehaviour); t = t.BaseType)
+			foreach (FieldInfo f in t.GetFields(All))
+				if (f.GetValue(c) as UnityEngine.Object == null && (f.IsPublic || f.IsDefined(typeof(SerializeField))) && (f.FieldType == typeof(GameObject) || typeof(Component).IsAssignableFrom(f.FieldType)))
+				{
+					Type type = f.FieldType == typeof(TMPro.TMP_Text) ? typeof(TMPro.TextMeshProUGUI) : f.FieldType;
+					GameObject go = Add(c.gameObject, f.Name, type == typeof(GameObject) || type == typeof(Transform) ? new Type[0] : new[] { type });
+					f.SetValue(c, type == typeof(GameObject) ? go : go.GetComponent(type));
+				}
+		return c;
+	}
+
+	// The cave scene: its location with a checkpoint, and the player's ship.
+	static void BuildCave()
+	{
+		GameObject wrapper = Add(null, "Cave", typeof(SceneAsyncActivationGO), typeof(ActivationManager), typeof(Location));
+		foreach (string child in new[] { "Elements", "Decoration" }) Add(wrapper, child);
+		GameObject encounters = Add(wrapper, "Encounters");
+		foreach (string child in new[] { "Open", "Close", "Hidden" }) Add(encounters, child);
+		for (int i = 0; i < 2; i++) Add(Add(wrapper, "CaveCheckpoint" + i, typeof(Checkpoint)), "ParticleActivate", typeof(ParticleSystem)).transform.parent.position = new Vector3(5 * i, 7 * i);
+		wrapper.SetActive(true);
+		GameObject p = Add(null, "Player", typeof(Player), typeof(Rigidbody2D), typeof(Destroyable), typeof(Movable), typeof(Rotable), typeof(PlayerView), typeof(PlayerEmote),
+			typeof(PlayerPowers), typeof(PlayerWeapon), typeof(PlayerControl), typeof(PlayerUpgradeView), typeof(PlayerLevelUpView));
+		p.tag = "Player";
+		Add(p, "ColliderHit", typeof(CircleCollider2D)).tag = "Player";
+		Add(Add(Add(p, "Tweenable"), "TweenableWobble"), "Sprite", typeof(SpriteRenderer), typeof(Animator));
+		Set(Add(p, "Surface", typeof(SurfaceHandler)).GetComponent<SurfaceHandler>(), "surfaceColliders", new[] { p.GetComponentInChildren<Collider2D>() });
+		Add(p, "SpiritDashParticles", typeof(ParticleSystem));
+		Add(p, "SpiritDashTrail", typeof(TrailRenderer));
+		Add(p, "CrystalShineEffect", typeof(ShineEffect));
+		foreach (string emote in new[] { "EmoteCircle", "EmoteCircleLarge", "EmoteSparks", "EmoteSparksLarge", "EmoteSweat", "EmoteSweatLarge", "EmoteSweatMid" }) Add(p, emote, typeof(ParticleSystem));
+		Set(p.GetComponent<PlayerPowers>(), "prefabAlly", Add(null, "Ally", typeof(NpcTinyAlly)).GetComponent<NpcTinyAlly>());
+		foreach (Type t in new[] { typeof(Player), typeof(PlayerUpgradeView), typeof(PlayerLevelUpView), typeof(PlayerView) }) Wire(p.GetComponent(t));
+		p.SetActive(true);
+	}
+
+	static void Boot(bool debug = false)
+	{
+		// A fresh launch: new controls, no handler left from an earlier run
+		PlayerInputs.Controls = null;
+		foreach (FieldInfo f in typeof(PlayerInputs).GetFields(BindingFlags.Static | BindingFlags.NonPublic))
+			if (typeof(Delegate).IsAssignableFrom(f.FieldType)) f.SetValue(null, null);
+		UIManager.CurrentScreen = null;
+		LocationManager.AllLocationsLoaded.Clear();
+		UserSettingsData.StarterScreenSeen = true;
+		UserSettingsData.ControllerType = "XboxOne";
+		Scenes.Start();
+		SceneManager.Register("Cave", SRScenes.Cave, BuildCave);
+		while (UnityEngine.Object.FindObjectOfType<GameManager>() == null) Frames();
+		Set(GameManager.BuildSettings, "debugMode", debug);
+		Frames(28);
+	}
+
+	static SGButton Button(SaveSlot slot, string name) => (SGButton)typeof(SaveSlot).GetField(name, All).GetValue(slot);
+
+	static void Select(Component c) => EventSystem.current.SetSelectedGameObject(c.gameObject);
+
+	// Slots 1 and 2 hold games already out of the intro
+	static void SaveUsedSlots()
+	{
+		for (SaveManager.CurrentSlot = 1; SaveManager.CurrentSlot < 3; SaveManager.CurrentSlot++)
+		{
+			SaveManager.LoadSlot();
+			PlayerState.Crystalized = false;
+			SaveManager.SaveSlot(true);
+			SaveManager.StoreSaveFile(true);
+		}
+	}
+
+	[Fact]
+	public void UsedSlotContinuesAndDeletingASlotRemovesItsFile()
+	{
+		Boot();
+		SaveUsedSlots();
+		EventSystem.current.Submit();
+		SaveSlot[] slots = UIManager.TitleMenu.ButtonSaveSlots;
+		// Delete slot 2: the action opens the confirmation, cancel keeps the file, confirm removes it
+		Select(slots[2]);
+		Press(PlayerInputs.Controls.Menu.DeleteSave);
+		Assert.True(SaveSlot.SlotDeletionOpen);
+		EventSystem.current.Submit(); // cancel is selected
+		Assert.False(SaveSlot.SlotDeletionOpen);
+		Assert.True(File.Exists(Path.Combine(DataFolder, "Slot2.es3")));
+		Press(PlayerInputs.Controls.Menu.DeleteSave);
+		Select(Button(slots[2], "confirmDeletion"));
+		EventSystem.current.Submit();
+		Assert.False(File.Exists(Path.Combine(DataFolder, "Slot2.es3")));
+		// An empty slot has nothing to delete
+		Press(PlayerInputs.Controls.Menu.DeleteSave);
+		Assert.False(SaveSlot.SlotDeletionOpen);
+		// Slot 1 continues the game at once, without the difficulty pop-up or the intro
+		Select(slots[1]);
+		EventSystem.current.Submit();
+		Frames(120);
+		Assert.False(UIManager.PopUpDifficulty.IsOpen);
+		Assert.False(CutsceneIntro.IsRunning);
+		Assert.Equal(GameState.Game, GameManager.State);
+		Assert.Equal(1, SaveManager.CurrentSlot);
+	}
+
+	[Fact]
+	public void EmptySlotAsksTheDifficultyThenCreatesTheSaveAndPlaysTheIntro()
+	{
+		Boot();
+		Assert.Same(UIManager.TitleMenu, UIManager.CurrentScreen);
+		EventSystem.current.Submit(); // Play
+		EventSystem.current.Submit(); // slot 0 is empty: creation asked
+		Assert.True(SaveSlot.SlotCreationOpen);
+		Select(Button(UIManager.TitleMenu.ButtonSaveSlots[0], "confirmCreation"));
+		EventSystem.current.Submit();
+		Frames(60);
+		Assert.True(UIManager.PopUpDifficulty.IsOpen);
+		Select(UIManager.PopUpDifficulty.Selectables[2]);
+		EventSystem.current.Submit();
+		Frames(120);
+		Assert.Equal(2, GameSettings.Difficulty);
+		Assert.True(CutsceneIntro.IsRunning);
+		Assert.Equal(GameState.Intro, GameManager.State);
+		Frames(80, 0.5f);
+		// The intro hands over to the game, which stores the new save
+		Assert.False(CutsceneIntro.IsRunning);
+		Assert.Equal(GameState.Game, GameManager.State);
+		Assert.Equal(2, ES3.Load("Difficulty", "Slot0.es3", -1));
+	}
+
+	// Boots and continues the game of slot 1
+	static void InGame(bool debug = false)
+	{
+		Boot(debug);
+		SaveUsedSlots();
+		EventSystem.current.Submit();
+		Select(UIManager.TitleMenu.ButtonSaveSlots[1]);
+		EventSystem.current.Submit();
+		Frames(120);
+		Assert.Equal(GameState.Game, GameManager.State);
+	}
+
+	static void Press(UnityEngine.InputSystem.InputAction action)
+	{
+		action.Press();
+		Frames();
+		action.Release();
+		Frames();
+	}
+
+	[Fact]
+	public void PauseInventoryAndMapScreensPauseTheGame()
+	{
+		InGame();
+		Press(PlayerInputs.Controls.Menu.Pause);
+		Assert.True(UIManager.PauseMenu.IsOpen);
+		Assert.True(PauseManager.IsPaused);
+		Assert.Equal(0f, Time.timeScale);
+		Assert.False(UIManager.HUD.gameObject.activeSelf);
+		Press(PlayerInputs.Controls.Menu.Escape);
+		Assert.False(UIManager.PauseMenu.IsOpen);
+		Assert.False(PauseManager.IsPaused);
+		Assert.Equal(1f, Time.timeScale);
+		Assert.True(UIManager.HUD.gameObject.activeSelf);
+		// The map only opens once the player has one
+		Press(PlayerInputs.Controls.Gameplay.Map);
+		Assert.False(UIManager.Map.IsOpen);
+		PlayerState.Map[MapRegion.Green] = MapRegionState.Unlocked;
+		Press(PlayerInputs.Controls.Gameplay.Map);
+		Assert.True(UIManager.Map.IsOpen);
+		Press(PlayerInputs.Controls.Menu.Cancel);
+		Assert.False(UIManager.Map.IsOpen);
+		Assert.False(PauseManager.IsPaused);
+		// The inventory shows the stats levels and energy of the player
+		PlayerState.StatsLevel[Stats.FireRate] = 2;
+		PlayerState.StatsLevel[Stats.Energy] = 3;
+		Press(PlayerInputs.Controls.Gameplay.Inventory);
+		Assert.True(PauseManager.IsPaused);
+		Assert.True(PauseManager.IsPaused);
+		StatsView fireRate = UIManager.Inventory.GetComponentsInChildren<StatsView>().First(v => v.Id == Stats.FireRate);
+		Assert.Equal(new[] { true, true, false }, fireRate.StatsCrystal.Take(3).Select(c => c.Crystal.enabled));
+		Assert.Equal(3, UIManager.Inventory.GetComponentInChildren<ItemUI>().GetComponentsInChildren<Image>().Count(i => i.name == "Energy"));
+		Press(PlayerInputs.Controls.Gameplay.Inventory);
+		Assert.False(UIManager.Inventory.IsOpen);
+		Assert.False(PauseManager.IsPaused);
+		// The HUD follows the currency and the ship's hp
+		PlayerState.SetCurrency(Currency.Scarab, 3);
+		Assert.Equal("3", UIManager.HUD.ItemViewHud.CurrenciesView[Currency.Scarab].GetComponentInChildren<TMPro.TMP_Text>().text);
+		PlayerState.SetStatsPoint(2);
+		Assert.Equal("2", UIManager.HUD.XpViewHud.transform.Find("StatsPointsText").GetComponent<TMPro.TMP_Text>().text);
+		Player.Instance.Destroyable.GetDamaged(1, "", default, true);
+		Frames();
+		Image[] crystals = UIManager.HUD.HpView.GetComponentsInChildren<Image>(true);
+		Assert.Equal(Player.Instance.Destroyable.HpMax, crystals.Count(c => c.gameObject.activeSelf));
+		Assert.Equal(Player.Instance.Destroyable.HpCurr, crystals.Count(c => c.color.a == 1f));
+	}
+
+	[Theory, InlineData(true), InlineData(false)]
+	public void DebugActionsWorkOnlyInADebugBuild(bool debug)
+	{
+		InGame(debug);
+		var actions = PlayerInputs.Controls.Debug;
+		bool god = DebugTool.GodModOn;
+		Press(actions.GodMode);
+		Assert.Equal(god != debug, DebugTool.GodModOn);
+		Press(actions.GodMode);
+		Assert.Equal(god, DebugTool.GodModOn);
+		int points = PlayerState.StatsPoints, scarabs = PlayerState.Currency[Currency.Scarab];
+		Press(actions.IncreaseXp);
+		Assert.Equal(points + (debug ? 1 : 0), PlayerState.StatsPoints);
+		Assert.Equal(scarabs + (debug ? 1 : 0), PlayerState.Currency[Currency.Scarab]);
+		Press(actions.CheckpointNext);
+		Assert.Equal(debug ? new Vector3(5, 7) : Vector3.zero, Player.Position);
+		// Paused, the debug actions wait
+		Press(PlayerInputs.Controls.Menu.Pause);
+		Press(actions.IncreaseXp);
+		Assert.Equal(points + (debug ? 1 : 0), PlayerState.StatsPoints);
+	}
+
+	static T Option<T>(string name) where T : Component => UIManager.Options.transform.Find(name).GetComponent<T>();
+
+	[Fact]
+	public void OptionsControlsApplyAndStoreTheSettings()
+	{
+		Boot();
+		Select(UIManager.TitleMenu.GetComponentsInChildren<SGButton>()[1]);
+		EventSystem.current.Submit();
+		Assert.True(UIManager.Options.IsOpen);
+		// Sliders: master and music reach the playlist's volume
+		Select(Option<SGSlider>("master"));
+		EventSystem.current.Move(MoveDirection.Left);
+		Select(Option<SGSlider>("music"));
+		for (int i = 0; i < 10; i++) EventSystem.current.Move(MoveDirection.Left);
+		Assert.Equal(0.95f, UserSettingsData.MasterVolume, 3);
+		Assert.Equal(0.5f, UserSettingsData.MusicVolume, 3);
+		Assert.Equal(0.475f, DarkTonic.MasterAudio.MasterAudio.PlaylistMasterVolume, 3);
+		// Toggle: fullscreen
+		Select(Option<SGToggle>("fullscreen"));
+		EventSystem.current.Submit();
+		Assert.False(Screen.fullScreen);
+		Assert.False(UserSettingsData.Fullscreen);
+		// Scrolling selections with Menu Right/Left: resolution and language
+		Select(Option<ScrollingSelection>("resolution"));
+		int resolution = UserSettingsData.Resolution;
+		Press(PlayerInputs.Controls.Menu.Left);
+		Assert.Equal((resolution + 2) % 3, UserSettingsData.Resolution);
+		Assert.Equal(ScreenManager.Resolutions[UserSettingsData.Resolution].width, Screen.width);
+		Select(Option<ScrollingSelection>("languages"));
+		string language = UserSettingsData.Language;
+		Press(PlayerInputs.Controls.Menu.Right);
+		Assert.NotEqual(language, UserSettingsData.Language);
+		Assert.Equal(UserSettingsData.Language, I2.Loc.LocalizationManager.CurrentLanguage);
+		// Closing goes back to the title; the settings are kept for the next launch
+		Press(PlayerInputs.Controls.Menu.Cancel);
+		Assert.False(UIManager.Options.IsOpen);
+		Assert.True(UIManager.TitleMenu.IsOpen);
+		PlayerPrefs.Save();
+		Engine.Reset();
+		Boot();
+		Assert.Equal(0.95f, UserSettingsData.MasterVolume, 3);
+		Assert.False(Screen.fullScreen);
+		Loc.SetLanguage(language);
+	}
+
+	[Fact]
+	public void InGameOptionsSetDifficultyAndAccessibility()
+	{
+		InGame();
+		GameSettings.SetInvincibility(false);
+		Press(PlayerInputs.Controls.Menu.Pause);
+		Select(UIManager.PauseMenu.GetComponentsInChildren<SGButton>()[1]);
+		EventSystem.current.Submit();
+		Assert.True(UIManager.Options.IsOpen);
+		Select(Option<SGToggle>("Hard"));
+		EventSystem.current.Submit();
+		Select(Option<SGToggle>("invincibility"));
+		EventSystem.current.Submit();
+		Assert.True(GameSettings.Invincibility);
+		Press(PlayerInputs.Controls.Menu.Cancel);
+		Assert.Equal(2, GameSettings.Difficulty);
+		Assert.True(UIManager.PauseMenu.IsOpen);
+	}
+
+	// Reads the text messages out, as the player does
+	static void ReadMessages(int count)
+	{
+		for (int i = 0; i < count; i++)
+		{
+			Frames(60, 0.5f);
+			Assert.True(UIManager.TextMessage.IsOpen);
+			Press(PlayerInputs.Controls.Menu.Submit);
+		}
+	}
+
+	[Fact]
+	public void EndingRollsTheCreditsAndTrueEndingErasesTheSave()
+	{
+		EndingCutscene.Ended = null;
+		Credits.Ended = null;
+		InGame();
+		// The ending's place and the credits, as the town scene holds them
+		GameObject ending = Add(null, "Ending", typeof(EndingCutscene), typeof(TrueEndingCutscene));
+		Set(ending.GetComponent<EndingCutscene>(), "radius", 3f);
+		ending.transform.position = new Vector3(50, 0);
+		Wire(ending.GetComponent<TrueEndingCutscene>());
+		GameObject credits = Add(null, "Credits", typeof(RectTransform), typeof(CanvasGroup), typeof(Credits));
+		Wire(credits.GetComponent<Credits>());
+		Set(credits.GetComponent<Credits>(), "positions", new Couple(0, 100));
+		Set(credits.GetComponent<Credits>(), "scrollingSpeed", 10f);
+		ending.SetActive(true);
+		credits.SetActive(true);
+		WorldState.Set(Ids.Dungeon5Destroyed, true);
+		Frames();
+		Assert.False(EndingCutscene.IsRunning);
+		// The player comes close: the ending plays its steps, then the credits roll and end on two messages
+		Player.Instance.transform.position = ending.transform.position;
+		Frames();
+		Assert.True(EndingCutscene.IsRunning);
+		Assert.False(Player.Instance.Active);
+		Frames(90, 0.5f);
+		Assert.True(credits.activeSelf);
+		Assert.False(WorldState.Get(Ids.CreditSeen));
+		ReadMessages(2);
+		Frames(10, 0.5f);
+		Assert.True(WorldState.Get(Ids.CreditSeen));
+		Assert.False(EndingCutscene.IsRunning);
+		Assert.False(credits.activeSelf);
+		Assert.True(Player.Instance.Active);
+		// The true ending: three lines, to white, then the save is erased and the game quits
+		Assert.True(File.Exists(Path.Combine(DataFolder, SaveManager.CurrentFile)));
+		TrueEndingCutscene.Instance.Begin();
+		ReadMessages(3);
+		Frames(80, 0.5f);
+		Assert.False(File.Exists(Path.Combine(DataFolder, SaveManager.CurrentFile)));
+		Assert.True(Application.QuitRequested);
+	}
+}
