@@ -150,7 +150,6 @@ public class EnemyTests : GameTest
 		GameManager.State = GameState.Game;
 		GameSettings.Difficulty = 1;
 		SGTime.GameSpeedScale = 1;
-		SGTime.Init();
 		WorldState.State = new(WorldState.Default);
 		MasterAudio.Log.Clear();
 		MasterAudio.RegisterGroups(new[] { "EnemyHum", "StepA", "StepB", Sfx.JumpLand.Str(), Sfx.ArenaComplete.Str(), Sfx.ArenaPerfect.Str() });
