@@ -166,7 +166,9 @@ public class EnemyTests : GameTest
 		post.AddComponent<UnityEngine.Rendering.Volume>().profile.components.Add(ScriptableObject.CreateInstance<UnityEngine.Rendering.Universal.Bloom>());
 		post.AddComponent<PostProcessManager>();
 		new GameObject(Music.PlaylistControler).AddComponent<PlaylistController>();
-		Set(typeof(GameManager), "Instance", Go("GameManager").AddComponent<GameManager>());
+		GameManager gm = Go("GameManager").AddComponent<GameManager>();
+		Set(typeof(GameManager), "Instance", gm);
+		gm.saveGame = false; // the save files are not these jobs' part
 		GameObject cam = Go("CameraManager");
 		Go("Camera", Go("Tweenable", cam)).AddComponent<Camera>();
 		cam.AddComponent<CameraManager>();
