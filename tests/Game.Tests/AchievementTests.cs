@@ -4,34 +4,24 @@ using System.Reflection;
 using Steamworks.Data;
 using UnityEngine;
 using Xunit;
+using static Scene;
 
 public class AchievementTests : GameTest
 {
 	// The Steam objects of the global objects, started as GameManager does for the Steam store.
 	static void Steam()
 	{
-		WorldState.State = new(WorldState.Default);
 		PlayerState.Crystalized = true; // no save slot in play
-		var steam = Inspector.Add<SteamAPI>("SteamAPI", false, "gameId", 1234u);
-		steam.gameObject.AddComponent<SteamIntegration>();
-		steam.gameObject.SetActive(true);
-		steam.Init();
+		var steam = Add<SteamAPI>(Go(null, "SteamAPI", typeof(SteamIntegration)), "gameId", 1234u);
+		On(steam).Init();
 	}
 
 	// The sleeping tree of the overworld, the mouth it opens, and the camera that shakes.
 	static NpcTree Tree()
 	{
-		var cam = new GameObject("CameraManager");
-		cam.SetActive(false);
-		new GameObject("Camera").AddComponent<Camera>().transform.SetParent(cam.transform);
-		cam.AddComponent<CameraManager>();
-		cam.SetActive(true);
-		var mouth = Inspector.Add<Transition>("NpcTreeMouth", true, "sfxUnlock", "", "dontPlaySmokePoof", true);
-		var tree = Inspector.Add<NpcTree>("NpcTree", false, "mouthTransition", mouth, "particlesSleep", new ParticleSystem[0],
-			"particleWakeUp", new GameObject("WakeUp").AddComponent<ParticleSystem>());
-		tree.gameObject.AddComponent<Animator>();
-		tree.gameObject.SetActive(true);
-		return tree;
+		Cam();
+		var mouth = On(Add<Transition>(Go(null, "NpcTreeMouth"), "dontPlaySmokePoof", true));
+		return On(Add<NpcTree>(Go(null, "NpcTree", typeof(Animator)), "mouthTransition", mouth, "particleWakeUp", new GameObject("WakeUp").AddComponent<ParticleSystem>()));
 	}
 
 	static bool OnSteam(Achievements a) => new Achievement(a.Str()).State;

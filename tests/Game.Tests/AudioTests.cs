@@ -3,21 +3,10 @@ using System.Reflection;
 using DarkTonic.MasterAudio;
 using UnityEngine;
 using Xunit;
+using static Scene;
 
 public class AudioTests : GameTest
 {
-	// The MasterAudio object and the music's playlist controller of the global objects, with the game's sound groups.
-	static PlaylistController Audio()
-	{
-		new GameObject("MasterAudio").AddComponent<MasterAudio>();
-		var playlist = new GameObject(Music.PlaylistControler).AddComponent<PlaylistController>();
-		MasterAudio.RegisterGroups(EnumHelper.ToArray<Sfx>().Select(s => s.ToString()));
-		MasterAudio.Log.Clear();
-		Sounds.PlayedThisFrame.Clear();
-		WorldState.State = new(WorldState.Default);
-		return playlist;
-	}
-
 	static int Count(string entry) => MasterAudio.Log.Count(e => e == entry);
 
 	[Fact]
@@ -42,7 +31,7 @@ public class AudioTests : GameTest
 		Assert.Equal("TitleScreen", playlist.CurrentPlaylistClip);
 
 		// a level's emitter plays its sound every 1 to 2 s
-		var emitter = Inspector.Add<SoundPlayer>("SoundPlayer", true, "sound", "AmbientForest", "playAtRandomInterval", true, "interval", new Couple(1, 2));
+		var emitter = On(Add<SoundPlayer>(Go(null, "SoundPlayer"), "sound", "AmbientForest", "playAtRandomInterval", true, "interval", new Couple(1, 2)));
 		Frames(130);
 		Assert.True(Count("PlaySound3DAtTransformAndForget:AmbientForest") >= 1);
 		emitter.SetActive(false);

@@ -20,6 +20,10 @@ public abstract class GameTest : IDisposable
 		// The game's clock is static: a test starts unpaused at normal speed
 		PauseManager.Resume();
 		SGTime.Init();
+		SGTime.GameSpeedScale = 1;
+		WorldState.State = new(WorldState.Default);
+		DarkTonic.MasterAudio.MasterAudio.Log.Clear();
+		Sounds.PlayedThisFrame.Clear();
 		// A new launch: input actions not created yet, nothing held
 		PlayerInputs.Controls = null;
 		PruneDeadHandlers();
@@ -50,5 +54,14 @@ public abstract class GameTest : IDisposable
 	{
 		Engine.Run(count, dt);
 		Assert.Empty(Engine.Exceptions);
+	}
+
+	// A press of an input action, held for a frame.
+	protected static void Press(UnityEngine.InputSystem.InputAction action)
+	{
+		action.Press();
+		Frames();
+		action.Release();
+		Frames();
 	}
 }

@@ -2,18 +2,19 @@ using I2.Loc;
 using TMPro;
 using UnityEngine;
 using Xunit;
+using static Scene;
 
 public class LocTests : GameTest
 {
 	// A scrolling selection of the options screen, with its label.
 	static ScrollingSelection Selection(bool localized, params string[] options)
 	{
-		var s = Inspector.Add<ScrollingSelection>("Selection", false, "label", new GameObject("Label").AddComponent<TextMeshProUGUI>());
+		var s = Add<ScrollingSelection>(Go(null, "Selection"), "label", new GameObject("Label").AddComponent<TextMeshProUGUI>());
 		s.SetOptions(localized, options);
 		return s;
 	}
 
-	static string Label(ScrollingSelection s) => Inspector.Get<TMP_Text>(s, "label").text;
+	static string Label(ScrollingSelection s) => Get<TMP_Text>(s, "label").text;
 
 	[Fact]
 	public void LanguageChosenInOptionsTranslatesTextsAndIsKept()
@@ -25,7 +26,7 @@ public class LocTests : GameTest
 		// the options screen's language and control mode lists
 		var languages = Selection(false, Loc.LanguagesDisplay);
 		var controlMode = Selection(true, "Menu/Options/ControlModeManual", "Menu/Options/ControlModeAimAssist");
-		var options = Inspector.Add<Options>("Options", false, "controlMode", controlMode);
+		var options = Add<Options>(Go(null, "Options"), "controlMode", controlMode);
 		Assert.Equal("Manual", Label(controlMode));
 
 		languages.SetValue(1);

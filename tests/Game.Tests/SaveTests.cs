@@ -4,34 +4,14 @@ using SY;
 using TMPro;
 using UnityEngine;
 using Xunit;
-
-// Builds a scene object with its serialized fields set as the inspector would, before Awake (left inactive when asked).
-static class Inspector
-{
-	public static void Set(object o, string field, object value) => o.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).SetValue(o, value);
-	public static T Get<T>(object o, string field) => (T)o.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).GetValue(o);
-
-	public static T Add<T>(string name, bool active, params object[] fields) where T : Component
-	{
-		var go = new GameObject(name);
-		go.SetActive(false);
-		var c = go.AddComponent<T>();
-		for (int i = 0; i < fields.Length; i += 2) Set(c, (string)fields[i], fields[i + 1]);
-		go.SetActive(active);
-		return c;
-	}
-}
+using static Scene;
 
 public class SaveTests : GameTest
 {
 	// The GameManager of the first scene (awake, its boot not started) with its GameBuilder's build settings.
 	static void Game()
 	{
-		var builder = ScriptableObject.CreateInstance<GameBuilder>();
-		Inspector.Set(builder, "buildSettings", new BuildSettings { Version = 1.1f, OldestCompatibleVersion = 0.5f });
-		var gm = Inspector.Add<GameManager>("GameManager", false, "gameBuilder", builder);
-		gm.enabled = false;
-		gm.gameObject.SetActive(true);
+		Manager(true, new BuildSettings { Version = 1.1f, OldestCompatibleVersion = 0.5f });
 	}
 
 	// A title screen save slot as SaveManager.CheckSaveState sees it: its "restored" label.
@@ -39,7 +19,7 @@ public class SaveTests : GameTest
 	{
 		var restored = new GameObject("Restored").AddComponent<TextMeshProUGUI>();
 		restored.alpha = 0;
-		return Inspector.Add<SaveSlot>("SaveSlot" + i, false, "restored", restored);
+		return Add<SaveSlot>(Go(null, "SaveSlot" + i), "restored", restored);
 	}
 
 	string FilePath(int slot) => Path.Combine(DataFolder, SaveManager.GetFileName(slot));
@@ -155,8 +135,8 @@ public class SaveTests : GameTest
 		SaveManager.CheckSaveState(slots);
 
 		Assert.Equal(7, SavedXp(0));
-		Assert.Equal(1, Inspector.Get<TMP_Text>(slots[0], "restored").alpha);
+		Assert.Equal(1, Get<TMP_Text>(slots[0], "restored").alpha);
 		Assert.False(File.Exists(FilePath(1)) || File.Exists(FilePath(1) + ".bac") || File.Exists(FilePath(2)));
-		Assert.Equal(0, Inspector.Get<TMP_Text>(slots[2], "restored").alpha);
+		Assert.Equal(0, Get<TMP_Text>(slots[2], "restored").alpha);
 	}
 }

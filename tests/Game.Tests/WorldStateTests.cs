@@ -5,7 +5,6 @@ public class WorldStateTests : GameTest
 	[Fact]
 	public void NextTabletToGiveIsTheFirstFoundAndNotGiven()
 	{
-		WorldState.State = new(WorldState.Default);
 		WorldState.State[WorldState.LorePickup + 1] = true;
 		WorldState.State[WorldState.LorePickupGiven + 1] = true;
 		WorldState.State[WorldState.LorePickup + 3] = true;
