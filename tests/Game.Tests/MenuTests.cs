@@ -8,63 +8,23 @@ using UnityEngine.EventSystems;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
+using static Scene;
 
 // Jobs 2, 4, 6, 23, 24: title and save slots, options, pause/inventory/map/HUD, cutscenes and credits, debug tool.
 public class MenuTests : GameTest
 {
-	const BindingFlags All = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
-
-	static GameObject Add(GameObject parent, string name, params Type[] types)
-	{
-		GameObject go = new GameObject(name);
-		if (parent) go.transform.SetParent(parent.transform, false); else go.SetActive(false);
-		foreach (Type t in types) go.AddComponent(t);
-		return go;
-	}
-
-	static void Set(object o, string field, object value) => o.GetType().GetField(field, All).SetValue(o, value);
-
-	static T Wire<T>(T c) where T : Component
-	{
-		for (Type t = c.GetType(); t != typeof(MonoBehaviour); t = t.BaseType)
-			foreach (FieldInfo f in t.GetFields(All))
-				if (f.GetValue(c) as UnityEngine.Object == null && (f.IsPublic || f.IsDefined(typeof(SerializeField))) && (f.FieldType == typeof(GameObject) || typeof(Component).IsAssignableFrom(f.FieldType)))
-				{
-					Type type = f.FieldType == typeof(TMPro.TMP_Text) ? typeof(TMPro.TextMeshProUGUI) : f.FieldType;
-					GameObject go = Add(c.gameObject, f.Name, type == typeof(GameObject) || type == typeof(Transform) ? new Type[0] : new[] { type });
-					f.SetValue(c, type == typeof(GameObject) ? go : go.GetComponent(type));
-				}
-		return c;
-	}
-
-	// The cave scene: its location with a checkpoint, and the player's ship.
+	// The cave scene: its location with two checkpoints, and the player's ship.
 	static void BuildCave()
 	{
-		GameObject wrapper = Add(null, "Cave", typeof(SceneAsyncActivationGO), typeof(ActivationManager), typeof(Location));
-		foreach (string child in new[] { "Elements", "Decoration" }) Add(wrapper, child);
-		GameObject encounters = Add(wrapper, "Encounters");
-		foreach (string child in new[] { "Open", "Close", "Hidden" }) Add(encounters, child);
-		for (int i = 0; i < 2; i++) Add(Add(wrapper, "CaveCheckpoint" + i, typeof(Checkpoint)), "ParticleActivate", typeof(ParticleSystem)).transform.parent.position = new Vector3(5 * i, 7 * i);
-		wrapper.SetActive(true);
-		GameObject p = Add(null, "Player", typeof(Player), typeof(Rigidbody2D), typeof(Destroyable), typeof(Movable), typeof(Rotable), typeof(PlayerView), typeof(PlayerEmote),
-			typeof(PlayerPowers), typeof(PlayerWeapon), typeof(PlayerControl), typeof(PlayerUpgradeView), typeof(PlayerLevelUpView));
-		p.tag = "Player";
-		Add(p, "ColliderHit", typeof(CircleCollider2D)).tag = "Player";
-		Add(Add(Add(p, "Tweenable"), "TweenableWobble"), "Sprite", typeof(SpriteRenderer), typeof(Animator));
-		Set(Add(p, "Surface", typeof(SurfaceHandler)).GetComponent<SurfaceHandler>(), "surfaceColliders", new[] { p.GetComponentInChildren<Collider2D>() });
-		Add(p, "SpiritDashParticles", typeof(ParticleSystem));
-		Add(p, "SpiritDashTrail", typeof(TrailRenderer));
-		Add(p, "CrystalShineEffect", typeof(ShineEffect));
-		foreach (string emote in new[] { "EmoteCircle", "EmoteCircleLarge", "EmoteSparks", "EmoteSparksLarge", "EmoteSweat", "EmoteSweatLarge", "EmoteSweatMid" }) Add(p, emote, typeof(ParticleSystem));
-		Set(p.GetComponent<PlayerPowers>(), "prefabAlly", Add(null, "Ally", typeof(NpcTinyAlly)).GetComponent<NpcTinyAlly>());
-		foreach (Type t in new[] { typeof(Player), typeof(PlayerUpgradeView), typeof(PlayerLevelUpView), typeof(PlayerView) }) Wire(p.GetComponent(t));
-		p.SetActive(true);
+		GameObject cave = Location("Cave", typeof(SceneAsyncActivationGO));
+		Checkpoints(cave, 2);
+		On(cave);
+		BuildPlayer();
 	}
 
 	static void Boot(bool debug = false)
 	{
-		// A fresh launch: new controls, no handler left from an earlier run
-		PlayerInputs.Controls = null;
+		// A fresh launch: no handler left from an earlier run
 		foreach (FieldInfo f in typeof(PlayerInputs).GetFields(BindingFlags.Static | BindingFlags.NonPublic))
 			if (typeof(Delegate).IsAssignableFrom(f.FieldType)) f.SetValue(null, null);
 		UIManager.CurrentScreen = null;
@@ -78,7 +38,7 @@ public class MenuTests : GameTest
 		Frames(28);
 	}
 
-	static SGButton Button(SaveSlot slot, string name) => (SGButton)typeof(SaveSlot).GetField(name, All).GetValue(slot);
+	static SGButton Button(SaveSlot slot, string name) => Get<SGButton>(slot, name);
 
 	static void Select(Component c) => EventSystem.current.SetSelectedGameObject(c.gameObject);
 
@@ -160,14 +120,6 @@ public class MenuTests : GameTest
 		EventSystem.current.Submit();
 		Frames(120);
 		Assert.Equal(GameState.Game, GameManager.State);
-	}
-
-	static void Press(UnityEngine.InputSystem.InputAction action)
-	{
-		action.Press();
-		Frames();
-		action.Release();
-		Frames();
 	}
 
 	[Fact]
@@ -321,14 +273,12 @@ public class MenuTests : GameTest
 		Credits.Ended = null;
 		InGame();
 		// The ending's place and the credits, as the town scene holds them
-		GameObject ending = Add(null, "Ending", typeof(EndingCutscene), typeof(TrueEndingCutscene));
+		GameObject ending = Go(null, "Ending", typeof(EndingCutscene), typeof(TrueEndingCutscene));
 		Set(ending.GetComponent<EndingCutscene>(), "radius", 3f);
 		ending.transform.position = new Vector3(50, 0);
 		Wire(ending.GetComponent<TrueEndingCutscene>());
-		GameObject credits = Add(null, "Credits", typeof(RectTransform), typeof(CanvasGroup), typeof(Credits));
-		Wire(credits.GetComponent<Credits>());
-		Set(credits.GetComponent<Credits>(), "positions", new Couple(0, 100));
-		Set(credits.GetComponent<Credits>(), "scrollingSpeed", 10f);
+		GameObject credits = Go(null, "Credits", typeof(RectTransform), typeof(CanvasGroup));
+		Set(Wire(credits.AddComponent<Credits>()), "positions", new Couple(0, 100), "scrollingSpeed", 10f);
 		ending.SetActive(true);
 		credits.SetActive(true);
 		WorldState.Set(Ids.Dungeon5Destroyed, true);

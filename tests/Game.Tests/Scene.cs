@@ -187,9 +187,9 @@ static class Scene
 	}
 
 	// A ship's body: what Movable and Rotable need.
-	public static GameObject Ship(GameObject parent, string name)
+	public static GameObject Ship(GameObject go)
 	{
-		GameObject go = Go(parent, name, typeof(Rigidbody2D));
+		go.AddComponent<Rigidbody2D>();
 		Go(go, "Sprite", typeof(SpriteRenderer));
 		var movable = go.AddComponent<Movable>();
 		foreach (string m in new[] { "baseMove", "boostMove", "waterMove" })
@@ -203,13 +203,13 @@ static class Scene
 	// The player's ship with all its parts and its ally's prefab, awake.
 	public static Player BuildPlayer()
 	{
-		GameObject holder = Go(null, "Level");
-		GameObject go = Ship(holder, "Player");
+		GameObject go = Ship(Go(null, "Player", typeof(Player))); // Player first: the ShipBehaviour its parts look up
 		go.tag = "Player";
 		Go(go, "ColliderHit", typeof(CircleCollider2D)).tag = "Player";
-		go.transform.Find("Sprite").SetParent(Go(Go(go, "Tweenable"), "TweenableWobble").transform, false);
+		Transform sprite = go.transform.Find("Sprite");
+		sprite.SetParent(Go(Go(go, "Tweenable"), "TweenableWobble").transform, false);
+		sprite.gameObject.AddComponent<Animator>();
 		Go(go, "Effects");
-		Go(go, "Animator", typeof(Animator));
 		Go(go, "SpiritDashTrail", typeof(TrailRenderer));
 		GameObject surface = Go(go, "Surface", typeof(SurfaceHandler), typeof(CircleCollider2D));
 		Set(surface.GetComponent<SurfaceHandler>(), "surfaceColliders", new Collider2D[] { surface.GetComponent<Collider2D>() });
@@ -222,7 +222,7 @@ static class Scene
 		go.AddComponent<PlayerEmote>();
 
 		// The ally prefab, active under an inactive holder as an asset is.
-		GameObject ally = Ship(Go(null, "Prefabs"), "TinyAlly");
+		GameObject ally = Ship(Go(Go(null, "Prefabs"), "TinyAlly"));
 		Kids(ally, typeof(ParticleSystem), "TinySpiritAppear", "TinySpiritDisappear");
 		ally.AddComponent<SoundLoopPlayer>();
 		var tiny = Add<NpcTinyAlly>(ally, "mainGun", new[] { Gun(ally, "Gun") }, "bulletPrefab", PlayerData.BulletAllyTypes[0], "speedFollowPlayer", 8f);
@@ -234,8 +234,9 @@ static class Scene
 		Wire(go.AddComponent<PlayerLevelUpView>());
 		Wire(go.AddComponent<PlayerEnergyUpView>());
 		Wire(go.AddComponent<PlayerUpgradeView>());
-		var player = Wire(go.AddComponent<Player>());
-		On(holder);
+		var player = Wire(go.GetComponent<Player>());
+		On(go);
+		player.Shadows = new System.Collections.Generic.List<SpriteShadow>(); // what the shadows' manager gives it
 		return player;
 	}
 }
