@@ -9,172 +9,60 @@ using UnityEngine.UI;
 using SY;
 using CA;
 using Xunit;
+using static Scene;
 using Rendering = UnityEngine.Rendering;
 
 // Jobs 10-13: damage, death and respawn; xp and stats; pickups; shops.
 public class LootTests : GameTest
 {
-	const BindingFlags All = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
-
 	static Player player;
 	static Enemy enemy;
-
-	static void Kids(GameObject parent, Type type, params string[] names)
-	{
-		foreach (string name in names) Add(parent, name, type);
-	}
-
-	// Adds an object under parent (or inactive at the root, so that fields are set before Awake), with components.
-	static GameObject Add(GameObject parent, string name, params Type[] types)
-	{
-		GameObject go = new GameObject(name);
-		if (parent) go.transform.SetParent(parent.transform, false); else go.SetActive(false);
-		foreach (Type t in types) go.AddComponent(t);
-		return go;
-	}
-
-	// Gives each unset object field of the component a child of its own, named as the field.
-	static void Wire(Component c)
-	{
-		for (Type t = c.GetType(); t != typeof(MonoBehaviour); t = t.BaseType)
-			foreach (FieldInfo f in t.GetFields(All))
-				if (f.GetValue(c) as UnityEngine.Object == null && (f.IsPublic || f.IsDefined(typeof(SerializeField))) && (f.FieldType == typeof(GameObject) || typeof(Component).IsAssignableFrom(f.FieldType)))
-				{
-					Type type = f.FieldType == typeof(TMPro.TMP_Text) ? typeof(TMPro.TextMeshProUGUI) : f.FieldType;
-					GameObject go = Add(c.gameObject, f.Name, type == typeof(GameObject) || type == typeof(Transform) ? new Type[0] : new[] { type });
-					f.SetValue(c, type == typeof(GameObject) ? go : go.GetComponent(type));
-				}
-	}
-
-	// Sets a serialized field as the inspector does, on the first component of the object that has it.
-	static void Set(GameObject go, string field, object value)
-	{
-		foreach (Component c in go.GetComponents<Component>())
-			for (Type t = c.GetType(); t != null; t = t.BaseType)
-				if (t.GetField(field, All) is FieldInfo f) { f.SetValue(c, value); return; }
-		throw new MissingFieldException(go.name, field);
-	}
-
-	// Raises one of GameManager's load events, as its load coroutines do.
-	static void Raise(string gameEvent) => ((Action)typeof(GameManager).GetField(gameEvent, BindingFlags.Static | BindingFlags.NonPublic).GetValue(null))?.Invoke();
 
 	// A new game: fresh state, the global objects the jobs use, a loaded cave with two checkpoints, the player and an enemy.
 	static void NewGame(Action scene = null)
 	{
 		SaveManager.LoadSlot();
-		Add(null, "EventSystem", typeof(EventSystem)).SetActive(true);
-		GameObject gm = Add(null, "GameManager", typeof(GameManager));
-		gm.GetComponent<GameManager>().enabled = false; // its Start would boot the whole game
-		gm.SetActive(true);
+		On(Go(null, "EventSystem", typeof(EventSystem)));
+		Manager();
 		GameManager.State = GameState.Game;
-		BuildFx();
-		GameObject pools = Add(null, "EmissionPools", typeof(EmissionPools));
-		pools.SetActive(true); pools.SetActive(false); pools.SetActive(true); // stops the prewarming: pools fill as items are drawn
-		GameObject cam = Add(null, "CameraManager", typeof(CameraManager));
-		Add(Add(cam, "Tweenable"), "Camera", typeof(Camera));
-		cam.SetActive(true);
-		GameObject post = Add(null, "PostProcess", typeof(Rendering.Volume), typeof(PostProcessManager));
-		foreach (Type t in typeof(Bloom).Assembly.GetTypes().Where(t => t.IsSubclassOf(typeof(Rendering.VolumeComponent))))
-			post.GetComponent<Rendering.Volume>().profile.components.Add((Rendering.VolumeComponent)ScriptableObject.CreateInstance(t));
-		post.SetActive(true);
-		GameObject hud = Add(null, "HUD", typeof(RectTransform), typeof(CanvasGroup), typeof(HUD));
-		Wire(hud.GetComponent<HUD>());
-		GameObject debris = Add(null, "XpDebrisUI", typeof(Rigidbody2D));
-		Set(Add(Add(hud, "XpView", typeof(XpViewHUD)), "XpDebris", typeof(XpDebrisUIView)), "xpDebrisUI", new[] { debris, debris, debris, debris });
+		GlobalFx();
+		Pools();
+		Cam();
+		PostProcess();
+		HUD hud = Hud();
+		GameObject debris = Go(null, "XpDebrisUI", typeof(Rigidbody2D));
+		Set(Go(Go(hud.gameObject, "XpView", typeof(XpViewHUD)), "XpDebris", typeof(XpDebrisUIView)).GetComponent<XpDebrisUIView>(), "xpDebrisUI", new[] { debris, debris, debris, debris });
 		Wire(hud.GetComponentInChildren<XpViewHUD>(true));
-		GameObject crystals = Add(hud, "CurrencyCrystalSuper", typeof(CanvasGroup), typeof(CurrencyView));
-		Add(crystals, "Icon", typeof(Image));
-		Add(crystals, "Value", typeof(TMPro.TextMeshProUGUI));
-		Set(crystals, "currency", Currency.SuperCrystal);
-		GameObject items = Add(hud, "Items"); // the HUD's items view, off: only its currencies are used
+		GameObject crystals = Go(hud.gameObject, "CurrencyCrystalSuper", typeof(CanvasGroup));
+		Go(crystals, "Icon", typeof(Image));
+		Go(crystals, "Value", typeof(TMPro.TextMeshProUGUI));
+		Add<CurrencyView>(crystals, "currency", Currency.SuperCrystal);
+		GameObject items = Go(hud.gameObject, "Items"); // the HUD's items view, off: only its currencies are used
 		items.SetActive(false);
-		typeof(ItemViewHud).GetProperty("CurrenciesView").SetValue(items.AddComponent<ItemViewHud>(), new Dictionary<Currency, CurrencyView> { { Currency.SuperCrystal, crystals.GetComponent<CurrencyView>() } });
-		hud.SetActive(true);
-		typeof(UIManager).GetProperty("HUD").SetValue(null, hud.GetComponent<HUD>());
-		typeof(UIManager).GetProperty("TextMessage").SetValue(null, Add(null, "TextMessage", typeof(TextMessage)).GetComponent<TextMessage>());
-		Add(null, "Lights", typeof(Light2D), typeof(LightManager)).SetActive(true);
-		GameObject ambient = Add(null, "ParticlesAmbient", typeof(ParticlesAmbientManager));
-		Kids(ambient, typeof(ParticleSystem), "Dungeon2", "Dungeon5", "Dungeon5EarthQuake");
-		ambient.SetActive(true);
-		Add(null, "PlaylistController", typeof(DarkTonic.MasterAudio.PlaylistController)).SetActive(true);
+		Set(items.AddComponent<ItemViewHud>(), "CurrenciesView", new Dictionary<Currency, CurrencyView> { { Currency.SuperCrystal, crystals.GetComponent<CurrencyView>() } });
+		On(hud);
+		Biomes();
+		Audio();
 		LocationManager.AllLocationsLoaded.Clear();
-		GameObject cave = Add(null, "Cave", typeof(ActivationManager), typeof(Location));
-		Kids(cave, typeof(Transform), "Elements", "Decoration");
-		Kids(Add(cave, "Encounters"), typeof(Transform), "Open", "Close", "Hidden");
-		for (int i = 0; i < 2; i++) Add(Add(cave, "CaveCheckpoint" + i, typeof(Checkpoint)), "ParticleActivate", typeof(ParticleSystem)).transform.parent.position = new Vector3(5 * i, 7 * i);
-		cave.SetActive(true);
+		GameObject cave = Location("Cave");
+		Checkpoints(cave, 2);
+		On(cave);
 		player = BuildPlayer();
-		enemy = BuildEnemy();
+		enemy = On(Enemy<Enemy>("EnemyS2T1"));
 		scene?.Invoke();
 		Raise("GameLocationLoaded");
 		Raise("GameStateLoaded");
 	}
 
-	// The Fx object of the global objects, with its screens and the drop and debris prefabs of its pools.
-	static void BuildFx()
-	{
-		GameObject fx = Add(null, "Fx", typeof(Fx));
-		Kids(fx, typeof(Image), "BlackScreen", "WhiteScreen");
-		foreach ((string field, Drop.Type type) in new[] { ("crystalEnergy", Drop.Type.CrystalEnergy), ("crystapHp", Drop.Type.CrystalHp), ("crystalSuper", Drop.Type.CrystalSuper), ("crystalXp", Drop.Type.CrystalXp) })
-		{
-			GameObject drop = Particle(type.ToString(), typeof(Drop));
-			Set(drop, "type", type);
-			Set(drop, "speedLimits", new Couple(20, 20));
-			Set(fx, field, drop.GetComponent<Drop>());
-		}
-		GameObject debris = Particle("Debris");
-		foreach (string field in new[] { "debrisBlock", "debrisBlockDungeon", "debrisShipBoss", "debrisShip", "debrisCrystalEmpty", "debrisCrystalLock", "debrisJar" })
-			Set(fx, field, debris.GetComponent<MiniParticle>());
-		fx.SetActive(true);
-	}
-
-	// A bouncing particle prefab (inactive, as pools keep them).
-	static GameObject Particle(string name, params Type[] types)
-	{
-		GameObject go = Add(null, name, typeof(Rigidbody2D), typeof(CircleCollider2D), typeof(MiniParticle));
-		foreach (Type t in types) go.AddComponent(t);
-		Add(go, "Shadow", typeof(SpriteRenderer));
-		Add(go, "Sprite", typeof(SpriteRenderer), typeof(Bounce));
-		return go;
-	}
-
-	static Player BuildPlayer()
-	{
-		GameObject p = Add(null, "Player", typeof(Player), typeof(Rigidbody2D), typeof(Destroyable), typeof(Movable), typeof(Rotable), typeof(PlayerView), typeof(PlayerEmote),
-			typeof(PlayerPowers), typeof(PlayerWeapon), typeof(PlayerControl), typeof(PlayerUpgradeView), typeof(PlayerLevelUpView));
-		p.tag = "Player";
-		Add(p, "ColliderHit", typeof(CircleCollider2D)).tag = "Player";
-		Add(Add(Add(p, "Tweenable"), "TweenableWobble"), "Sprite", typeof(SpriteRenderer), typeof(Animator));
-		GameObject surface = Add(p, "Surface", typeof(SurfaceHandler), typeof(CircleCollider2D));
-		Set(surface, "surfaceColliders", new Collider2D[] { surface.GetComponent<Collider2D>() });
-		Add(p, "CrystalShineEffect", typeof(ShineEffect));
-		Kids(p, typeof(ParticleSystem), "EmoteCircle", "EmoteCircleLarge", "EmoteSparks", "EmoteSparksLarge", "EmoteSweat", "EmoteSweatLarge", "EmoteSweatMid");
-		Set(p, "prefabAlly", Add(null, "Ally", typeof(NpcTinyAlly)).GetComponent<NpcTinyAlly>());
-		foreach (Type t in new[] { typeof(Player), typeof(PlayerUpgradeView), typeof(PlayerView), typeof(PlayerLevelUpView) }) Wire(p.GetComponent(t));
-		p.SetActive(true);
-		return p.GetComponent<Player>();
-	}
-
-	static Enemy BuildEnemy()
-	{
-		GameObject e = Add(null, "EnemyS2T1", typeof(Enemy), typeof(Rigidbody2D), typeof(CircleCollider2D), typeof(Destroyable));
-		e.tag = "Enemy";
-		Add(e, "Sprite", typeof(SpriteRenderer));
-		Set(e, "hpMax", 2);
-		Set(e, "getHitBy", new[] { "PlayerEmission" });
-		e.SetActive(true);
-		return e.GetComponent<Enemy>();
-	}
-
 	// The inventory's stats panel with one line of stats (the first in StatsUI's order: bullet damage).
 	static GameObject BuildStatsUI()
 	{
-		GameObject ui = Add(null, "Stats", typeof(StatsUI));
-		GameObject view = Add(ui, "BulletDamage", typeof(RectTransform), typeof(UIElement), typeof(SGButton), typeof(StatsView));
-		Add(view, "Icon", typeof(Image), typeof(Outline));
+		GameObject ui = Go(null, "Stats", typeof(StatsUI));
+		GameObject view = Go(ui, "BulletDamage", typeof(RectTransform), typeof(UIElement), typeof(SGButton), typeof(StatsView));
+		Go(view, "Icon", typeof(Image), typeof(Outline));
 		Kids(view, typeof(Image), "FrameMaxed");
 		Kids(view, typeof(ParticleSystem), "ParticleMaxed", "ParticleUp");
-		for (int i = 0; i < 7; i++) Add(Add(view, "Crystal" + i, typeof(StatsCrystal)), "Icon", typeof(Image));
+		for (int i = 0; i < 7; i++) Go(Go(view, "Crystal" + i, typeof(StatsCrystal)), "Icon", typeof(Image));
 		ui.SetActive(true);
 		return view;
 	}
@@ -183,28 +71,24 @@ public class LootTests : GameTest
 	static Pickup BuildPickup(Type kind, string name, Rarity rarity, params (string field, object value)[] fields)
 	{
 		bool forSale = fields.Any(f => f.field == "price");
-		GameObject go = Add(null, name, forSale ? new[] { typeof(BoxCollider2D), kind, typeof(CircleCollider2D), typeof(Buyable) } : new[] { typeof(BoxCollider2D), kind, typeof(SoundLoopPlayer) });
+		GameObject go = Go(null, name, forSale ? new[] { typeof(BoxCollider2D), kind, typeof(CircleCollider2D), typeof(Buyable) } : new[] { typeof(BoxCollider2D), kind, typeof(SoundLoopPlayer) });
 		Kids(go, typeof(SpriteRenderer), "Sprite", "Shadow");
-		foreach (string child in new[] { "PickupPop", "PickupPopBlue", "PickupBeam", "EpicRays" }) Add(go, child, typeof(ParticleSystem), typeof(Renderer));
-		Set(go, "rarity", rarity);
-		foreach (var (field, value) in fields) Set(go, field, value);
-		if (forSale) Set(go, "isForSale", true);
-		go.SetActive(true);
-		return (Pickup)go.GetComponent(kind);
+		foreach (string child in new[] { "PickupPop", "PickupPopBlue", "PickupBeam", "EpicRays" }) Go(go, child, typeof(ParticleSystem), typeof(Renderer));
+		var pickup = Set((Pickup)go.GetComponent(kind), "rarity", rarity);
+		foreach (var (field, value) in fields) Set(field == "price" ? (Component)go.GetComponent<Buyable>() : pickup, field, value);
+		if (forSale) Set(go.GetComponent<Buyable>(), "isForSale", true);
+		return On(pickup);
 	}
 
 	// A freed merchant who sells a module for 3 super crystals.
 	static void BuildShop()
 	{
 		WorldState.State["MercantHub"] = true;
-		GameObject npc = Add(null, "MercantHub", typeof(Npc), typeof(Rigidbody2D), typeof(Rotable), typeof(NpcInteraction));
-		Add(Add(npc, "Tweenable"), "Sprite", typeof(SpriteRenderer));
-		Set(npc, "id", NpcIds.MercantHub);
-		Set(npc, "interaction", Interaction.Trade);
-		Set(npc, "itemType", ItemType.NextPickup);
-		Set(npc, "currency", Currency.SuperCrystal);
-		Set(npc, "pickups", new[] { BuildPickup(typeof(ModulePickup), "ShopModule", Rarity.Item, ("id", Modules.HpDrop), ("price", 3)) });
-		npc.SetActive(true);
+		GameObject npc = Go(null, "MercantHub", typeof(Npc), typeof(Rigidbody2D), typeof(Rotable));
+		Go(Go(npc, "Tweenable"), "Sprite", typeof(SpriteRenderer));
+		Set(npc.GetComponent<Npc>(), "id", NpcIds.MercantHub);
+		On(Add<NpcInteraction>(npc, "interaction", Interaction.Trade, "itemType", ItemType.NextPickup, "currency", Currency.SuperCrystal,
+			"pickups", new[] { BuildPickup(typeof(ModulePickup), "ShopModule", Rarity.Item, ("id", Modules.HpDrop), ("price", 3)) }));
 	}
 
 	// The player's ship touches the object, as the physics engine reports it.

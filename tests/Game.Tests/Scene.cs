@@ -146,7 +146,7 @@ static class Scene
 		return On(fx);
 	}
 
-	// The HUD (its trap overlays and views) and the text message screen, as UIManager holds them.
+	// The HUD (its trap overlays and views; inactive) and the text message screen, as UIManager holds them.
 	public static HUD Hud()
 	{
 		GameObject go = Go(null, "HUD", typeof(RectTransform), typeof(CanvasGroup));
@@ -196,6 +196,20 @@ static class Scene
 			Set(movable, m, new MoveDataStru { speedMax = 10, acceleration = 5, dashForce = 30 });
 		Set(go.AddComponent<Rotable>(), "rotateSpeed", 10f);
 		return go;
+	}
+
+	// An enemy as the scene holds it (inactive): sprite under "Tweenable", one emitter under "Weapons", 2 hp, hit by the player's bullets.
+	public static T Enemy<T>(string name, params Type[] ais) where T : Enemy
+	{
+		GameObject go = Go(null, name, typeof(Rigidbody2D), typeof(CircleCollider2D));
+		go.tag = "Enemy";
+		Go(Go(go, "Tweenable"), "Sprite", typeof(SpriteRenderer));
+		Go(Go(go, "Weapons"), "Emitter", typeof(BulletEmitter));
+		Add<Destroyable>(go, "hpMax", 2, "getHitBy", new[] { "PlayerEmission" });
+		go.AddComponent<T>();
+		if (!ais.Contains(typeof(AIRotable))) go.AddComponent<Rotable>();
+		foreach (Type t in ais) go.AddComponent(t);
+		return go.GetComponent<T>();
 	}
 
 	public static EmitterGroup Gun(GameObject parent, string name) => new EmitterGroup { Emitters = new[] { Go(parent, name).AddComponent<BulletEmitter>() } };
