@@ -5,129 +5,58 @@ using UnityEngine;
 using UnityEngine.Rendering.Universal;
 using UnityEngine.SceneManagement;
 using Xunit;
+using static Scene;
 
 // Locks and unlockers, encounters and locations, the race, surfaces.
 public class LevelTests : GameTest
 {
-	static T Add<T>(string name, Transform parent = null, params string[] children) where T : Component
+	static DoorLocked Door(string name, GameObject parent = null)
 	{
-		var go = new GameObject(name);
-		go.SetActive(false);
-		if (parent) go.transform.SetParent(parent);
-		foreach (string child in children)
-		{
-			var c = new GameObject(child);
-			c.transform.SetParent(go.transform);
-			if (child.StartsWith("Emote") || child.StartsWith("Particle") || child.StartsWith("Signal") || child.StartsWith("Dungeon")) c.AddComponent<ParticleSystem>();
-			else if (child.Contains("Shine")) c.AddComponent<ShineEffect>();
-			else if (child.EndsWith("Screen")) c.AddComponent<UnityEngine.UI.Image>();
-			else if (child != "Tweenable") c.AddComponent<SpriteRenderer>();
-		}
-		return Comp<T>(go);
+		GameObject go = Go(parent, name);
+		Kids(go, typeof(SpriteRenderer), "Above", "Under");
+		return On(go.AddComponent<DoorLocked>());
 	}
-
-	// A component as the inspector holds it: serialized strings, arrays, lists and plain classes never null
-	static T Comp<T>(GameObject go) where T : Component
-	{
-		T comp = go.AddComponent<T>();
-		for (Type t = typeof(T); t != typeof(MonoBehaviour); t = t.BaseType)
-			foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-				if (f.GetValue(comp) == null && (f.IsPublic || f.IsDefined(typeof(SerializeField))) && !f.FieldType.IsSubclassOf(typeof(UnityEngine.Object)))
-					f.SetValue(comp, f.FieldType == typeof(string) ? "" : f.FieldType.IsArray ? Array.CreateInstance(f.FieldType.GetElementType(), 0)
-						: f.FieldType.IsSerializable && !f.FieldType.IsAbstract && !f.FieldType.IsSubclassOf(typeof(Delegate)) ? Activator.CreateInstance(f.FieldType) : null);
-		return comp;
-	}
-
-	// Serialized fields as the inspector sets them: name, value, name, value...
-	static T Set<T>(T o, params object[] fields)
-	{
-		for (int i = 0; i < fields.Length; i += 2)
-			for (Type t = o.GetType(); t != null; t = t.BaseType)
-				t.GetField((string)fields[i], BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)?.SetValue(o, fields[i + 1]);
-		return o;
-	}
-
-	static void Raise(string gameEvent) =>
-		((Action)typeof(GameManager).GetField(gameEvent, BindingFlags.Static | BindingFlags.NonPublic).GetValue(null))?.Invoke();
-
-	static T On<T>(T c) where T : Component
-	{
-		c.gameObject.SetActive(true);
-		return c;
-	}
-
-	static DoorLocked Door(string name, Transform parent = null) => On(Add<DoorLocked>(name, parent, "Above", "Under"));
 
 	// The physics engine telling a trigger that the player's ship came in
 	static void Enter(Component trigger, Collider2D ship = null) =>
 		Engine.SendMessage(trigger.gameObject, "OnTriggerEnter2D", ship ?? new GameObject("Ship") { tag = "Player" }.AddComponent<BoxCollider2D>());
 
-	// Fx and its pools, as the GlobalObjects scene holds them
 	static void GlobalFx()
 	{
-		new GameObject("GameManager").AddComponent<GameManager>().enabled = false; // its inspector values, not started
-		var fx = Add<Fx>("Fx", null, "BlackScreen", "WhiteScreen");
-		foreach (string name in new[] { "crystalEnergy", "crystapHp", "crystalSuper", "crystalXp", "debrisBlock", "debrisBlockDungeon", "debrisShipBoss", "debrisShip", "debrisCrystalEmpty", "debrisCrystalLock", "debrisJar" })
-		{
-			var prefab = Add<MiniParticle>(name, null, "Sprite", "Shadow");
-			prefab.transform.Find("Sprite").gameObject.AddComponent<Bounce>();
-			prefab.gameObject.AddComponent<Rigidbody2D>();
-			prefab.gameObject.AddComponent<CircleCollider2D>();
-			Set(fx, name, name.StartsWith("debris") ? prefab : Comp<Drop>(prefab.gameObject));
-		}
-		On(fx);
-	}
-
-	static CameraManager Cam()
-	{
-		if (CameraManager.Instance) return CameraManager.Instance;
-		var camera = Add<CameraManager>("CameraManager", null, "Tweenable");
-		new GameObject("Camera").AddComponent<Camera>().transform.SetParent(camera.transform.Find("Tweenable"));
-		On(camera);
-		return camera;
+		Manager(true);
+		Scene.GlobalFx();
 	}
 
 	static Player Player()
 	{
 		Cam();
-		var player = Add<Player>("Player", null, "TweenableWobble", "Tweenable", "Sprite", "CrystalShineEffect",
-			"EmoteCircle", "EmoteCircleLarge", "EmoteSparks", "EmoteSparksLarge", "EmoteSweat", "EmoteSweatLarge", "EmoteSweatMid");
-		var go = player.gameObject;
-		go.tag = "Player";
-		go.AddComponent<Rigidbody2D>();
-		go.AddComponent<BoxCollider2D>();
-		go.AddComponent<Animator>();
-		Comp<Destroyable>(go);
-		Comp<Movable>(go);
-		go.AddComponent<Rotable>();
-		go.AddComponent<PlayerView>();
-		go.AddComponent<PlayerEmote>();
-		Set(go.AddComponent<PlayerPowers>(), "prefabAlly", Add<NpcTinyAlly>("Ally"));
-		go.AddComponent<PlayerWeapon>();
-		go.AddComponent<PlayerControl>();
-		var surface = Add<SurfaceHandler>("Surface", go.transform);
-		On(Set(surface, "surfaceColliders", new Collider2D[] { surface.gameObject.AddComponent<BoxCollider2D>() }));
-		go.SetActive(true);
-		return player;
+		return BuildPlayer();
 	}
 
 	static void Fresh(GameState state = GameState.Loading)
 	{
-		WorldState.State = new(WorldState.Default);
 		PlayerState.Crystalized = true;
 		GameManager.State = state;
 		PlayerState.DungeonKeys = PlayerState.DungeonKeyDefault;
 		PlayerState.UniqueKeys = PlayerState.UniqueKeysDefault;
 		LocationManager.AllLocationsLoaded.Clear();
 		LocationManager.TransitionsLoaded.Clear();
-		new GameObject(Music.PlaylistControler).AddComponent<DarkTonic.MasterAudio.PlaylistController>();
+		Audio();
 	}
 
 	static Unlocker Unlocker(string name, Lock target, KeyUse keyUse, params Unlocker[] group)
 	{
-		var u = Add<Unlocker>(name, null, "SignalUnlocker", "Top", "Bot");
-		u.gameObject.AddComponent<BoxCollider2D>();
-		return On(Set(u, "target", target, "keyUse", keyUse, "travelingToTarget", false, "group", group));
+		GameObject go = Go(null, name, typeof(BoxCollider2D));
+		Go(go, "SignalUnlocker", typeof(ParticleSystem));
+		Kids(go, typeof(SpriteRenderer), "Top", "Bot");
+		return On(Add<Unlocker>(go, "target", target, "keyUse", keyUse, "travelingToTarget", false, "group", group));
+	}
+
+	static Torch Torch(GameObject parent)
+	{
+		GameObject go = Go(parent, "Torch");
+		Kids(go, typeof(ParticleSystem), "ParticleActivated", "ParticleFire");
+		return On(go.AddComponent<Torch>());
 	}
 
 	[Fact]
@@ -171,7 +100,9 @@ public class LevelTests : GameTest
 	{
 		Fresh();
 		Cam();
-		var transition = On(Set(Add<Transition>("Secret", null, "Sprite", "EntryPoint"), "isUnlockable", true));
+		GameObject secret = Go(null, "Secret");
+		Kids(secret, typeof(SpriteRenderer), "Sprite", "EntryPoint");
+		var transition = On(Add<Transition>(secret, "isUnlockable", true));
 		var unlocker = Unlocker("U3", transition, KeyUse.None);
 		Raise("GameStateLoaded");
 		var sprite = transition.GetComponentInChildren<SpriteRenderer>();
@@ -187,9 +118,9 @@ public class LevelTests : GameTest
 
 	static UnlockerTorch Torch(string name, Lock target, UnlockerTorch[] group)
 	{
-		var t = Add<UnlockerTorch>(name);
-		On(Add<Torch>("Torch", t.transform, "ParticleActivated", "ParticleFire"));
-		return On(Set(t, "target", target, "torchGroup", group, "travelingToTarget", false));
+		GameObject go = Go(null, name);
+		Torch(go);
+		return On(Add<UnlockerTorch>(go, "target", target, "torchGroup", group, "travelingToTarget", false));
 	}
 
 	[Fact]
@@ -224,15 +155,15 @@ public class LevelTests : GameTest
 		Fresh();
 		for (int i = 0; i < freed; i++) WorldState.State[WorldState.NpcTiny + i] = true;
 		var door = Door("DoorD");
-		var tower = Add<SpiritTowerUnlocker>("Tower");
+		GameObject holder = Go(null, "Tower");
 		var slots = new SpiritLockSlot[8];
 		for (int i = 0; i < 8; i++)
 		{
-			slots[i] = Add<SpiritLockSlot>("Slot", tower.transform, "Active", "ParticleActivate", "ParticleMissing");
-			var particles = slots[i].GetComponentsInChildren<ParticleSystem>(true);
-			On(Set(slots[i], "spriteActive", slots[i].GetComponentInChildren<SpriteRenderer>(true), "particleActivate", particles[0], "particleMissing", particles[1]));
+			GameObject slot = Go(holder, "Slot");
+			slots[i] = On(Add<SpiritLockSlot>(slot, "spriteActive", Go(slot, "Active", typeof(SpriteRenderer)).GetComponent<SpriteRenderer>(),
+				"particleActivate", Go(slot, "ParticleActivate", typeof(ParticleSystem)).GetComponent<ParticleSystem>(), "particleMissing", Go(slot, "ParticleMissing", typeof(ParticleSystem)).GetComponent<ParticleSystem>()));
 		}
-		On(Set(tower, "spiritSlots", slots, "target", door));
+		var tower = On(Add<SpiritTowerUnlocker>(holder, "spiritSlots", slots, "target", door));
 		Raise("GameStateLoaded");
 		Player();
 
@@ -243,13 +174,13 @@ public class LevelTests : GameTest
 
 	static RaceManager Race(Lock target, out RaceCheckpoint start, out RaceCheckpoint checkpoint)
 	{
-		var race = Set(Add<RaceManager>("Race"), "target", target, "travelingToTarget", false, "duration", 2.7247f); // one music loop
+		var race = Add<RaceManager>(Go(null, "Race"), "target", target, "travelingToTarget", false, "duration", 2.7247f); // one music loop
 		var checkpoints = new RaceCheckpoint[2];
 		for (int i = 0; i < 2; i++)
 		{
-			checkpoints[i] = Add<RaceCheckpoint>("Checkpoint" + i, race.transform);
-			for (int t = 0; t < 2; t++) On(Add<Torch>("Torch", checkpoints[i].transform, "ParticleActivated", "ParticleFire"));
-			On(checkpoints[i]);
+			GameObject go = Go(race.gameObject, "Checkpoint" + i);
+			for (int t = 0; t < 2; t++) Torch(go);
+			checkpoints[i] = On(go.AddComponent<RaceCheckpoint>());
 		}
 		Set(checkpoints[0], "isStartCheckpoint", true);
 		(start, checkpoint) = (checkpoints[0], checkpoints[1]);
@@ -323,12 +254,9 @@ public class LevelTests : GameTest
 
 	static Enemy Enemy(Transform encounter)
 	{
-		var enemy = Add<Enemy>("Enemy", encounter, "Sprite");
-		enemy.gameObject.AddComponent<Rigidbody2D>();
-		enemy.gameObject.AddComponent<BoxCollider2D>();
-		Comp<Destroyable>(enemy.gameObject);
-		enemy.gameObject.SetActive(true);
-		return enemy;
+		var enemy = Enemy<Enemy>("Enemy");
+		enemy.transform.SetParent(encounter, false);
+		return On(enemy);
 	}
 
 	[Fact]
@@ -336,9 +264,8 @@ public class LevelTests : GameTest
 	{
 		Fresh(GameState.Game);
 		GlobalFx();
-		var encounter = Add<EncounterClose>("EncounterX");
-		encounter.gameObject.AddComponent<BoxCollider2D>();
-		var door = Door("DoorE", encounter.transform);
+		var encounter = Go(null, "EncounterX", typeof(BoxCollider2D)).AddComponent<EncounterClose>();
+		var door = Door("DoorE", encounter.gameObject);
 		var enemies = new[] { Enemy(encounter.transform), Enemy(encounter.transform) };
 		On(encounter);
 		Raise("GameLocationLoaded");
@@ -359,15 +286,14 @@ public class LevelTests : GameTest
 	}
 
 	// A location scene: its location holding a doorway to another location
-	static void LocationScene(string name, int index, string destination, Vector3 doorway) => SceneManager.Register(name, index, () =>
+	static void LocationScene(string name, int index, string destination, Vector3 at) => SceneManager.Register(name, index, () =>
 	{
-		var go = Add<ActivationManager>(name, null, "Encounters", "Decoration", "Elements"); // before Location: it gathers the objects before Location hides them
-		go.gameObject.AddComponent<Location>();
-		foreach (string child in new[] { "Open", "Close", "Hidden" }) new GameObject(child).transform.SetParent(go.transform.Find("Encounters"));
-		var transition = Set(Add<Transition>("Doorway", go.transform.Find("Elements"), "EntryPoint"), "destinationLocation", destination, "direction", CA.Vector4D.Up, "biomeTrigger", Biome.Cave);
-		transition.transform.position = doorway;
-		On(transition);
-		Door("Far", go.transform.Find("Elements")).transform.position = doorway + new Vector3(200, 0, 0);
+		var go = Location(name);
+		GameObject elements = go.transform.Find("Elements").gameObject, doorway = Go(elements, "Doorway");
+		Go(doorway, "EntryPoint", typeof(SpriteRenderer));
+		doorway.transform.position = at;
+		On(Add<Transition>(doorway, "destinationLocation", destination, "direction", CA.Vector4D.Up, "biomeTrigger", Biome.Cave));
+		Door("Far", elements).transform.position = at + new Vector3(200, 0, 0);
 		On(go);
 	});
 
@@ -376,22 +302,9 @@ public class LevelTests : GameTest
 	{
 		Fresh();
 		GlobalFx();
-		var pp = new GameObject("PostProcessManager");
-		pp.SetActive(false);
-		var profile = pp.AddComponent<UnityEngine.Rendering.Volume>().profile;
-		foreach (Type t in new[] { typeof(Bloom), typeof(LensDistortion), typeof(Vignette), typeof(ColorAdjustments), typeof(ChromaticAberration), typeof(WhiteBalance), typeof(ShadowsMidtonesHighlights) })
-			profile.components.Add((UnityEngine.Rendering.VolumeComponent)ScriptableObject.CreateInstance(t));
-		pp.AddComponent<PostProcessManager>();
-		pp.SetActive(true);
-		On(Add<Light2D>("Lights")).gameObject.AddComponent<LightManager>();
-		On(Add<ParticlesAmbientManager>("Ambient", null, "Dungeon2", "Dungeon5"));
-		var hud = new GameObject("HUD");
-		hud.SetActive(false);
-		hud.AddComponent<RectTransform>();
-		hud.AddComponent<CanvasGroup>();
-		var images = new[] { "TrapBlur", "TrapSpikes", "TrapShadow" }.SelectMany(n => new object[] { n, new GameObject(n).AddComponent<UnityEngine.UI.Image>() }).ToArray();
-		typeof(UIManager).GetProperty("HUD").SetValue(null, On(Set(hud.AddComponent<HUD>(), images)));
-		typeof(UIManager).GetProperty("TextMessage").SetValue(null, On(Set(Add<TextMessage>("TextMessage"), "canvas", new GameObject().AddComponent<CanvasGroup>())));
+		PostProcess();
+		Biomes();
+		On(Hud());
 		LocationScene("Overworld", 50, "Cave", new Vector3(0, 5, 0));
 		LocationScene("Cave", 51, "Overworld", new Vector3(100, 0, 0));
 		SceneManager.LoadSceneAsync("Overworld", LoadSceneMode.Additive);
