@@ -43,6 +43,16 @@ static class Scene
 		return go;
 	}
 
+	public static T Go<T>(GameObject parent, string name) where T : Component => Go(parent, name, typeof(T)).GetComponent<T>();
+
+	// A new object at the root, inactive, at the given place.
+	public static GameObject Go(string name, Vector3 position, params Type[] components)
+	{
+		GameObject go = Go(null, name, components);
+		go.transform.position = position;
+		return go;
+	}
+
 	// Children with one component each.
 	public static void Kids(GameObject parent, Type component, params string[] names)
 	{
