@@ -8,6 +8,7 @@ using Newtonsoft.Json.Converters;
 using Newtonsoft.Json.Serialization;
 using UnityEngine;
 using Xunit;
+using static Scene;
 
 // Jobs 15 (enemies and their AI patterns) and 16 (bosses and the arena).
 public class EnemyTests : GameTest
@@ -23,21 +24,10 @@ public class EnemyTests : GameTest
 	}
 	static readonly JsonSerializerSettings Json = new() { ContractResolver = new Fields(), Converters = { new StringEnumConverter() } };
 
-	static void Set(object o, string name, object v)
-	{
-		for (Type t = o as Type ?? o.GetType(); t != null; t = t.BaseType)
-		{
-			if (t.GetField(name, All) is FieldInfo f) { f.SetValue(o is Type ? null : o, v); return; }
-			if (t.GetProperty(name, All) is PropertyInfo p) { p.SetValue(o is Type ? null : o, v); return; }
-		}
-		throw new MissingMemberException(name);
-	}
-
-	// Unity serializes the unset strings, arrays, lists and plain classes of a scene object as empty ones.
-	static T Add<T>(GameObject go) where T : Component => (T)Fill(go.AddComponent(typeof(T)), typeof(T), 0);
+	// Unity serializes the unset strings, arrays, lists and plain classes of pattern data as empty ones.
 	static object Fill(object o, Type type, int depth)
 	{
-		for (Type t = type; t != typeof(MonoBehaviour) && t != typeof(object); t = t.BaseType)
+		for (Type t = type; t != typeof(object); t = t.BaseType)
 			foreach (FieldInfo f in t.GetFields(All & ~BindingFlags.Static))
 			{
 				Type ft = f.FieldType;
@@ -51,24 +41,8 @@ public class EnemyTests : GameTest
 		return o;
 	}
 
-	// a new object: under its parent, or inactive (filled in, then activated) at the root
-	static GameObject Go(string name, GameObject parent = null)
-	{
-		GameObject go = new GameObject(name);
-		if (parent) go.transform.SetParent(parent.transform);
-		else go.SetActive(false);
-		return go;
-	}
-
-	static void Raise(string gameEvent) => ((Action)typeof(GameManager).GetField(gameEvent, All).GetValue(null))?.Invoke();
-
-	static PatternStep Step(float duration, params AIPatternAction[] actions)
-	{
-		PatternStep s = (PatternStep)Fill(new PatternStep(), typeof(PatternStep), 0);
-		Set(s, "stepDuration", new FloatGrid4 { value = duration });
-		Set(s, "actions", actions.ToList());
-		return s;
-	}
+	static PatternStep Step(float duration, params AIPatternAction[] actions) =>
+		Set((PatternStep)Fill(new PatternStep(), typeof(PatternStep), 0), "stepDuration", new FloatGrid4 { value = duration }, "actions", actions.ToList());
 	static AIPatternAction Act(GameObject go, Type ai, string json)
 	{
 		AIPatternAction a = new AIPatternAction { component = (MonoBehaviour)go.GetComponent(ai) };
@@ -76,62 +50,17 @@ public class EnemyTests : GameTest
 		f.SetValue(a, Fill(JsonConvert.DeserializeObject(json.Replace('\'', '"'), f.FieldType, Json), f.FieldType, 0));
 		return a;
 	}
-	static AIPatternManager Pattern(GameObject go, params PatternStep[] steps)
-	{
-		AIPatternManager pm = Add<AIPatternManager>(go);
-		Set(pm, "pattern", steps.ToList());
-		return pm;
-	}
+	static AIPatternManager Pattern(GameObject go, params PatternStep[] steps) => Add<AIPatternManager>(go, "pattern", steps.ToList());
 
-	// A blank debris prefab: body, bouncing sprite, shadow; it lies until picked up.
-	static MiniParticle Debris()
-	{
-		GameObject go = Go("Debris");
-		go.AddComponent<Rigidbody2D>();
-		go.AddComponent<CircleCollider2D>();
-		Go("Sprite", go).AddComponent<SpriteRenderer>().gameObject.AddComponent<Bounce>();
-		Go("Shadow", go).AddComponent<SpriteRenderer>();
-		MiniParticle m = Add<MiniParticle>(go);
-		Set(m, "duration", -1f);
-		return m;
-	}
-
-	// The player as far as enemies, bosses and arenas look at it (never woken).
+	// The player, awake, at the given place.
 	static Player NewPlayer(Vector2 at)
 	{
-		GameObject go = Go("Player");
-		go.tag = "Player";
-		go.transform.position = at;
-		Player p = go.AddComponent<Player>();
-		Set(typeof(Player), "Instance", p);
-		foreach ((string name, Type type) in new[] { ("Movable", typeof(Movable)), ("powers", typeof(PlayerPowers)), ("Destroyable", typeof(Destroyable)), ("view", typeof(PlayerView)),
-			("weapon", typeof(PlayerWeapon)), ("control", typeof(PlayerControl)), ("Animator", typeof(Animator)), ("SurfaceHandler", typeof(SurfaceHandler)),
-			("ColliderHit", typeof(CircleCollider2D)), ("Rotable", typeof(Rotable)), ("Rigid", typeof(Rigidbody2D)) })
-			Set(p, name, go.AddComponent(type));
-		Set(p.Movable, "Rigid", p.Rigid);
-		Set(p.Movable, "Trails", new TrailRenderer[0]);
-		Set(Player.View, "player", p);
-		p.Destroyable.SetHpMax(3);
+		Player p = BuildPlayer();
+		p.transform.position = at;
 		return p;
 	}
 
-	// An enemy as the scene holds it (inactive until Build): sprite under "Tweenable", one emitter under "Weapons".
-	static T NewEnemy<T>(string name, params Type[] ais) where T : Enemy
-	{
-		GameObject go = Go(name);
-		go.tag = "Enemy";
-		go.AddComponent<Rigidbody2D>();
-		go.AddComponent<CircleCollider2D>();
-		Go("Sprite", Go("Tweenable", go)).AddComponent<SpriteRenderer>();
-		Go("Emitter", Go("Weapons", go)).AddComponent<BulletEmitter>();
-		Destroyable d = Add<Destroyable>(go);
-		Set(d, "hpMax", 2);
-		Set(d, "getHitBy", new[] { "PlayerEmission" });
-		Set(Add<T>(go), "OnActivated", new List<string> { "EnemyHum" });
-		if (!ais.Contains(typeof(AIRotable))) go.AddComponent<Rotable>();
-		foreach (Type t in ais) Fill(go.AddComponent(t), t, 0);
-		return go.GetComponent<T>();
-	}
+	static T NewEnemy<T>(string name, params Type[] ais) where T : Enemy => Set(Enemy<T>(name, ais), "OnActivated", new List<string> { "EnemyHum" });
 	static Enemy NewEnemy(string name, params Type[] ais) => NewEnemy<Enemy>(name, ais);
 
 	// Wakes the enemy with its pattern, then loads the location and the state as GameManager does.
@@ -144,39 +73,18 @@ public class EnemyTests : GameTest
 		return e;
 	}
 
-	// What the global scene holds for fights: Fx (pools of blank drops and debris), post-processing, music, camera, the bullet pools.
+	// What the global scene holds for fights: Fx, post-processing, sounds and music, GameManager, camera, the bullet pools.
 	static void Prepare()
 	{
 		GameManager.State = GameState.Game;
 		GameSettings.Difficulty = 1;
-		SGTime.GameSpeedScale = 1;
-		WorldState.State = new(WorldState.Default);
-		MasterAudio.Log.Clear();
-		MasterAudio.RegisterGroups(new[] { "EnemyHum", "StepA", "StepB", Sfx.JumpLand.Str(), Sfx.ArenaComplete.Str(), Sfx.ArenaPerfect.Str() });
-		Sounds.PlayedThisFrame.Clear();
-		GameObject fx = Go("Fx");
-		Go("BlackScreen", fx).AddComponent<UnityEngine.UI.Image>();
-		Go("WhiteScreen", fx).AddComponent<UnityEngine.UI.Image>();
-		Fx f = fx.AddComponent<Fx>();
-		Drop drop = Add<Drop>(Debris().gameObject);
-		MiniParticle debris = Debris();
-		foreach (FieldInfo field in typeof(Fx).GetFields(All & ~BindingFlags.Static).Where(i => i.IsDefined(typeof(SerializeField))))
-			field.SetValue(f, field.FieldType == typeof(Drop) ? drop : debris);
-		GameObject post = Go("PostProcess");
-		post.AddComponent<UnityEngine.Rendering.Volume>().profile.components.Add(ScriptableObject.CreateInstance<UnityEngine.Rendering.Universal.Bloom>());
-		post.AddComponent<PostProcessManager>();
-		new GameObject(Music.PlaylistControler).AddComponent<PlaylistController>();
-		GameManager gm = Go("GameManager").AddComponent<GameManager>();
-		Set(typeof(GameManager), "Instance", gm);
-		gm.saveGame = false; // the save files are not these jobs' part
-		GameObject cam = Go("CameraManager");
-		Go("Camera", Go("Tweenable", cam)).AddComponent<Camera>();
-		cam.AddComponent<CameraManager>();
-		foreach (GameObject go in new[] { fx, post, cam }) go.SetActive(true);
-		EmissionPools.BulletPools.Clear();
-		Transform holder = new GameObject("EmissionPools").transform;
-		foreach (Bullet bullet in EnemyData.BulletTypes)
-			EmissionPools.BulletPools.Add(bullet, new Pool<Bullet>(bullet, bullet.name, holder));
+		Audio();
+		MasterAudio.RegisterGroups(new[] { "EnemyHum", "StepA", "StepB" });
+		GlobalFx(lie: true);
+		PostProcess();
+		Manager();
+		Cam();
+		Pools();
 	}
 
 	static GameObject PlayerBullet => new GameObject("Bullet") { tag = "PlayerEmission" };
@@ -259,14 +167,10 @@ public class EnemyTests : GameTest
 		Enemy busher = NewEnemy("BusherS1T1", typeof(AIBusher), typeof(AIScriptable));
 		Build(busher, Step(0.5f, Act(busher.gameObject, typeof(AIBusher), "{distanceAppear:3}")), Step(0.5f, Act(busher.gameObject, typeof(AIScriptable), "{sound:'StepB'}")));
 		// sneak: hidden, appears somewhere free in its spawn area
-		GameObject location = Go("Location");
-		foreach (string name in new[] { "Elements", "Decoration", "Encounters" }) Go(name, location);
-		foreach (string name in new[] { "Open", "Close", "Hidden" }) Go(name, location.transform.Find("Encounters").gameObject);
-		Go("Water", location).AddComponent<UnityEngine.Tilemaps.Tilemap>();
-		location.AddComponent<ActivationManager>();
-		location.AddComponent<Location>();
+		GameObject location = Location("Location");
+		Go(location, "Water", typeof(UnityEngine.Tilemaps.Tilemap));
 		Enemy sneak = NewEnemy("SneakS1T1", typeof(AISneak));
-		RectTransform area = Go("SpawnArea", sneak.gameObject).AddComponent<RectTransform>();
+		RectTransform area = Go(sneak.gameObject, "SpawnArea").AddComponent<RectTransform>();
 		area.position = new Vector2(20, 20);
 		area.sizeDelta = new Vector2(4, 4);
 		sneak.transform.SetParent(location.transform);
@@ -312,8 +216,8 @@ public class EnemyTests : GameTest
 		Assert.Equal(new Vector2(1, 1).normalized, charger.Movable.Direction);
 
 		// homing bullet: launched upward from (5, 0), turns towards its target at (0, 0)
-		GameObject go = Go("BulletPlayer");
-		Set(Go("Homing", go).AddComponent<Homing>(), "power", 0.2f);
+		GameObject go = Go(null, "BulletPlayer");
+		Set(Go(go, "Homing").AddComponent<Homing>(), "power", 0.2f);
 		Bullet bullet = Add<Bullet>(go);
 		go.SetActive(true);
 		bullet.transform.position = new Vector2(5, 0);
@@ -328,13 +232,13 @@ public class EnemyTests : GameTest
 		Prepare();
 		NewPlayer(new Vector2(10, 0));
 		Boss boss = NewEnemy<Boss>("Boss1S3T1");
-		GameObject parts = Go("Parts", boss.gameObject);
+		GameObject parts = Go(boss.gameObject, "Parts");
 		BossPhaseData[] phases = new[] { "StepA", "StepB" }.Select(sound =>
 		{
-			BossPart part = Add<BossPart>(Go("Part" + sound, parts));
+			BossPart part = Add<BossPart>(Go(parts, "Part" + sound));
 			part.gameObject.AddComponent<SpriteRenderer>();
 			Set(part, "states", new[] { new BossPartData(), new BossPartData() });
-			GameObject phase = Go("Phase" + sound, boss.gameObject);
+			GameObject phase = Go(boss.gameObject, "Phase" + sound);
 			Add<AIScriptable>(phase);
 			return new BossPhaseData { PartToDestroy = new[] { part }, Pattern = Pattern(phase, Step(5f, Act(phase, typeof(AIScriptable), "{sound:'" + sound + "'}"))) };
 		}).ToArray();
@@ -367,16 +271,16 @@ public class EnemyTests : GameTest
 	{
 		Prepare();
 		Player player = NewPlayer(new Vector2(10, 0));
-		GameObject arena = Go("Arena");
+		GameObject arena = Go(null, "Arena");
 		ArenaEntrance[] entrances = Enumerable.Range(0, 10).Select(i =>
 		{
-			ArenaEntrance entrance = Add<ArenaEntrance>(Go("Entrance" + i, arena));
-			Set(entrance, "medalFill", Go("MedalFill", entrance.gameObject).AddComponent<SpriteRenderer>());
+			ArenaEntrance entrance = Add<ArenaEntrance>(Go(arena, "Entrance" + i));
+			Set(entrance, "medalFill", Go(entrance.gameObject, "MedalFill").AddComponent<SpriteRenderer>());
 			Set(entrance, "perfectMedal", entrance.gameObject.AddComponent<ParticleSystem>());
 			return entrance;
 		}).ToArray();
-		GameObject encounters = Go("Encounters", arena);
-		GameObject stage = Go("1 - ArenaEncounterClose0", encounters);
+		GameObject encounters = Go(arena, "Encounters");
+		GameObject stage = Go(encounters, "1 - ArenaEncounterClose0");
 		stage.AddComponent<BoxCollider2D>();
 		stage.AddComponent<EncounterClose>();
 		Enemy enemy = NewEnemy("EnemyS1T1");

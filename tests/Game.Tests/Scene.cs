@@ -132,24 +132,25 @@ static class Scene
 	}
 
 	// A bouncing particle prefab (inactive, as pools keep them).
-	static GameObject Particle(string name, params Type[] components)
+	static GameObject Particle(bool lie, string name, params Type[] components)
 	{
-		GameObject go = Go(null, name, typeof(Rigidbody2D), typeof(CircleCollider2D), typeof(MiniParticle));
+		GameObject go = Go(null, name, typeof(Rigidbody2D), typeof(CircleCollider2D));
+		if (lie) Add<MiniParticle>(go, "duration", -1f); else go.AddComponent<MiniParticle>();
 		foreach (Type t in components) go.AddComponent(t);
 		Go(go, "Shadow", typeof(SpriteRenderer));
 		Go(go, "Sprite", typeof(SpriteRenderer), typeof(Bounce));
 		return go;
 	}
 
-	// Fx with its screens and the drop and debris prefabs of its pools.
-	public static Fx GlobalFx()
+	// Fx with its screens and the drop and debris prefabs of its pools (lying until picked up if asked, else collected at their end).
+	public static Fx GlobalFx(bool lie = false)
 	{
 		GameObject go = Go(null, "Fx");
 		Kids(go, typeof(Image), "BlackScreen", "WhiteScreen");
 		var fx = go.AddComponent<Fx>();
 		foreach ((string field, Drop.Type type) in new[] { ("crystalEnergy", Drop.Type.CrystalEnergy), ("crystapHp", Drop.Type.CrystalHp), ("crystalSuper", Drop.Type.CrystalSuper), ("crystalXp", Drop.Type.CrystalXp) })
-			Set(fx, field, Set(Particle(type.ToString(), typeof(Drop)).GetComponent<Drop>(), "type", type, "speedLimits", new Couple(20, 20)));
-		var debris = Particle("Debris").GetComponent<MiniParticle>();
+			Set(fx, field, Set(Particle(lie, type.ToString(), typeof(Drop)).GetComponent<Drop>(), "type", type, "speedLimits", new Couple(20, 20)));
+		var debris = Particle(lie, "Debris").GetComponent<MiniParticle>();
 		foreach (string field in new[] { "debrisBlock", "debrisBlockDungeon", "debrisShipBoss", "debrisShip", "debrisCrystalEmpty", "debrisCrystalLock", "debrisJar" })
 			Set(fx, field, debris);
 		Set(typeof(Fx), "particleStunned", Resources.Load<ParticleSystem>("ParticleStun"));
