@@ -11,7 +11,6 @@ public class AchievementTests : GameTest
 	// The Steam objects of the global objects, started as GameManager does for the Steam store.
 	static void Steam()
 	{
-		PlayerState.Crystalized = true; // no save slot in play
 		var steam = Add<SteamAPI>(Go(null, "SteamAPI", typeof(SteamIntegration)), "gameId", 1234u);
 		On(steam).Init();
 	}

@@ -22,6 +22,7 @@ public abstract class GameTest : IDisposable
 		SGTime.Init();
 		SGTime.GameSpeedScale = 1;
 		WorldState.State = new(WorldState.Default);
+		PlayerState.Crystalized = PlayerState.CrystalizedDefault; // no save slot in play
 		DarkTonic.MasterAudio.MasterAudio.Log.Clear();
 		Sounds.PlayedThisFrame.Clear();
 		// A new launch: input actions not created yet, nothing held

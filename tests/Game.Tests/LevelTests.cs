@@ -35,7 +35,6 @@ public class LevelTests : GameTest
 
 	static void Fresh(GameState state = GameState.Loading)
 	{
-		PlayerState.Crystalized = true;
 		GameManager.State = state;
 		PlayerState.DungeonKeys = PlayerState.DungeonKeyDefault;
 		PlayerState.UniqueKeys = PlayerState.UniqueKeysDefault;
