@@ -1,14 +1,14 @@
 using UnityEngine;
 using UnityEngine.EventSystems;
 using Xunit;
+using static Scene;
 
 public class BootTests : GameTest
 {
 	// Boots as the player's launch does: the first scene loads, frames run.
 	static void Boot()
 	{
-		UIManager.CurrentScreen = null;
-		Scenes.Start();
+		Launch();
 		Frames(30);
 	}
 

@@ -68,8 +68,7 @@ public class EnemyTests : GameTest
 	{
 		if (steps.Length > 0) Pattern(e.gameObject, steps);
 		e.gameObject.SetActive(true);
-		Raise("GameLocationLoaded");
-		Raise("GameStateLoaded");
+		Loaded();
 		return e;
 	}
 

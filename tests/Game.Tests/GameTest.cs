@@ -23,6 +23,8 @@ public abstract class GameTest : IDisposable
 		SGTime.GameSpeedScale = 1;
 		WorldState.State = new(WorldState.Default);
 		PlayerState.Crystalized = PlayerState.CrystalizedDefault; // no save slot in play
+		LocationManager.AllLocationsLoaded.Clear();
+		LocationManager.TransitionsLoaded.Clear();
 		DarkTonic.MasterAudio.MasterAudio.Log.Clear();
 		Sounds.PlayedThisFrame.Clear();
 		// A new launch: input actions not created yet, nothing held

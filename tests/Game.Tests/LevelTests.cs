@@ -38,8 +38,6 @@ public class LevelTests : GameTest
 		GameManager.State = state;
 		PlayerState.DungeonKeys = PlayerState.DungeonKeyDefault;
 		PlayerState.UniqueKeys = PlayerState.UniqueKeysDefault;
-		LocationManager.AllLocationsLoaded.Clear();
-		LocationManager.TransitionsLoaded.Clear();
 		Audio();
 	}
 
@@ -267,8 +265,7 @@ public class LevelTests : GameTest
 		var door = Door("DoorE", encounter.gameObject);
 		var enemies = new[] { Enemy(encounter.transform), Enemy(encounter.transform) };
 		On(encounter);
-		Raise("GameLocationLoaded");
-		Raise("GameStateLoaded");
+		Loaded();
 		Player();
 		Raise("GameLocationLoaded");
 

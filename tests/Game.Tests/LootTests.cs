@@ -43,15 +43,13 @@ public class LootTests : GameTest
 		On(hud);
 		Biomes();
 		Audio();
-		LocationManager.AllLocationsLoaded.Clear();
 		GameObject cave = Location("Cave");
 		Checkpoints(cave, 2);
 		On(cave);
 		player = BuildPlayer();
 		enemy = On(Enemy<Enemy>("EnemyS2T1"));
 		scene?.Invoke();
-		Raise("GameLocationLoaded");
-		Raise("GameStateLoaded");
+		Loaded();
 	}
 
 	// The inventory's stats panel with one line of stats (the first in StatsUI's order: bullet damage).

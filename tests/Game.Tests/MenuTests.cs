@@ -27,11 +27,9 @@ public class MenuTests : GameTest
 		// A fresh launch: no handler left from an earlier run
 		foreach (FieldInfo f in typeof(PlayerInputs).GetFields(BindingFlags.Static | BindingFlags.NonPublic))
 			if (typeof(Delegate).IsAssignableFrom(f.FieldType)) f.SetValue(null, null);
-		UIManager.CurrentScreen = null;
-		LocationManager.AllLocationsLoaded.Clear();
 		UserSettingsData.StarterScreenSeen = true;
 		UserSettingsData.ControllerType = "XboxOne";
-		Scenes.Start();
+		Launch();
 		SceneManager.Register("Cave", SRScenes.Cave, BuildCave);
 		while (UnityEngine.Object.FindObjectOfType<GameManager>() == null) Frames();
 		Set(GameManager.BuildSettings, "debugMode", debug);

@@ -30,8 +30,7 @@ public class PlayerShipTests : GameTest
 		Pools();
 		Player player = Scene.BuildPlayer();
 		// What GameManager does once the save is loaded, and the restore that follows.
-		Raise("GameLocationLoaded");
-		Raise("GameStateLoaded");
+		Loaded();
 		SGTime.Init();
 		GameManager.State = GameState.Game;
 		Player.Energy.Restore();

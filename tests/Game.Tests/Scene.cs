@@ -84,6 +84,21 @@ static class Scene
 	// Raises one of GameManager's load events, as its load coroutines do.
 	public static void Raise(string gameEvent) => Get<Action>(typeof(GameManager), gameEvent)?.Invoke();
 
+	// What GameManager raises once a save is loaded: the location loaded, then the state.
+	public static void Loaded()
+	{
+		Raise("GameLocationLoaded");
+		Raise("GameStateLoaded");
+	}
+
+	// A launch of the game: no screen open, no location loaded, the first scene.
+	public static void Launch()
+	{
+		UIManager.CurrentScreen = null;
+		LocationManager.AllLocationsLoaded.Clear();
+		Scenes.Start();
+	}
+
 	// The GameManager of the global objects, awake but not started (it would boot the whole game), saving off unless asked.
 	public static GameManager Manager(bool save = false, BuildSettings settings = null)
 	{
