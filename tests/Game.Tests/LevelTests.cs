@@ -1,8 +1,6 @@
-using System;
 using System.Linq;
 using System.Reflection;
 using UnityEngine;
-using UnityEngine.Rendering.Universal;
 using UnityEngine.SceneManagement;
 using Xunit;
 using static Scene;

@@ -1,16 +1,12 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Reflection;
 using UnityEngine;
 using UnityEngine.EventSystems;
-using UnityEngine.Rendering.Universal;
 using UnityEngine.UI;
 using SY;
-using CA;
 using Xunit;
 using static Scene;
-using Rendering = UnityEngine.Rendering;
 
 // Jobs 10-13: damage, death and respawn; xp and stats; pickups; shops.
 public class LootTests : GameTest

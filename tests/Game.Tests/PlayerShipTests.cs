@@ -1,12 +1,9 @@
 using SY;
-using CA;
 using System;
 using System.Collections.Generic;
-using System.Linq;
 using System.Reflection;
 using UnityEngine;
 using UnityEngine.InputSystem;
-using UnityEngine.Rendering.Universal;
 using Xunit;
 using static Scene;
 

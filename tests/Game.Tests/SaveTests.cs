@@ -1,5 +1,4 @@
 using System.IO;
-using System.Reflection;
 using SY;
 using TMPro;
 using UnityEngine;
