@@ -12,27 +12,26 @@ static class Scene
 {
 	const BindingFlags Any = BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
 
-	static MemberInfo Member(Type type, string name)
+	static MemberInfo Member(object o, string name)
 	{
-		for (Type t = type; t != null; t = t.BaseType)
+		for (Type t = o as Type ?? o.GetType(); t != null; t = t.BaseType)
 			if (((MemberInfo)t.GetField(name, Any) ?? t.GetProperty(name, Any)) is MemberInfo m) return m;
-		throw new MissingMemberException(type.Name, name);
+		throw new MissingMemberException(o.ToString(), name);
 	}
+
+	static object Target(object o) => o is Type ? null : o;
 
 	// Sets fields (or properties) as the inspector does: name, value, name, value... On a Type, its static ones.
 	public static T Set<T>(T o, params object[] fields)
 	{
 		for (int i = 0; i < fields.Length; i += 2)
-		{
-			MemberInfo m = Member(o as Type ?? o.GetType(), (string)fields[i]);
-			object target = o is Type ? null : o;
-			if (m is FieldInfo f) f.SetValue(target, fields[i + 1]); else ((PropertyInfo)m).SetValue(target, fields[i + 1]);
-		}
+			if (Member(o, (string)fields[i]) is FieldInfo f) f.SetValue(Target(o), fields[i + 1]);
+			else ((PropertyInfo)Member(o, (string)fields[i])).SetValue(Target(o), fields[i + 1]);
 		return o;
 	}
 
 	public static T Get<T>(object o, string name) =>
-		(T)(Member(o as Type ?? o.GetType(), name) is FieldInfo f ? f.GetValue(o is Type ? null : o) : ((PropertyInfo)Member(o as Type ?? o.GetType(), name)).GetValue(o is Type ? null : o));
+		(T)(Member(o, name) is FieldInfo f ? f.GetValue(Target(o)) : ((PropertyInfo)Member(o, name)).GetValue(Target(o)));
 
 	// A new object with components: under parent (at its place), or at the root inactive, so that fields are set before Awake.
 	public static GameObject Go(GameObject parent, string name, params Type[] components)
@@ -274,9 +273,6 @@ static class Scene
 		Wire(go.AddComponent<PlayerLevelUpView>());
 		Wire(go.AddComponent<PlayerEnergyUpView>());
 		Wire(go.AddComponent<PlayerUpgradeView>());
-		var player = Wire(go.GetComponent<Player>());
-		On(go);
-		player.Shadows = new System.Collections.Generic.List<SpriteShadow>(); // what the shadows' manager gives it
-		return player;
+		return On(Wire(go.GetComponent<Player>()));
 	}
 }
