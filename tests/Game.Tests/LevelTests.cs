@@ -19,9 +19,10 @@ public class LevelTests : GameTest
 	static void Enter(Component trigger, Collider2D ship = null) =>
 		Engine.SendMessage(trigger.gameObject, "OnTriggerEnter2D", ship ?? new GameObject("Ship") { tag = "Player" }.AddComponent<BoxCollider2D>());
 
+	// GameManager (not started) and Fx, as the GlobalObjects scene holds them
 	static void GlobalFx()
 	{
-		Manager(true);
+		Manager();
 		Scene.GlobalFx();
 	}
 
