@@ -78,10 +78,7 @@ public class LootTests : GameTest
 	static void BuildShop()
 	{
 		WorldState.State["MercantHub"] = true;
-		GameObject npc = Go(null, "MercantHub", typeof(Npc), typeof(Rigidbody2D), typeof(Rotable));
-		Go(Go(npc, "Tweenable"), "Sprite", typeof(SpriteRenderer));
-		Set(npc.GetComponent<Npc>(), "id", NpcIds.MercantHub);
-		On(Add<NpcInteraction>(npc, "interaction", Interaction.Trade, "itemType", ItemType.NextPickup, "currency", Currency.SuperCrystal,
+		On(Add<NpcInteraction>(Npc<Npc>(NpcIds.MercantHub, Vector3.zero).gameObject, "interaction", Interaction.Trade, "itemType", ItemType.NextPickup, "currency", Currency.SuperCrystal,
 			"pickups", new[] { BuildPickup(typeof(ModulePickup), "ShopModule", Rarity.Item, ("id", Modules.HpDrop), ("price", 3)) }));
 	}
 

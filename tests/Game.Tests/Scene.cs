@@ -167,7 +167,6 @@ static class Scene
 		var debris = Particle(lie, "Debris").GetComponent<MiniParticle>();
 		foreach (string field in new[] { "debrisBlock", "debrisBlockDungeon", "debrisShipBoss", "debrisShip", "debrisCrystalEmpty", "debrisCrystalLock", "debrisJar" })
 			Set(fx, field, debris);
-		Set(typeof(Fx), "particleStunned", Resources.Load<ParticleSystem>("ParticleStun"));
 		return On(fx);
 	}
 
@@ -237,6 +236,14 @@ static class Scene
 		return go.GetComponent<T>();
 	}
 
+	// An NPC of the given kind standing at the given place (inactive), turning, its sprite under "Tweenable".
+	public static T Npc<T>(NpcIds id, Vector3 at, params object[] fields) where T : Npc
+	{
+		GameObject go = Go(id.ToString(), at, typeof(Rotable));
+		Go(Go(go, "Tweenable"), "Sprite", typeof(SpriteRenderer));
+		return Set(Add<T>(go, "id", id), fields);
+	}
+
 	public static EmitterGroup Gun(GameObject parent, string name) => new EmitterGroup { Emitters = new[] { Go(parent, name).AddComponent<BulletEmitter>() } };
 
 	// The player's ship with all its parts and its ally's prefab, awake.
@@ -260,7 +267,8 @@ static class Scene
 		Go(go, "CrystalShineEffect", typeof(ShineEffect));
 		go.AddComponent<PlayerEmote>();
 
-		// The ally prefab, active under an inactive holder as an asset is.
+		// The ally prefab, active under an inactive holder as an asset is; its copy gets the stun particle that Fx loads.
+		Set(typeof(Fx), "particleStunned", Resources.Load<ParticleSystem>("ParticleStun"));
 		GameObject ally = Ship(Go(Go(null, "Prefabs"), "TinyAlly"));
 		Kids(ally, typeof(ParticleSystem), "TinySpiritAppear", "TinySpiritDisappear");
 		ally.AddComponent<SoundLoopPlayer>();
