@@ -36,12 +36,12 @@ namespace DarkTonic.MasterAudio
 
 		public static PlaySoundResult PlaySound(string sType, float volumePercentage = 1, float? pitch = null, float delaySoundTime = 0, string variationName = null)
 		{
-			return Play(sType, volumePercentage, "PlaySound");
+			return Play(sType, "PlaySound");
 		}
 
 		public static PlaySoundResult PlaySound3DFollowTransform(string sType, Transform sourceTrans, float volumePercentage = 1)
 		{
-			return Play(sType, volumePercentage, "PlaySound3DFollowTransform");
+			return Play(sType, "PlaySound3DFollowTransform");
 		}
 
 		public static bool PlaySound3DAtTransformAndForget(string sType, Transform sourceTrans, float volumePercentage = 1, float? pitch = null, float delaySoundTime = 0, string variationName = null)
@@ -51,11 +51,11 @@ namespace DarkTonic.MasterAudio
 			return true;
 		}
 
-		static PlaySoundResult Play(string sType, float volumePercentage, string how)
+		static PlaySoundResult Play(string sType, string how)
 		{
 			if (!SoundGroupExists(sType)) return null;
 			Log.Add(how + ":" + sType);
-			var variation = new SoundGroupVariation(sType, volumePercentage);
+			var variation = new SoundGroupVariation(sType);
 			Playing.Add(variation);
 			return new PlaySoundResult(variation);
 		}

@@ -10,17 +10,14 @@ namespace DarkTonic.MasterAudio
 
 	public class SoundGroupVariation
 	{
-		public SoundGroupVariation(string groupName, float volume)
+		public SoundGroupVariation(string groupName)
 		{
 			GroupName = groupName;
-			Volume = volume;
 		}
 
 		public string GroupName { get; }
-		public float Volume { get; }
-		public float Time { get; private set; }
 
-		public void JumpToTime(float timeToJumpTo) => Time = timeToJumpTo;
+		public void JumpToTime(float timeToJumpTo) { }
 
 		public void Stop()
 		{

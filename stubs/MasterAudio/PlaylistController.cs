@@ -20,8 +20,6 @@ namespace DarkTonic.MasterAudio
 		public bool HasPlaylist => PlaylistName != null;
 		public string PlaylistName { get; private set; }
 		public string CurrentPlaylistClip { get; private set; }
-		public float PlaylistVolume { get; private set; } = 1;
-		public bool IsPaused { get; private set; }
 
 		public AudioSource CurrentPlaylistSource
 		{
@@ -53,20 +51,17 @@ namespace DarkTonic.MasterAudio
 		public void FadeToVolume(float targetVolume, float fadeTime, Action callback = null)
 		{
 			MasterAudio.Log.Add("FadePlaylistToVolume:" + targetVolume);
-			PlaylistVolume = targetVolume;
 			callback?.Invoke();
 		}
 
 		public void PausePlaylist()
 		{
 			MasterAudio.Log.Add("PausePlaylist");
-			IsPaused = true;
 		}
 
 		public void UnpausePlaylist()
 		{
 			MasterAudio.Log.Add("UnpausePlaylist");
-			IsPaused = false;
 		}
 
 		public void StopPlaylist()

@@ -3,8 +3,6 @@ namespace TypeSafe
 {
 	public sealed class InputAxis
 	{
-		public readonly string Name;
-
-		public InputAxis(string name) => Name = name;
+		public InputAxis(string name) { }
 	}
 }

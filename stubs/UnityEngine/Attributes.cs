@@ -11,23 +11,20 @@ namespace UnityEngine
 	[AttributeUsage(AttributeTargets.Field)]
 	public sealed class RangeAttribute : PropertyAttribute
 	{
-		public readonly float min, max;
-		public RangeAttribute(float min, float max) { this.min = min; this.max = max; }
+		public RangeAttribute(float min, float max) { }
 	}
 
 	[AttributeUsage(AttributeTargets.Field | AttributeTargets.Class | AttributeTargets.Struct, AllowMultiple = true)]
 	public class SpaceAttribute : PropertyAttribute
 	{
-		public readonly float height;
 		public SpaceAttribute() : this(8f) { }
-		public SpaceAttribute(float height) => this.height = height;
+		public SpaceAttribute(float height) { }
 	}
 
 	[AttributeUsage(AttributeTargets.Field)]
 	public class TooltipAttribute : PropertyAttribute
 	{
-		public readonly string tooltip;
-		public TooltipAttribute(string tooltip) => this.tooltip = tooltip;
+		public TooltipAttribute(string tooltip) { }
 	}
 
 	[AttributeUsage(AttributeTargets.Class)]
@@ -35,7 +32,6 @@ namespace UnityEngine
 	{
 		public string fileName { get; set; }
 		public string menuName { get; set; }
-		public int order { get; set; }
 	}
 
 	[AttributeUsage(AttributeTargets.Class)] public sealed class ExecuteInEditMode : Attribute { }
@@ -51,17 +47,15 @@ namespace UnityEngine
 	[AttributeUsage(AttributeTargets.Method, AllowMultiple = true)]
 	public sealed class ContextMenu : Attribute
 	{
-		public readonly string menuItem;
-		public ContextMenu(string itemName) => menuItem = itemName;
+		public ContextMenu(string itemName) { }
 	}
 
-	public enum RuntimeInitializeLoadType { AfterSceneLoad = 0, BeforeSceneLoad = 1, AfterAssembliesLoaded = 2, BeforeSplashScreen = 3, SubsystemRegistration = 4 }
+	public enum RuntimeInitializeLoadType { AfterSceneLoad = 0, BeforeSceneLoad = 1 }
 
 	[AttributeUsage(AttributeTargets.Method)]
 	public class RuntimeInitializeOnLoadMethodAttribute : Attribute
 	{
 		public RuntimeInitializeLoadType loadType { get; }
-		public RuntimeInitializeOnLoadMethodAttribute() : this(RuntimeInitializeLoadType.AfterSceneLoad) { }
 		public RuntimeInitializeOnLoadMethodAttribute(RuntimeInitializeLoadType loadType) => this.loadType = loadType;
 	}
 }

@@ -8,8 +8,7 @@ namespace UnityEngine
 		public AudioClip clip { get; set; }
 		public float volume { get; set; } = 1;
 		public float time { get; set; }
-		public bool isPlaying { get; private set; }
-		public void Play() { isPlaying = true; time = 0; }
+		public void Play() { time = 0; }
 	}
 
 	public class AudioLowPassFilter : Behaviour

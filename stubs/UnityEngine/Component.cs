@@ -16,18 +16,13 @@ namespace UnityEngine
 
 		public T GetComponent<T>() => owner.GetComponent<T>();
 		public Component GetComponent(Type type) => owner.GetComponent(type);
-		public bool TryGetComponent<T>(out T component) => owner.TryGetComponent(out component);
 		public T[] GetComponents<T>() => owner.GetComponents<T>();
-		public void GetComponents<T>(List<T> results) => owner.GetComponents(results);
 		public T GetComponentInChildren<T>() => owner.GetComponentInChildren<T>(false);
 		public T GetComponentInChildren<T>(bool includeInactive) => owner.GetComponentInChildren<T>(includeInactive);
 		public T[] GetComponentsInChildren<T>() => owner.GetComponentsInChildren<T>(false);
 		public T[] GetComponentsInChildren<T>(bool includeInactive) => owner.GetComponentsInChildren<T>(includeInactive);
-		public void GetComponentsInChildren<T>(bool includeInactive, List<T> results) => owner.GetComponentsInChildren(includeInactive, results);
 		public T GetComponentInParent<T>() => owner.GetComponentInParent<T>(false);
 		public T GetComponentInParent<T>(bool includeInactive) => owner.GetComponentInParent<T>(includeInactive);
-		public T[] GetComponentsInParent<T>() => owner.GetComponentsInParent<T>(false);
-		public T[] GetComponentsInParent<T>(bool includeInactive) => owner.GetComponentsInParent<T>(includeInactive);
 	}
 
 	public class Behaviour : Component

@@ -26,7 +26,6 @@ namespace UnityEngine
 			set { keyframes = new List<Keyframe>(value ?? Array.Empty<Keyframe>()); keyframes.Sort((a, b) => a.time.CompareTo(b.time)); }
 		}
 
-		public int length => keyframes.Count;
 
 		public int AddKey(float time, float value) => AddKey(new Keyframe(time, value));
 

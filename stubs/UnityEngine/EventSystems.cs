@@ -9,11 +9,10 @@ namespace UnityEngine.EventSystems
 	public interface IPointerEnterHandler : IEventSystemHandler { void OnPointerEnter(PointerEventData eventData); }
 	public interface IPointerExitHandler : IEventSystemHandler { void OnPointerExit(PointerEventData eventData); }
 	public interface IPointerDownHandler : IEventSystemHandler { void OnPointerDown(PointerEventData eventData); }
-	public interface IPointerUpHandler : IEventSystemHandler { void OnPointerUp(PointerEventData eventData); }
 	public interface IPointerClickHandler : IEventSystemHandler { void OnPointerClick(PointerEventData eventData); }
 	public interface IDragHandler : IEventSystemHandler { void OnDrag(PointerEventData eventData); }
 
-	public enum MoveDirection { Left, Up, Right, Down, None }
+	public enum MoveDirection { Left, Up, Right, Down }
 
 	public class BaseEventData
 	{
@@ -22,7 +21,7 @@ namespace UnityEngine.EventSystems
 
 	public class PointerEventData : BaseEventData
 	{
-		public enum InputButton { Left, Right, Middle }
+		public enum InputButton { Left }
 		public PointerEventData(EventSystem eventSystem) : base(eventSystem) { }
 		public InputButton button { get; set; }
 	}

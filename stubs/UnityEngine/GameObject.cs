@@ -95,20 +95,12 @@ namespace UnityEngine
 			return null;
 		}
 
-		public bool TryGetComponent<T>(out T component)
-		{
-			component = GetComponent<T>();
-			return component != null;
-		}
-
 		public T[] GetComponents<T>() => components.Where(c => !c.destroyed).OfType<T>().ToArray();
-		public void GetComponents<T>(List<T> results) { results.Clear(); results.AddRange(GetComponents<T>()); }
 
 		public T GetComponentInChildren<T>() => GetComponentInChildren<T>(false);
 		public T GetComponentInChildren<T>(bool includeInactive) => InChildren<T>(includeInactive).FirstOrDefault();
 		public T[] GetComponentsInChildren<T>() => GetComponentsInChildren<T>(false);
 		public T[] GetComponentsInChildren<T>(bool includeInactive) => InChildren<T>(includeInactive).ToArray();
-		public void GetComponentsInChildren<T>(bool includeInactive, List<T> results) { results.Clear(); results.AddRange(InChildren<T>(includeInactive)); }
 
 		IEnumerable<T> InChildren<T>(bool includeInactive)
 		{
@@ -120,8 +112,6 @@ namespace UnityEngine
 
 		public T GetComponentInParent<T>() => GetComponentInParent<T>(false);
 		public T GetComponentInParent<T>(bool includeInactive) => InParent<T>(includeInactive).FirstOrDefault();
-		public T[] GetComponentsInParent<T>() => GetComponentsInParent<T>(false);
-		public T[] GetComponentsInParent<T>(bool includeInactive) => InParent<T>(includeInactive).ToArray();
 
 		IEnumerable<T> InParent<T>(bool includeInactive)
 		{

@@ -9,19 +9,12 @@ namespace UnityEngine
 	{
 		public float x, y, width, height;
 		public Rect(float x, float y, float width, float height) { this.x = x; this.y = y; this.width = width; this.height = height; }
-		public Rect(Vector2 position, Vector2 size) : this(position.x, position.y, size.x, size.y) { }
 
-		public Vector2 position { get => new Vector2(x, y); set { x = value.x; y = value.y; } }
 		public Vector2 size { get => new Vector2(width, height); set { width = value.x; height = value.y; } }
-		public Vector2 center => new Vector2(x + width / 2f, y + height / 2f);
-		public Vector2 min => new Vector2(xMin, yMin);
-		public Vector2 max => new Vector2(xMax, yMax);
 		public float xMin => Math.Min(x, x + width);
 		public float yMin => Math.Min(y, y + height);
 		public float xMax => Math.Max(x, x + width);
 		public float yMax => Math.Max(y, y + height);
-		public bool Contains(Vector2 p) => p.x >= xMin && p.x < xMax && p.y >= yMin && p.y < yMax;
-		public bool Contains(Vector3 p) => Contains((Vector2)p);
 		public override string ToString() => $"(x:{x:F2}, y:{y:F2}, width:{width:F2}, height:{height:F2})";
 	}
 
@@ -31,7 +24,6 @@ namespace UnityEngine
 		public Vector3 center, extents;
 		public Bounds(Vector3 center, Vector3 size) { this.center = center; extents = size * 0.5f; }
 
-		public Vector3 size { get => extents * 2f; set => extents = value * 0.5f; }
 		public Vector3 min => center - extents;
 		public Vector3 max => center + extents;
 		public bool Contains(Vector3 p) => p.x >= min.x && p.x <= max.x && p.y >= min.y && p.y <= max.y && p.z >= min.z && p.z <= max.z;
@@ -48,7 +40,6 @@ namespace UnityEngine
 		}
 
 		int mask;
-		public int value { get => mask; set => mask = value; }
 
 		public static implicit operator int(LayerMask m) => m.mask;
 		public static implicit operator LayerMask(int v) => new LayerMask { mask = v };

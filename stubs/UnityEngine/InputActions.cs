@@ -10,55 +10,26 @@ using UnityEngine.InputSystem.Utilities;
 namespace UnityEngine.InputSystem
 {
 	public enum InputActionType { Value, Button, PassThrough }
-	public enum InputActionPhase { Disabled, Waiting, Started, Performed, Canceled }
 
 	public struct InputBinding
 	{
-		public string name { get; set; }
 		public Guid id { get; set; }
 		public string path { get; set; }
 		public string overridePath { get; set; }
 		public string groups { get; set; }
 		public string action { get; set; }
-		public bool isComposite { get; set; }
-		public bool isPartOfComposite { get; set; }
 		public bool hasOverrides => overridePath != null;
 		public string effectivePath => overridePath ?? path;
 		public override string ToString() => (string.IsNullOrEmpty(action) ? "" : action + ":") + effectivePath + (string.IsNullOrEmpty(groups) ? "" : "[" + groups + "]");
 	}
 
-	public struct InputControlScheme
-	{
-		public string name { get; set; }
-	}
+	public interface IInputActionCollection : IEnumerable<InputAction> { }
 
-	public interface IInputActionCollection : IEnumerable<InputAction>
-	{
-		InputBinding? bindingMask { get; set; }
-		ReadOnlyArray<InputDevice>? devices { get; set; }
-		ReadOnlyArray<InputControlScheme> controlSchemes { get; }
-		bool Contains(InputAction action);
-		void Enable();
-		void Disable();
-	}
-
-	public interface IInputActionCollection2 : IInputActionCollection
-	{
-		IEnumerable<InputBinding> bindings { get; }
-		InputAction FindAction(string actionNameOrId, bool throwIfNotFound = false);
-		int FindBinding(InputBinding bindingMask, out InputAction action);
-	}
+	public interface IInputActionCollection2 : IInputActionCollection { }
 
 	public sealed class InputAction
 	{
-		public struct CallbackContext
-		{
-			readonly object value;
-			internal CallbackContext(InputAction action, InputActionPhase phase, object value) { this.action = action; this.phase = phase; this.value = value; }
-			public InputAction action { get; }
-			public InputActionPhase phase { get; }
-			public TValue ReadValue<TValue>() where TValue : struct => value is TValue v ? v : default;
-		}
+		public struct CallbackContext { }
 
 		internal InputBinding[] m_Bindings = new InputBinding[0];
 		object value;
@@ -71,7 +42,6 @@ namespace UnityEngine.InputSystem
 		public InputActionMap actionMap { get; internal set; }
 		public ReadOnlyArray<InputBinding> bindings => new ReadOnlyArray<InputBinding>(m_Bindings);
 		public bool enabled { get; private set; }
-		public InputActionPhase phase { get; private set; }
 
 		public event Action<CallbackContext> started;
 		public event Action<CallbackContext> performed;
@@ -83,16 +53,6 @@ namespace UnityEngine.InputSystem
 		{
 			if (enabled) return;
 			enabled = true;
-			phase = InputActionPhase.Waiting;
-		}
-
-		public void Disable()
-		{
-			if (!enabled) return;
-			if (phase == InputActionPhase.Started || phase == InputActionPhase.Performed) Fire(canceled, InputActionPhase.Canceled);
-			value = null;
-			enabled = false;
-			phase = InputActionPhase.Disabled;
 		}
 
 		// Stand-in only: what a device does to the action. Press/Release actuate a button with 1/0;
@@ -106,26 +66,24 @@ namespace UnityEngine.InputSystem
 			if (!enabled) return;
 			bool was = Actuated(value), now = Actuated(newValue);
 			value = now ? newValue : null;
-			if (type == InputActionType.PassThrough) { Fire(performed, InputActionPhase.Performed); return; }
+			if (type == InputActionType.PassThrough) { Fire(performed); return; }
 			if (now && !was)
 			{
-				Fire(started, InputActionPhase.Started);
-				Fire(performed, InputActionPhase.Performed);
+				Fire(started);
+				Fire(performed);
 			}
-			else if (now && type == InputActionType.Value) Fire(performed, InputActionPhase.Performed);
+			else if (now && type == InputActionType.Value) Fire(performed);
 			else if (!now && was)
 			{
-				Fire(canceled, InputActionPhase.Canceled);
-				phase = InputActionPhase.Waiting;
+				Fire(canceled);
 			}
 		}
 
 		static bool Actuated(object v) => v != null && !v.Equals(Activator.CreateInstance(v.GetType()));
 
-		void Fire(Action<CallbackContext> e, InputActionPhase p)
+		void Fire(Action<CallbackContext> e)
 		{
-			phase = p;
-			e?.Invoke(new CallbackContext(this, p, value));
+			e?.Invoke(default);
 		}
 
 		public override string ToString() => actionMap != null ? actionMap.name + "/" + name : name;
@@ -139,12 +97,6 @@ namespace UnityEngine.InputSystem
 
 		public string name { get; }
 		public Guid id { get; internal set; } = Guid.NewGuid();
-		public InputActionAsset asset { get; internal set; }
-		public bool enabled => m_Actions.Any(a => a.enabled);
-		public InputBinding? bindingMask { get; set; }
-		public ReadOnlyArray<InputDevice>? devices { get; set; }
-		public ReadOnlyArray<InputControlScheme> controlSchemes => asset != null ? asset.controlSchemes : default;
-		public IEnumerable<InputBinding> bindings => m_Actions.SelectMany(a => a.m_Bindings);
 
 		public InputAction FindAction(string actionNameOrId, bool throwIfNotFound = false)
 		{
@@ -153,22 +105,7 @@ namespace UnityEngine.InputSystem
 			return a;
 		}
 
-		public int FindBinding(InputBinding mask, out InputAction action)
-		{
-			int index = 0;
-			foreach (var a in m_Actions)
-				foreach (var b in a.m_Bindings)
-				{
-					if ((mask.id == Guid.Empty || mask.id == b.id) && (mask.path == null || mask.path == b.effectivePath)) { action = a; return index; }
-					index++;
-				}
-			action = null;
-			return -1;
-		}
-
-		public bool Contains(InputAction action) => m_Actions.Contains(action);
 		public void Enable() { foreach (var a in m_Actions) a.Enable(); }
-		public void Disable() { foreach (var a in m_Actions) a.Disable(); }
 		public IEnumerator<InputAction> GetEnumerator() => ((IEnumerable<InputAction>)m_Actions).GetEnumerator();
 		IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();
 		public override string ToString() => name;
@@ -177,28 +114,20 @@ namespace UnityEngine.InputSystem
 	public class InputActionAsset : ScriptableObject, IInputActionCollection2
 	{
 		InputActionMap[] m_ActionMaps = new InputActionMap[0];
-		InputControlScheme[] m_ControlSchemes = new InputControlScheme[0];
 
-		public ReadOnlyArray<InputControlScheme> controlSchemes => new ReadOnlyArray<InputControlScheme>(m_ControlSchemes);
-		public InputBinding? bindingMask { get; set; }
-		public ReadOnlyArray<InputDevice>? devices { get; set; }
-		public IEnumerable<InputBinding> bindings => m_ActionMaps.SelectMany(m => m.bindings);
-
-		// Reads the .inputactions JSON: maps with actions and bindings, control schemes.
+		// Reads the .inputactions JSON: maps with actions and bindings.
 		public static InputActionAsset FromJson(string json)
 		{
 			var root = JObject.Parse(json);
 			var asset = CreateInstance<InputActionAsset>();
 			asset.name = (string)root["name"];
-			asset.m_ActionMaps = (root["maps"] as JArray ?? new JArray()).Select(m => ParseMap((JObject)m, asset)).ToArray();
-			asset.m_ControlSchemes = (root["controlSchemes"] as JArray ?? new JArray())
-				.Select(s => new InputControlScheme { name = (string)s["name"] }).ToArray();
+			asset.m_ActionMaps = (root["maps"] as JArray ?? new JArray()).Select(m => ParseMap((JObject)m)).ToArray();
 			return asset;
 		}
 
-		static InputActionMap ParseMap(JObject m, InputActionAsset asset)
+		static InputActionMap ParseMap(JObject m)
 		{
-			var map = new InputActionMap((string)m["name"]) { asset = asset };
+			var map = new InputActionMap((string)m["name"]);
 			if (Guid.TryParse((string)m["id"], out var mapId)) map.id = mapId;
 			map.m_Actions = (m["actions"] as JArray ?? new JArray()).Select(a =>
 			{
@@ -220,8 +149,8 @@ namespace UnityEngine.InputSystem
 				var list = perAction[action];
 				var binding = new InputBinding
 				{
-					name = (string)b["name"], path = (string)b["path"],
-					groups = (string)b["groups"], action = action.name, isComposite = (bool?)b["isComposite"] ?? false, isPartOfComposite = part,
+					path = (string)b["path"],
+					groups = (string)b["groups"], action = action.name,
 					id = Guid.TryParse((string)b["id"], out var bid) ? bid : StableId(map.name + "/" + action.name + "/" + list.Count),
 				};
 				list.Add(binding);
@@ -250,23 +179,7 @@ namespace UnityEngine.InputSystem
 			return action;
 		}
 
-		public int FindBinding(InputBinding mask, out InputAction action)
-		{
-			int offset = 0;
-			foreach (var m in m_ActionMaps)
-			{
-				int i = m.FindBinding(mask, out action);
-				if (i >= 0) return offset + i;
-				offset += m.bindings.Count();
-			}
-			action = null;
-			return -1;
-		}
-
-		public int FindControlSchemeIndex(string name) => Array.FindIndex(m_ControlSchemes, s => string.Equals(s.name, name, StringComparison.OrdinalIgnoreCase));
-		public bool Contains(InputAction action) => m_ActionMaps.Any(m => m.Contains(action));
 		public void Enable() { foreach (var m in m_ActionMaps) m.Enable(); }
-		public void Disable() { foreach (var m in m_ActionMaps) m.Disable(); }
 		public IEnumerator<InputAction> GetEnumerator() => m_ActionMaps.SelectMany(m => m.m_Actions).GetEnumerator();
 		IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();
 	}

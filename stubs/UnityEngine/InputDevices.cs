@@ -47,10 +47,7 @@ namespace UnityEngine.InputSystem
 		public StickControl leftStick { get; } = new StickControl();
 		public StickControl rightStick { get; } = new StickControl();
 
-		// Stand-in only: the motor speeds last asked for (rumble).
-		public float lowFrequencyMotor { get; private set; }
-		public float highFrequencyMotor { get; private set; }
-		public void SetMotorSpeeds(float lowFrequency, float highFrequency) { lowFrequencyMotor = lowFrequency; highFrequencyMotor = highFrequency; }
+		public void SetMotorSpeeds(float lowFrequency, float highFrequency) { }
 	}
 
 	public class Keyboard : InputDevice
@@ -120,7 +117,6 @@ namespace UnityEngine.InputSystem.Controls
 
 		// Stand-in only.
 		public void Press() => SetValue(1);
-		public void Release() => SetValue(0);
 	}
 
 	public class AnyKeyControl : ButtonControl { }

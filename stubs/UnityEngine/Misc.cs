@@ -20,7 +20,7 @@ namespace UnityEngine
 namespace UnityEngine.Serialization
 {
 	[AttributeUsage(AttributeTargets.Field, AllowMultiple = true)]
-	public class FormerlySerializedAsAttribute : Attribute { public FormerlySerializedAsAttribute(string oldName) { } }
+	public class FormerlySerializedAsAttribute : Attribute { }
 }
 
 namespace UnityEngine.Profiling

@@ -23,8 +23,6 @@ namespace UnityEngine
 
 		public void Invoke(string methodName, float time) => InvokeRepeating(methodName, time, -1f);
 		public void InvokeRepeating(string methodName, float time, float repeatRate) => Engine.invokes.Add(new Engine.Invocation { owner = this, method = methodName, time = Time.time + time, rate = repeatRate });
-		public void CancelInvoke() => Engine.invokes.RemoveAll(i => i.owner == this);
-		public void CancelInvoke(string methodName) => Engine.invokes.RemoveAll(i => i.owner == this && i.method == methodName);
 	}
 
 	public class ScriptableObject : Object

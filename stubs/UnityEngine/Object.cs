@@ -26,11 +26,7 @@ namespace UnityEngine
 		public override string ToString() => $"{name} ({GetType().FullName})";
 
 		public static T Instantiate<T>(T original) where T : Object => (T)Cloner.Clone(original, null, false, null, null);
-		public static Object Instantiate(Object original) => Cloner.Clone(original, null, false, null, null);
 		public static T Instantiate<T>(T original, Transform parent) where T : Object => (T)Cloner.Clone(original, parent, false, null, null);
-		public static T Instantiate<T>(T original, Transform parent, bool instantiateInWorldSpace) where T : Object => (T)Cloner.Clone(original, parent, instantiateInWorldSpace, null, null);
-		public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object => (T)Cloner.Clone(original, null, false, position, rotation);
-		public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object => (T)Cloner.Clone(original, parent, false, position, rotation);
 
 		public static void Destroy(Object obj) => Destroy(obj, 0f);
 		public static void Destroy(Object obj, float t)
@@ -51,8 +47,6 @@ namespace UnityEngine
 		public static T FindObjectOfType<T>(bool includeInactive) where T : Object => FindObjectsOfType<T>(includeInactive).FirstOrDefault();
 		public static T[] FindObjectsOfType<T>() where T : Object => FindObjectsOfType<T>(false);
 		public static T[] FindObjectsOfType<T>(bool includeInactive) where T : Object => Find(typeof(T), includeInactive).Cast<T>().ToArray();
-		public static Object FindObjectOfType(Type type) => Find(type, false).FirstOrDefault();
-		public static Object[] FindObjectsOfType(Type type) => Find(type, false).ToArray();
 
 		static IEnumerable<Object> Find(Type type, bool includeInactive)
 		{

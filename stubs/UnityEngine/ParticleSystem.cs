@@ -5,9 +5,7 @@ namespace UnityEngine
 	{
 		public struct MinMaxCurve
 		{
-			public MinMaxCurve(float constant) { this.constant = constant; }
-			public float constant { get; set; }
-			public static implicit operator MinMaxCurve(float constant) => new MinMaxCurve(constant);
+			public static implicit operator MinMaxCurve(float constant) => default;
 		}
 
 		public struct MainModule

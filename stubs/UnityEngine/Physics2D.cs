@@ -47,7 +47,6 @@ namespace UnityEngine
 	{
 		public Collider2D collider { get; set; }
 		public GameObject gameObject => collider != null ? collider.gameObject : null;
-		public Transform transform => collider != null ? collider.transform : null;
 	}
 
 	public struct RaycastHit2D

@@ -86,7 +86,7 @@ namespace UnityEngine.Rendering.Universal
 
 	public class Light2D : MonoBehaviour
 	{
-		public enum LightType { Parametric, Freeform, Sprite, Point, Global }
+		public enum LightType { Point }
 		public LightType lightType { get; set; } = LightType.Point;
 		public float intensity { get; set; } = 1;
 		public float pointLightOuterRadius { get; set; } = 1;

@@ -11,7 +11,6 @@ namespace UnityEngine
 		public int sortingOrder { get; set; }
 		// As in Unity, reading material gives this renderer its own copy of the shared one.
 		public Material material { get => instance ??= new Material(shared); set => instance = value; }
-		public Material sharedMaterial { get => instance ?? shared; set { shared = value; instance = null; } }
 	}
 
 	public class SpriteRenderer : Renderer
@@ -60,7 +59,6 @@ namespace UnityEngine
 	{
 		readonly Dictionary<int, object> props = new Dictionary<int, object>();
 
-		public Material(Shader shader) { }
 		public Material(Material source)
 		{
 			if (source == null) return;

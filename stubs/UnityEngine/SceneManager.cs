@@ -43,8 +43,6 @@ namespace UnityEngine.SceneManagement
 			return Engine.objects.Where(g => !g.destroyed && g.transform.parent == null && g.sceneHandle == h).ToArray();
 		}
 
-		public static bool operator ==(Scene a, Scene b) => a.handle == b.handle;
-		public static bool operator !=(Scene a, Scene b) => a.handle != b.handle;
 		public bool Equals(Scene o) => handle == o.handle;
 		public override bool Equals(object o) => o is Scene s && Equals(s);
 		public override int GetHashCode() => handle;
@@ -87,8 +85,6 @@ namespace UnityEngine.SceneManagement
 			loaded[++nextHandle] = d;
 			return nextHandle;
 		}
-
-		public static Scene GetActiveScene() => new Scene(activeHandle);
 
 		public static Scene GetSceneByName(string name) => new Scene(loaded.FirstOrDefault(p => p.Key != DontDestroyScene && (p.Value.name == name || System.IO.Path.GetFileNameWithoutExtension(name) == p.Value.name)).Key);
 

@@ -5,7 +5,7 @@ using UnityEngine.EventSystems;
 
 namespace UnityEngine.UI
 {
-	public class Selectable : UIBehaviour, IMoveHandler, IPointerDownHandler, IPointerUpHandler, IPointerEnterHandler, IPointerExitHandler, ISelectHandler, IDeselectHandler
+	public class Selectable : UIBehaviour, IMoveHandler, IPointerDownHandler, IPointerEnterHandler, IPointerExitHandler, ISelectHandler, IDeselectHandler
 	{
 		protected enum SelectionState { Normal, Highlighted, Pressed, Selected, Disabled }
 
@@ -73,12 +73,6 @@ namespace UnityEngine.UI
 			if (eventData.button != PointerEventData.InputButton.Left) return;
 			if (IsInteractable() && EventSystem.current != null) EventSystem.current.SetSelectedGameObject(gameObject, eventData);
 			isPointerDown = true;
-		}
-
-		public virtual void OnPointerUp(PointerEventData eventData)
-		{
-			if (eventData.button != PointerEventData.InputButton.Left) return;
-			isPointerDown = false;
 		}
 
 		public virtual void OnPointerEnter(PointerEventData eventData) => isPointerInside = true;

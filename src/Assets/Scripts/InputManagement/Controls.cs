@@ -318,25 +318,6 @@ public partial class @Controls: IInputActionCollection2, IDisposable
         UnityEngine.Object.Destroy(asset);
     }
 
-    public InputBinding? bindingMask
-    {
-        get => asset.bindingMask;
-        set => asset.bindingMask = value;
-    }
-
-    public ReadOnlyArray<InputDevice>? devices
-    {
-        get => asset.devices;
-        set => asset.devices = value;
-    }
-
-    public ReadOnlyArray<InputControlScheme> controlSchemes => asset.controlSchemes;
-
-    public bool Contains(InputAction action)
-    {
-        return asset.Contains(action);
-    }
-
     public IEnumerator<InputAction> GetEnumerator()
     {
         return asset.GetEnumerator();
@@ -352,21 +333,9 @@ public partial class @Controls: IInputActionCollection2, IDisposable
         asset.Enable();
     }
 
-    public void Disable()
-    {
-        asset.Disable();
-    }
-
-    public IEnumerable<InputBinding> bindings => asset.bindings;
-
     public InputAction FindAction(string actionNameOrId, bool throwIfNotFound = false)
     {
         return asset.FindAction(actionNameOrId, throwIfNotFound);
-    }
-
-    public int FindBinding(InputBinding bindingMask, out InputAction action)
-    {
-        return asset.FindBinding(bindingMask, out action);
     }
 
     // Gameplay
@@ -407,9 +376,6 @@ public partial class @Controls: IInputActionCollection2, IDisposable
         public InputAction @Map => m_Wrapper.m_Gameplay_Map;
         public InputActionMap Get() { return m_Wrapper.m_Gameplay; }
         public void Enable() { Get().Enable(); }
-        public void Disable() { Get().Disable(); }
-        public bool enabled => Get().enabled;
-        public static implicit operator InputActionMap(GameplayActions set) { return set.Get(); }
     }
     public GameplayActions @Gameplay => new GameplayActions(this);
 
@@ -445,11 +411,6 @@ public partial class @Controls: IInputActionCollection2, IDisposable
         public InputAction @RightPanel => m_Wrapper.m_Menu_RightPanel;
         public InputAction @LeftPanel => m_Wrapper.m_Menu_LeftPanel;
         public InputAction @DeleteSave => m_Wrapper.m_Menu_DeleteSave;
-        public InputActionMap Get() { return m_Wrapper.m_Menu; }
-        public void Enable() { Get().Enable(); }
-        public void Disable() { Get().Disable(); }
-        public bool enabled => Get().enabled;
-        public static implicit operator InputActionMap(MenuActions set) { return set.Get(); }
     }
     public MenuActions @Menu => new MenuActions(this);
 
@@ -537,11 +498,6 @@ public partial class @Controls: IInputActionCollection2, IDisposable
         public InputAction @Emote8 => m_Wrapper.m_Debug_Emote8;
         public InputAction @Emote9 => m_Wrapper.m_Debug_Emote9;
         public InputAction @Emote10 => m_Wrapper.m_Debug_Emote10;
-        public InputActionMap Get() { return m_Wrapper.m_Debug; }
-        public void Enable() { Get().Enable(); }
-        public void Disable() { Get().Disable(); }
-        public bool enabled => Get().enabled;
-        public static implicit operator InputActionMap(DebugActions set) { return set.Get(); }
     }
     public DebugActions @Debug => new DebugActions(this);
 }
