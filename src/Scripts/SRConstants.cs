@@ -1,6 +1,5 @@
 public sealed class SRScenes
 {
-    private const string _tsInternal = "1.4.1";
     private SRScenes() { }
     public static TypeSafe.Scene GlobalObjects => __all[0];
     public static TypeSafe.Scene Cave => __all[1];
@@ -17,8 +16,6 @@ public sealed class SRScenes
 }
 public sealed class SRSortingLayers
 {
-    private const string _tsInternal = "1.4.1";
-    public const string Default = "Default";
     public const string Shadows = "Shadows";
     public const string Block = "Block";
     public const string Particles0 = "Particles0";
@@ -31,7 +28,6 @@ public sealed class SRSortingLayers
 }
 public sealed class SRTags
 {
-    private const string _tsInternal = "1.4.1";
     public const string Untagged = "Untagged";
     public const string Respawn = "Respawn";
     public const string Finish = "Finish";
