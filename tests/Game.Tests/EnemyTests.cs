@@ -1,0 +1,406 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using DarkTonic.MasterAudio;
+using Newtonsoft.Json;
+using Newtonsoft.Json.Converters;
+using Newtonsoft.Json.Serialization;
+using UnityEngine;
+using Xunit;
+
+// Jobs 15 (enemies and their AI patterns) and 16 (bosses and the arena).
+public class EnemyTests : GameTest
+{
+	const BindingFlags All = BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
+
+	// pattern data as the inspector holds it (private fields too)
+	class Fields : DefaultContractResolver
+	{
+		protected override List<MemberInfo> GetSerializableMembers(Type t) =>
+			(t.BaseType == null ? new List<MemberInfo>() : GetSerializableMembers(t.BaseType)).Concat(t.GetFields(All & ~BindingFlags.Static)).ToList();
+		protected override JsonProperty CreateProperty(MemberInfo m, MemberSerialization s) { JsonProperty p = base.CreateProperty(m, s); p.Readable = p.Writable = true; return p; }
+	}
+	static readonly JsonSerializerSettings Json = new() { ContractResolver = new Fields(), Converters = { new StringEnumConverter() } };
+
+	static void Set(object o, string name, object v)
+	{
+		for (Type t = o as Type ?? o.GetType(); t != null; t = t.BaseType)
+		{
+			if (t.GetField(name, All) is FieldInfo f) { f.SetValue(o is Type ? null : o, v); return; }
+			if (t.GetProperty(name, All) is PropertyInfo p) { p.SetValue(o is Type ? null : o, v); return; }
+		}
+		throw new MissingMemberException(name);
+	}
+
+	// Unity serializes the unset strings, arrays, lists and plain classes of a scene object as empty ones.
+	static T Add<T>(GameObject go) where T : Component => (T)Fill(go.AddComponent(typeof(T)), typeof(T), 0);
+	static object Fill(object o, Type type, int depth)
+	{
+		for (Type t = type; t != typeof(MonoBehaviour) && t != typeof(object); t = t.BaseType)
+			foreach (FieldInfo f in t.GetFields(All & ~BindingFlags.Static))
+			{
+				Type ft = f.FieldType;
+				if ((!f.IsPublic && !f.IsDefined(typeof(SerializeField))) || f.GetValue(o) != null || f.IsInitOnly || depth > 3) continue;
+				if (ft == typeof(string)) f.SetValue(o, "");
+				else if (ft.IsArray) f.SetValue(o, Array.CreateInstance(ft.GetElementType(), 0));
+				else if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>)) f.SetValue(o, Activator.CreateInstance(ft));
+				else if (ft.IsSerializable && ft.IsClass && !ft.IsSubclassOf(typeof(UnityEngine.Object)) && ft.GetConstructor(Type.EmptyTypes) != null)
+					f.SetValue(o, Fill(Activator.CreateInstance(ft), ft, depth + 1));
+			}
+		return o;
+	}
+
+	// a new object: under its parent, or inactive (filled in, then activated) at the root
+	static GameObject Go(string name, GameObject parent = null)
+	{
+		GameObject go = new GameObject(name);
+		if (parent) go.transform.SetParent(parent.transform);
+		else go.SetActive(false);
+		return go;
+	}
+
+	static void Raise(string gameEvent) => ((Action)typeof(GameManager).GetField(gameEvent, All).GetValue(null))?.Invoke();
+
+	static PatternStep Step(float duration, params AIPatternAction[] actions)
+	{
+		PatternStep s = (PatternStep)Fill(new PatternStep(), typeof(PatternStep), 0);
+		Set(s, "stepDuration", new FloatGrid4 { value = duration });
+		Set(s, "actions", actions.ToList());
+		return s;
+	}
+	static AIPatternAction Act(GameObject go, Type ai, string json)
+	{
+		AIPatternAction a = new AIPatternAction { component = (MonoBehaviour)go.GetComponent(ai) };
+		FieldInfo f = typeof(AIPatternAction).GetField(ai.Name + "Data");
+		f.SetValue(a, Fill(JsonConvert.DeserializeObject(json.Replace('\'', '"'), f.FieldType, Json), f.FieldType, 0));
+		return a;
+	}
+	static AIPatternManager Pattern(GameObject go, params PatternStep[] steps)
+	{
+		AIPatternManager pm = Add<AIPatternManager>(go);
+		Set(pm, "pattern", steps.ToList());
+		return pm;
+	}
+
+	// A blank debris prefab: body, bouncing sprite, shadow; it lies until picked up.
+	static MiniParticle Debris()
+	{
+		GameObject go = Go("Debris");
+		go.AddComponent<Rigidbody2D>();
+		go.AddComponent<CircleCollider2D>();
+		Go("Sprite", go).AddComponent<SpriteRenderer>().gameObject.AddComponent<Bounce>();
+		Go("Shadow", go).AddComponent<SpriteRenderer>();
+		MiniParticle m = Add<MiniParticle>(go);
+		Set(m, "duration", -1f);
+		return m;
+	}
+
+	// The player as far as enemies, bosses and arenas look at it (never woken).
+	static Player NewPlayer(Vector2 at)
+	{
+		GameObject go = Go("Player");
+		go.tag = "Player";
+		go.transform.position = at;
+		Player p = go.AddComponent<Player>();
+		Set(typeof(Player), "Instance", p);
+		foreach ((string name, Type type) in new[] { ("Movable", typeof(Movable)), ("powers", typeof(PlayerPowers)), ("Destroyable", typeof(Destroyable)), ("view", typeof(PlayerView)),
+			("weapon", typeof(PlayerWeapon)), ("control", typeof(PlayerControl)), ("Animator", typeof(Animator)), ("SurfaceHandler", typeof(SurfaceHandler)),
+			("ColliderHit", typeof(CircleCollider2D)), ("Rotable", typeof(Rotable)), ("Rigid", typeof(Rigidbody2D)) })
+			Set(p, name, go.AddComponent(type));
+		Set(p.Movable, "Rigid", p.Rigid);
+		Set(p.Movable, "Trails", new TrailRenderer[0]);
+		Set(Player.View, "player", p);
+		p.Destroyable.SetHpMax(3);
+		return p;
+	}
+
+	// An enemy as the scene holds it (inactive until Build): sprite under "Tweenable", one emitter under "Weapons".
+	static T NewEnemy<T>(string name, params Type[] ais) where T : Enemy
+	{
+		GameObject go = Go(name);
+		go.tag = "Enemy";
+		go.AddComponent<Rigidbody2D>();
+		go.AddComponent<CircleCollider2D>();
+		Go("Sprite", Go("Tweenable", go)).AddComponent<SpriteRenderer>();
+		Go("Emitter", Go("Weapons", go)).AddComponent<BulletEmitter>();
+		Destroyable d = Add<Destroyable>(go);
+		Set(d, "hpMax", 2);
+		Set(d, "getHitBy", new[] { "PlayerEmission" });
+		Set(Add<T>(go), "OnActivated", new List<string> { "EnemyHum" });
+		if (!ais.Contains(typeof(AIRotable))) go.AddComponent<Rotable>();
+		foreach (Type t in ais) Fill(go.AddComponent(t), t, 0);
+		return go.GetComponent<T>();
+	}
+	static Enemy NewEnemy(string name, params Type[] ais) => NewEnemy<Enemy>(name, ais);
+
+	// Wakes the enemy with its pattern, then loads the location and the state as GameManager does.
+	static T Build<T>(T e, params PatternStep[] steps) where T : Enemy
+	{
+		if (steps.Length > 0) Pattern(e.gameObject, steps);
+		e.gameObject.SetActive(true);
+		Raise("GameLocationLoaded");
+		Raise("GameStateLoaded");
+		return e;
+	}
+
+	// What the global scene holds for fights: Fx (pools of blank drops and debris), post-processing, music, camera, the bullet pools.
+	static void Prepare()
+	{
+		GameManager.State = GameState.Game;
+		GameSettings.Difficulty = 1;
+		SGTime.GameSpeedScale = 1;
+		WorldState.State = new(WorldState.Default);
+		MasterAudio.Log.Clear();
+		MasterAudio.RegisterGroups(new[] { "EnemyHum", "StepA", "StepB", Sfx.JumpLand.Str(), Sfx.ArenaComplete.Str(), Sfx.ArenaPerfect.Str() });
+		Sounds.PlayedThisFrame.Clear();
+		GameObject fx = Go("Fx");
+		Go("BlackScreen", fx).AddComponent<UnityEngine.UI.Image>();
+		Go("WhiteScreen", fx).AddComponent<UnityEngine.UI.Image>();
+		Fx f = fx.AddComponent<Fx>();
+		Drop drop = Add<Drop>(Debris().gameObject);
+		MiniParticle debris = Debris();
+		foreach (FieldInfo field in typeof(Fx).GetFields(All & ~BindingFlags.Static).Where(i => i.IsDefined(typeof(SerializeField))))
+			field.SetValue(f, field.FieldType == typeof(Drop) ? drop : debris);
+		GameObject post = Go("PostProcess");
+		post.AddComponent<UnityEngine.Rendering.Volume>().profile.components.Add(ScriptableObject.CreateInstance<UnityEngine.Rendering.Universal.Bloom>());
+		post.AddComponent<PostProcessManager>();
+		new GameObject(Music.PlaylistControler).AddComponent<PlaylistController>();
+		GameManager gm = Go("GameManager").AddComponent<GameManager>();
+		Set(typeof(GameManager), "Instance", gm);
+		gm.saveGame = false; // the save files are not these jobs' part
+		GameObject cam = Go("CameraManager");
+		Go("Camera", Go("Tweenable", cam)).AddComponent<Camera>();
+		cam.AddComponent<CameraManager>();
+		foreach (GameObject go in new[] { fx, post, cam }) go.SetActive(true);
+		EmissionPools.BulletPools.Clear();
+		Transform holder = new GameObject("EmissionPools").transform;
+		foreach (Bullet bullet in EnemyData.BulletTypes)
+			EmissionPools.BulletPools.Add(bullet, new Pool<Bullet>(bullet, bullet.name, holder));
+	}
+
+	static GameObject PlayerBullet => new GameObject("Bullet") { tag = "PlayerEmission" };
+	static List<string> Played => MasterAudio.Log.Where(l => l.Contains(":Step")).Select(l => l.Substring(l.Length - 5)).ToList();
+
+	[Fact]
+	public void EnemyActivatesRunsItsPatternShootsAndDies()
+	{
+		Prepare();
+		NewPlayer(new Vector2(10, 0));
+		Enemy e = NewEnemy("EnemyS1T1", typeof(AIWeapon));
+		Build(e, Step(1f, Act(e.gameObject, typeof(AIWeapon), "{quantity:3,duration:{value:0.5},bulletData:{Speed:5}}")));
+		bool destroyed = false;
+		e.Destroyed += () => destroyed = true;
+
+		e.SetActive(true);
+		Assert.Contains("PlaySound3DAtTransformAndForget:EnemyHum", MasterAudio.Log);
+		Frames(60);
+		Assert.Equal(3, EmissionPools.BulletPools.Values.Sum(p => p.Active.Count));
+
+		e.Destroyable.CheckCollision(PlayerBullet, 1, Vector2.zero);
+		Assert.Equal(e.Destroyable.HpMax - 1, e.Destroyable.HpCurr);
+		Frames(20);
+		e.Destroyable.CheckCollision(PlayerBullet, 5, Vector2.zero);
+		Assert.True(destroyed);
+		Assert.False(e.gameObject.activeSelf);
+	}
+
+	[Fact]
+	public void PatternManagerRunsItsStepsInOrderThenLoops()
+	{
+		Prepare();
+		NewPlayer(new Vector2(10, 0));
+		Enemy e = NewEnemy("EnemyS1T1", typeof(AIScriptable));
+		Build(e, Step(0.5f, Act(e.gameObject, typeof(AIScriptable), "{sound:'StepA'}")), Step(0.5f, Act(e.gameObject, typeof(AIScriptable), "{sound:'StepB'}")));
+
+		e.SetActive(true);
+		Frames(40);
+		Assert.Equal(new[] { "StepA", "StepB" }, Played);
+		Frames(30);
+		Assert.Equal(new[] { "StepA", "StepB", "StepA" }, Played);
+		e.SetActive(false);
+		Frames(60);
+		Assert.Equal(3, Played.Count);
+	}
+
+	[Fact]
+	public void MovingPatternsMoveAsTheirDataSays()
+	{
+		Prepare();
+		NewPlayer(new Vector2(10, 0));
+		// grid: two cells to the right in one second, then stops
+		Enemy grid = NewEnemy("GridS1T1", typeof(AIGrid));
+		Build(grid, Step(5f, Act(grid.gameObject, typeof(AIGrid), "{moveMode:'Bounce',direction:'Right',distance:2,stepDuration:{value:1}}")));
+		// follow: heads for the player for one second
+		Enemy follow = NewEnemy("FollowS1T1", typeof(Movable), typeof(AIFollow));
+		follow.transform.position = new Vector2(0, 5);
+		Build(follow, Step(5f, Act(follow.gameObject, typeof(AIFollow), "{followMode:'Follow',targetType:'Player',duration:{value:1}}")));
+		// rotable: turns 90° in half a second
+		Enemy rot = NewEnemy("RotS1T1", typeof(AIRotable));
+		Build(rot, Step(5f, Act(rot.gameObject, typeof(AIRotable), "{rotateMode:'Pattern',angle:90,duration:{value:0.5}}")));
+
+		foreach (Enemy e in new[] { grid, follow, rot }) e.SetActive(true);
+		Frames(10);
+		Assert.True(follow.Movable.Activated);
+		Assert.Equal(new Vector2(10, -5).normalized, follow.Movable.Direction);
+		Frames(60);
+		Assert.Equal(new Vector3(2, 0, 0), grid.transform.position);
+		Assert.False(grid.AIGrid.Activated);
+		Assert.False(follow.Movable.Activated);
+		Assert.Equal(90f, rot.transform.eulerAngles.z, 1);
+	}
+
+	[Fact]
+	public void HidingPatternsWaitForTheirCue()
+	{
+		Prepare();
+		Player player = NewPlayer(new Vector2(10, 0));
+		// busher: hidden, its pattern held until the player comes near
+		Enemy busher = NewEnemy("BusherS1T1", typeof(AIBusher), typeof(AIScriptable));
+		Build(busher, Step(0.5f, Act(busher.gameObject, typeof(AIBusher), "{distanceAppear:3}")), Step(0.5f, Act(busher.gameObject, typeof(AIScriptable), "{sound:'StepB'}")));
+		// sneak: hidden, appears somewhere free in its spawn area
+		GameObject location = Go("Location");
+		foreach (string name in new[] { "Elements", "Decoration", "Encounters" }) Go(name, location);
+		foreach (string name in new[] { "Open", "Close", "Hidden" }) Go(name, location.transform.Find("Encounters").gameObject);
+		Go("Water", location).AddComponent<UnityEngine.Tilemaps.Tilemap>();
+		location.AddComponent<ActivationManager>();
+		location.AddComponent<Location>();
+		Enemy sneak = NewEnemy("SneakS1T1", typeof(AISneak));
+		RectTransform area = Go("SpawnArea", sneak.gameObject).AddComponent<RectTransform>();
+		area.position = new Vector2(20, 20);
+		area.sizeDelta = new Vector2(4, 4);
+		sneak.transform.SetParent(location.transform);
+		location.SetActive(true);
+		LocationManager.AllLocationsLoaded.Clear();
+		Build(sneak, Step(5f, Act(sneak.gameObject, typeof(AISneak), "{sneakAction:'Appear'}")));
+		// jumper: can't be hit while in the air, lands with a sound
+		Enemy jumper = NewEnemy("JumperS1T1", typeof(Movable), typeof(AIJumper));
+		Build(jumper, Step(5f, Act(jumper.gameObject, typeof(AIJumper), "{JumpDuration:0.5,JumpHeight:2}")));
+
+		foreach (Enemy e in new[] { busher, jumper, sneak }) e.SetActive(true);
+		Frames(10);
+		Assert.InRange(sneak.transform.position.x, 17, 23);
+		Assert.False(sneak.ColliderHit.enabled);
+		Assert.False(jumper.ColliderHit.enabled);
+		Assert.True(jumper.Tweenable.localPosition.x > 0);
+		Frames(50);
+		Assert.True(jumper.ColliderHit.enabled);
+		Assert.True(sneak.ColliderHit.enabled);
+		Assert.Contains("PlaySound3DAtTransformAndForget:" + Sfx.JumpLand.Str(), MasterAudio.Log);
+		Assert.Empty(Played);
+		Assert.False(busher.ColliderHit.enabled);
+
+		player.transform.position = new Vector2(2, 0);
+		Frames(5);
+		Assert.True(busher.ColliderHit.enabled);
+		Assert.Equal(new[] { "StepB" }, Played);
+	}
+
+	[Fact]
+	public void ChargerAndHomingBulletAimAtTheirTarget()
+	{
+		Prepare();
+		NewPlayer(new Vector2(10, 10));
+		// charger: waits its pause, then dashes at the player
+		Enemy charger = NewEnemy("ChargerS1T1", typeof(Movable), typeof(AICharge));
+		Build(charger, Step(5f, Act(charger.gameObject, typeof(AICharge), "{pauseDuration:{value:0.5},handleOutOfSight:false}")));
+		charger.SetActive(true);
+		Frames(20);
+		Assert.False(charger.Movable.Activated);
+		Frames(20);
+		Assert.True(charger.Movable.Activated);
+		Assert.Equal(new Vector2(1, 1).normalized, charger.Movable.Direction);
+
+		// homing bullet: launched upward from (5, 0), turns towards its target at (0, 0)
+		GameObject go = Go("BulletPlayer");
+		Set(Go("Homing", go).AddComponent<Homing>(), "power", 0.2f);
+		Bullet bullet = Add<Bullet>(go);
+		go.SetActive(true);
+		bullet.transform.position = new Vector2(5, 0);
+		bullet.Launch(new BulletData { Speed = 1, Range = 20 }, 1, 90, Vector2.zero, homingTarget: charger, searchHoming: false);
+		Frames(20);
+		Assert.Equal(180f, bullet.transform.eulerAngles.z, 0);
+	}
+
+	[Fact]
+	public void BossGoesThroughItsPhasesAsPartsBreakAndIsDefeated()
+	{
+		Prepare();
+		NewPlayer(new Vector2(10, 0));
+		Boss boss = NewEnemy<Boss>("Boss1S3T1");
+		GameObject parts = Go("Parts", boss.gameObject);
+		BossPhaseData[] phases = new[] { "StepA", "StepB" }.Select(sound =>
+		{
+			BossPart part = Add<BossPart>(Go("Part" + sound, parts));
+			part.gameObject.AddComponent<SpriteRenderer>();
+			Set(part, "states", new[] { new BossPartData(), new BossPartData() });
+			GameObject phase = Go("Phase" + sound, boss.gameObject);
+			Add<AIScriptable>(phase);
+			return new BossPhaseData { PartToDestroy = new[] { part }, Pattern = Pattern(phase, Step(5f, Act(phase, typeof(AIScriptable), "{sound:'" + sound + "'}"))) };
+		}).ToArray();
+		Set(boss, "phases", phases);
+		boss.gameObject.AddComponent<BossCameraManager>();
+		Build(boss).SetActive(true);
+		Frames(2);
+		Assert.Equal(boss.transform, CameraManager.Instance.StickyPoint);
+		Assert.Equal(new[] { "StepA" }, Played);
+
+		boss.Destroyable.CheckCollision(PlayerBullet, 0.6f * boss.Destroyable.HpMax / boss.Destroyable.DefenseMod, Vector2.zero);
+		Assert.Equal(1, boss.CurrPhase);
+		Assert.True(phases[0].PartToDestroy[0].IsFullyDestroyed);
+		Assert.True(boss.Destroyable.Invincible);
+		Frames(2);
+		Assert.Equal(new[] { "StepA", "StepB" }, Played);
+		Frames(100);
+		Assert.False(boss.Destroyable.Invincible);
+
+		boss.Destroyable.CheckCollision(PlayerBullet, boss.Destroyable.HpMax / boss.Destroyable.DefenseMod, Vector2.zero);
+		Frames(300, 0.1f); // the boss explodes (in slow motion)
+		Assert.False(boss.gameObject.activeSelf);
+		Assert.Null(CameraManager.Instance.StickyPoint);
+		Assert.True(WorldState.Get(Achievements.BeatBoss1.Str()));
+		Assert.True(WorldState.Get(boss.name)); // stays beaten
+	}
+
+	[Fact]
+	public void ArenaStageWonIsRecordedThenShownAtItsEntrance()
+	{
+		Prepare();
+		Player player = NewPlayer(new Vector2(10, 0));
+		GameObject arena = Go("Arena");
+		ArenaEntrance[] entrances = Enumerable.Range(0, 10).Select(i =>
+		{
+			ArenaEntrance entrance = Add<ArenaEntrance>(Go("Entrance" + i, arena));
+			Set(entrance, "medalFill", Go("MedalFill", entrance.gameObject).AddComponent<SpriteRenderer>());
+			Set(entrance, "perfectMedal", entrance.gameObject.AddComponent<ParticleSystem>());
+			return entrance;
+		}).ToArray();
+		GameObject encounters = Go("Encounters", arena);
+		GameObject stage = Go("1 - ArenaEncounterClose0", encounters);
+		stage.AddComponent<BoxCollider2D>();
+		stage.AddComponent<EncounterClose>();
+		Enemy enemy = NewEnemy("EnemyS1T1");
+		enemy.IsInArena = true;
+		enemy.transform.SetParent(stage.transform);
+		ArenaManager manager = Add<ArenaManager>(arena);
+		Set(manager, "entrances", entrances);
+		Set(manager, "Encounters", encounters);
+		arena.SetActive(true);
+		Build(enemy);
+		Assert.True(entrances[0].MedalCurrentlyEmpty);
+
+		Engine.SendMessage(stage, "OnTriggerEnter2D", player.ColliderHit);
+		Frames(70);
+		Assert.True(enemy.Active);
+		enemy.Destroyable.CheckCollision(PlayerBullet, 10, Vector2.zero);
+		Assert.True(WorldState.ArenaIsDone(0));
+		Assert.True(WorldState.ArenaIsDoneClean(0)); // no hit taken
+
+		manager.CheckProgress();
+		Frames(240);
+		Assert.Equal(0, SGTime.GameFreezeScale); // the camera still shows the entrance
+		Assert.Contains("PlaySound:" + Sfx.ArenaComplete.Str(), MasterAudio.Log);
+		Assert.Contains("PlaySound:" + Sfx.ArenaPerfect.Str(), MasterAudio.Log);
+		Assert.False(entrances[0].MedalCurrentlyEmpty);
+	}
+}
