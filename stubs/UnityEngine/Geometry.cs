@@ -56,8 +56,5 @@ namespace UnityEngine
 			}
 			return m;
 		}
-
-		// Stand-in only: the layer names that Unity keeps in the project's tag manager.
-		public static void SetLayerName(int layer, string layerName) => names[layer] = layerName;
 	}
 }
