@@ -82,13 +82,13 @@ namespace UnityEngine
 			foreach (GameObject go in Engine.objects)
 				if (go.activeInHierarchy && (layerMask & (1 << go.layer)) != 0)
 					foreach (Collider2D c in go.GetComponents<Collider2D>())
-						if (c != collider && c.enabled && a.min.x <= c.bounds.max.x && c.bounds.min.x <= a.max.x && a.min.y <= c.bounds.max.y && c.bounds.min.y <= a.max.y)
+						if (c != collider && c.enabled && Overlap(a, c.bounds))
 							return true;
 			return false;
 		}
 		// two enabled colliders touch when their bounds overlap
-		public static bool IsTouching(Collider2D collider1, Collider2D collider2) =>
-			collider1.enabled && collider2.enabled && collider1.bounds.min.x <= collider2.bounds.max.x && collider2.bounds.min.x <= collider1.bounds.max.x
-			&& collider1.bounds.min.y <= collider2.bounds.max.y && collider2.bounds.min.y <= collider1.bounds.max.y;
+		public static bool IsTouching(Collider2D collider1, Collider2D collider2) => collider1.enabled && collider2.enabled && Overlap(collider1.bounds, collider2.bounds);
+
+		static bool Overlap(Bounds a, Bounds b) => a.min.x <= b.max.x && b.min.x <= a.max.x && a.min.y <= b.max.y && b.min.y <= a.max.y;
 	}
 }
