@@ -105,13 +105,15 @@ namespace UnityEngine.UI
 		public ToggleEvent onValueChanged = new ToggleEvent();
 		[SerializeField] bool m_IsOn;
 
-		public bool isOn { get => m_IsOn; set => Set(value, true); }
-
-		void Set(bool value, bool sendCallback)
+		public bool isOn
 		{
-			if (m_IsOn == value) return;
-			m_IsOn = value;
-			if (sendCallback) onValueChanged.Invoke(value);
+			get => m_IsOn;
+			set
+			{
+				if (m_IsOn == value) return;
+				m_IsOn = value;
+				onValueChanged.Invoke(value);
+			}
 		}
 
 		void InternalToggle()
@@ -134,28 +136,28 @@ namespace UnityEngine.UI
 		[SerializeField] float m_MinValue, m_MaxValue = 1, m_Value;
 		[SerializeField] bool m_WholeNumbers;
 
-		public float minValue { get => m_MinValue; set { m_MinValue = value; Set(m_Value, true); } }
-		public float maxValue { get => m_MaxValue; set { m_MaxValue = value; Set(m_Value, true); } }
-		public bool wholeNumbers { get => m_WholeNumbers; set { m_WholeNumbers = value; Set(m_Value, true); } }
-		public float value { get => m_WholeNumbers ? Mathf.Round(m_Value) : m_Value; set => Set(value, true); }
+		public float minValue { get => m_MinValue; set { m_MinValue = value; Set(m_Value); } }
+		public float maxValue { get => m_MaxValue; set { m_MaxValue = value; Set(m_Value); } }
+		public bool wholeNumbers { get => m_WholeNumbers; set { m_WholeNumbers = value; Set(m_Value); } }
+		public float value { get => m_WholeNumbers ? Mathf.Round(m_Value) : m_Value; set => Set(value); }
 
 		float stepSize => m_WholeNumbers ? 1 : (m_MaxValue - m_MinValue) * 0.1f;
 
-		void Set(float input, bool sendCallback)
+		void Set(float input)
 		{
 			float v = Mathf.Clamp(input, m_MinValue, m_MaxValue);
 			if (m_WholeNumbers) v = Mathf.Round(v);
 			if (m_Value == v) return;
 			m_Value = v;
-			if (sendCallback) onValueChanged.Invoke(v);
+			onValueChanged.Invoke(v);
 		}
 
 		// Horizontal slider: left/right change the value, up/down navigate.
 		public override void OnMove(AxisEventData eventData)
 		{
 			if (!IsActive() || !IsInteractable()) { base.OnMove(eventData); return; }
-			if (eventData.moveDir == MoveDirection.Left) Set(value - stepSize, true);
-			else if (eventData.moveDir == MoveDirection.Right) Set(value + stepSize, true);
+			if (eventData.moveDir == MoveDirection.Left) Set(value - stepSize);
+			else if (eventData.moveDir == MoveDirection.Right) Set(value + stepSize);
 			else base.OnMove(eventData);
 		}
 
