@@ -15,17 +15,17 @@ namespace UnityEngine
 		internal static Object Clone(Object original, Transform parent, bool worldSpace, Vector3? position, Quaternion? rotation)
 		{
 			if (Object.IsNull(original)) throw new ArgumentException("The Object you want to instantiate is null.");
+			Dictionary<object, object> map = new Dictionary<object, object>(ReferenceEqualityComparer.Instance);
 			if (original is ScriptableObject so)
-				return ScriptableObject.Create(so.GetType(), copy => { CopyFields(so, copy, new Dictionary<object, object>(ReferenceEqualityComparer.Instance)); copy.name = so.name + "(Clone)"; });
+				return ScriptableObject.Create(so.GetType(), copy => { CopyFields(so, copy, map); copy.name = so.name + "(Clone)"; });
 			GameObject source = original as GameObject ?? (original as Component)?.gameObject;
 			if (source == null)
 			{
 				Object plain = (Object)Activator.CreateInstance(original.GetType(), true);
-				CopyFields(original, plain, new Dictionary<object, object>(ReferenceEqualityComparer.Instance));
+				CopyFields(original, plain, map);
 				plain.name = original.name + "(Clone)";
 				return plain;
 			}
-			Dictionary<object, object> map = new Dictionary<object, object>(ReferenceEqualityComparer.Instance);
 			Engine.BeginDefer();
 			GameObject copy;
 			try
