@@ -86,7 +86,7 @@ namespace UnityEngine
 				foreach (Component c in go.components) c.destroyed = true;
 			}
 			objects.Clear(); behaviours.Clear(); scriptables.Clear(); coroutines.Clear(); invokes.Clear(); pendingDestroy.Clear();
-			deferred.Clear(); deferredBehaviours.Clear(); fixedAccumulator = 0;
+			fixedAccumulator = 0;
 			Exceptions.Clear();
 			Time.Reset();
 			SceneManager.Reset();
