@@ -100,10 +100,13 @@ namespace UnityEngine.InputSystem
 
 		public InputAction FindAction(string actionNameOrId, bool throwIfNotFound = false)
 		{
-			var a = m_Actions.FirstOrDefault(x => string.Equals(x.name, actionNameOrId, StringComparison.OrdinalIgnoreCase) || x.id.ToString() == actionNameOrId.Trim('{', '}'));
+			var a = m_Actions.FirstOrDefault(x => Matches(x.name, x.id, actionNameOrId));
 			if (a == null && throwIfNotFound) throw new ArgumentException($"No action '{actionNameOrId}' in '{name}'", nameof(actionNameOrId));
 			return a;
 		}
+
+		// A name (any case) or an id, with or without braces.
+		internal static bool Matches(string name, Guid id, string nameOrId) => string.Equals(name, nameOrId, StringComparison.OrdinalIgnoreCase) || id.ToString() == nameOrId.Trim('{', '}');
 
 		public void Enable() { foreach (var a in m_Actions) a.Enable(); }
 		public IEnumerator<InputAction> GetEnumerator() => ((IEnumerable<InputAction>)m_Actions).GetEnumerator();
@@ -163,7 +166,7 @@ namespace UnityEngine.InputSystem
 
 		public InputActionMap FindActionMap(string nameOrId, bool throwIfNotFound = false)
 		{
-			var map = m_ActionMaps.FirstOrDefault(m => string.Equals(m.name, nameOrId, StringComparison.OrdinalIgnoreCase) || m.id.ToString() == nameOrId.Trim('{', '}'));
+			var map = m_ActionMaps.FirstOrDefault(m => InputActionMap.Matches(m.name, m.id, nameOrId));
 			if (map == null && throwIfNotFound) throw new ArgumentException($"Cannot find action map '{nameOrId}' in '{name}'", nameof(nameOrId));
 			return map;
 		}
