@@ -104,14 +104,16 @@ namespace UnityEngine
 
 		// Messages
 
-		static readonly Dictionary<(Type, string), MethodInfo> methods = new Dictionary<(Type, string), MethodInfo>();
+		// The message's method on the type (null when it has none), looked up and compiled once per type and message.
+		static readonly Dictionary<(Type, string), Func<object, object>> methods = new Dictionary<(Type, string), Func<object, object>>();
 
-		internal static MethodInfo FindMethod(Type type, string name)
+		static Func<object, object> FindMethod(Type type, string name)
 		{
-			if (methods.TryGetValue((type, name), out MethodInfo m)) return m;
+			if (methods.TryGetValue((type, name), out Func<object, object> f)) return f;
+			MethodInfo m = null;
 			for (Type t = type; t != null && m == null && t != typeof(MonoBehaviour) && t != typeof(Object); t = t.BaseType)
 				m = t.GetMethod(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly, null, Type.EmptyTypes, null);
-			return methods[(type, name)] = m;
+			return methods[(type, name)] = m == null ? null : Invoker(m);
 		}
 
 		static readonly Dictionary<MethodInfo, Func<object, object>> invokers = new Dictionary<MethodInfo, Func<object, object>>();
@@ -129,9 +131,9 @@ namespace UnityEngine
 
 		internal static object Send(Object target, string message)
 		{
-			MethodInfo m = FindMethod(target.GetType(), message);
-			if (m == null) return null;
-			try { return Invoker(m)(target); }
+			Func<object, object> call = FindMethod(target.GetType(), message);
+			if (call == null) return null;
+			try { return call(target); }
 			catch (Exception e) { Report(e); }
 			return null;
 		}
