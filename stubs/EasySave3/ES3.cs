@@ -11,7 +11,8 @@ public static class ES3
 
 	// cached files by full path
 	static readonly Dictionary<string, JObject> cache = new Dictionary<string, JObject>();
-	static readonly JsonSerializer serializer = JsonSerializer.Create(new JsonSerializerSettings { ContractResolver = new ES3FieldsResolver() });
+	// objects written by their serialized fields, the rule Resources reads assets with
+	static readonly JsonSerializer serializer = JsonSerializer.Create(new JsonSerializerSettings { ContractResolver = Resources.Serializer.ContractResolver });
 
 	static string FullPath(string filePath) => Path.Combine(Application.persistentDataPath, filePath);
 
