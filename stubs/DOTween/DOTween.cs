@@ -87,18 +87,16 @@ namespace DG.Tweening
 		}
 
 		internal static Tweener FloatTween(Func<float> getter, Action<float> setter, float endValue, float duration, object target = null) =>
-			Make(getter, setter, endValue, duration, (a, b, t) => a + (b - a) * t, (a, b) => a + b, target);
+			Make(getter, setter, endValue, duration, Mathf.LerpUnclamped, (a, b) => a + b, target);
 
 		internal static Tweener Vector2Tween(Func<Vector2> getter, Action<Vector2> setter, Vector2 endValue, float duration, object target = null) =>
-			Make(getter, setter, endValue, duration, (a, b, t) => a + (b - a) * t, (a, b) => a + b, target);
+			Make(getter, setter, endValue, duration, Vector2.LerpUnclamped, (a, b) => a + b, target);
 
 		internal static Tweener Vector3Tween(Func<Vector3> getter, Action<Vector3> setter, Vector3 endValue, float duration, object target = null) =>
-			Make(getter, setter, endValue, duration, (a, b, t) => a + (b - a) * t, (a, b) => a + b, target);
+			Make(getter, setter, endValue, duration, Vector3.LerpUnclamped, (a, b) => a + b, target);
 
 		internal static Tweener ColorTween(Func<Color> getter, Action<Color> setter, Color endValue, float duration, object target = null) =>
-			Make(getter, setter, endValue, duration,
-				(a, b, t) => new Color(a.r + (b.r - a.r) * t, a.g + (b.g - a.g) * t, a.b + (b.b - a.b) * t, a.a + (b.a - a.a) * t),
-				(a, b) => new Color(a.r + b.r, a.g + b.g, a.b + b.b, a.a + b.a), target);
+			Make(getter, setter, endValue, duration, Color.LerpUnclamped, (a, b) => new Color(a.r + b.r, a.g + b.g, a.b + b.b, a.a + b.a), target);
 
 		public static Tweener To(Func<float> getter, Action<float> setter, float endValue, float duration) => FloatTween(getter, setter, endValue, duration);
 
