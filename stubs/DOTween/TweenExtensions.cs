@@ -86,22 +86,17 @@ namespace DG.Tweening
 			return t;
 		}
 
-		public static void Restart(this Tween t, bool includeDelay = true)
-		{
-			if (t == null || !t.active) return;
-			float delayDone = t.delayElapsed;
-			t.ResetToStart();
-			if (!includeDelay) t.delayElapsed = delayDone;
-			t.playing = true;
-		}
+		public static void Restart(this Tween t, bool includeDelay = true) => BackToStart(t, includeDelay, true);
 
-		public static void Rewind(this Tween t, bool includeDelay = true)
+		public static void Rewind(this Tween t, bool includeDelay = true) => BackToStart(t, includeDelay, false);
+
+		static void BackToStart(Tween t, bool includeDelay, bool play)
 		{
 			if (t == null || !t.active) return;
 			float delayDone = t.delayElapsed;
 			t.ResetToStart();
 			if (!includeDelay) t.delayElapsed = delayDone;
-			t.playing = false;
+			t.playing = play;
 		}
 	}
 }
