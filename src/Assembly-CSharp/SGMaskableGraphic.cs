@@ -4,8 +4,6 @@ public static class SGMaskableGraphic
 {
 	public static void SetAlpha(MaskableGraphic graphic, float alpha)
 	{
-		var color = graphic.color;
-		color.a = alpha;
-		graphic.color = color;
+		graphic.color = SGColors.SetAlpha(graphic.color, alpha);
 	}
 }

@@ -1,4 +1,3 @@
-using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -10,23 +9,18 @@ public static class SyreToColor
     /// <summary> The same color with another alpha. </summary>
     public static Color SetAlpha(this Color color, float alpha)
     {
-        color.a = alpha;
-        return color;
+        return SGColors.SetAlpha(color, alpha);
     }
 
-    public static void SetAlpha(this Image image, float alpha)
+    /// <summary> Images, texts and the other UI graphics. </summary>
+    public static void SetAlpha(this MaskableGraphic graphic, float alpha)
     {
-        image.color = image.color.SetAlpha(alpha);
+        SGMaskableGraphic.SetAlpha(graphic, alpha);
     }
 
     public static void SetAlpha(this SpriteRenderer sprite, float alpha)
     {
         sprite.color = sprite.color.SetAlpha(alpha);
-    }
-
-    public static void SetAlpha(this TMP_Text text, float alpha)
-    {
-        text.color = text.color.SetAlpha(alpha);
     }
 
     #endregion
