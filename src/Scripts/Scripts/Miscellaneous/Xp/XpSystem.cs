@@ -36,21 +36,7 @@ public class XpSystem : MonoBehaviour
     /// <summary>
     /// Levels reached from the total xp, 0 at start.
     /// </summary>
-    public int Level
-    {
-        get
-        {
-            int level = 0;
-            int xp = PlayerState.XpTotal;
-            while (xp >= PlayerData.XpToLevelUp(level))
-            {
-                xp -= PlayerData.XpToLevelUp(level);
-                level++;
-            }
-
-            return level;
-        }
-    }
+    public int Level => Progress(out _);
 
     /// <summary>
     /// Xp gathered inside the current level.
@@ -59,14 +45,26 @@ public class XpSystem : MonoBehaviour
     {
         get
         {
-            int xp = PlayerState.XpTotal;
-            for (int level = 0; level < Level; level++)
-            {
-                xp -= PlayerData.XpToLevelUp(level);
-            }
-
+            Progress(out int xp);
             return xp;
         }
+    }
+
+    /// <summary>
+    /// Walks the levels up the total xp: the level reached, and the xp left inside it.
+    /// </summary>
+    private static int Progress(out int xpInLevel)
+    {
+        int level = 0;
+        int xp = PlayerState.XpTotal;
+        while (xp >= PlayerData.XpToLevelUp(level))
+        {
+            xp -= PlayerData.XpToLevelUp(level);
+            level++;
+        }
+
+        xpInLevel = xp;
+        return level;
     }
 
     public void Increase(int value)
