@@ -31,8 +31,7 @@ public enum Power
 public enum FollowTargetType
 {
     Player,
-    Position,
-    Self,
+    Position
 }
 
 public enum RotateMode
