@@ -2,7 +2,6 @@ using System;
 using System.IO;
 using System.Linq;
 using SY;
-using System.Reflection;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.SceneManagement;
@@ -24,9 +23,6 @@ public class MenuTests : GameTest
 
 	static void Boot(bool debug = false)
 	{
-		// A fresh launch: no handler left from an earlier run
-		foreach (FieldInfo f in typeof(PlayerInputs).GetFields(BindingFlags.Static | BindingFlags.NonPublic))
-			if (typeof(Delegate).IsAssignableFrom(f.FieldType)) f.SetValue(null, null);
 		UserSettingsData.StarterScreenSeen = true;
 		UserSettingsData.ControllerType = "XboxOne";
 		Launch();

@@ -90,10 +90,12 @@ static class Scene
 		Raise("GameStateLoaded");
 	}
 
-	// A launch of the game: no screen open, no location loaded, the first scene.
+	// A launch of the game: no screen open, no input handler left from an earlier run, no location loaded, the first scene.
 	public static void Launch()
 	{
 		UIManager.CurrentScreen = null;
+		foreach (FieldInfo f in typeof(PlayerInputs).GetFields(BindingFlags.Static | BindingFlags.NonPublic))
+			if (typeof(Delegate).IsAssignableFrom(f.FieldType)) f.SetValue(null, null);
 		LocationManager.AllLocationsLoaded.Clear();
 		Scenes.Start();
 	}
