@@ -1,5 +1,4 @@
 using System.Linq;
-using System.Reflection;
 using DarkTonic.MasterAudio;
 using UnityEngine;
 using Xunit;
@@ -24,7 +23,7 @@ public class AudioTests : GameTest
 		Music.Play(Clips.TitleScreen);
 		Assert.Equal(1, Count("TriggerPlaylistClip:TitleScreen"));
 		// a battle has its music, then the level's comes back
-		typeof(BiomeManager).GetField("currentBiome", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, Biome.Forest);
+		Set(typeof(BiomeManager), "currentBiome", Biome.Forest);
 		Music.PlayBattle(null);
 		Assert.Equal("Boss1", playlist.CurrentPlaylistClip);
 		Music.ResumeAfterBattle();
