@@ -86,11 +86,16 @@ namespace UnityEngine
 			return f.IsPublic || f.GetCustomAttributes().Any(a => a is SerializeField || a.GetType().Name == "OdinSerializeAttribute");
 		}
 
+		// A type's serialized fields, looked up once per type.
+		static readonly Dictionary<Type, FieldInfo[]> fields = new Dictionary<Type, FieldInfo[]>();
+
 		internal static IEnumerable<FieldInfo> Fields(Type type)
 		{
+			if (fields.TryGetValue(type, out FieldInfo[] hit)) return hit;
+			List<FieldInfo> list = new List<FieldInfo>();
 			for (Type t = type; t != null && t != typeof(object) && !Internal(t); t = t.BaseType)
-				foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-					if (Serialized(f)) yield return f;
+				list.AddRange(t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly).Where(Serialized));
+			return fields[type] = list.ToArray();
 		}
 
 		// Unity gives a new script's serialized fields their empty values: "" for strings, empty arrays and lists, new [Serializable] objects.

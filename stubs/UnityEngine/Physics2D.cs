@@ -80,7 +80,7 @@ namespace UnityEngine
 			if (collider == null || !collider.enabled || !collider.gameObject.activeInHierarchy) return false;
 			Bounds a = collider.bounds;
 			foreach (GameObject go in Engine.objects)
-				if (go.activeInHierarchy && (layerMask & (1 << go.layer)) != 0)
+				if ((layerMask & (1 << go.layer)) != 0 && go.activeInHierarchy)
 					foreach (Collider2D c in go.GetComponents<Collider2D>())
 						if (c != collider && c.enabled && Overlap(a, c.bounds))
 							return true;
