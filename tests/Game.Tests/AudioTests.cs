@@ -11,7 +11,7 @@ public class AudioTests : GameTest
 	[Fact]
 	public void GameSoundsAndMusicReachMasterAudioAtTheSettingsVolume()
 	{
-		var playlist = Audio();
+		var playlist = Scenes.Audio();
 
 		// entering a biome starts its music after a short delay, then another clip replaces it
 		Music.PlayBiome(Biome.Forest);
@@ -53,7 +53,7 @@ public class AudioTests : GameTest
 	[Fact]
 	public void AmbientLoopsOfTheBiomePlayOnceAndStop()
 	{
-		Audio();
+		Scenes.Audio();
 		AmbientSfx.Init();
 		AmbientSfx.Play(Biome.Snow);
 		AmbientSfx.Play(Biome.Snow);
@@ -72,7 +72,7 @@ public class AudioTests : GameTest
 	[Fact]
 	public void TownMusicFollowsTheNpcsFreed()
 	{
-		var playlist = Audio();
+		var playlist = Scenes.Audio();
 		Music.Play(Clips.Overworld);
 		Music.Play(Clips.Town);
 		Assert.Equal("TownA", playlist.CurrentPlaylistClip);

@@ -77,7 +77,7 @@ public class EnemyTests : GameTest
 	{
 		GameManager.State = GameState.Game;
 		GameSettings.Difficulty = 1;
-		Audio();
+		Scenes.Audio();
 		MasterAudio.RegisterGroups(new[] { "EnemyHum", "StepA", "StepB" });
 		GlobalFx(lie: true);
 		PostProcess();
@@ -166,7 +166,7 @@ public class EnemyTests : GameTest
 		Enemy busher = NewEnemy("BusherS1T1", typeof(AIBusher), typeof(AIScriptable));
 		Build(busher, Step(0.5f, Act(busher.gameObject, typeof(AIBusher), "{distanceAppear:3}")), Step(0.5f, Act(busher.gameObject, typeof(AIScriptable), "{sound:'StepB'}")));
 		// sneak: hidden, appears somewhere free in its spawn area
-		GameObject location = Location("Location");
+		GameObject location = Scenes.Location("Location");
 		Go(location, "Water", typeof(UnityEngine.Tilemaps.Tilemap));
 		Enemy sneak = NewEnemy("SneakS1T1", typeof(AISneak));
 		RectTransform area = Go(sneak.gameObject, "SpawnArea").AddComponent<RectTransform>();

@@ -37,7 +37,7 @@ public class LevelTests : GameTest
 		GameManager.State = state;
 		PlayerState.DungeonKeys = PlayerState.DungeonKeyDefault;
 		PlayerState.UniqueKeys = PlayerState.UniqueKeysDefault;
-		Audio();
+		Scenes.Audio();
 	}
 
 	static Unlocker Unlocker(string name, Lock target, KeyUse keyUse, params Unlocker[] group)
@@ -283,7 +283,7 @@ public class LevelTests : GameTest
 	// A location scene: its location holding a doorway to another location
 	static void LocationScene(string name, int index, string destination, Vector3 at) => SceneManager.Register(name, index, () =>
 	{
-		var go = Location(name);
+		var go = Scenes.Location(name);
 		GameObject elements = go.transform.Find("Elements").gameObject, doorway = Go(elements, "Doorway");
 		Go(doorway, "EntryPoint", typeof(SpriteRenderer));
 		doorway.transform.position = at;
@@ -298,7 +298,7 @@ public class LevelTests : GameTest
 		Fresh();
 		GlobalFx();
 		PostProcess();
-		Biomes();
+		Scenes.Biomes();
 		On(Hud());
 		LocationScene("Overworld", 50, "Cave", new Vector3(0, 5, 0));
 		LocationScene("Cave", 51, "Overworld", new Vector3(100, 0, 0));

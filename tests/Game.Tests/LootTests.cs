@@ -28,7 +28,7 @@ public class LootTests : GameTest
 		HUD hud = Hud();
 		GameObject debris = Go(null, "XpDebrisUI", typeof(Rigidbody2D));
 		Set(Go(Go(hud.gameObject, "XpView", typeof(XpViewHUD)), "XpDebris", typeof(XpDebrisUIView)).GetComponent<XpDebrisUIView>(), "xpDebrisUI", new[] { debris, debris, debris, debris });
-		Wire(hud.GetComponentInChildren<XpViewHUD>(true));
+		Scenes.Wire(hud.GetComponentInChildren<XpViewHUD>(true));
 		GameObject crystals = Go(hud.gameObject, "CurrencyCrystalSuper", typeof(CanvasGroup));
 		Go(crystals, "Icon", typeof(Image));
 		Go(crystals, "Value", typeof(TMPro.TextMeshProUGUI));
@@ -37,10 +37,10 @@ public class LootTests : GameTest
 		items.SetActive(false);
 		Set(items.AddComponent<ItemViewHud>(), "CurrenciesView", new Dictionary<Currency, CurrencyView> { { Currency.SuperCrystal, crystals.GetComponent<CurrencyView>() } });
 		On(hud);
-		Biomes();
-		Audio();
-		GameObject cave = Location("Cave");
-		Checkpoints(cave, 2);
+		Scenes.Biomes();
+		Scenes.Audio();
+		GameObject cave = Scenes.Location("Cave");
+		Scenes.Checkpoints(cave, 2);
 		On(cave);
 		player = BuildPlayer();
 		enemy = On(Enemy<Enemy>("EnemyS2T1"));

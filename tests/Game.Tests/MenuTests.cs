@@ -12,21 +12,11 @@ using static Scene;
 // Jobs 2, 4, 6, 23, 24: title and save slots, options, pause/inventory/map/HUD, cutscenes and credits, debug tool.
 public class MenuTests : GameTest
 {
-	// The cave scene: its location with two checkpoints, and the player's ship.
-	static void BuildCave()
-	{
-		GameObject cave = Location("Cave", typeof(SceneAsyncActivationGO));
-		Checkpoints(cave, 2);
-		On(cave);
-		BuildPlayer();
-	}
-
 	static void Boot(bool debug = false)
 	{
 		UserSettingsData.StarterScreenSeen = true;
 		UserSettingsData.ControllerType = "XboxOne";
 		Launch();
-		SceneManager.Register("Cave", SRScenes.Cave, BuildCave);
 		while (UnityEngine.Object.FindObjectOfType<GameManager>() == null) Frames();
 		Set(GameManager.BuildSettings, "debugMode", debug);
 		Frames(28);
@@ -270,9 +260,9 @@ public class MenuTests : GameTest
 		GameObject ending = Go(null, "Ending", typeof(EndingCutscene), typeof(TrueEndingCutscene));
 		Set(ending.GetComponent<EndingCutscene>(), "radius", 3f);
 		ending.transform.position = new Vector3(50, 0);
-		Wire(ending.GetComponent<TrueEndingCutscene>());
+		Scenes.Wire(ending.GetComponent<TrueEndingCutscene>());
 		GameObject credits = Go(null, "Credits", typeof(RectTransform), typeof(CanvasGroup));
-		Set(Wire(credits.AddComponent<Credits>()), "positions", new Couple(0, 100), "scrollingSpeed", 10f);
+		Set(Scenes.Wire(credits.AddComponent<Credits>()), "positions", new Couple(0, 100), "scrollingSpeed", 10f);
 		ending.SetActive(true);
 		credits.SetActive(true);
 		WorldState.Set(Ids.Dungeon5Destroyed, true);

@@ -194,8 +194,8 @@ public class PlayerShipTests : GameTest
 	{
 		BuildPlayer();
 		GameObject level = Go(null, "Level");
-		GameObject friend = Ship(Go(level, "Friend"));
-		var pf = Add<PlayerFriend>(friend, "mainGun", Gun(friend, "Gun"), "bulletPrefab", PlayerData.BulletAllyTypes[0]);
+		GameObject friend = Scenes.Ship(Go(level, "Friend"));
+		var pf = Add<PlayerFriend>(friend, "mainGun", Scenes.Gun(friend, "Gun"), "bulletPrefab", PlayerData.BulletAllyTypes[0]);
 		level.SetActive(true);
 		InputSystem.AddDevice<Gamepad>();
 		Gamepad pad = InputSystem.AddDevice<Gamepad>();
@@ -214,7 +214,7 @@ public class PlayerShipTests : GameTest
 		GameObject prefabs = Go(null, "Prefabs");
 		var icons = Get<Dictionary<string, InputIcon>>(InputIconList.Instance, "icons");
 		foreach (string id in new[] { "XboxOneLeftTrigger", "PS4LeftTrigger", "KeyBig", "KeySmall" })
-			icons[id] = Wire(Go(prefabs, id).AddComponent<InputIcon>());
+			icons[id] = Scenes.Wire(Go(prefabs, id).AddComponent<InputIcon>());
 		new GameObject("DeviceManager").AddComponent<DeviceManager>();
 		Gamepad pad = InputSystem.AddDevice<Gamepad>();
 		Mouse.current.leftButton.Press();

@@ -66,20 +66,6 @@ static class Scene
 		return o;
 	}
 
-	// Gives each unset object field of the component a child of its own, named as the field.
-	public static T Wire<T>(T c) where T : Component
-	{
-		for (Type t = c.GetType(); t != typeof(MonoBehaviour); t = t.BaseType)
-			foreach (FieldInfo f in t.GetFields(Any & ~BindingFlags.Static))
-				if (f.GetValue(c) as UnityEngine.Object == null && (f.IsPublic || f.IsDefined(typeof(SerializeField))) && (f.FieldType == typeof(GameObject) || typeof(Component).IsAssignableFrom(f.FieldType)))
-				{
-					Type type = f.FieldType == typeof(TMPro.TMP_Text) ? typeof(TMPro.TextMeshProUGUI) : f.FieldType;
-					GameObject go = Go(c.gameObject, f.Name, type == typeof(GameObject) || type == typeof(Transform) ? new Type[0] : new[] { type });
-					f.SetValue(c, type == typeof(GameObject) ? go : go.GetComponent(type));
-				}
-		return c;
-	}
-
 	// Raises one of GameManager's load events, as its load coroutines do.
 	public static void Raise(string gameEvent) => Get<Action>(typeof(GameManager), gameEvent)?.Invoke();
 
@@ -139,89 +125,24 @@ static class Scene
 		foreach (Bomb b in PlayerData.BombTypes) bombs.Add(b, new Pool<Bomb>(b, b.name, holder));
 	}
 
-	// The sound device and the music's playlist controller, with the game's sound groups.
-	public static PlaylistController Audio()
-	{
-		new GameObject("MasterAudio").AddComponent<MasterAudio>();
-		MasterAudio.RegisterGroups(Enum.GetNames(typeof(Sfx)));
-		return new GameObject(Music.PlaylistControler).AddComponent<PlaylistController>();
-	}
-
-	// A bouncing particle prefab (inactive, as pools keep them).
-	static GameObject Particle(bool lie, string name, params Type[] components)
-	{
-		GameObject go = Go(null, name, typeof(Rigidbody2D), typeof(CircleCollider2D));
-		if (lie) Add<MiniParticle>(go, "duration", -1f); else go.AddComponent<MiniParticle>();
-		foreach (Type t in components) go.AddComponent(t);
-		Go(go, "Shadow", typeof(SpriteRenderer));
-		Go(go, "Sprite", typeof(SpriteRenderer), typeof(Bounce));
-		return go;
-	}
-
-	// Fx with its screens and the drop and debris prefabs of its pools (lying until picked up if asked, else collected at their end).
+	// Fx of the global objects, its drops and debris lying until picked up if asked (else collected at their end).
 	public static Fx GlobalFx(bool lie = false)
 	{
-		GameObject go = Go(null, "Fx");
-		Kids(go, typeof(Image), "BlackScreen", "WhiteScreen");
-		var fx = go.AddComponent<Fx>();
-		foreach ((string field, Drop.Type type) in new[] { ("crystalEnergy", Drop.Type.CrystalEnergy), ("crystapHp", Drop.Type.CrystalHp), ("crystalSuper", Drop.Type.CrystalSuper), ("crystalXp", Drop.Type.CrystalXp) })
-			Set(fx, field, Set(Particle(lie, type.ToString(), typeof(Drop)).GetComponent<Drop>(), "type", type, "speedLimits", new Couple(20, 20)));
-		var debris = Particle(lie, "Debris").GetComponent<MiniParticle>();
-		foreach (string field in new[] { "debrisBlock", "debrisBlockDungeon", "debrisShipBoss", "debrisShip", "debrisCrystalEmpty", "debrisCrystalLock", "debrisJar" })
-			Set(fx, field, debris);
-		return On(fx);
+		GameObject prefabs = Go(null, "Prefabs");
+		Fx fx = Scenes.Fx(prefabs);
+		if (lie) foreach (MiniParticle p in prefabs.GetComponentsInChildren<MiniParticle>(true)) Set(p, "duration", -1f);
+		return fx;
 	}
 
 	// The HUD (its trap overlays and views; inactive) and the text message screen, as UIManager holds them.
 	public static HUD Hud()
 	{
 		GameObject go = Go(null, "HUD", typeof(RectTransform), typeof(CanvasGroup));
-		Set(typeof(UIManager), "HUD", Wire(go.AddComponent<HUD>()));
+		Set(typeof(UIManager), "HUD", Scenes.Wire(go.AddComponent<HUD>()));
 		GameObject msg = Go(null, "TextMessage");
-		Set(typeof(UIManager), "TextMessage", Wire(Add<TextMessage>(msg, "text", msg.AddComponent<TMPro.TextMeshProUGUI>(), "canvas", msg.AddComponent<CanvasGroup>())));
+		Set(typeof(UIManager), "TextMessage", Scenes.Wire(Add<TextMessage>(msg, "text", msg.AddComponent<TMPro.TextMeshProUGUI>(), "canvas", msg.AddComponent<CanvasGroup>())));
 		On(msg);
 		return go.GetComponent<HUD>();
-	}
-
-	// The biome's global lights (one per biome) and ambient particles.
-	public static void Biomes()
-	{
-		GameObject lights = Go(null, "Lights", typeof(Light2D));
-		Go(lights, "Overworld1");
-		Go(lights, "Cave1");
-		On(lights.AddComponent<LightManager>());
-		GameObject ambient = Go(null, "ParticlesAmbient");
-		Kids(ambient, typeof(ParticleSystem), "Overworld", "Cave", "Dungeon2", "Dungeon5", "Dungeon5EarthQuake");
-		On(ambient.AddComponent<ParticlesAmbientManager>());
-	}
-
-	// A location as its scene holds it (inactive): the objects ActivationManager gathers, then Location.
-	public static GameObject Location(string name, params Type[] components)
-	{
-		GameObject go = Go(null, name, components);
-		Kids(go, typeof(Transform), "Elements", "Decoration");
-		Kids(Go(go, "Encounters"), typeof(Transform), "Open", "Close", "Hidden");
-		go.AddComponent<ActivationManager>();
-		go.AddComponent<global::Location>();
-		return go;
-	}
-
-	// A location's checkpoints, 5 right and 7 up from each other.
-	public static void Checkpoints(GameObject location, int count)
-	{
-		for (int i = 0; i < count; i++) Go(Go(location, location.name + "Checkpoint" + i, typeof(Checkpoint)), "ParticleActivate", typeof(ParticleSystem)).transform.parent.position = new Vector3(5 * i, 7 * i);
-	}
-
-	// A ship's body: what Movable and Rotable need.
-	public static GameObject Ship(GameObject go)
-	{
-		go.AddComponent<Rigidbody2D>();
-		Go(go, "Sprite", typeof(SpriteRenderer));
-		var movable = go.AddComponent<Movable>();
-		foreach (string m in new[] { "baseMove", "boostMove", "waterMove" })
-			Set(movable, m, new MoveDataStru { speedMax = 10, acceleration = 5, dashForce = 30 });
-		Set(go.AddComponent<Rotable>(), "rotateSpeed", 10f);
-		return go;
 	}
 
 	// An enemy as the scene holds it (inactive): sprite under "Tweenable", one emitter under "Weapons", 2 hp, hit by the player's bullets.
@@ -246,43 +167,10 @@ static class Scene
 		return Set(Add<T>(go, "id", id), fields);
 	}
 
-	public static EmitterGroup Gun(GameObject parent, string name) => new EmitterGroup { Emitters = new[] { Go(parent, name).AddComponent<BulletEmitter>() } };
-
-	// The player's ship with all its parts and its ally's prefab, awake.
+	// The player's ship of the cave, awake; its ally's copy gets the stun particle that Fx loads.
 	public static Player BuildPlayer()
 	{
-		GameObject go = Ship(Go(null, "Player", typeof(Player))); // Player first: the ShipBehaviour its parts look up
-		go.tag = "Player";
-		Go(go, "ColliderHit", typeof(CircleCollider2D)).tag = "Player";
-		Transform sprite = go.transform.Find("Sprite");
-		sprite.SetParent(Go(Go(go, "Tweenable"), "TweenableWobble").transform, false);
-		sprite.gameObject.AddComponent<Animator>();
-		Go(go, "Effects");
-		Go(go, "SpiritDashTrail", typeof(TrailRenderer));
-		GameObject surface = Go(go, "Surface", typeof(SurfaceHandler), typeof(CircleCollider2D));
-		Set(surface.GetComponent<SurfaceHandler>(), "surfaceColliders", new Collider2D[] { surface.GetComponent<Collider2D>() });
-		GameObject weapons = Go(go, "Weapons");
-		go.AddComponent<Destroyable>();
-		Set(go.GetComponent<Movable>(), "dashDuration", .3f, "dashCooldown", .5f);
-		Wire(go.AddComponent<PlayerView>());
-		Kids(go, typeof(ParticleSystem), "SpiritDashParticles", "EmoteCircle", "EmoteCircleLarge", "EmoteSparks", "EmoteSparksLarge", "EmoteSweat", "EmoteSweatLarge", "EmoteSweatMid");
-		Go(go, "CrystalShineEffect", typeof(ShineEffect));
-		go.AddComponent<PlayerEmote>();
-
-		// The ally prefab, active under an inactive holder as an asset is; its copy gets the stun particle that Fx loads.
 		Set(typeof(Fx), "particleStunned", Resources.Load<ParticleSystem>("ParticleStun"));
-		GameObject ally = Ship(Go(Go(null, "Prefabs"), "TinyAlly"));
-		Kids(ally, typeof(ParticleSystem), "TinySpiritAppear", "TinySpiritDisappear");
-		ally.AddComponent<SoundLoopPlayer>();
-		var tiny = Add<NpcTinyAlly>(ally, "mainGun", new[] { Gun(ally, "Gun") }, "bulletPrefab", PlayerData.BulletAllyTypes[0], "speedFollowPlayer", 8f);
-		Add<PlayerPowers>(go, "prefabAlly", tiny);
-
-		Add<PlayerWeapon>(go, "mainGun", Enumerable.Range(0, 5).Select(i => Gun(weapons, "Gun" + i)).ToArray(), "supershotExtra", new[] { Gun(weapons, "Extra") },
-			"bulletPrefab", PlayerData.BulletTypes[0], "bulletPrefabSupershotExtra", PlayerData.BulletTypes[2]);
-		go.AddComponent<PlayerControl>();
-		Wire(go.AddComponent<PlayerLevelUpView>());
-		Wire(go.AddComponent<PlayerEnergyUpView>());
-		Wire(go.AddComponent<PlayerUpgradeView>());
-		return On(Wire(go.GetComponent<Player>()));
+		return Scenes.Player();
 	}
 }
