@@ -19,8 +19,8 @@ public abstract class GameTest : IDisposable
 		Engine.Reset();
 		// The game's clock is static: a test starts unpaused at normal speed
 		PauseManager.Resume();
+		GameSettings.GameSpeed = GameSettings.GameSpeedDefault;
 		SGTime.Init();
-		SGTime.GameSpeedScale = 1;
 		WorldState.State = new(WorldState.Default);
 		PlayerState.Crystalized = PlayerState.CrystalizedDefault; // no save slot in play
 		LocationManager.AllLocationsLoaded.Clear();

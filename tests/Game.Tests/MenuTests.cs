@@ -53,6 +53,7 @@ public class MenuTests : GameTest
 	{
 		Boot();
 		SaveUsedSlots();
+		ES3.Save(SaveManager.Id.GameSpeed, .75f, SaveManager.GetFileName(1)); // slot 1 is played at game speed 0.75
 		EventSystem.current.Submit();
 		SaveSlot[] slots = UIManager.TitleMenu.ButtonSaveSlots;
 		// Delete slot 2: the action opens the confirmation, cancel keeps the file, confirm removes it
@@ -77,6 +78,7 @@ public class MenuTests : GameTest
 		Assert.False(CutsceneIntro.IsRunning);
 		Assert.Equal(GameState.Game, GameManager.State);
 		Assert.Equal(1, SaveManager.CurrentSlot);
+		Assert.Equal(.75f, Time.timeScale);
 	}
 
 	[Fact]

@@ -54,11 +54,12 @@ public static class SGTime
     #endregion
     #region Public static methods
 
-    /// <summary> Starts the clock: every scale back to normal, except the game speed of the options. </summary>
+    /// <summary> Starts the clock: every scale back to normal, the game speed set to the loaded slot's. </summary>
     public static void Init()
     {
         DOTween.Kill(TweenSlowMotion);
         baseScale = gameFreezeScale = pauseScale = slowMotionScale = 1f;
+        gameSpeedScale = GameSettings.GameSpeed;
         Apply();
     }
 
