@@ -12,6 +12,7 @@ namespace I2.Loc
 		static List<string> languages;
 		static Dictionary<string, string[]> terms;
 		static string currentLanguage;
+		const string LanguageKey = "LocalizationManager.CurrentLanguage";
 
 		static void Load()
 		{
@@ -23,7 +24,7 @@ namespace I2.Loc
 			{
 				if (rows[i][0] != "") terms[rows[i][0]] = rows[i].GetRange(1, rows[i].Count - 1).ToArray();
 			}
-			currentLanguage = languages[0];
+			currentLanguage = Array.Find(new[] { PlayerPrefs.GetString(LanguageKey), Application.systemLanguage.ToString() }, languages.Contains) ?? languages[0];
 		}
 
 		// rows of fields; a field in quotes may hold commas, line breaks and doubled quotes
@@ -61,7 +62,7 @@ namespace I2.Loc
 			set
 			{
 				Load();
-				if (languages.Contains(value)) currentLanguage = value;
+				if (languages.Contains(value)) PlayerPrefs.SetString(LanguageKey, currentLanguage = value);
 			}
 		}
 

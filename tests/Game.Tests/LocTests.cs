@@ -37,11 +37,12 @@ public class LocTests : GameTest
 		Assert.Equal("Manuel", Label(controlMode));
 		Assert.Equal("French", UserSettingsData.Language);
 
-		// kept for the next start of the game
+		// kept for the next start of the game: its loading message already reads in French
 		Engine.Reset();
-		LocalizationManager.CurrentLanguage = "English";
-		Loc.Init();
-		Assert.Equal("Mode de contrôle", Loc.Get("Menu/Options/ControlMode"));
+		Set(typeof(LocalizationManager), "terms", null); // a new process: the language table loads anew
+		Launch();
+		Frames(3);
+		Assert.Equal("Chargement du jeu...", Get<TMP_Text>(Object.FindObjectOfType<Preloader>(), "message").text);
 	}
 
 	[Theory]
