@@ -280,6 +280,27 @@ public class LevelTests : GameTest
 		Assert.True(WorldState.Get("EncounterX"));
 	}
 
+	[Fact]
+	public void HiddenEncounterKeepsItsEnemiesHiddenUntilThePlayerComesIn()
+	{
+		Fresh(GameState.Game);
+		GlobalFx();
+		var encounter = Go(null, "EncounterH", typeof(BoxCollider2D)).AddComponent<EncounterHidden>();
+		Enemy enemy = Enemy(encounter.transform);
+		On(encounter);
+		Player player = Player();
+		Loaded();
+		Frames();
+		Assert.False(enemy.gameObject.activeSelf);
+		player.Restore(false); // a respawn
+		Frames();
+		Assert.False(enemy.gameObject.activeSelf);
+
+		Enter(encounter);
+		Frames(60);
+		Assert.True(enemy.gameObject.activeSelf && enemy.Active);
+	}
+
 	// A location scene: its location holding a doorway to another location
 	static void LocationScene(string name, int index, string destination, Vector3 at) => SceneManager.Register(name, index, () =>
 	{

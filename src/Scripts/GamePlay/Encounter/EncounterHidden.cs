@@ -17,4 +17,12 @@ public class EncounterHidden : Encounter
         if (!Done)
             Restore();
     }
+
+    // Hidden until the fight begins, whatever the enemies' own restores (load, respawn) did after Restore
+    private void LateUpdate()
+    {
+        if (!Begun)
+            foreach (Enemy enemy in enemies)
+                enemy.gameObject.SetActive(false);
+    }
 }
