@@ -138,6 +138,9 @@ public class MenuTests : GameTest
 		PlayerState.Map[MapRegion.Green] = MapRegionState.Unlocked;
 		Press(PlayerInputs.Controls.Gameplay.Map);
 		Assert.True(UIManager.Map.IsOpen);
+		// A scan (the explorer's) scans the unlocked regions, the map's images only show it
+		UIManager.Map.ScanMap();
+		Assert.Equal(MapRegionState.Scanned, PlayerState.Map[MapRegion.Green]);
 		Press(PlayerInputs.Controls.Menu.Cancel);
 		Assert.False(UIManager.Map.IsOpen);
 		Assert.False(PauseManager.IsPaused);

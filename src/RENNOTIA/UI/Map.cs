@@ -67,7 +67,7 @@ public class Map : MonoBehaviour, IScreen
     // Every unlocked region gets scanned: its markers show
     public void ScanMap()
     {
-        foreach (var region in regions.Keys)
+        foreach (var region in new List<MapRegion>(PlayerState.Map.Keys))
         {
             if (PlayerState.Map[region] != MapRegionState.Unlocked)
                 continue;
