@@ -1,6 +1,5 @@
 using SY;
 using System;
-using System.Collections.Generic;
 using System.Reflection;
 using UnityEngine;
 using UnityEngine.InputSystem;
@@ -210,11 +209,7 @@ public class PlayerShipTests : GameTest
 	public void PromptShowsTheIconOfTheDeviceInUseAndItsBinding()
 	{
 		PlayerInputs.Init();
-		InputIconList.Init();
-		GameObject prefabs = Go(null, "Prefabs");
-		var icons = Get<Dictionary<string, InputIcon>>(InputIconList.Instance, "icons");
-		foreach (string id in new[] { "XboxOneLeftTrigger", "PS4LeftTrigger", "KeyBig", "KeySmall" })
-			icons[id] = Wire(Go(prefabs, id).AddComponent<InputIcon>());
+		InputIconList.Init(); // its ids share four prefabs: the shown icon follows the id
 		new GameObject("DeviceManager").AddComponent<DeviceManager>();
 		Gamepad pad = InputSystem.AddDevice<Gamepad>();
 		Mouse.current.leftButton.Press();

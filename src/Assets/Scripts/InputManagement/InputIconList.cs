@@ -12,12 +12,13 @@ public class InputIconList : SerializedScriptableObject
 
 	public static void Init() => Instance = Resources.Load<InputIconList>("InputIconList");
 
-	public static InputIcon Get(string action)
+	public static InputIcon Get(string action, out string id)
 	{
+		id = null;
 		if (Instance == null || PlayerInputs.Controls == null || string.IsNullOrEmpty(action) || PlayerInputs.Controls.FindAction(action) == null)
 			return null;
 
-		var id = DeviceManager.IsGamepad ? InputHelper.GetInputIdPlusDevice(action) :
+		id = DeviceManager.IsGamepad ? InputHelper.GetInputIdPlusDevice(action) :
 			InputHelper.GetKeyType(InputHelper.GetInputFromAction<KeyboardInputId>(action)).Str();
 
 		return Instance.icons.TryGetValue(id, out var icon) ? icon : null;

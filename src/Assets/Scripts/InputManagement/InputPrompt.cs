@@ -52,12 +52,12 @@ public class InputPrompt : MonoBehaviour
 
 	void UpdateView()
 	{
-		var prefab = InputIconList.Get(Action);
-		if (prefab != null && (icon == null || icon.name != prefab.name))
+		var prefab = InputIconList.Get(Action, out var id);
+		if (prefab != null && (icon == null || icon.name != id))
 		{
 			if (icon != null) Destroy(icon.gameObject);
 			icon = Instantiate(prefab, transform);
-			icon.name = prefab.name;
+			icon.name = id;
 		}
 
 		if (icon != null) icon.UpdateView(Action, true, true, text, hold, textPosition, sortingLayer, sortingOrder);
