@@ -113,6 +113,19 @@ public class EnemyTests : GameTest
 	}
 
 	[Fact]
+	public void EnemyWithoutPatternRecoversFromAStun()
+	{
+		Prepare();
+		NewPlayer(new Vector2(10, 0));
+		Enemy e = Build(NewEnemy("EnemyS1T1", typeof(AIWeapon)));
+		e.SetActive(true);
+		e.Status.StunStart(PlayerData.BlueBulletStunDuration);
+		Assert.True(e.Status.Stunned);
+		Frames(70);
+		Assert.False(e.Status.Stunned);
+	}
+
+	[Fact]
 	public void PatternManagerRunsItsStepsInOrderThenLoops()
 	{
 		Prepare();

@@ -29,7 +29,7 @@ public class StatusManager : MiniBehaviour
                 StunStop();
                 if (isEnemy)
                 {
-                    enemy.PatternManager.Resume();
+                    if (enemy.PatternManager) enemy.PatternManager.Resume();
                     if (enemy.AIWeapon)
                         enemy.AIWeapon.Resume();
                 }
