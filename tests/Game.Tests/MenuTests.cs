@@ -43,6 +43,7 @@ public class MenuTests : GameTest
 	{
 		Boot();
 		SaveUsedSlots();
+		ES3.Save(SaveManager.Id.GameSpeed, .75f, SaveManager.GetFileName(1)); // slot 1 is played at game speed 0.75
 		EventSystem.current.Submit();
 		SaveSlot[] slots = UIManager.TitleMenu.ButtonSaveSlots;
 		// Delete slot 2: the action opens the confirmation, cancel keeps the file, confirm removes it
@@ -67,6 +68,7 @@ public class MenuTests : GameTest
 		Assert.False(CutsceneIntro.IsRunning);
 		Assert.Equal(GameState.Game, GameManager.State);
 		Assert.Equal(1, SaveManager.CurrentSlot);
+		Assert.Equal(.75f, Time.timeScale);
 	}
 
 	[Fact]
@@ -126,6 +128,9 @@ public class MenuTests : GameTest
 		PlayerState.Map[MapRegion.Green] = MapRegionState.Unlocked;
 		Press(PlayerInputs.Controls.Gameplay.Map);
 		Assert.True(UIManager.Map.IsOpen);
+		// A scan (the explorer's) scans the unlocked regions, the map's images only show it
+		UIManager.Map.ScanMap();
+		Assert.Equal(MapRegionState.Scanned, PlayerState.Map[MapRegion.Green]);
 		Press(PlayerInputs.Controls.Menu.Cancel);
 		Assert.False(UIManager.Map.IsOpen);
 		Assert.False(PauseManager.IsPaused);
