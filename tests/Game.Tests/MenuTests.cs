@@ -94,6 +94,19 @@ public class MenuTests : GameTest
 		Assert.False(CutsceneIntro.IsRunning);
 		Assert.Equal(GameState.Game, GameManager.State);
 		Assert.Equal(2, ES3.Load("Difficulty", "Slot0.es3", -1));
+		// Its two messages read, the ship breaks its crystal in the cave by tilting it with Move, and is in play
+		ReadMessages(2);
+		Frames(60);
+		Assert.False(Player.Instance.Active);
+		for (int i = 0; i < 8; i++)
+		{
+			PlayerInputs.Controls.Gameplay.Move.SetValue(i % 2 == 0 ? Vector2.left : Vector2.right);
+			Frames(10);
+		}
+		PlayerInputs.Controls.Gameplay.Move.SetValue(Vector2.zero);
+		Assert.False(PlayerState.Crystalized);
+		Assert.True(Player.Instance.Active);
+		Assert.Equal("Cave", LocationManager.Current.Id);
 	}
 
 	// Boots and continues the game of slot 1
@@ -131,6 +144,8 @@ public class MenuTests : GameTest
 		// A scan (the explorer's) scans the unlocked regions, the map's images only show it
 		UIManager.Map.ScanMap();
 		Assert.Equal(MapRegionState.Scanned, PlayerState.Map[MapRegion.Green]);
+		Assert.True(UIManager.Map.IsLockingInput); // while its region is revealed
+		Frames(100);
 		Press(PlayerInputs.Controls.Menu.Cancel);
 		Assert.False(UIManager.Map.IsOpen);
 		Assert.False(PauseManager.IsPaused);
@@ -189,6 +204,10 @@ public class MenuTests : GameTest
 		Select(UIManager.TitleMenu.GetComponentsInChildren<SGButton>()[1]);
 		EventSystem.current.Submit();
 		Assert.True(UIManager.Options.IsOpen);
+		// Tabs: RightPanel scrolls the panels to the next one
+		Press(PlayerInputs.Controls.Menu.RightPanel);
+		Frames(30);
+		Assert.Equal(-700f, Get<Transform>(UIManager.Options, "panelsScroller").localPosition.x);
 		// Sliders: master and music reach the playlist's volume
 		Select(Option<SGSlider>("master"));
 		EventSystem.current.Move(MoveDirection.Left);
@@ -213,6 +232,7 @@ public class MenuTests : GameTest
 		Press(PlayerInputs.Controls.Menu.Right);
 		Assert.NotEqual(language, UserSettingsData.Language);
 		Assert.Equal(UserSettingsData.Language, I2.Loc.LocalizationManager.CurrentLanguage);
+		Assert.Equal(Loc.LanguagesDisplay[Option<ScrollingSelection>("languages").Value], Option<ScrollingSelection>("languages").GetComponentInChildren<TMPro.TMP_Text>().text);
 		// Closing goes back to the title; the settings are kept for the next launch
 		Press(PlayerInputs.Controls.Menu.Cancel);
 		Assert.False(UIManager.Options.IsOpen);
