@@ -48,6 +48,7 @@ namespace UnityEngine
 				Time.inFixedStep = true;
 				Time.fixedTime += Time.fixedDeltaTime;
 				Broadcast("FixedUpdate");
+				Physics2D.Simulate(Time.fixedDeltaTime);
 				Time.inFixedStep = false;
 			}
 			Broadcast("Update");

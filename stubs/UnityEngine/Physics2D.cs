@@ -1,4 +1,7 @@
-// Stand-in for UnityEngine's 2D physics module: rigidbodies and colliders hold their values, queries answer "no hit" but for touching (bounds overlap); collision messages are sent by the host. Written for this project's scripts.
+// Stand-in for UnityEngine's 2D physics module: bodies move by their velocity, queries answer from the colliders' bounds (no solver, no contacts); collision messages are sent by the host. Written for this project's scripts.
+using System.Collections.Generic;
+using System.Linq;
+
 namespace UnityEngine
 {
 	public enum ForceMode2D { Force, Impulse }
@@ -70,25 +73,81 @@ namespace UnityEngine
 
 	public static class Physics2D
 	{
-		public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction, float distance, int layerMask) => default;
-		public static RaycastHit2D BoxCast(Vector2 origin, Vector2 size, float angle, Vector2 direction, float distance, int layerMask) => default;
-		public static int CircleCastNonAlloc(Vector2 origin, float radius, Vector2 direction, RaycastHit2D[] results, float distance, int layerMask) => 0;
-		public static Collider2D[] OverlapCircleAll(Vector2 point, float radius, int layerMask) => new Collider2D[0];
+		public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction, float distance, int layerMask) => Cast(new Bounds(origin, Vector3.zero), direction, distance, layerMask).FirstOrDefault();
+		public static RaycastHit2D BoxCast(Vector2 origin, Vector2 size, float angle, Vector2 direction, float distance, int layerMask) => Cast(new Bounds(origin, size), direction, distance, layerMask).FirstOrDefault();
+		public static int CircleCastNonAlloc(Vector2 origin, float radius, Vector2 direction, RaycastHit2D[] results, float distance, int layerMask)
+		{
+			int n = 0;
+			foreach (RaycastHit2D hit in Cast(Circle(origin, radius), direction, distance, layerMask).Take(results.Length)) results[n++] = hit;
+			return n;
+		}
+		public static Collider2D[] OverlapCircleAll(Vector2 point, float radius, int layerMask) => Cast(Circle(point, radius), Vector2.zero, 0, layerMask).Select(h => h.collider).ToArray();
 		// Touching: another enabled collider, on an active object of a layer in the mask, whose bounds overlap.
 		public static bool IsTouchingLayers(Collider2D collider, int layerMask)
 		{
 			if (collider == null || !collider.enabled || !collider.gameObject.activeInHierarchy) return false;
 			Bounds a = collider.bounds;
-			foreach (GameObject go in Engine.objects)
-				if (go.activeInHierarchy && (layerMask & (1 << go.layer)) != 0)
-					foreach (Collider2D c in go.GetComponents<Collider2D>())
-						if (c != collider && c.enabled && Overlap(a, c.bounds))
-							return true;
-			return false;
+			return Colliders(layerMask).Any(c => c != collider && Overlap(a, c.bounds));
 		}
 		// two enabled colliders touch when their bounds overlap
 		public static bool IsTouching(Collider2D collider1, Collider2D collider2) => collider1.enabled && collider2.enabled && Overlap(collider1.bounds, collider2.bounds);
 
-		static bool Overlap(Bounds a, Bounds b) => a.min.x <= b.max.x && b.min.x <= a.max.x && a.min.y <= b.max.y && b.min.y <= a.max.y;
+		static bool Overlap(Bounds a, Bounds b) => Sweep(a, Vector2.zero, b) >= 0;
+
+		// The enabled colliders on active objects of the mask's layers.
+		static IEnumerable<Collider2D> Colliders(int layerMask) =>
+			Engine.objects.Where(go => (layerMask & (1 << go.layer)) != 0 && go.activeInHierarchy).SelectMany(go => go.GetComponents<Collider2D>()).Where(c => c.enabled);
+
+		static Bounds Circle(Vector2 center, float radius) => new Bounds(center, new Vector3(radius * 2, radius * 2, 0));
+
+		// What the shape's bounds meet as they move from where they are along direction for distance (0: where they are), nearest first; the point is the met bounds' nearest to the shape's centre there.
+		static List<RaycastHit2D> Cast(Bounds shape, Vector2 direction, float distance, int layerMask)
+		{
+			Vector2 move = direction.normalized * distance;
+			var hits = new List<(float at, RaycastHit2D hit)>();
+			foreach (Collider2D c in Colliders(layerMask))
+			{
+				Bounds b = c.bounds;
+				float at = Sweep(shape, move, b);
+				if (at < 0) continue;
+				Vector2 center = (Vector2)shape.center + move * at;
+				hits.Add((at, new RaycastHit2D { collider = c, point = new Vector2(Mathf.Clamp(center.x, b.min.x, b.max.x), Mathf.Clamp(center.y, b.min.y, b.max.y)) }));
+			}
+			return hits.OrderBy(h => h.at).ThenBy(h => Vector2.Distance(shape.center, h.hit.point)).Select(h => h.hit).ToList();
+		}
+
+		// The share of the move (0 to 1) after which bounds a, moving by move, first overlap bounds b, or -1 if they don't; a zero move tests an overlap.
+		static float Sweep(Bounds a, Vector2 move, Bounds b)
+		{
+			float enter = 0, exit = 1;
+			Axis(b.center.x - a.center.x, a.extents.x + b.extents.x, move.x, ref enter, ref exit);
+			Axis(b.center.y - a.center.y, a.extents.y + b.extents.y, move.y, ref enter, ref exit);
+			return enter <= exit ? enter : -1;
+		}
+
+		// On one axis: narrows [enter, exit] to the part of the move during which the gap between the centres is within reach.
+		static void Axis(float gap, float reach, float move, ref float enter, ref float exit)
+		{
+			if (move == 0)
+			{
+				if (Mathf.Abs(gap) > reach) exit = -1;
+				return;
+			}
+			enter = System.Math.Max(enter, System.Math.Min((gap - reach) / move, (gap + reach) / move));
+			exit = System.Math.Min(exit, System.Math.Max((gap - reach) / move, (gap + reach) / move));
+		}
+
+		// Stand-in only: the physics step after FixedUpdate. Each simulated body of an active object moves by its velocity, its drag applied.
+		internal static void Simulate(float dt)
+		{
+			foreach (GameObject go in Engine.objects)
+				if (go.activeInHierarchy)
+					foreach (Component c in go.components)
+						if (c is Rigidbody2D body && body.simulated)
+						{
+							body.velocity *= 1 / (1 + body.drag * dt);
+							body.position += body.velocity * dt;
+						}
+		}
 	}
 }
