@@ -39,7 +39,7 @@ namespace UnityEngine
 			names[0] = "Default"; names[1] = "TransparentFX"; names[2] = "Ignore Raycast"; names[4] = "Water"; names[5] = "UI";
 		}
 
-		int mask;
+		[SerializeField] int mask; // prefab data writes a mask as {"mask": bits}
 
 		public static implicit operator int(LayerMask m) => m.mask;
 		public static implicit operator LayerMask(int v) => new LayerMask { mask = v };

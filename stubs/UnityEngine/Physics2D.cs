@@ -38,7 +38,7 @@ namespace UnityEngine
 
 	public class CircleCollider2D : Collider2D
 	{
-		public float radius { get; set; } = 0.5f;
+		public float radius = 0.5f; // a field, so that prefab data sets it
 		float worldRadius => radius * Mathf.Max(Mathf.Abs(transform.lossyScale.x), Mathf.Abs(transform.lossyScale.y));
 		public override Bounds bounds => new Bounds(center, new Vector3(worldRadius * 2, worldRadius * 2, 0));
 		public override bool OverlapPoint(Vector2 point) => Vector2.Distance(point, center) <= worldRadius;
