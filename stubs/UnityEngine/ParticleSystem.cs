@@ -32,18 +32,20 @@ namespace UnityEngine
 		bool playOnAwake = true;
 		MinMaxCurve rateOverTime = 10;
 		Vector3 shapeScale = Vector3.one;
+		float duration = 5, playedAt; // Unity's default main.duration
+		bool playing;
 
 		public MainModule main => new MainModule(this);
 		public EmissionModule emission => new EmissionModule(this);
 		public ShapeModule shape => new ShapeModule(this);
 		public float time { get; set; }
-		public bool isPlaying { get; private set; }
+		public bool isPlaying => playing && Time.time - playedAt < duration; // stops once its duration has run
 		public bool isEmitting => isPlaying;
 
 		// As in Unity, these act on the child systems too.
-		public void Play() { foreach (var p in Tree()) p.isPlaying = true; }
-		public void Stop() { foreach (var p in Tree()) p.isPlaying = false; }
-		public void Pause() { foreach (var p in Tree()) p.isPlaying = false; }
+		public void Play() { foreach (var p in Tree()) { p.playing = true; p.playedAt = Time.time; } }
+		public void Stop() { foreach (var p in Tree()) p.playing = false; }
+		public void Pause() { foreach (var p in Tree()) p.playing = false; }
 		public void Clear() { foreach (var p in Tree()) p.time = 0; }
 		System.Collections.Generic.IEnumerable<ParticleSystem> Tree() => System.Linq.Enumerable.Distinct(System.Linq.Enumerable.Prepend(GetComponentsInChildren<ParticleSystem>(true), this));
 		public bool IsAlive() => isPlaying;
