@@ -264,9 +264,8 @@ public class LevelTests : GameTest
 		var door = Door("DoorE", encounter.gameObject);
 		var enemies = new[] { Enemy(encounter.transform), Enemy(encounter.transform) };
 		On(encounter);
+		Player(); // before the load, which sends its allies away
 		Loaded();
-		Player();
-		Raise("GameLocationLoaded");
 
 		Enter(encounter);
 		Frames(60);

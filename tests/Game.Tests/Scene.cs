@@ -224,11 +224,12 @@ static class Scene
 		return go;
 	}
 
-	// An enemy as the scene holds it (inactive): sprite under "Tweenable", one emitter under "Weapons", 2 hp, hit by the player's bullets.
+	// An enemy as the scene holds it (inactive): on the Enemy layer, sprite under "Tweenable", one emitter under "Weapons", 2 hp, hit by the player's bullets.
 	public static T Enemy<T>(string name, params Type[] ais) where T : Enemy
 	{
 		GameObject go = Go(null, name, typeof(Rigidbody2D), typeof(CircleCollider2D));
 		go.tag = "Enemy";
+		go.layer = (int)SRLayers.Enemy;
 		Go(Go(go, "Tweenable"), "Sprite", typeof(SpriteRenderer));
 		Go(Go(go, "Weapons"), "Emitter", typeof(BulletEmitter));
 		Add<Destroyable>(go, "hpMax", 2, "getHitBy", new[] { "PlayerEmission" });
@@ -253,7 +254,7 @@ static class Scene
 	{
 		GameObject go = Ship(Go(null, "Player", typeof(Player))); // Player first: the ShipBehaviour its parts look up
 		go.tag = "Player";
-		Go(go, "ColliderHit", typeof(CircleCollider2D)).tag = "Player";
+		Set(Go(go, "ColliderHit", typeof(CircleCollider2D)), "tag", "Player", "layer", (int)SRLayers.PlayerHitbox);
 		Transform sprite = go.transform.Find("Sprite");
 		sprite.SetParent(Go(Go(go, "Tweenable"), "TweenableWobble").transform, false);
 		sprite.gameObject.AddComponent<Animator>();
@@ -262,7 +263,7 @@ static class Scene
 		GameObject surface = Go(go, "Surface", typeof(SurfaceHandler), typeof(CircleCollider2D));
 		Set(surface.GetComponent<SurfaceHandler>(), "surfaceColliders", new Collider2D[] { surface.GetComponent<Collider2D>() });
 		GameObject weapons = Go(go, "Weapons");
-		go.AddComponent<Destroyable>();
+		Add<Destroyable>(go, "getHitBy", new[] { "EnemyEmission" });
 		Set(go.GetComponent<Movable>(), "dashDuration", .3f, "dashCooldown", .5f);
 		Wire(go.AddComponent<PlayerView>());
 		Kids(go, typeof(ParticleSystem), "SpiritDashParticles", "EmoteCircle", "EmoteCircleLarge", "EmoteSparks", "EmoteSparksLarge", "EmoteSweat", "EmoteSweatLarge", "EmoteSweatMid");
@@ -274,7 +275,7 @@ static class Scene
 		GameObject ally = Ship(Go(Go(null, "Prefabs"), "TinyAlly"));
 		Kids(ally, typeof(ParticleSystem), "TinySpiritAppear", "TinySpiritDisappear");
 		ally.AddComponent<SoundLoopPlayer>();
-		var tiny = Add<NpcTinyAlly>(ally, "mainGun", new[] { Gun(ally, "Gun") }, "bulletPrefab", PlayerData.BulletAllyTypes[0], "speedFollowPlayer", 8f);
+		var tiny = Add<NpcTinyAlly>(ally, "mainGun", Enumerable.Range(0, 4).Select(i => Gun(ally, "Gun" + i)).ToArray(), "bulletPrefab", PlayerData.BulletAllyTypes[0], "speedFollowPlayer", 8f);
 		Add<PlayerPowers>(go, "prefabAlly", tiny);
 
 		Add<PlayerWeapon>(go, "mainGun", Enumerable.Range(0, 5).Select(i => Gun(weapons, "Gun" + i)).ToArray(), "supershotExtra", new[] { Gun(weapons, "Extra") },
