@@ -86,28 +86,35 @@ public class EnemyTests : GameTest
 		Pools();
 	}
 
-	static GameObject PlayerBullet => new GameObject("Bullet") { tag = "PlayerEmission" };
+	// The ship's gun fires the game's bullet at the enemy with the given damage; it flies and hits.
+	static void Shoot(Enemy e, float damage)
+	{
+		BulletEmitter gun = Player.Instance.GetComponentInChildren<BulletEmitter>();
+		gun.Fire(PlayerData.BulletTypes[0], new BulletData { Speed = 30, Range = 20 }, overrideAngle: Maths.VectorToAngle(e.transform.position - gun.transform.position), overrideDmg: damage);
+		Frames(30);
+	}
 	static List<string> Played => MasterAudio.Log.Where(l => l.Contains(":Step")).Select(l => l.Substring(l.Length - 5)).ToList();
 
 	[Fact]
 	public void EnemyActivatesRunsItsPatternShootsAndDies()
 	{
 		Prepare();
-		NewPlayer(new Vector2(10, 0));
+		Player player = NewPlayer(new Vector2(10, 0));
 		Enemy e = NewEnemy("EnemyS1T1", typeof(AIWeapon));
-		Build(e, Step(1f, Act(e.gameObject, typeof(AIWeapon), "{quantity:3,duration:{value:0.5},bulletData:{Speed:5}}")));
+		Build(e, Step(5f, Act(e.gameObject, typeof(AIWeapon), "{quantity:2,duration:{value:0.5},bulletData:{Speed:5,ForceAim:true}}")));
 		bool destroyed = false;
 		e.Destroyed += () => destroyed = true;
 
 		e.SetActive(true);
 		Assert.Contains("PlaySound3DAtTransformAndForget:EnemyHum", MasterAudio.Log);
 		Frames(60);
-		Assert.Equal(3, EmissionPools.BulletPools.Values.Sum(p => p.Active.Count));
+		Assert.Equal(2, EmissionPools.BulletPools.Values.Sum(p => p.Active.Count));
+		Frames(120); // aimed, they reach the ship
+		Assert.Equal(player.Destroyable.HpMax - 2, player.Destroyable.HpCurr);
 
-		e.Destroyable.CheckCollision(PlayerBullet, 1, Vector2.zero);
+		Shoot(e, 1);
 		Assert.Equal(e.Destroyable.HpMax - 1, e.Destroyable.HpCurr);
-		Frames(20);
-		e.Destroyable.CheckCollision(PlayerBullet, 5, Vector2.zero);
+		Shoot(e, 5);
 		Assert.True(destroyed);
 		Assert.False(e.gameObject.activeSelf);
 	}
@@ -248,7 +255,7 @@ public class EnemyTests : GameTest
 		Assert.Equal(boss.transform, CameraManager.Instance.StickyPoint);
 		Assert.Equal(new[] { "StepA" }, Played);
 
-		boss.Destroyable.CheckCollision(PlayerBullet, 0.6f * boss.Destroyable.HpMax / boss.Destroyable.DefenseMod, Vector2.zero);
+		Shoot(boss, 0.6f * boss.Destroyable.HpMax / boss.Destroyable.DefenseMod);
 		Assert.Equal(1, boss.CurrPhase);
 		Assert.True(phases[0].PartToDestroy[0].IsFullyDestroyed);
 		Assert.True(boss.Destroyable.Invincible);
@@ -257,7 +264,7 @@ public class EnemyTests : GameTest
 		Frames(100);
 		Assert.False(boss.Destroyable.Invincible);
 
-		boss.Destroyable.CheckCollision(PlayerBullet, boss.Destroyable.HpMax / boss.Destroyable.DefenseMod, Vector2.zero);
+		Shoot(boss, boss.Destroyable.HpMax / boss.Destroyable.DefenseMod);
 		Frames(300, 0.1f); // the boss explodes (in slow motion)
 		Assert.False(boss.gameObject.activeSelf);
 		Assert.Null(CameraManager.Instance.StickyPoint);
@@ -295,7 +302,7 @@ public class EnemyTests : GameTest
 		Engine.SendMessage(stage, "OnTriggerEnter2D", player.ColliderHit);
 		Frames(70);
 		Assert.True(enemy.Active);
-		enemy.Destroyable.CheckCollision(PlayerBullet, 10, Vector2.zero);
+		Shoot(enemy, 10);
 		Assert.True(WorldState.ArenaIsDone(0));
 		Assert.True(WorldState.ArenaIsDoneClean(0)); // no hit taken
 

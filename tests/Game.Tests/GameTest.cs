@@ -3,6 +3,7 @@ using System.IO;
 using System.Linq;
 using System.Reflection;
 using UnityEngine;
+using UnityEngine.InputSystem;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -57,6 +58,14 @@ public abstract class GameTest : IDisposable
 	{
 		Engine.Run(count, dt);
 		Assert.Empty(Engine.Exceptions);
+	}
+
+	// The player picks up a gamepad: its button pressed, DeviceManager switches to it.
+	protected static void UseGamepad()
+	{
+		new GameObject("DeviceManager").AddComponent<DeviceManager>();
+		InputSystem.AddDevice<Gamepad>().buttonSouth.Press();
+		Frames(1);
 	}
 
 	// A press of an input action, held for a frame.

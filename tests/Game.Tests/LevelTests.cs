@@ -230,22 +230,25 @@ public class LevelTests : GameTest
 	{
 		Fresh(GameState.Game);
 		GlobalFx();
+		PlayerInputs.Init();
+		PlayerState.Crystalized = false; // the ship is free to fly
 		var player = Player();
 		Raise("GameLocationLoaded");
 		bool fallen = false;
 		player.SurfaceHandler.Fallen += () => fallen = true;
 		var surface = new GameObject("Surface") { layer = layer };
 		surface.AddComponent<BoxCollider2D>().size = new Vector2(4, 4);
-		surface.transform.position = new Vector3(10, 0, 0);
+		surface.transform.position = new Vector3(5, 0, 0);
 		Frames(2);
 
-		player.transform.position = new Vector3(10, 0, 0);
-		Frames(4);
+		PlayerInputs.Controls.Gameplay.Move.SetValue(Vector2.right); // the ship flies into it
+		Frames(40);
 		Assert.Equal(!falls, player.Active);
+		PlayerInputs.Controls.Gameplay.Move.SetValue(Vector2.zero);
 		Frames(12, 0.1f);
 		Assert.Equal(falls, fallen);
 		Assert.True(player.Active);
-		Assert.Equal(falls ? 0 : 10, player.transform.position.x);
+		Assert.Equal(falls, player.transform.position.x < 3); // put back where it was safe, else over or past it
 	}
 
 	static Enemy Enemy(Transform encounter)

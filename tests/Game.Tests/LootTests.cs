@@ -105,13 +105,19 @@ public class LootTests : GameTest
 	}
 
 	[Fact]
-	public void KilledEnemyDropsXpThatLevelsUp()
+	public void EnemyShotDeadDropsXpThatLevelsUp()
 	{
+		PlayerInputs.Init();
 		NewGame();
 		PlayerState.XpTotal = 19;
-		GameObject bullet = new GameObject("Bullet") { tag = "PlayerEmission" };
-		enemy.Destroyable.CheckCollision(bullet, 99, Vector2.zero);
+		PlayerState.Crystalized = false; // the ship is free to act
+		enemy.transform.position = new Vector3(4, 0);
+		UseGamepad();
+		PlayerInputs.Controls.Gameplay.Shoot.SetValue(new Vector2(1, 0)); // the ship shoots at it until it dies
+		Frames(120);
 		Assert.True(enemy.Destroyable.IsDestroyed);
+		Assert.NotEmpty(Fx.DropPools[Drop.Type.CrystalXp].Active);
+		PlayerInputs.Controls.Gameplay.Shoot.SetValue(Vector2.zero);
 		Frames(300);
 		Assert.Equal((19 + PlayerData.ComputeXpGain(2, 2, 0), 1, 1), (PlayerState.XpTotal, XpSystem.Instance.Level, PlayerState.StatsPoints));
 

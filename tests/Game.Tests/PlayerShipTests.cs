@@ -10,7 +10,9 @@ using static Scene;
 // Jobs 7-9 and 25: fly the ship, shoot, powers, input devices and prompts.
 public class PlayerShipTests : GameTest
 {
-	// The game as the scene holds it while playing: GameManager, the global objects, input actions, pools, the player ship, its save loaded.
+	static Enemy enemy;
+
+	// The game as the scene holds it while playing: GameManager, the global objects, input actions, pools, the player ship, an enemy (20 hp) far off, the save loaded.
 	static Player BuildPlayer(params Skill[] skills)
 	{
 		Manager();
@@ -26,6 +28,9 @@ public class PlayerShipTests : GameTest
 		PlayerState.StatsLevel[Stats.PowerBombLevel] = PlayerState.StatsLevel[Stats.PowerSlowLevel] = PlayerState.StatsLevel[Stats.PowerAllyLevel] = 1;
 		Pools();
 		Player player = Scene.BuildPlayer();
+		enemy = Enemy<Enemy>("EnemyS1T1");
+		Set(enemy.GetComponent<Destroyable>(), "hpMax", 20).transform.position = new Vector3(0, -100);
+		On(enemy);
 		// What GameManager does once the save is loaded, and the restore that follows.
 		Loaded();
 		SGTime.Init();
@@ -33,13 +38,6 @@ public class PlayerShipTests : GameTest
 		Player.Energy.Restore();
 		player.SetActive(true);
 		return player;
-	}
-
-	static void UseGamepad()
-	{
-		new GameObject("DeviceManager").AddComponent<DeviceManager>();
-		InputSystem.AddDevice<Gamepad>().buttonSouth.Press();
-		Frames(1);
 	}
 
 	static int Active(Bullet prefab) => EmissionPools.Get(prefab).Active.Count;
@@ -51,6 +49,7 @@ public class PlayerShipTests : GameTest
 		PlayerInputs.Controls.Gameplay.Move.SetValue(new Vector2(0, 1));
 		Frames(30);
 		Assert.True(player.Movable.Velocity.y > PlayerStats.MoveSpeed * .8f);
+		Assert.True(player.transform.position.y > 2f);
 		Assert.True(player.Rotable.Direction.y > .9f);
 		Assert.True(player.SurfaceHandler.Water.CanOver);
 		PlayerInputs.Controls.Gameplay.Boost.Press(); // without their skills
@@ -112,9 +111,10 @@ public class PlayerShipTests : GameTest
 	}
 
 	[Fact]
-	public void AimingWithTheMouseShootsBulletsThatFlyAndVanish()
+	public void AimingWithTheMouseShootsBulletsThatFlyHitAndVanish()
 	{
 		Player player = BuildPlayer();
+		enemy.transform.position = new Vector3(0, 7.5f); // up, 0.5 short of the bullets' range
 		UseGamepad();
 		Mouse.current.position.SetValue(new Vector2(Screen.width / 2, Screen.height)); // the mouse moves: back to keyboard and mouse, aiming up
 		PlayerInputs.Controls.Gameplay.ShootMouse.Press();
@@ -127,6 +127,7 @@ public class PlayerShipTests : GameTest
 		PlayerInputs.Controls.Gameplay.ShootMouse.Release();
 		Frames(60);
 		Assert.Equal(0, Active(PlayerData.BulletTypes[0]));
+		Assert.True(enemy.Destroyable.HpCurr < enemy.Destroyable.HpMax);
 	}
 
 	[Fact]
@@ -146,9 +147,10 @@ public class PlayerShipTests : GameTest
 	}
 
 	[Fact]
-	public void BombPowerBlowsEnemyBulletsAwayOnceLoaded()
+	public void BombPowerDamagesEnemiesAndBlowsTheirBulletsAwayOnceLoaded()
 	{
 		Player player = BuildPlayer();
+		enemy.transform.position = player.transform.position + new Vector3(2, 0);
 		Bullet enemyBullet = EmissionPools.Get(EnemyData.BulletTypes[0]).Draw();
 		enemyBullet.transform.position = player.transform.position + new Vector3(.3f, 0);
 		Press(PlayerInputs.Controls.Gameplay.PowerBomb);
@@ -158,6 +160,11 @@ public class PlayerShipTests : GameTest
 		Press(PlayerInputs.Controls.Gameplay.PowerBomb);
 		Assert.False(enemyBullet.gameObject.activeSelf);
 		Assert.Equal(0f, Player.Powers.LoadRatio[Power.Bomb]);
+		Assert.Equal(enemy.Destroyable.HpMax - PlayerStatsDerived.BombPower, enemy.Destroyable.HpCurr);
+		Pool<Bomb> bombs = EmissionPools.Get(PlayerData.BombTypes[PlayerStats.PowerBombLevel]);
+		Assert.Single(bombs.Active);
+		Frames(300); // its particles run out: back in its pool
+		Assert.Empty(bombs.Active);
 	}
 
 	[Fact]
@@ -177,7 +184,7 @@ public class PlayerShipTests : GameTest
 	}
 
 	[Fact]
-	public void AllyPowerCallsTinyWhoFollows()
+	public void AllyPowerCallsTinyWhoFollowsAndFiresAtAnEnemyNearby()
 	{
 		Player player = BuildPlayer();
 		Player.Powers.Reload(Power.Ally, 1f);
@@ -187,6 +194,10 @@ public class PlayerShipTests : GameTest
 		tiny.transform.position = player.transform.position + new Vector3(5, 0);
 		Frames(10);
 		Assert.True(tiny.Movable.Velocity.x < -1f);
+
+		enemy.transform.position = tiny.transform.position + new Vector3(-2, 0);
+		Frames(60);
+		Assert.True(enemy.Destroyable.HpCurr < enemy.Destroyable.HpMax);
 	}
 
 	[Fact]
