@@ -48,6 +48,7 @@ namespace UnityEngine
 				Time.inFixedStep = true;
 				Time.fixedTime += Time.fixedDeltaTime;
 				Broadcast("FixedUpdate");
+				Physics2D.Simulate(Time.fixedDeltaTime);
 				Time.inFixedStep = false;
 			}
 			Broadcast("Update");
@@ -85,7 +86,7 @@ namespace UnityEngine
 				go.destroyed = true;
 				foreach (Component c in go.components) c.destroyed = true;
 			}
-			objects.Clear(); behaviours.Clear(); scriptables.Clear(); coroutines.Clear(); invokes.Clear(); pendingDestroy.Clear();
+			objects.Clear(); behaviours.Clear(); Physics2D.colliders.Clear(); Physics2D.bodies.Clear(); scriptables.Clear(); coroutines.Clear(); invokes.Clear(); pendingDestroy.Clear();
 			fixedAccumulator = 0;
 			Exceptions.Clear();
 			Time.Reset();
@@ -200,7 +201,10 @@ namespace UnityEngine
 
 		internal static void Added(Component c)
 		{
-			if (c is not MonoBehaviour mb || c.owner.isAsset) return;
+			if (c.owner.isAsset) return;
+			if (c is Collider2D collider) Physics2D.colliders.Add(collider);
+			if (c is Rigidbody2D body) Physics2D.bodies.Add(body);
+			if (c is not MonoBehaviour mb) return;
 			behaviours.Add(mb);
 			if (IsDeferred(mb.owner)) deferredBehaviours.Add(mb);
 			else Activate(mb);
@@ -298,6 +302,8 @@ namespace UnityEngine
 		static void Forget(Component c)
 		{
 			c.destroyed = true;
+			if (c is Collider2D collider) Physics2D.colliders.Remove(collider);
+			if (c is Rigidbody2D body) Physics2D.bodies.Remove(body);
 			if (c is not MonoBehaviour mb) return;
 			behaviours.Remove(mb);
 			StopCoroutines(mb);

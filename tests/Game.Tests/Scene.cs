@@ -145,11 +145,12 @@ static class Scene
 		return go.GetComponent<HUD>();
 	}
 
-	// An enemy as the scene holds it (inactive): sprite under "Tweenable", one emitter under "Weapons", 2 hp, hit by the player's bullets.
+	// An enemy as the scene holds it (inactive): on the Enemy layer, sprite under "Tweenable", one emitter under "Weapons", 2 hp, hit by the player's bullets.
 	public static T Enemy<T>(string name, params Type[] ais) where T : Enemy
 	{
 		GameObject go = Go(null, name, typeof(Rigidbody2D), typeof(CircleCollider2D));
 		go.tag = "Enemy";
+		go.layer = (int)SRLayers.Enemy;
 		Go(Go(go, "Tweenable"), "Sprite", typeof(SpriteRenderer));
 		Go(Go(go, "Weapons"), "Emitter", typeof(BulletEmitter));
 		Add<Destroyable>(go, "hpMax", 2, "getHitBy", new[] { "PlayerEmission" });
