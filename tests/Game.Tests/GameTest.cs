@@ -3,6 +3,7 @@ using System.IO;
 using System.Linq;
 using System.Reflection;
 using UnityEngine;
+using UnityEngine.EventSystems;
 using UnityEngine.InputSystem;
 using Xunit;
 
@@ -66,6 +67,41 @@ public abstract class GameTest : IDisposable
 		new GameObject("DeviceManager").AddComponent<DeviceManager>();
 		InputSystem.AddDevice<Gamepad>().buttonSouth.Press();
 		Frames(1);
+	}
+
+	// The player's launch through the start's scenes, up to the title (starter screen passed before).
+	protected static void Boot(bool debug = false)
+	{
+		UserSettingsData.StarterScreenSeen = true;
+		UserSettingsData.ControllerType = "XboxOne";
+		Scene.Launch();
+		while (UnityEngine.Object.FindObjectOfType<GameManager>() == null) Frames();
+		Scene.Set(GameManager.BuildSettings, "debugMode", debug);
+		Frames(28);
+	}
+
+	// Slots 1 and 2 hold games already out of the intro
+	protected static void SaveUsedSlots()
+	{
+		for (SaveManager.CurrentSlot = 1; SaveManager.CurrentSlot < 3; SaveManager.CurrentSlot++)
+		{
+			SaveManager.LoadSlot();
+			PlayerState.Crystalized = false;
+			SaveManager.SaveSlot(true);
+			SaveManager.StoreSaveFile(true);
+		}
+	}
+
+	// Boots and continues the game of slot 1: the ship in play in the start's Cave
+	protected static void InGame(bool debug = false)
+	{
+		Boot(debug);
+		SaveUsedSlots();
+		EventSystem.current.Submit();
+		EventSystem.current.SetSelectedGameObject(UIManager.TitleMenu.ButtonSaveSlots[1].gameObject);
+		EventSystem.current.Submit();
+		Frames(120);
+		Assert.Equal(GameState.Game, GameManager.State);
 	}
 
 	// A press of an input action, held for a frame.

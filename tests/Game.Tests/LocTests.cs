@@ -6,27 +6,19 @@ using static Scene;
 
 public class LocTests : GameTest
 {
-	// A scrolling selection of the options screen, with its label.
-	static ScrollingSelection Selection(bool localized, params string[] options)
-	{
-		var s = Add<ScrollingSelection>(Go(null, "Selection"), "label", new GameObject("Label").AddComponent<TextMeshProUGUI>());
-		s.SetOptions(localized, options);
-		return s;
-	}
-
 	static string Label(ScrollingSelection s) => Get<TMP_Text>(s, "label").text;
 
 	[Fact]
 	public void LanguageChosenInOptionsTranslatesTextsAndIsKept()
 	{
 		UserSettingsData.Language = "English";
-		Loc.Init();
+		Boot();
 		Assert.Equal("Control mode", ScriptLocalization.Menu_Options.ControlMode);
 
 		// the options screen's language and control mode lists
-		var languages = Selection(false, Loc.LanguagesDisplay);
-		var controlMode = Selection(true, "Menu/Options/ControlModeManual", "Menu/Options/ControlModeAimAssist");
-		var options = Add<Options>(Go(null, "Options"), "controlMode", controlMode);
+		Options options = UIManager.Options;
+		var languages = options.transform.Find("languages").GetComponent<ScrollingSelection>();
+		var controlMode = options.transform.Find("controlMode").GetComponent<ScrollingSelection>();
 		Assert.Equal("Manual", Label(controlMode));
 
 		languages.SetValue(1);

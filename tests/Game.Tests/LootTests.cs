@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.EventSystems;
+using UnityEngine.InputSystem;
 using UnityEngine.UI;
 using SY;
 using Xunit;
@@ -14,35 +15,11 @@ public class LootTests : GameTest
 	static Player player;
 	static Enemy enemy;
 
-	// A new game: fresh state, the global objects the jobs use, a loaded cave with two checkpoints, the player and an enemy.
+	// A game in play from the start's scenes (the ship in the Cave, its two checkpoints, the HUD), an enemy beside it and what the test adds, loaded with the location.
 	static void NewGame(Action scene = null)
 	{
-		SaveManager.LoadSlot();
-		On(Go(null, "EventSystem", typeof(EventSystem)));
-		Manager();
-		GameManager.State = GameState.Game;
-		GlobalFx();
-		Pools();
-		Cam();
-		PostProcess();
-		HUD hud = Hud();
-		GameObject debris = Go(null, "XpDebrisUI", typeof(Rigidbody2D));
-		Set(Go(Go(hud.gameObject, "XpView", typeof(XpViewHUD)), "XpDebris", typeof(XpDebrisUIView)).GetComponent<XpDebrisUIView>(), "xpDebrisUI", new[] { debris, debris, debris, debris });
-		Scenes.Wire(hud.GetComponentInChildren<XpViewHUD>(true));
-		GameObject crystals = Go(hud.gameObject, "CurrencyCrystalSuper", typeof(CanvasGroup));
-		Go(crystals, "Icon", typeof(Image));
-		Go(crystals, "Value", typeof(TMPro.TextMeshProUGUI));
-		Add<CurrencyView>(crystals, "currency", Currency.SuperCrystal);
-		GameObject items = Go(hud.gameObject, "Items"); // the HUD's items view, off: only its currencies are used
-		items.SetActive(false);
-		Set(items.AddComponent<ItemViewHud>(), "CurrenciesView", new Dictionary<Currency, CurrencyView> { { Currency.SuperCrystal, crystals.GetComponent<CurrencyView>() } });
-		On(hud);
-		Scenes.Biomes();
-		Scenes.Audio();
-		GameObject cave = Scenes.Location("Cave");
-		Scenes.Checkpoints(cave, 2);
-		On(cave);
-		player = BuildPlayer();
+		InGame();
+		player = Player.Instance;
 		enemy = On(Enemy<Enemy>("EnemyS2T1"));
 		scene?.Invoke();
 		Loaded();
@@ -107,18 +84,17 @@ public class LootTests : GameTest
 	[Fact]
 	public void EnemyShotDeadDropsXpThatLevelsUp()
 	{
-		PlayerInputs.Init();
 		NewGame();
 		PlayerState.XpTotal = 19;
-		PlayerState.Crystalized = false; // the ship is free to act
 		enemy.transform.position = new Vector3(4, 0);
-		UseGamepad();
+		InputSystem.AddDevice<Gamepad>().buttonSouth.Press(); // the player takes a gamepad
+		Frames(1);
 		PlayerInputs.Controls.Gameplay.Shoot.SetValue(new Vector2(1, 0)); // the ship shoots at it until it dies
 		Frames(120);
 		Assert.True(enemy.Destroyable.IsDestroyed);
 		Assert.NotEmpty(Fx.DropPools[Drop.Type.CrystalXp].Active);
 		PlayerInputs.Controls.Gameplay.Shoot.SetValue(Vector2.zero);
-		Frames(300);
+		Frames(300); // its xp crystals fly to the HUD's xp view and are counted there
 		Assert.Equal((19 + PlayerData.ComputeXpGain(2, 2, 0), 1, 1), (PlayerState.XpTotal, XpSystem.Instance.Level, PlayerState.StatsPoints));
 
 		// the point buys a level of bullet damage, which raises the ally's damage too; then there is none left to spend
@@ -167,8 +143,6 @@ public class LootTests : GameTest
 	[Fact]
 	public void BuyingTakesThePriceAndGivesTheItemElseRefuses()
 	{
-		PlayerInputs.Init();
-		PlayerInputs.Controls.Gameplay.Interact.Release();
 		NewGame(BuildShop);
 		Buyable buyable = UnityEngine.Object.FindObjectOfType<Buyable>();
 		PlayerState.Currency[Currency.SuperCrystal] = 2;

@@ -12,31 +12,9 @@ using static Scene;
 // Jobs 2, 4, 6, 23, 24: title and save slots, options, pause/inventory/map/HUD, cutscenes and credits, debug tool.
 public class MenuTests : GameTest
 {
-	static void Boot(bool debug = false)
-	{
-		UserSettingsData.StarterScreenSeen = true;
-		UserSettingsData.ControllerType = "XboxOne";
-		Launch();
-		while (UnityEngine.Object.FindObjectOfType<GameManager>() == null) Frames();
-		Set(GameManager.BuildSettings, "debugMode", debug);
-		Frames(28);
-	}
-
 	static SGButton Button(SaveSlot slot, string name) => Get<SGButton>(slot, name);
 
 	static void Select(Component c) => EventSystem.current.SetSelectedGameObject(c.gameObject);
-
-	// Slots 1 and 2 hold games already out of the intro
-	static void SaveUsedSlots()
-	{
-		for (SaveManager.CurrentSlot = 1; SaveManager.CurrentSlot < 3; SaveManager.CurrentSlot++)
-		{
-			SaveManager.LoadSlot();
-			PlayerState.Crystalized = false;
-			SaveManager.SaveSlot(true);
-			SaveManager.StoreSaveFile(true);
-		}
-	}
 
 	[Fact]
 	public void UsedSlotContinuesAndDeletingASlotRemovesItsFile()
@@ -107,18 +85,6 @@ public class MenuTests : GameTest
 		Assert.False(PlayerState.Crystalized);
 		Assert.True(Player.Instance.Active);
 		Assert.Equal("Cave", LocationManager.Current.Id);
-	}
-
-	// Boots and continues the game of slot 1
-	static void InGame(bool debug = false)
-	{
-		Boot(debug);
-		SaveUsedSlots();
-		EventSystem.current.Submit();
-		Select(UIManager.TitleMenu.ButtonSaveSlots[1]);
-		EventSystem.current.Submit();
-		Frames(120);
-		Assert.Equal(GameState.Game, GameManager.State);
 	}
 
 	[Fact]
