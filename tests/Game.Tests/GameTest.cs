@@ -4,7 +4,6 @@ using System.Linq;
 using System.Reflection;
 using UnityEngine;
 using UnityEngine.EventSystems;
-using UnityEngine.InputSystem;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -59,14 +58,6 @@ public abstract class GameTest : IDisposable
 	{
 		Engine.Run(count, dt);
 		Assert.Empty(Engine.Exceptions);
-	}
-
-	// The player picks up a gamepad: its button pressed, DeviceManager switches to it.
-	protected static void UseGamepad()
-	{
-		new GameObject("DeviceManager").AddComponent<DeviceManager>();
-		InputSystem.AddDevice<Gamepad>().buttonSouth.Press();
-		Frames(1);
 	}
 
 	// The player's launch through the start's scenes, up to the title (starter screen passed before).

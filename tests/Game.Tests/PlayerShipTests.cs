@@ -39,6 +39,13 @@ public class PlayerShipTests : GameTest
 		return player;
 	}
 
+	static void UseGamepad()
+	{
+		new GameObject("DeviceManager").AddComponent<DeviceManager>();
+		InputSystem.AddDevice<Gamepad>().buttonSouth.Press();
+		Frames(1);
+	}
+
 	static int Active(Bullet prefab) => EmissionPools.Get(prefab).Active.Count;
 
 	[Fact]
