@@ -2,10 +2,8 @@ using System;
 using System.Collections;
 using System.Linq;
 using System.Reflection;
-using DarkTonic.MasterAudio;
 using UnityEngine;
 using UnityEngine.Rendering.Universal;
-using UnityEngine.UI;
 
 // The objects the tests build, as the scenes hold them and the inspector sets them.
 static class Scene
