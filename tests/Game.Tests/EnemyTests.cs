@@ -86,11 +86,11 @@ public class EnemyTests : GameTest
 		Pools();
 	}
 
-	// The ship's gun fires the game's bullet at the enemy with the given damage; it flies and hits.
-	static void Shoot(Enemy e, float damage)
+	// The ship's gun (or the enemy's, with its bullet) fires the game's bullet at the target with the given damage; it flies and hits.
+	static void Shoot(Component target, float damage, Enemy from = null)
 	{
-		BulletEmitter gun = Player.Instance.GetComponentInChildren<BulletEmitter>();
-		gun.Fire(PlayerData.BulletTypes[0], new BulletData { Speed = 30, Range = 20 }, overrideAngle: Maths.VectorToAngle(e.transform.position - gun.transform.position), overrideDmg: damage);
+		BulletEmitter gun = (from ?? (Component)Player.Instance).GetComponentInChildren<BulletEmitter>();
+		gun.Fire(from ? EnemyData.BulletTypes[0] : PlayerData.BulletTypes[0], new BulletData { Speed = 30, Range = 20 }, overrideAngle: Maths.VectorToAngle(target.transform.position - gun.transform.position), overrideDmg: damage);
 		Frames(30);
 	}
 	static List<string> Played => MasterAudio.Log.Where(l => l.Contains(":Step")).Select(l => l.Substring(l.Length - 5)).ToList();
@@ -109,7 +109,12 @@ public class EnemyTests : GameTest
 		Assert.Contains("PlaySound3DAtTransformAndForget:EnemyHum", MasterAudio.Log);
 		Frames(60);
 		Assert.Equal(2, EmissionPools.BulletPools.Values.Sum(p => p.Active.Count));
-		Frames(120); // aimed, they reach the ship
+		Frames(120); // aimed, they reach the ship: the first hit takes one hp, the ship recovers for its duration
+		Assert.Equal(player.Destroyable.HpMax - 1, player.Destroyable.HpCurr);
+		Assert.True(player.Destroyable.Recovering);
+		Frames((int)(player.Destroyable.RecoveryDuration * 60) + 1);
+		Assert.False(player.Destroyable.Recovering);
+		Shoot(player, 1, e);
 		Assert.Equal(player.Destroyable.HpMax - 2, player.Destroyable.HpCurr);
 
 		Shoot(e, 1);

@@ -71,10 +71,14 @@ public class LootTests : GameTest
 		Checkpoint checkpoint = LocationManager.AllLocationsLoaded["Cave"].Checkpoints[1];
 		Touch(checkpoint);
 		Assert.Equal("CaveCheckpoint1", PlayerState.CurrCheckpoint);
-		Collide(enemy);
+		Collide(enemy); Collide(enemy); // the second rams the ship while it recovers: nothing
 		Assert.Equal(player.Destroyable.HpMax - 1, player.Destroyable.HpCurr);
 		PlayerState.GameStats[GameStatsId.PlayerDeath] = 1;
-		Collide(enemy); Collide(enemy);
+		for (int i = 0; i < 2; i++)
+		{
+			Frames((int)(player.Destroyable.RecoveryDuration * 60) + 1);
+			Collide(enemy);
+		}
 		Assert.True(player.Destroyable.IsDestroyed);
 		Frames(300);
 		Assert.Equal(checkpoint.transform.position, player.transform.position);

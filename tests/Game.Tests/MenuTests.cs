@@ -83,6 +83,7 @@ public class MenuTests : GameTest
 		}
 		PlayerInputs.Controls.Gameplay.Move.SetValue(Vector2.zero);
 		Assert.False(PlayerState.Crystalized);
+		Assert.Contains(DarkTonic.MasterAudio.MasterAudio.Log, l => l.EndsWith("ImpactCrystal")); // the crystal's damage fx, found by its tag
 		Assert.True(Player.Instance.Active);
 		Assert.Equal("Cave", LocationManager.Current.Id);
 	}

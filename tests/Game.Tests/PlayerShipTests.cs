@@ -190,7 +190,7 @@ public class PlayerShipTests : GameTest
 	}
 
 	[Fact]
-	public void AllyPowerCallsTinyWhoFollowsAndFiresAtAnEnemyNearby()
+	public void AllyPowerCallsTinyWhoFollowsFliesToAnEnemyAndFiresAtIt()
 	{
 		Player player = BuildPlayer();
 		Player.Powers.Reload(Power.Ally, 1f);
@@ -201,8 +201,9 @@ public class PlayerShipTests : GameTest
 		Frames(10);
 		Assert.True(tiny.Movable.Velocity.x < -1f);
 
-		enemy.transform.position = tiny.transform.position + new Vector3(-2, 0);
-		Frames(60);
+		// out of its fire range, inside its detection range: it flies there and fires
+		enemy.transform.position = tiny.transform.position + new Vector3(PlayerStatsDerived.AllyFireRange * 1.3f, 0);
+		Frames(120);
 		Assert.True(enemy.Destroyable.HpCurr < enemy.Destroyable.HpMax);
 	}
 
