@@ -17,6 +17,11 @@ public class ShieldManager : MonoBehaviour
 	private void DestroyShield()
 	{
 		gameObject.SetActive(false);
+		shield.gameObject.SetActive(false);
+	}
+	private void OnEnable()
+	{
+		shield.gameObject.SetActive(true);
 	}
 	private void Update()
 	{

@@ -128,7 +128,7 @@ public class EnemyData : SerializedScriptableObject
         if (tier == 3)
             return aimed
                 ? Instance.darkBulletAimedPrefab[size]
-                : Instance.bulletPrefab[size];
+                : Instance.darkBulletPrefab[size];
 
         return aimed
             ? Instance.bulletAimedPrefab[size]

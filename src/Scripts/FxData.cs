@@ -360,7 +360,7 @@ public sealed class SRInput
 public sealed class SRLayerMask
 {
     private const string _tsInternal = "1.4.1";
-    public const int All = int.MaxValue;
+    public const int All = ~0;
     public const int None = 0;
     public const int Default = 1 << 0;
     public const int TransparentFX = 1 << 1;

@@ -17,6 +17,7 @@ namespace UnityEngine
 		public static float Pow(float f, float p) => (float)Math.Pow(f, p);
 		public static float Exp(float p) => (float)Math.Exp(p);
 		public static float Abs(float f) => Math.Abs(f);
+		public static float Min(float a, float b) => a < b ? a : b;
 		public static int Min(int a, int b) => a < b ? a : b;
 		public static float Max(float a, float b) => a > b ? a : b;
 		public static int Max(int a, int b) => a > b ? a : b;

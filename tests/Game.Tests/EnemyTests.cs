@@ -86,11 +86,11 @@ public class EnemyTests : GameTest
 		Pools();
 	}
 
-	// The ship's gun (or the enemy's, with its bullet) fires the game's bullet at the target with the given damage; it flies and hits.
-	static void Shoot(Component target, float damage, Enemy from = null)
+	// The ship's gun (or the enemy's, with its bullet) fires the game's bullet at the target with the given damage (and range); it flies and hits.
+	static void Shoot(Component target, float damage, Enemy from = null, float range = 20)
 	{
 		BulletEmitter gun = (from ?? (Component)Player.Instance).GetComponentInChildren<BulletEmitter>();
-		gun.Fire(from ? EnemyData.BulletTypes[0] : PlayerData.BulletTypes[0], new BulletData { Speed = 30, Range = 20 }, overrideAngle: Maths.VectorToAngle(target.transform.position - gun.transform.position), overrideDmg: damage);
+		gun.Fire(from ? EnemyData.BulletTypes[0] : PlayerData.BulletTypes[0], new BulletData { Speed = 30, Range = range }, overrideAngle: Maths.VectorToAngle(target.transform.position - gun.transform.position), overrideDmg: damage);
 		Frames(30);
 	}
 	static List<string> Played => MasterAudio.Log.Where(l => l.Contains(":Step")).Select(l => l.Substring(l.Length - 5)).ToList();
@@ -101,6 +101,8 @@ public class EnemyTests : GameTest
 		Prepare();
 		Player player = NewPlayer(new Vector2(10, 0));
 		Enemy e = NewEnemy("EnemyS1T1", typeof(AIWeapon));
+		GameObject shield = Go(e.gameObject, "Shield", typeof(BulletBlocker));
+		e.gameObject.AddComponent<ShieldManager>();
 		Build(e, Step(5f, Act(e.gameObject, typeof(AIWeapon), "{quantity:2,duration:{value:0.5},bulletData:{Speed:5,ForceAim:true}}")));
 		bool destroyed = false;
 		e.Destroyed += () => destroyed = true;
@@ -119,9 +121,14 @@ public class EnemyTests : GameTest
 
 		Shoot(e, 1);
 		Assert.Equal(e.Destroyable.HpMax - 1, e.Destroyable.HpCurr);
+		// 5.2 in steps of 0.5: the bullet's range runs out in the frame its cast would first reach the enemy; it vanishes, no hit
+		e.transform.position = player.GetComponentInChildren<BulletEmitter>().transform.position + new Vector3(6.4f, 0);
+		Shoot(e, 1, range: 5.2f);
+		Assert.Equal(e.Destroyable.HpMax - 1, e.Destroyable.HpCurr);
 		Shoot(e, 5);
 		Assert.True(destroyed);
 		Assert.False(e.gameObject.activeSelf);
+		Assert.False(shield.activeSelf); // its detached shield goes with it
 	}
 
 	[Fact]
@@ -170,8 +177,12 @@ public class EnemyTests : GameTest
 		// rotable: turns 90° in half a second
 		Enemy rot = NewEnemy("RotS1T1", typeof(AIRotable));
 		Build(rot, Step(5f, Act(rot.gameObject, typeof(AIRotable), "{rotateMode:'Pattern',angle:90,duration:{value:0.5}}")));
+		// turret: aims at the player, a little below it, within its limits of ±45°
+		Enemy turret = NewEnemy("TurretS1T1", typeof(AIRotable));
+		Set(turret.GetComponent<AIRotable>(), "rotateSpeed", 10f, "angleLimits", new Couple { Min = -45, Max = 45 }).transform.position = new Vector2(0, 1);
+		Build(turret, Step(5f, Act(turret.gameObject, typeof(AIRotable), "{rotateMode:'Aiming',infinite:true}")));
 
-		foreach (Enemy e in new[] { grid, follow, rot }) e.SetActive(true);
+		foreach (Enemy e in new[] { grid, follow, rot, turret }) e.SetActive(true);
 		Frames(10);
 		Assert.True(follow.Movable.Activated);
 		Assert.Equal(new Vector2(10, -5).normalized, follow.Movable.Direction);
@@ -180,6 +191,7 @@ public class EnemyTests : GameTest
 		Assert.False(grid.AIGrid.Activated);
 		Assert.False(follow.Movable.Activated);
 		Assert.Equal(90f, rot.transform.eulerAngles.z, 1);
+		Assert.Equal(-5.7f, Mathf.DeltaAngle(0, turret.transform.eulerAngles.z), 0);
 	}
 
 	[Fact]

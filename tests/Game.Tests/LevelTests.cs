@@ -251,6 +251,29 @@ public class LevelTests : GameTest
 		Assert.Equal(falls, player.transform.position.x < 3); // put back where it was safe, else over or past it
 	}
 
+	[Fact]
+	public void EnemyOverAHoleFallsWhileTheShipIsOnABridge()
+	{
+		Fresh(GameState.Game);
+		GlobalFx();
+		PlayerInputs.Init();
+		Player();
+		var bridge = new GameObject("Bridge") { layer = 25 }; // under the ship
+		bridge.AddComponent<BoxCollider2D>().size = new Vector2(2, 2);
+		var hole = new GameObject("Hole") { layer = 16 };
+		hole.AddComponent<BoxCollider2D>().size = new Vector2(4, 4);
+		hole.transform.position = new Vector3(5, 0, 0);
+		var enemy = Enemy<Enemy>("EnemyS1T1");
+		enemy.transform.position = hole.transform.position;
+		GameObject surface = Go(enemy.gameObject, "Surface", typeof(SurfaceHandler), typeof(CircleCollider2D));
+		Set(surface.GetComponent<SurfaceHandler>(), "surfaceColliders", new Collider2D[] { surface.GetComponent<Collider2D>() });
+		On(enemy);
+		Loaded(); // which sends the ship's allies away
+		enemy.SetActive(true);
+		Frames(5);
+		Assert.False(enemy.Active || enemy.ColliderHit.enabled); // it falls
+	}
+
 	static Enemy Enemy(Transform encounter)
 	{
 		var enemy = Enemy<Enemy>("Enemy");

@@ -73,8 +73,10 @@ public class LootTests : GameTest
 		Assert.Equal("CaveCheckpoint1", PlayerState.CurrCheckpoint);
 		Collide(enemy); Collide(enemy); // the second rams the ship while it recovers: nothing
 		Assert.Equal(player.Destroyable.HpMax - 1, player.Destroyable.HpCurr);
+		player.Destroyable.RestorePartially(2); // more than is missing: back to full, no more
+		Assert.Equal(player.Destroyable.HpMax, player.Destroyable.HpCurr);
 		PlayerState.GameStats[GameStatsId.PlayerDeath] = 1;
-		for (int i = 0; i < 2; i++)
+		for (int i = 0; i < 3; i++)
 		{
 			Frames((int)(player.Destroyable.RecoveryDuration * 60) + 1);
 			Collide(enemy);
@@ -161,5 +163,10 @@ public class LootTests : GameTest
 		Frames(400);
 		Assert.True(buyable.Pickup.Owned && !buyable.gameObject.activeSelf);
 		PlayerInputs.Controls.Gameplay.Interact.Release();
+
+		UnityEngine.Object.Destroy(buyable.gameObject); // the scene unloads: the game's static events let it go
+		Frames(1);
+		Assert.DoesNotContain(Get<Action>(typeof(Player), "StatsChanged").GetInvocationList(), h => h.Target == buyable);
+		Assert.DoesNotContain(Get<Action>(typeof(CrystalNpc), "Freed")?.GetInvocationList() ?? new Delegate[0], h => h.Target == buyable);
 	}
 }

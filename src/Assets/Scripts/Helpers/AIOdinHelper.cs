@@ -99,8 +99,8 @@ public static class AIOdinHelper
                     text += $" in {p.AIScriptableData.LocalMove[0].duration} sec";
                 }
 
-                if (p.AIScriptableData.AnimatorAnimId != "") text += $"Animator {p.AIScriptableData.AnimatorAnimId}";
-                if (p.AIScriptableData.Animation != null) text += $"DOAnimation {p.AIScriptableData.Animation.gameObject.name}";
+                if (p.AIScriptableData.AnimatorAnimId != "") text += (text != "" ? ", " : "") + $"Animator {p.AIScriptableData.AnimatorAnimId}";
+                if (p.AIScriptableData.Animation != null) text += (text != "" ? ", " : "") + $"DOAnimation {p.AIScriptableData.Animation.gameObject.name}";
                 if (p.AIScriptableData.Particle != "") text += (text != "" ? ", " : "") + $"Particle {p.AIScriptableData.Particle}";
                 if (p.AIScriptableData.Sound != "") text += (text != "" ? ", " : "") + $"Sfx {p.AIScriptableData.Sound}";
                 return text;

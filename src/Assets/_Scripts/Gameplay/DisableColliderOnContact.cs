@@ -27,7 +27,7 @@ public class DisableColliderOnContact : MonoBehaviour
         if (justGotTouched)
         {
             timer += Time.deltaTime;
-            if (timer >= 0.2f)
+            if (timer >= delayBeforeDeactivation)
             {
                 timer = 0;
                 justGotTouched = false;

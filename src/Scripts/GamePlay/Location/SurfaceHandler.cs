@@ -105,8 +105,8 @@ public class SurfaceHandler : MiniBehaviour
         if (DebugTool.GodModOn && isPlayer)
             return;
 
-        if ((Physics2D.IsTouchingLayers(Player.Instance.ColliderPhysic, 1 << 25) || // Walk on a bridge
-            Player.Instance.Movable.OnSlope))
+        if ((Physics2D.IsTouchingLayers(ship.ColliderPhysic, 1 << 25) || // Walk on a bridge
+            (ship.Movable != null && ship.Movable.OnSlope)))
         {
             Hole.IsOvering = Water.IsOvering = WaterDeep.IsOvering = false;
         }

@@ -56,6 +56,12 @@ public class PlayerPowers : MiniBehaviour
         }
     }
 
+    protected override void OnDestroy()
+    {
+        base.OnDestroy();
+        Enemy.AnyEnemyDamaged -= ReloadOnHit;
+    }
+
     protected override void OnPlayerRestored()
     {
         if (InSlowMo)

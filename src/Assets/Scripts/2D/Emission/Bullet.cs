@@ -206,6 +206,7 @@ public class Bullet : MonoBehaviour, IPoolable, ISizable {
             
             if (timeTraveled >= lifespan) {
                 GetDestroyed();
+                return;
             }
 
             var slowMod = isPlayerBullet ? PlayerStatsDerived.SlowPhysicMod : 1;

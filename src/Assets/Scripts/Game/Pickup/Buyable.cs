@@ -112,6 +112,13 @@ public class Buyable : MiniBehaviour
         Player.StatsChanged += this.UpdateState;
     }
 
+    protected override void OnDestroy()
+    {
+        base.OnDestroy();
+        CrystalNpc.Freed -= this.UpdateState;
+        Player.StatsChanged -= this.UpdateState;
+    }
+
     private void OnPickupStateLoaded()
     {
         if (this.isForSale)

@@ -14,7 +14,7 @@ public abstract class MiniBehaviour : MonoBehaviour
 		Player.Restored += OnPlayerRestored;
 	}
 
-	private void OnDestroy()
+	protected virtual void OnDestroy()
 	{
 		GameManager.GlobalObjectLoaded -= OnGlobalObjectLoaded;
 		GameManager.GameStateLoaded -= OnGameStateLoadedHandler;

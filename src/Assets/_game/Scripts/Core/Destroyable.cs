@@ -373,7 +373,7 @@ public class Destroyable : BaseDestroyable
 	{
 		if (HpCurr < hpMax)
 		{
-			HpCurr += amount;
+			HpCurr = Mathf.Min(HpCurr + amount, hpMax);
 			HpChanged?.Invoke(0, true);
 		}
 	}

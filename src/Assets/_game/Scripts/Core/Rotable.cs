@@ -67,7 +67,8 @@ public class Rotable : MonoBehaviour
 
 		if (angleLimits.Min != 0 || angleLimits.Max != 0)
 		{
-			transform.SetLocalEulerZ(Mathf.Clamp(transform.localEulerAngles.z, angleLimits.Min, angleLimits.Max));
+			float z = angleLimits.Min < 0 ? Mathf.DeltaAngle(0, transform.localEulerAngles.z) : transform.localEulerAngles.z;
+			transform.SetLocalEulerZ(Mathf.Clamp(z, angleLimits.Min, angleLimits.Max));
 		}
 	}
 

@@ -130,6 +130,7 @@ public class ScarabPickup : Pickup
         {
             enabled = false;
             Debug.Log(name + " => scarab isn't link to a BaseDestroyable");
+            return;
         }
 
         switch (state)

@@ -61,7 +61,7 @@ public class AIPatternManager : MiniBehaviour
         foreach (var action in initialStep.Actions)
             action.ExecuteAction(Time.time);
 
-        stepIndex = statAtRandomStep ? UnityEngine.Random.Range(0, pattern.Count - 1) : startDirectlyAtStep;
+        stepIndex = statAtRandomStep ? UnityEngine.Random.Range(0, pattern.Count) : startDirectlyAtStep;
         if (randomize)
             offset.value = (UnityEngine.Random.Range(0f, offset.value)).Duration();
 
@@ -116,6 +116,6 @@ public class AIPatternManager : MiniBehaviour
     public void Resume()
     {
         Running = true;
-        nextStepTime = Time.time + offset.value + offset2 + initialStep.StepDuration;
+        nextStepTime = Time.time + (DontScaleSpeed ? offset.value + offset2 : (offset.value + offset2) / GameSettings.EnemyPatternSpeedMod) + initialStep.StepDuration;
     }
 }

@@ -77,7 +77,7 @@ public class AINavigation : MiniBehaviour
             {
                 var maxDot = -9999f;
 
-                for (int angle = 45; angle < 360; angle += 45)
+                for (int angle = 0; angle < 360; angle += 45)
                 {
                     var newDirection = Maths.AngleToVector(angle).normalized;
 
