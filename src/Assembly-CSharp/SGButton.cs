@@ -51,6 +51,12 @@ public class SGButton : global::UnityEngine.UI.Button
 			DeviceManager.SwitchedKeyboardAndGamepad += OnSwitchedInputDevice;
 	}
 
+	protected override void OnDestroy()
+	{
+		base.OnDestroy();
+		DeviceManager.SwitchedKeyboardAndGamepad -= OnSwitchedInputDevice;
+	}
+
 	private void OnSwitchedInputDevice()
 	{
 		gameObject.SetActive(DeviceManager.CurrentDevice == data.OnlyForDevice);

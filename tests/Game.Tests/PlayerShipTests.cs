@@ -238,6 +238,11 @@ public class PlayerShipTests : GameTest
 		Func<InputIcon> shown = () => prompt.GetComponentInChildren<InputIcon>();
 		Assert.Equal("KeyBig", shown().name);
 		Assert.Equal("SPACE", Get<TMPro.TMP_Text>(shown(), "keySymbolText").text);
+		var padOnly = new GameObject("PadOnly"); // a button shown only while the gamepad is in use
+		padOnly.AddComponent<SGButtonData>().OnlyForDevice = InputDeviceType.Gamepad;
+		padOnly.AddComponent<SGButton>();
+		Mouse.current.position.SetValue(new Vector2(200, 100)); // the mouse moves in keyboard mode, then a pad button is pressed
+		Frames(1);
 
 		int switched = 0;
 		Action onSwitch = () => switched++;
@@ -250,10 +255,15 @@ public class PlayerShipTests : GameTest
 		DeviceManager.SetController("PS4");
 		Frames(1);
 		Assert.Equal("PS4LeftTrigger", shown().name);
+		Assert.True(padOnly.activeSelf);
+		UnityEngine.Object.Destroy(padOnly);
+		Frames(1);
 
 		Keyboard.current.anyKey.Press();
 		Frames(2);
 		Assert.Equal("KeyBig", shown().name);
+		var switchHandlers = (Delegate)typeof(DeviceManager).GetField(nameof(DeviceManager.SwitchedKeyboardAndGamepad), BindingFlags.Static | BindingFlags.NonPublic).GetValue(null);
+		Assert.DoesNotContain(switchHandlers?.GetInvocationList() ?? new Delegate[0], h => h.Target is UnityEngine.Object o && o == null); // the destroyed button left the event
 		PlayerInputs.Controls.Gameplay.Boost.ApplyBindingOverride(1, "<Keyboard>/b"); // rebound, saved, read on the next launch
 		PlayerInputs.SaveCustomControls();
 		PlayerInputs.Controls = null;

@@ -2,7 +2,7 @@ using TMPro;
 using UnityEngine;
 using DG.Tweening;
 
-public class TextMeshAnimation : MonoBehaviour
+public class TextMeshAnimations : MonoBehaviour
 {
 	void Awake()
 	{

@@ -56,6 +56,7 @@ public class DeviceManager : MonoBehaviour
 						gamepad.leftStick.ReadValueFromPreviousFrame().magnitude > 0.8f || gamepad.rightStick.ReadValueFromPreviousFrame().magnitude > 0.8f)
 					{
 						CurrentDevice = InputDeviceType.Gamepad;
+						mousePosTemp = MouseHelper.Position;
 						ChangedSettings?.Invoke();
 						SwitchedKeyboardAndGamepad?.Invoke();
 					}
