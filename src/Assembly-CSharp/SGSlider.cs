@@ -83,8 +83,11 @@ public class SGSlider : global::UnityEngine.UI.Slider
 
 	public override void OnDrag(PointerEventData eventData)
 	{
-		base.OnDrag(eventData);
-		Sounds.Play(Sfx.UITick);
+		if (base.interactable)
+		{
+			base.OnDrag(eventData);
+			Sounds.Play(Sfx.UITick);
+		}
 	}
 
 	public override void OnMove(AxisEventData eventData)

@@ -24,11 +24,21 @@ public class ScrollingSelection : Selectable
 	protected override void Awake()
 	{
 		base.Awake();
-		PlayerInputs.MenuRight += () => { if (this != null && isSelected) Scroll(1); };
-		PlayerInputs.MenuLeft += () => { if (this != null && isSelected) Scroll(-1); };
+		PlayerInputs.MenuRight += OnMenuRight;
+		PlayerInputs.MenuLeft += OnMenuLeft;
 		if (arrowLeft != null) arrowLeft.Used += b => Scroll(-1);
 		if (arrowRight != null) arrowRight.Used += b => Scroll(1);
 	}
+
+	protected override void OnDestroy()
+	{
+		base.OnDestroy();
+		PlayerInputs.MenuRight -= OnMenuRight;
+		PlayerInputs.MenuLeft -= OnMenuLeft;
+	}
+
+	private void OnMenuRight() { if (this != null && isSelected) Scroll(1); }
+	private void OnMenuLeft() { if (this != null && isSelected) Scroll(-1); }
 
 	/// <param name="localized">options are localisation terms</param>
 	public void SetOptions(bool localized, params string[] options)

@@ -58,7 +58,7 @@ public class PowerView : MonoBehaviour
             return;
 
         particle.Play();
-        Sounds.Play(Sfx.PlayerBombLoaded, 1f, 2f - (int)p / 2);
+        Sounds.Play(Sfx.PlayerBombLoaded, 1f, 2f - (int)p / 2f);
     }
 
     private void Used(Power p)

@@ -8,6 +8,7 @@ namespace FPSDisplay
 
         private int[] frameBuffer;
         private int bufferIndex;
+        private int bufferCount;
 
         public int AverageFPS { get; private set; }
         public int HighestFPS { get; private set; }
@@ -22,6 +23,7 @@ namespace FPSDisplay
 
             frameBuffer = new int[frameRange];
             bufferIndex = 0;
+            bufferCount = 0;
         }
 
         void Update()
@@ -39,6 +41,7 @@ namespace FPSDisplay
         {
             frameBuffer[bufferIndex] = (int)(1f / Time.unscaledDeltaTime);
             bufferIndex++;
+            if (bufferCount < frameRange) bufferCount++;
 
             if (bufferIndex >= frameRange)
             {
@@ -52,7 +55,7 @@ namespace FPSDisplay
             int highest = 0;
             int lowest = int.MaxValue;
 
-            for (int i = 0; i < frameBuffer.Length; i++)
+            for (int i = 0; i < bufferCount; i++)
             {
                 int fps = frameBuffer[i];
                 sum += fps;
@@ -68,7 +71,7 @@ namespace FPSDisplay
                 }
             }
 
-            AverageFPS = sum / frameBuffer.Length;
+            AverageFPS = sum / bufferCount;
             HighestFPS = highest;
             LowestFPS = lowest;
         }

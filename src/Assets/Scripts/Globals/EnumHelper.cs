@@ -11,7 +11,7 @@ public static class EnumHelper
 	{
 
 		var list = new List<string>();
-		list.Add("");
+		if (addEmptySlot) list.Add("");
 
 		foreach (var value in Enum.GetValues(typeof(T))) list.Add(value.ToString());
 

@@ -39,7 +39,7 @@ public static class TextHelper
 
 			if (IsVowel(c))
 			{
-				for (int j = 0; j < Random.Range(min, max); j++)
+				for (int j = 0, count = Random.Range(min, max); j < count; j++)
 				{
 					cWord += randomizeCase ? Maths.FlipCoin ? c.Str().ToUpper() : c.Str().ToLower() : c.Str();
 				}

@@ -4,7 +4,7 @@ public static class InputHelper
 {
     static readonly KeyboardInputId[]
 		BigKeys = new KeyboardInputId [] { KeyboardInputId.AltGr, KeyboardInputId.Backspace, KeyboardInputId.CapsLock,
-			KeyboardInputId.Escape, KeyboardInputId.LeftAlt, KeyboardInputId.LeftCommand, KeyboardInputId.LeftCommand,
+			KeyboardInputId.Escape, KeyboardInputId.LeftAlt, KeyboardInputId.LeftCommand, KeyboardInputId.LeftWindows,
 			KeyboardInputId.LeftControl, KeyboardInputId.LeftShift, KeyboardInputId.Enter, KeyboardInputId.RightAlt,
 			KeyboardInputId.RightCommand, KeyboardInputId.RightCommand, KeyboardInputId.RightControl, KeyboardInputId.RightShift,
 			KeyboardInputId.RightWindows, KeyboardInputId.Space, KeyboardInputId.Tab };

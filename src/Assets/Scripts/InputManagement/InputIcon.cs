@@ -67,7 +67,7 @@ public class InputIcon : MonoBehaviour
 			else if (stickAnim != null) { stickAnim.DOKill(); stickAnim.SetEulerZ(30); stickAnim.DOLocalRotate(new Vector3(0, 0, -30), 0.5f).SetLoops(-1, LoopType.Yoyo).SetEase(Ease.InOutCubic).SetUpdate(true); }
 			else
 			{
-				if (button == null) Debug.LogWarning(this + " is null !" + name);
+				if (button == null) { Debug.LogWarning(this + " is null !" + name); return; }
 				button.DOKill();
 				button.SetLocalY(0);
 				if (hold) button.DOLocalMoveY(-0.1f, 1f).SetEase(Ease.OutExpo).SetUpdate(true).SetLoops(-1, LoopType.Yoyo);

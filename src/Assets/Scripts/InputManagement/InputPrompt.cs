@@ -20,8 +20,12 @@ public class InputPrompt : MonoBehaviour
 	{
 		scale = transform.localScale;
 		icon = GetComponentInChildren<InputIcon>(true);
-		DeviceManager.ChangedSettings += () => { if (this != null && Action != "") UpdateView(); };
+		DeviceManager.ChangedSettings += OnChangedSettings;
 	}
+
+	void OnDestroy() => DeviceManager.ChangedSettings -= OnChangedSettings;
+
+	void OnChangedSettings() { if (this != null && Action != "") UpdateView(); }
 
 	public Tween PopIn(string action, string text, float delay = 0f)
 	{

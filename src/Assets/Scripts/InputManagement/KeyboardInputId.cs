@@ -5,6 +5,6 @@ public enum KeyboardInputId
 	UpArrow, DownArrow, LeftArrow, RightArrow,
 	Space, Enter, Escape, Tab, Backspace, Delete, CapsLock, Semicolon,
 	LeftShift, RightShift, LeftControl, RightControl, LeftCtrl, RightCtrl, LeftAlt, RightAlt, AltGr,
-	LeftCommand, RightCommand, RightWindows,
+	LeftCommand, RightCommand, LeftWindows, RightWindows,
 	LeftButton, MiddleButton, RightButton, Scroll,
 }

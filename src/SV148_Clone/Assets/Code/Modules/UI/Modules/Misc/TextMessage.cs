@@ -27,6 +27,11 @@ public class TextMessage : MonoBehaviour
 		PlayerInputs.Submit += Close;
 	}
 
+	private void OnDestroy()
+	{
+		PlayerInputs.Submit -= Close;
+	}
+
 	public void Pop(string msg, TweenCallback onClosed = null, bool freezePlayer = false, float fadeDurationCoef = 1f, bool playTyping = true, bool fromScarab = true)
 	{
 		if (IsOpen) return;
