@@ -35,6 +35,11 @@ public class AudioTests : GameTest
 		Assert.True(Count("PlaySound3DAtTransformAndForget:AmbientForest") >= 1);
 		emitter.SetActive(false);
 		Assert.Contains("StopAllOfSound:AmbientForest", MasterAudio.Log);
+		// an emitter destroyed with its level plays no more
+		emitter.SetActive(true);
+		UnityEngine.Object.Destroy(emitter.gameObject);
+		Frames();
+		Assert.False(DG.Tweening.DOTween.IsTweening(Get<string>(emitter, "TweenId")));
 
 		// volumes of the options, also for the scene's own audio sources
 		var source = new GameObject("Waterfall").AddComponent<AudioSource>();
@@ -45,6 +50,11 @@ public class AudioTests : GameTest
 		MasterVolume.SetSettingVolume(0.5f);
 		Assert.Equal(0.25f, MasterAudio.PlaylistMasterVolume, 3);
 		Assert.Equal(0.4f, MasterAudio.MasterVolumeLevel, 3);
+		Assert.Equal(0.2f, source.volume, 3);
+		// a destroyed source is left alone
+		UnityEngine.Object.Destroy(source.gameObject);
+		Frames();
+		Sounds.SetSettingVolume(1);
 		Assert.Equal(0.2f, source.volume, 3);
 		Music.SetSettingVolume(1);
 		Assert.Equal(0.5f, MasterAudio.PlaylistMasterVolume, 3);

@@ -10,6 +10,10 @@ public class AudioSourceVolumeUpdater : MonoBehaviour
         baseVolume = audioSource.volume;
         Sounds.SoundVolumeChanged += UpdateVolume;
     }
+    void OnDestroy()
+    {
+        Sounds.SoundVolumeChanged -= UpdateVolume;
+    }
     void UpdateVolume()
     {
         audioSource.volume = DarkTonic.MasterAudio.MasterAudio.MasterVolumeLevel * baseVolume;

@@ -57,6 +57,11 @@ public class SoundPlayer : MonoBehaviour
         Sounds.Stop(sound);
     }
 
+    private void OnDestroy()
+    {
+        DOTween.Kill(TweenId);
+    }
+
     private void Update()
     {
         if (particle.time < prevParticleTime)
