@@ -46,7 +46,7 @@ public class SpriteReflection : MonoBehaviour
             fadeTween.Kill();
         }
 
-        reflection.color = reflection.color.SetAlpha(1 - ratio) * color.a;
+        reflection.color = reflection.color.SetAlpha((1 - ratio) * color.a);
 
         fadeTween = reflection.DOFade(ratio * color.a, duration / 2).SetUpdate(true).SetDelay(delay);
     }

@@ -2,7 +2,7 @@ using DG.Tweening;
 using UnityEngine;
 using UnityEngine.Rendering.Universal;
 
-public class LightFlicker : MonoBehaviour
+public class Flicker : MonoBehaviour
 {
     [SerializeField] private float intensityAdd;
     [SerializeField] private float scaleAdd;

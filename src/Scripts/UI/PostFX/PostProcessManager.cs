@@ -74,27 +74,27 @@ public class PostProcessManager : MonoBehaviour
 
 	public static Tweener ColorAdjustements(float duration, float postExposure, float contrast = -1, float saturation = -1, bool unscaledTime = true)
 	{
-		DOTween.Kill(colorAdjust.contrast.value);
-		DOTween.Kill(colorAdjust.postExposure.value);
-		DOTween.Kill(colorAdjust.saturation.value);
+		DOTween.Kill(colorAdjust.contrast);
+		DOTween.Kill(colorAdjust.postExposure);
+		DOTween.Kill(colorAdjust.saturation);
 
 		if (contrast != -1)
 		{
 			DOTween.To(() => colorAdjust.contrast.value,
 				(x) => colorAdjust.contrast.value = x, contrast, duration)
-				.SetUpdate(unscaledTime);
+				.SetUpdate(unscaledTime).SetId(colorAdjust.contrast);
 		}
 
 		if (saturation != -1)
 		{
 			DOTween.To(() => colorAdjust.saturation.value,
 				(x) => colorAdjust.saturation.value = x, saturation, duration)
-				.SetUpdate(unscaledTime);
+				.SetUpdate(unscaledTime).SetId(colorAdjust.saturation);
 		}
 
 		return DOTween.To(() => colorAdjust.postExposure.value,
 			(x) => colorAdjust.postExposure.value = x, postExposure, duration)
-			.SetUpdate(unscaledTime);
+			.SetUpdate(unscaledTime).SetId(colorAdjust.postExposure);
 	}
 
 
@@ -111,25 +111,25 @@ public class PostProcessManager : MonoBehaviour
 
 	public static Tweener WhiteBalance(float duration, float temperature, float tint, bool unscaledTime = true)
 	{
-		DOTween.Kill(whiteBalance.tint.value);
-		DOTween.Kill(whiteBalance.temperature.value);
+		DOTween.Kill(whiteBalance.tint);
+		DOTween.Kill(whiteBalance.temperature);
 
 		DOTween.To(() => whiteBalance.tint.value,
 			(x) => whiteBalance.tint.value = x, tint, duration)
-			.SetUpdate(unscaledTime);
+			.SetUpdate(unscaledTime).SetId(whiteBalance.tint);
 
 		return DOTween.To(() => whiteBalance.temperature.value,
 			(x) => whiteBalance.temperature.value = x, temperature, duration)
-			.SetUpdate(unscaledTime);
+			.SetUpdate(unscaledTime).SetId(whiteBalance.temperature);
 	}
 
 	public static Tweener ChromaticAb(float intensity, float duration, bool unscaledTime = true)
 	{
-		DOTween.Kill(chromaticAb.intensity.value);
+		DOTween.Kill(chromaticAb.intensity);
 
 		return DOTween.To(() => chromaticAb.intensity.value,
 			(x) => chromaticAb.intensity.value = x, intensity, duration)
-			.SetUpdate(unscaledTime);
+			.SetUpdate(unscaledTime).SetId(chromaticAb.intensity);
 	}
 
 	public static Tweener ChromaticAbPulse(float intensity, float durationIn, float durationOut, bool unscaledTime = true)

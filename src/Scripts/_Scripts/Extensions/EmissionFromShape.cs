@@ -1,6 +1,6 @@
 using UnityEngine;
 
-public class EmissionByShapeSetter : MonoBehaviour
+public class EmissionFromShape : MonoBehaviour
 {
     [SerializeField] private float unityPerUnitCube;
 

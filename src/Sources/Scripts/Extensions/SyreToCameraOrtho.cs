@@ -8,6 +8,9 @@ public static class SyreToCameraOrtho
     public const string TweenCameraMove = "TweenCameraMove";
     
     private static float lastComputationTime = -1;
+    private static Camera lastCamera;
+    private static Vector3 lastPosition;
+    private static float lastSize;
     private static float left;
     private static float right;
     private static float top;
@@ -18,9 +21,12 @@ public static class SyreToCameraOrtho
 
     private static void ComputeCameraBounds(Camera cam)
     {
-        if (lastComputationTime < Time.time)
+        if (lastComputationTime < Time.time || cam != lastCamera || cam.transform.position != lastPosition || cam.orthographicSize != lastSize)
         {
             lastComputationTime = Time.time;
+            lastCamera = cam;
+            lastPosition = cam.transform.position;
+            lastSize = cam.orthographicSize;
             left = cam.transform.position.x - OrthographicBounds(cam).extents.x;
             right = cam.transform.position.x + OrthographicBounds(cam).extents.x;
             top = cam.transform.position.y + OrthographicBounds(cam).extents.y;
@@ -147,7 +153,7 @@ public static class SyreToCameraOrtho
     {
         if (cam.orthographic)
         {
-            return new Vector2(cam.orthographicSize * Screen.width / Screen.height, forOrthoSize == -1 ? cam.orthographicSize : forOrthoSize);
+            return new Vector2((forOrthoSize == -1 ? cam.orthographicSize : forOrthoSize) * Screen.width / Screen.height, forOrthoSize == -1 ? cam.orthographicSize : forOrthoSize);
         }
         else
         {
