@@ -62,7 +62,7 @@ public class CameraTrigger : MiniBehaviour
         }
         Current = this;
         activated = true;
-        if (sfxOnEnter != null) Sounds.Play(sfxOnEnter);
+        if (!string.IsNullOrEmpty(sfxOnEnter)) Sounds.Play(sfxOnEnter);
         if (zoom != -1) CameraManager.Instance.ZoomControl = zoom;
         if (stickRatio > 0)
             CameraManager.StickTo(transform, stickRatio);

@@ -72,7 +72,7 @@ public class SpriteShadow : MonoBehaviour
             fadeTween.Kill();
         }
 
-        shadow.color = shadow.color.SetAlpha(1 - ratio) * data.Color.a;
+        shadow.color = shadow.color.SetAlpha((1 - ratio) * data.Color.a);
 
         fadeTween = shadow.DOFade(ratio * data.Color.a, duration).SetEase(Ease.InCubic).SetUpdate(true);
 

@@ -34,7 +34,7 @@ public class ShineEffect : MonoBehaviour
             sprites[i].transform.localPosition = initalPos[i];
         }
 
-        enabled = true;
+        enabled = !manualTrigger;
         cnt = 0;
 
         delay = delayLimit.Rand;
