@@ -83,11 +83,8 @@ public class SGSlider : global::UnityEngine.UI.Slider
 
 	public override void OnDrag(PointerEventData eventData)
 	{
-		if (base.interactable)
-		{
-			base.OnDrag(eventData);
-			Sounds.Play(Sfx.UITick);
-		}
+		base.OnDrag(eventData);
+		if (base.interactable) Sounds.Play(Sfx.UITick);
 	}
 
 	public override void OnMove(AxisEventData eventData)

@@ -37,8 +37,8 @@ public class ScrollingSelection : Selectable
 		PlayerInputs.MenuLeft -= OnMenuLeft;
 	}
 
-	private void OnMenuRight() { if (this != null && isSelected) Scroll(1); }
-	private void OnMenuLeft() { if (this != null && isSelected) Scroll(-1); }
+	private void OnMenuRight() { if (isSelected) Scroll(1); }
+	private void OnMenuLeft() { if (isSelected) Scroll(-1); }
 
 	/// <param name="localized">options are localisation terms</param>
 	public void SetOptions(bool localized, params string[] options)

@@ -25,7 +25,7 @@ public class InputPrompt : MonoBehaviour
 
 	void OnDestroy() => DeviceManager.ChangedSettings -= OnChangedSettings;
 
-	void OnChangedSettings() { if (this != null && Action != "") UpdateView(); }
+	void OnChangedSettings() { if (Action != "") UpdateView(); }
 
 	public Tween PopIn(string action, string text, float delay = 0f)
 	{

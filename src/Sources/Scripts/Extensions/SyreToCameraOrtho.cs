@@ -153,7 +153,8 @@ public static class SyreToCameraOrtho
     {
         if (cam.orthographic)
         {
-            return new Vector2((forOrthoSize == -1 ? cam.orthographicSize : forOrthoSize) * Screen.width / Screen.height, forOrthoSize == -1 ? cam.orthographicSize : forOrthoSize);
+            float size = forOrthoSize == -1 ? cam.orthographicSize : forOrthoSize;
+            return new Vector2(size * Screen.width / Screen.height, size);
         }
         else
         {
