@@ -28,6 +28,11 @@ public class Credits : MonoBehaviour
 		canvas = GetComponent<CanvasGroup>();
 	}
 
+	private void OnDestroy()
+	{
+		EndingCutscene.Ended -= Play;
+	}
+
 	public void Play()
 	{
 		heart.DOScale(1.1f, 2.5f).From().SetLoops(-1)

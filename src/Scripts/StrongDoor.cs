@@ -53,6 +53,7 @@ public class StrongDoor : Lock
         foreach(var part in parts)
         {
             part.go.transform.localPosition = this.Unlocked ? part.positionUnlocked : part.positionLocked;
+            part.go.transform.SetEulerZ(this.Unlocked ? part.angleUnlocked : part.angleLocked);
         }
     }
 

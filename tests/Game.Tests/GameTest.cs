@@ -95,6 +95,10 @@ public abstract class GameTest : IDisposable
 		Assert.Equal(GameState.Game, GameManager.State);
 	}
 
+	// Fails unless the handlers of the destroyed object left the static event.
+	protected static void AssertLeft(Type owner, string staticEvent, object handler) =>
+		Assert.DoesNotContain(Scene.Get<Delegate>(owner, staticEvent)?.GetInvocationList() ?? new Delegate[0], h => h.Target == handler);
+
 	// A press of an input action, held for a frame.
 	protected static void Press(UnityEngine.InputSystem.InputAction action)
 	{

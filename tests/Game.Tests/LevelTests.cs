@@ -76,6 +76,34 @@ public class LevelTests : GameTest
 	}
 
 	[Fact]
+	public void StrongDoorAndFinalBossDoorTakeThePoseOfTheLoadedSave()
+	{
+		Fresh(GameState.Game);
+		GlobalFx();
+		Player();
+		GameObject wing = Go(null, "Wing");
+		On(Add<StrongDoor>(Go(null, "StrongDoorS"), "parts", new[] { new LockPart { go = wing, positionUnlocked = new Vector2(0, 3), angleUnlocked = 90 } }));
+		GameObject boss = Go(null, "BossDoorFinal", typeof(BoxCollider2D));
+		Go(boss, "DoorRight", typeof(BoxCollider2D)).transform.localPosition = new Vector3(1, 0);
+		Go(boss, "DoorLeft", typeof(BoxCollider2D)).transform.localPosition = new Vector3(-1, 0);
+		var bossDoor = On(Add<BossDoorFinal>(boss, "crystalsBoss", new[] { Go<SpriteRenderer>(boss, "Crystal1") }, "particleOpen", Go<ParticleSystem>(boss, "ParticleOpen")));
+		WorldState.State["StrongDoorS"] = WorldState.State["Dungeon1CrystalBoss"] = true;
+		Loaded();
+		Assert.Equal(3f, wing.transform.localPosition.y, 3); // the strong door saved open: its part slid and turned open
+		Assert.Equal(90f, wing.transform.eulerAngles.z, 3);
+
+		Enter(bossDoor);
+		Frames(480);
+		Transform right = boss.transform.Find("DoorRight");
+		Assert.True(bossDoor.Open && !right.GetComponent<Collider2D>().enabled);
+		WorldState.State["BossDoorFinal"] = false; // back to the title, then a save where it is shut
+		Raise("GameReset");
+		Raise("GameStateLoaded");
+		Assert.True(right.gameObject.activeSelf && right.GetComponent<Collider2D>().enabled);
+		Assert.Equal(1f, right.localPosition.x, 3);
+	}
+
+	[Fact]
 	public void GroupedUnlockersOpenOnlyOnceAllArePressed()
 	{
 		Fresh();
@@ -293,8 +321,12 @@ public class LevelTests : GameTest
 		Player(); // before the load, which sends its allies away
 		Loaded();
 
+		var tremor = On(Go(null, "Tremor").AddComponent<EarthTremorFx>());
+		UnityEngine.Object.Destroy(tremor.gameObject); // its scene unloaded before the encounter begins
+
 		Enter(encounter);
 		Frames(60);
+		AssertLeft(typeof(EncounterClose), "StaticBegun", tremor);
 		Assert.Same(encounter, EncounterClose.Current);
 		Assert.Equal(2.1f, door.SpriteUnder.size.y, 3);
 		enemies[0].Destroyable.GetDestroyed();
@@ -335,6 +367,7 @@ public class LevelTests : GameTest
 		doorway.transform.position = at;
 		On(Add<Transition>(doorway, "destinationLocation", destination, "direction", CA.Vector4D.Up, "biomeTrigger", Biome.Cave));
 		Door("Far", elements).transform.position = at + new Vector3(200, 0, 0);
+		Set(Go<Deactivable>(elements, "Rubble"), "isDestroyable", true); // flagged destroyable, with no destroyable
 		On(go);
 	});
 

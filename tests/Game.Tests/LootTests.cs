@@ -68,6 +68,8 @@ public class LootTests : GameTest
 	{
 		NewGame();
 		Player.Restored += (Action)Delegate.CreateDelegate(typeof(Action), GameManager.Instance, "SetPlayerOnRespawn");
+		var plant = On(Add<PlantDestroyable>(Go("Plant", new Vector3(50, 50))));
+		UnityEngine.Object.Destroy(plant.gameObject); // its scene unloaded before the respawn
 		Checkpoint checkpoint = LocationManager.AllLocationsLoaded["Cave"].Checkpoints[1];
 		Touch(checkpoint);
 		Assert.Equal("CaveCheckpoint1", PlayerState.CurrCheckpoint);
@@ -85,6 +87,7 @@ public class LootTests : GameTest
 		Frames(300);
 		Assert.Equal(checkpoint.transform.position, player.transform.position);
 		Assert.True(!player.Destroyable.IsDestroyed && player.Destroyable.HpCurr == player.Destroyable.HpMax);
+		AssertLeft(typeof(Player), "Restored", plant);
 	}
 
 	[Fact]

@@ -26,6 +26,12 @@ public class LoreTabletInWorld : MiniBehaviour
         PlayerInputs.Interact += TryRead;
         NpcInteraction.TabletGiven += OnTabletGiven;
     }
+    protected override void OnDestroy()
+    {
+        base.OnDestroy();
+        PlayerInputs.Interact -= TryRead;
+        NpcInteraction.TabletGiven -= OnTabletGiven;
+    }
     private void TryRead()
     {
         if (touching && !UIManager.TextMessage.IsOpen && UIManager.TextMessage.Canvas.alpha < 0.2f)

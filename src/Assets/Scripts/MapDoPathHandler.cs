@@ -27,17 +27,21 @@ public class MapDoPathHandler : MonoBehaviour
         path.DOPause();
 		foreach (var item in linkedPath) item.DOPause();
     }
+	private void OnDestroy()
+	{
+		DOTween.Kill(this);
+	}
     //FUNCTION
 
     private void Wait()
 	{
-		DOVirtual.DelayedCall(randomDelay.Rand, Go);
+		DOVirtual.DelayedCall(randomDelay.Rand, Go).SetId(this);
 	}
 	private void Go()
 	{
 		transform.SetX(posOrigin.x + randomPosX.Rand);
 		transform.SetY(posOrigin.y + randomPosY.Rand);
-		DOVirtual.DelayedCall(path.duration + 2, Wait);
+		DOVirtual.DelayedCall(path.duration + 2, Wait).SetId(this);
 		path.DORestart();
 		foreach (var item in linkedPath) item.DORestart();
 	}

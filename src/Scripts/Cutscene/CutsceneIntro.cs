@@ -41,6 +41,11 @@ public class CutsceneIntro : MonoBehaviour
 		imageBot.SetAlpha(0f);
 	}
 
+	private void OnDestroy()
+	{
+		PlayerInputs.Skip -= Skip;
+	}
+
 	public Sequence Begin( TweenCallback onComplete)
 	{
 		IsRunning = true;
@@ -225,7 +230,7 @@ public class CutsceneIntro : MonoBehaviour
 
 	private void ScreenShake(float duration, float strength, int vibration = 20)
 	{
-		imageBot.DOKill();
+		imageBot.rectTransform.DOKill();
 		imageBot.rectTransform.localPosition = Vector3.zero;
 
 		imageBot.rectTransform.DOShakePosition(duration * TimeMod, strength, vibration, 90f, false, true)
@@ -234,7 +239,7 @@ public class CutsceneIntro : MonoBehaviour
 
 	private void ScreenShakeIn(float duration, float strength, int vibration = 20)
 	{
-		imageBot.DOKill();
+		imageBot.rectTransform.DOKill();
 		imageBot.rectTransform.localPosition = Vector3.zero;
 
 		imageBot.rectTransform.DOShakePositionIn(duration * TimeMod, strength, vibration, 10, false)

@@ -22,6 +22,10 @@ public class EarthTremorFx : MonoBehaviour
             Stop();
         EncounterClose.StaticBegun += OnEncounterCloseBegun;
     }
+    void OnDestroy()
+    {
+        EncounterClose.StaticBegun -= OnEncounterCloseBegun;
+    }
     void OnEncounterCloseBegun()
     {   
         if (gameObject.activeInHierarchy && enabled)

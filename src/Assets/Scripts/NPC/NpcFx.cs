@@ -36,7 +36,7 @@ public class NpcFx : MiniBehaviour
                 });
         }
 
-        HappyFx(transform, id);
+        HappyFx(transform, id, volumenPercent);
         return DOTween.Sequence().Append(Spin(transform, id));
     }
 

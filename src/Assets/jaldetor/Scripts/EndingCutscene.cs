@@ -37,6 +37,11 @@ public class EndingCutscene : MiniBehaviour
         Credits.Ended += OnCreditEnded;
         radiusSquared = radius * radius;
     }
+    protected override void OnDestroy()
+    {
+        base.OnDestroy();
+        Credits.Ended -= OnCreditEnded;
+    }
     protected override void MiniUpdate()
     {
         bool condition = WorldState.Get(Ids.Dungeon5Destroyed) && !WorldState.Get(Ids.CreditSeen);

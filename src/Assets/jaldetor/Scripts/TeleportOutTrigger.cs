@@ -11,7 +11,10 @@ public class TeleportOutTrigger : MonoBehaviour
     private void OnTriggerEnter2D(Collider2D coll)
     {
         if (WorldState.Get(NpcIds.UnchosenBlue.Str()))
+        {
+            collTrigger.enabled = false;
             Fx.ScreenWhite(1, 2, Ease.Linear).OnComplete(Wait);
+        }
     }
     private void Wait()
     {

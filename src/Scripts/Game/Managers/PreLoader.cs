@@ -35,6 +35,7 @@ public class Preloader : MonoBehaviour
 		bar.rectTransform.sizeDelta = new Vector2(0.02f, bar.rectTransform.sizeDelta.y);
 		UpdateView(0f);
 		// Reset alpha
+		canvasGroup.DOKill();
 		canvasGroup.alpha = 1f;
 	}
 	public void EndLoading()

@@ -148,7 +148,7 @@ public class ActivationManager : MiniBehaviour
         for (var i = currentCheckIndex; i < checkNumReal; ++i)
         {
             var obj = objects[i];
-            if (obj.isDestroyable && obj.destroyable.IsDestroyed) continue;
+            if (obj.isDestroyable && (obj.destroyable == null || obj.destroyable.IsDestroyed)) continue;
 
             if (obj.activated)
             {

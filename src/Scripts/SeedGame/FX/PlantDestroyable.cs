@@ -33,6 +33,11 @@ public class PlantDestroyable : BaseDestroyable {
                 Player.Restored += Restore;
         }
 
+        protected override void OnDestroy() {
+                base.OnDestroy();
+                Player.Restored -= Restore;
+        }
+
         void OnTriggerEnter2D(Collider2D collider) {
                 if (destroyedOnTouch && collider.CompareTag("Player")) GetDestroyed();
         }

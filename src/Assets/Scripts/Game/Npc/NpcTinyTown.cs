@@ -58,6 +58,12 @@ public class NpcTinyTown : ShipBehaviour
         }
     }
 
+    protected override void OnDestroy()
+    {
+        base.OnDestroy();
+        NpcTiny.Freed -= UpdateState;
+    }
+
     protected override void OnGameLocationLoaded()
     {
         Fx.AddShipFx(this);
@@ -98,7 +104,7 @@ public class NpcTinyTown : ShipBehaviour
 
         if (forIntroOnly && !PlayerState.Crystalized)
         {
-            var seq = DOVirtual.DelayedCall(UnityEngine.Random.Range(0, 1), () => {
+            var seq = DOVirtual.DelayedCall(UnityEngine.Random.Range(0f, 1f), () => {
                 TinySpiritFx.gameObject.SetActive(false);
                 NpcFx.TinyNpcDisappear(this, ParticleDisappear);
             }).SetId("TweenIdToKillOnLoad");

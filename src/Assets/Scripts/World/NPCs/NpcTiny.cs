@@ -34,6 +34,12 @@ public class NpcTiny : ShipBehaviour
         LocationManager.LocationSet += OnLocationSet;
     }
 
+    protected override void OnDestroy()
+    {
+        base.OnDestroy();
+        LocationManager.LocationSet -= OnLocationSet;
+    }
+
     protected override void OnGameLocationLoaded()
     {
         Fx.AddShipFx(this);

@@ -9,6 +9,7 @@ public class BossDoorFinal : MiniBehaviour
     private Collider2D doorRight;
     private Collider2D doorLeft;
     private Vector2 origin;
+    private Vector2 originRight, originLeft;
     public static BossDoorFinal Instance { get; private set; }
     public Transform MidPoint;
     public bool Open => WorldState.Get(name);
@@ -31,6 +32,8 @@ public class BossDoorFinal : MiniBehaviour
         origin = transform.localPosition;
         doorRight = gameObject.GetComponentNamed<Collider2D>("DoorRight");
         doorLeft = gameObject.GetComponentNamed<Collider2D>("DoorLeft");
+        originRight = doorRight.transform.localPosition;
+        originLeft = doorLeft.transform.localPosition;
     }
 
     protected override void OnGameStateLoaded()
@@ -41,6 +44,10 @@ public class BossDoorFinal : MiniBehaviour
         UpdateView();
         doorRight.gameObject.SetActive(!Open);
         doorLeft.gameObject.SetActive(!Open);
+        doorRight.transform.localPosition = originRight;
+        doorLeft.transform.localPosition = originLeft;
+        doorRight.enabled = true;
+        doorLeft.enabled = true;
     }
     private void UpdateView()
     {
