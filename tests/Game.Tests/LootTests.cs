@@ -169,7 +169,7 @@ public class LootTests : GameTest
 
 		UnityEngine.Object.Destroy(buyable.gameObject); // the scene unloads: the game's static events let it go
 		Frames(1);
-		Assert.DoesNotContain(Get<Action>(typeof(Player), "StatsChanged").GetInvocationList(), h => h.Target == buyable);
-		Assert.DoesNotContain(Get<Action>(typeof(CrystalNpc), "Freed")?.GetInvocationList() ?? new Delegate[0], h => h.Target == buyable);
+		AssertLeft(typeof(Player), "StatsChanged", buyable);
+		AssertLeft(typeof(CrystalNpc), "Freed", buyable);
 	}
 }
