@@ -79,7 +79,7 @@ public class AIRotable : Rotable, IPatternable
 				float animationLerp = Mathf.Clamp01((Time.time - startTime) / Data.StepDuration);
 				float target = (Data.Absolute ? 0 : angleInit.z) + Data.Angle * angleDirection;
 				float angle = !emptyCurve ?
-					SyreToAnimationCurve.Get(Data.PatternCurve, animationLerp, 1, target, angleInit.z) :
+					ExtensionsToAnimationCurve.Get(Data.PatternCurve, animationLerp, 1, target, angleInit.z) :
 					Mathf.Lerp(angleInit.z, target, animationLerp);
 
 				if (rigid.freezeRotation)

@@ -255,7 +255,7 @@ public class GameManager : MonoBehaviour
 		yield return LoadScenes(0.5f, location);
 		
 		Debug.Log("LoadLocation "+ location);
-		Debug.Log("scenesToActivate "+ scenesToActivate);SyreToCollection.Log(scenesToActivate, " scenesToActivate ");
+		Debug.Log("scenesToActivate "+ scenesToActivate);ExtensionsToCollection.Log(scenesToActivate, " scenesToActivate ");
 
 		if (scenesToActivate.Exists(elem => elem.Progress < 1f))
 		{

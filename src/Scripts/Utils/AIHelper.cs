@@ -78,7 +78,7 @@ public static class AIHelper
     {
       gridHit = true;
     }
-    SyreToDebug.DrawBoxCast2D(transform.position, Vector3.one, 0f, direction, distance, Color.blue);
+    ExtensionsToDebug.DrawBoxCast2D(transform.position, Vector3.one, 0f, direction, distance, Color.blue);
     return gridHit;
   }
 

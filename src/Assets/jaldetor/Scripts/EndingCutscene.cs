@@ -57,7 +57,7 @@ public class EndingCutscene : MiniBehaviour
         UIManager.HUD.Deactivate();
         CameraManager.Instance.enabled = false;
         CameraManager.Camera.orthographicSize = 2.5f;
-        CameraManager.Camera.transform.localPosition = SyreToVector.CamPos(Vector3.zero);
+        CameraManager.Camera.transform.localPosition = ExtensionsToVector.CamPos(Vector3.zero);
         DOTween.Kill("TweenDelayPlayerActivation");
 
         IsRunning = true;

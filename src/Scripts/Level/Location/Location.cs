@@ -40,36 +40,36 @@ public class Location : MiniBehaviour
         Keys     = gameObject.GetComponentsInChildren<CrystalKey>(true);
         Checkpoints = gameObject.GetComponentsInChildren<Checkpoint>(true);
 
-        Fence      = SyreToGameObject.GetComponentNamed<Tilemap>(gameObject, "Fence", true);
-        Hole       = SyreToGameObject.GetComponentNamed<Tilemap>(gameObject, "Hole", true);
-        Wall       = SyreToGameObject.GetComponentNamed<Tilemap>(gameObject, "Wall", true);
-        Water      = SyreToGameObject.GetComponentNamed<Tilemap>(gameObject, "Water", true);
-        WaterDungeon = SyreToGameObject.GetComponentNamed<Tilemap>(gameObject, "WaterDungeon", true);
-        WaterGold      = SyreToGameObject.GetComponentNamed<Tilemap>(gameObject, "WaterGold", true);
-        WaterSoiled  = SyreToGameObject.GetComponentNamed<Tilemap>(gameObject, "WaterSoiled", true);
-        WaterBlue  = SyreToGameObject.GetComponentNamed<Tilemap>(gameObject, "WaterBlue", true);
+        Fence      = ExtensionsToGameObject.GetComponentNamed<Tilemap>(gameObject, "Fence", true);
+        Hole       = ExtensionsToGameObject.GetComponentNamed<Tilemap>(gameObject, "Hole", true);
+        Wall       = ExtensionsToGameObject.GetComponentNamed<Tilemap>(gameObject, "Wall", true);
+        Water      = ExtensionsToGameObject.GetComponentNamed<Tilemap>(gameObject, "Water", true);
+        WaterDungeon = ExtensionsToGameObject.GetComponentNamed<Tilemap>(gameObject, "WaterDungeon", true);
+        WaterGold      = ExtensionsToGameObject.GetComponentNamed<Tilemap>(gameObject, "WaterGold", true);
+        WaterSoiled  = ExtensionsToGameObject.GetComponentNamed<Tilemap>(gameObject, "WaterSoiled", true);
+        WaterBlue  = ExtensionsToGameObject.GetComponentNamed<Tilemap>(gameObject, "WaterBlue", true);
         
-        WaterCollider      = SyreToGameObject.GetComponentNamed<TilemapCollider2D>(gameObject, "Water", true);
-        WaterBlueCollider      = SyreToGameObject.GetComponentNamed<TilemapCollider2D>(gameObject, "WaterBlue", true);
-        WaterSoiledCollider      = SyreToGameObject.GetComponentNamed<TilemapCollider2D>(gameObject, "WaterSoiled", true);
+        WaterCollider      = ExtensionsToGameObject.GetComponentNamed<TilemapCollider2D>(gameObject, "Water", true);
+        WaterBlueCollider      = ExtensionsToGameObject.GetComponentNamed<TilemapCollider2D>(gameObject, "WaterBlue", true);
+        WaterSoiledCollider      = ExtensionsToGameObject.GetComponentNamed<TilemapCollider2D>(gameObject, "WaterSoiled", true);
 
-        Elements    = SyreToGameObject.GetComponentNamed<Transform>(gameObject, "Elements", true);
-        Encounters  = SyreToGameObject.GetComponentNamed<Transform>(gameObject, "Encounters", true);
-        Decoration  = SyreToGameObject.GetComponentNamed<Transform>(gameObject, "Decoration", true);
+        Elements    = ExtensionsToGameObject.GetComponentNamed<Transform>(gameObject, "Elements", true);
+        Encounters  = ExtensionsToGameObject.GetComponentNamed<Transform>(gameObject, "Encounters", true);
+        Decoration  = ExtensionsToGameObject.GetComponentNamed<Transform>(gameObject, "Decoration", true);
 
         activableObjects = new List<GameObject>();
 
-        foreach (Transform group in  SyreToGameObject.GetComponentNamed<Transform>(Encounters.gameObject, "Open", true))
+        foreach (Transform group in  ExtensionsToGameObject.GetComponentNamed<Transform>(Encounters.gameObject, "Open", true))
         {
             activableObjects.Add(group.gameObject);
         }
 
-        foreach (Transform group in  SyreToGameObject.GetComponentNamed<Transform>(Encounters.gameObject, "Close", true))
+        foreach (Transform group in  ExtensionsToGameObject.GetComponentNamed<Transform>(Encounters.gameObject, "Close", true))
         {
             activableObjects.Add(group.gameObject);
         }
 
-        foreach (Transform group in  SyreToGameObject.GetComponentNamed<Transform>(Encounters.gameObject, "Hidden", true))
+        foreach (Transform group in  ExtensionsToGameObject.GetComponentNamed<Transform>(Encounters.gameObject, "Hidden", true))
         {
             activableObjects.Add(group.gameObject);
         }

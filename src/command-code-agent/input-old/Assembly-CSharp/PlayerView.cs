@@ -552,7 +552,7 @@ public class PlayerView : MonoBehaviour {
   #endregion
 
   public void Wobble() {
-    Transform t = SyreToGameObject.GetComponentNamed<Transform>(Player.Instance.gameObject, "TweenableWobble", true);
+    Transform t = ExtensionsToGameObject.GetComponentNamed<Transform>(Player.Instance.gameObject, "TweenableWobble", true);
     t.DOKill();
     t.localScale = Vector3.one;
     float duration = 0.4f;

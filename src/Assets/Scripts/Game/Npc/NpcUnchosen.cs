@@ -131,7 +131,7 @@ public class NpcUnchosen : Npc
         }
         else
         {
-            WorldState.Set(SyreToObject.Str(Id), false);
+            WorldState.Set(ExtensionsToObject.Str(Id), false);
             DOVirtual.DelayedCall((Id == NpcIds.UnchosenPurpleSnow ? 3 : 0)
                 , () => { gameObject.SetActive(false); })
                 .SetId("TweenIdToKillOnLoad");

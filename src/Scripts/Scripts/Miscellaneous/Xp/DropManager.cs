@@ -12,7 +12,7 @@ public static class DropManager
 
         foreach (Drop drop in Fx.DropPools[type].Active)
         {
-            if (SyreToCameraOrtho.Include(CameraManager.Camera, drop.transform))
+            if (ExtensionsToCameraOrtho.Include(CameraManager.Camera, drop.transform))
             {
                 count++;
             }

@@ -93,7 +93,7 @@ public class TextMessage : MonoBehaviour
 	private void OnTextUpdate()
 	{
 		if (!playTyping) return;
-		if (SyreToString.GetLastChars(text.text, 1) != " " && Maths.Rand > 0.3f)
+		if (ExtensionsToString.GetLastChars(text.text, 1) != " " && Maths.Rand > 0.3f)
 		{
 			Sounds.Play(Sfx.TypingA);
 		}

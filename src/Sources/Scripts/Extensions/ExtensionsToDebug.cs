@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary> Set of utils related to debug drawing </summary>
-public static class SyreToDebug
+public static class ExtensionsToDebug
 {
     #region Public static methods
 

@@ -3,7 +3,7 @@ using System.Text.RegularExpressions;
 using UnityEngine;
 
 /// <summary> Set of utils and extension methods related to strings </summary>
-public static class SyreToString
+public static class ExtensionsToString
 {
     #region Public static methods (Simple Read-Only)
 

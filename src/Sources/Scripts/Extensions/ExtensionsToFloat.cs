@@ -1,5 +1,5 @@
 /// <summary> Set of utils and extension methods related to floats </summary>
-public static class SyreToFloat
+public static class ExtensionsToFloat
 {
     #region Public static methods (Simple Read-Only)
 

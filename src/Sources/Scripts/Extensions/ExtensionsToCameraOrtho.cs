@@ -2,7 +2,7 @@ using DG.Tweening;
 using UnityEngine;
 
 /// <summary> Set of methods and extension methods related to an orthographic camera </summary>
-public static class SyreToCameraOrtho
+public static class ExtensionsToCameraOrtho
 {
     public const string TweenCameraZoom = "TweenCameraZoom";
     public const string TweenCameraMove = "TweenCameraMove";

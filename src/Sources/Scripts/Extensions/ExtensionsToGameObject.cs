@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary> Set of utils and extension methods related to GameObjects </summary>
-public static class SyreToGameObject
+public static class ExtensionsToGameObject
 {
     #region Public static methods (Complex Read-Only)
 

@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary> Set of utils and extension methods related to Camera </summary>
-public static class SyreToCamera
+public static class ExtensionsToCamera
 {
 
     public const float Ratio16_9 = 16 * 1f/9;

@@ -2,7 +2,7 @@ using DG.Tweening;
 using UnityEngine;
 
 /// <summary> Set of utils and extension methods related to Transforms and RectTransforms </summary>
-public static class SyreToTransform
+public static class ExtensionsToTransform
 {
     #region Public static methods (Simple)
 

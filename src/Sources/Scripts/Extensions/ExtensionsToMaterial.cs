@@ -2,7 +2,7 @@ using DG.Tweening;
 using UnityEngine;
 
 /// <summary> Set of utils and extension methods related to Materials (the flash of the sprite shaders) </summary>
-public static class SyreToMaterial
+public static class ExtensionsToMaterial
 {
     public const string FlashIntensity = "_FlashIntensity";
 

@@ -2,7 +2,7 @@ using UnityEngine;
 using UnityEngine.UI;
 
 /// <summary> Set of utils and extension methods related to Colors and the alpha of what shows them </summary>
-public static class SyreToColor
+public static class ExtensionsToColor
 {
     #region Public static methods (Simple)
 

@@ -1,5 +1,5 @@
 /// <summary> Set of utils and extension methods related to any object </summary>
-public static class SyreToObject
+public static class ExtensionsToObject
 {
     #region Public static methods (Simple Read-Only)
 

@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary> Set of utils and extension methods related to Vectors </summary>
-public static class SyreToVector
+public static class ExtensionsToVector
 {
     public const float CamZ = -10;
 

@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary> Set of utils and extension methods related to Collections such as Arrays, Lists and Dictionnaries </summary>
-public static class SyreToCollection
+public static class ExtensionsToCollection
 {
     private static System.Random rng = new System.Random();
 

@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary> Set of utils and extension methods related to AnimationCurves </summary>
-public static class SyreToAnimationCurve
+public static class ExtensionsToAnimationCurve
 {
     #region Public static methods
 

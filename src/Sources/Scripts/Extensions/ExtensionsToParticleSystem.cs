@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary> Set of utils and extension methods related to ParticleSystems </summary>
-public static class SyreToParticleSystem
+public static class ExtensionsToParticleSystem
 {
     #region Public static methods (Simple)
 
