@@ -95,7 +95,7 @@ public class Destroyable : BaseDestroyable
 
 	public float HpRatio
 	{
-		get { return (float)HpCurr / hpMax; }
+		get { return HpCurr / hpMax; }
 	}
 
 	public List<SpriteRenderer> SpritesToFlash { get; private set; }
@@ -251,10 +251,10 @@ public class Destroyable : BaseDestroyable
 			}
 		}
 
-		bool isBluetBullet = damagerTag == "PlayerEmission";
+		bool isBlueBullet = damagerTag == "PlayerEmission";
 		bool isRedBullet = damagerTag == "PlayerEmissionSuper";
-		bool isPlayerBullet = isBluetBullet || isRedBullet;
-		bool hasDone = enemy != null && isPlayerBullet && Maths.Rand * 100 <= PlayerStats.CriticChance;
+		bool isPlayerBullet = isBlueBullet || isRedBullet;
+		bool isCritic = enemy != null && isPlayerBullet && Maths.Rand * 100 <= PlayerStats.CriticChance;
 
 		// stun
 		if (isPlayerBullet && Maths.Rand * 100 <= PlayerStatsDerived.StunChance)
@@ -266,7 +266,7 @@ public class Destroyable : BaseDestroyable
 		}
 
 		// apply damage
-		damage = clampDamage ? 1 : damage * DefenseMod * (hasDone ? PlayerData.CriticModifier : 1);
+		damage = clampDamage ? 1 : damage * DefenseMod * (isCritic ? PlayerData.CriticModifier : 1);
 		damage *= isRedBullet ? DamageCoefSuperEmission : 1;
 		HpCurr -= damage;
 		HpCurr = Maths.LimitMin(HpCurr, 0);
@@ -277,7 +277,7 @@ public class Destroyable : BaseDestroyable
 		// damage happened
 		if (triggerFx)
 		{
-			Fx.GetDamaged(this, damagerTag, hasDone, recoveryDuration, sizable, contact, showMiniParticle);
+			Fx.GetDamaged(this, damagerTag, isCritic, recoveryDuration, sizable, contact, showMiniParticle);
 		}
 
 		if (HpCurr <= 0)
