@@ -213,7 +213,7 @@ public partial class Fx
         }
         float delay = Random.Range(3f, 7.5f);
         HurtIntervalCount += delay;
-        DOVirtual.DelayedCall(delay, (TweenCallback)HurtPlayerCheck).SetId(TweenEarthquakeDmg);
+        DOVirtual.DelayedCall(delay, HurtPlayerCheck).SetId(TweenEarthquakeDmg);
     }
 
     static void HurtPlayerCheck()

@@ -123,7 +123,7 @@ public partial class Fx
             if (pickup.Type == PickupType.Skill)
             {
                 PickupToTarget(seq, pickup);
-                seq.AppendCallback((TweenCallback)delegate
+                seq.AppendCallback(delegate
                 {
                     CameraFx.ShakePos(1, 0.5f, 40, true);
                     BloomToBiomeSettings(1.2f);

@@ -56,7 +56,7 @@ public class StatsPickup : Pickup
         Player.Instance.SetActive(true, true);
         Player.Instance.UpdateStats();
 
-        if (statsId == 0 || statsId == Stats.PowerBombLevel || statsId == Stats.PowerSlowLevel)
+        if (statsId == Stats.PowerAllyLevel || statsId == Stats.PowerBombLevel || statsId == Stats.PowerSlowLevel)
         {
             PowerCollected?.Invoke();
             if (WorldState.TryFlag("FirstPowerCollected"))

@@ -32,8 +32,7 @@ public class ScarabPickupMove : MonoBehaviour
     {
         var dist = 2f;
 
-        var trans = transform;
-        if (AIHelper.CastHit(trans, movable.Direction.normalized, 16384, dist))
+        if (AIHelper.CastHit(transform, movable.Direction.normalized, SRLayerMask.Block, dist))
         {
             rotable.RotateTowards(-movable.Direction.normalized);
         }
