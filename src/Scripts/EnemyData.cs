@@ -149,7 +149,7 @@ public class EnemyData : SerializedScriptableObject
 
     public static int GetHp(int hpBase, int level, int size)
     {
-        float res = (int)Mathf.RoundToInt((hpBase * HpBaseFactor + hpBase * (level - 1) * HpFactor * Mathf.Pow(level, level * HpPowFactor)) * (size == 3 ? Instance.hpSize3Factor : size == 2 ? Instance.hpSize2Factor : 1));
+        float res = Mathf.RoundToInt((hpBase * HpBaseFactor + hpBase * (level - 1) * HpFactor * Mathf.Pow(level, level * HpPowFactor)) * (size == 3 ? Instance.hpSize3Factor : size == 2 ? Instance.hpSize2Factor : 1));
 
         return (int)res;
     }
