@@ -65,10 +65,10 @@ public class SteamIntegration : MiniBehaviour
         if (PlayerState.GetGameStats(GameStatsId.ScarabCaught) >= 3) UnlockAchievement(Achievements.Find3Scarab);
         if (PlayerState.GetGameStats(GameStatsId.ScarabCaught) >= 18) UnlockAchievement(Achievements.FindAllScarabs);
         if (PlayerHelper.NbModuleOwned >= 17) UnlockAchievement(Achievements.FindAllModules);
-        if (WorldState.NbArenaStageDone >= 10) UnlockAchievement(Achievements.CompleteArena);
-        if (WorldState.NbArenaStageClean >= 10) UnlockAchievement(Achievements.AllArenaMedals);
+        if (WorldState.NbArenaStageDone >= WorldState.MaxNbArenaStage) UnlockAchievement(Achievements.CompleteArena);
+        if (WorldState.NbArenaStageClean >= WorldState.MaxNbArenaStage) UnlockAchievement(Achievements.AllArenaMedals);
         if (WorldState.NbNpcTinyFreed >= 1) UnlockAchievement(Achievements.WinRace);
-        if (WorldState.NbNpcTinyFreed >= 8) UnlockAchievement(Achievements.WinAllRaces);
+        if (WorldState.NbNpcTinyFreed >= WorldState.MaxNbNpcTiny) UnlockAchievement(Achievements.WinAllRaces);
         if (WorldState.NbNpcFreed >= 10) UnlockAchievement(Achievements.FreeAllNpc);
     }
 
