@@ -141,12 +141,12 @@ public static class SaveManager
         Debug.Log("[Freeze] - LoadSlot");
         CacheFile();
         bool lastLoadedBuildCompatible = ES3.Load<float>(Id.Version, CurrentFile, 99) < 1.021f;
-        GameSettings.AccessibilityChanged = ES3.Load<bool>(Id.AccessibilityChanged, CurrentFile, false);
-        GameSettings.Difficulty = ES3.Load<int>(Id.Difficulty, CurrentFile, 1);
-        GameSettings.DifficultyLowestChosen = lastLoadedBuildCompatible ? GameSettings.Difficulty : ES3.Load<int>(Id.DifficultyLowestChosen, CurrentFile, 3);
-        GameSettings.InfiniteEnergy = ES3.Load<bool>(Id.InfiniteEnergy, CurrentFile, false);
-        GameSettings.Invincibility = ES3.Load<bool>(Id.Invincibility, CurrentFile, false);
-        GameSettings.GameSpeed = ES3.Load<float>(Id.GameSpeed, CurrentFile, 1);
+        GameSettings.AccessibilityChanged = ES3.Load<bool>(Id.AccessibilityChanged, CurrentFile, GameSettings.AccessibilityChangedDefault);
+        GameSettings.Difficulty = ES3.Load<int>(Id.Difficulty, CurrentFile, GameSettings.DifficultyDefault);
+        GameSettings.DifficultyLowestChosen = lastLoadedBuildCompatible ? GameSettings.Difficulty : ES3.Load<int>(Id.DifficultyLowestChosen, CurrentFile, GameSettings.DifficultyLowestChosenDefault);
+        GameSettings.InfiniteEnergy = ES3.Load<bool>(Id.InfiniteEnergy, CurrentFile, GameSettings.InfiniteEnergyDefault);
+        GameSettings.Invincibility = ES3.Load<bool>(Id.Invincibility, CurrentFile, GameSettings.InvincibilityDefault);
+        GameSettings.GameSpeed = ES3.Load<float>(Id.GameSpeed, CurrentFile, GameSettings.GameSpeedDefault);
         PlayerState.Currency = ES3.Load<Dictionary<Currency, int>>(Id.CollectableFound, CurrentFile, PlayerState.CurrencyDefault);
         PlayerState.Crystalized = ES3.Load<bool>(Id.Crystalized, CurrentFile, true);
         PlayerState.CurrCheckpoint = ES3.Load<string>(Id.CurrCheckpoint, CurrentFile, "CaveCheckpoint0");

@@ -34,7 +34,7 @@ public static class Music {
         //cycle npc by progress
         static Clips GetTownClip() {
                 float tinyNpcWeight = 0.5f; //worth half a normal npc to finish town music
-                float progress = (WorldState.NbNpcFreed + WorldState.NbNpcTinyFreed * tinyNpcWeight) / (WorldState.ListNpcToFree.Length + 8f * tinyNpcWeight);
+                float progress = (WorldState.NbNpcFreed + WorldState.NbNpcTinyFreed * tinyNpcWeight) / (WorldState.ListNpcToFree.Length + WorldState.MaxNbNpcTiny * tinyNpcWeight);
                 progress = Mathf.Clamp01(progress);        //watch out you went over 100%
                 int clipIndex = Mathf.RoundToInt(progress * (TownClips.Length - 1));
                 Debug.Log($"Freed {WorldState.NbNpcFreed} npc and {WorldState.NbNpcTinyFreed} spirit. Total progress {progress} so, music index {clipIndex}");

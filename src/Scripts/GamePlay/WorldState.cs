@@ -82,7 +82,7 @@ public static class WorldState
     {
         get
         {
-            for(int i = 1; i <= 5; i++)
+            for(int i = 1; i <= MaxNbLorePickup; i++)
             {
                 bool found = Get(LorePickup + i);
                 bool given = Get(LorePickupGiven+i);
@@ -103,7 +103,7 @@ public static class WorldState
         {
             int total = 0;
 
-            for (int i = 1; i <= 5; i++)
+            for (int i = 1; i <= MaxNbLorePickup; i++)
             {
                 if (Get(LorePickupGiven + i))
                 {

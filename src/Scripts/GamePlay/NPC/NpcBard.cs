@@ -54,7 +54,7 @@ public class NpcBard : MiniBehaviour
                 Debug.Log("soundGroupVariation = " + sgv);
                 Debug.Log("Music.Source = " + Music.Source);
                 Debug.Log("Music.Source.time = " + Music.Source.time);
-                float jumpTime = Music.Source.time % 36.09f;
+                float jumpTime = Music.Source.time % Music.MusicTownDuration;
                 Debug.Log("Bard song jump to = " + jumpTime);
                 sgv.JumpToTime(jumpTime);
             }

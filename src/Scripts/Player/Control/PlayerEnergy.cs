@@ -61,7 +61,7 @@ public class PlayerEnergy
     public bool TryUse(float amount, Skill skill)
     {
         if (curr >= amount) {
-            if (Ratio < .6f) HasGoneBellowTreshold = true;
+            if (Ratio < PlayerEnergyView.TresholdShowRecharge) HasGoneBellowTreshold = true;
             reloadDelayCnt = 0f;
             if (!GameSettings.InfiniteEnergy) curr -= amount;
             UseSucceed?.Invoke(skill);
@@ -71,7 +71,7 @@ public class PlayerEnergy
         UseFailed?.Invoke(skill);
 
         if (skill == Skill.Boost) RanOutBoosting = true;
-        else if (skill == 0) RanOutSupershoting = true;
+        else if (skill == Skill.Supershot) RanOutSupershoting = true;
 
         return false;
     }
