@@ -10,7 +10,7 @@ public class EnemyFx : ScriptableObject
   {
     Fx.ShipDissolveIn(enemy, EnemyData.EnemyFadeIn, delay);
     ParticleMaster.Play(LocationManager.InDungeon ? Particles.EnemyAppearCaveBase : Particles.EnemyAppearBase, enemy.transform.position, delay / 3f);
-    Sounds.Play3D(Sfx.EnemyAppear, enemy.transform, 0.5f + ((float)enemy.Size) / 10f, 1.65f - ((float)enemy.Size) / 4f, delaySfx);
+    Sounds.Play3D(Sfx.EnemyAppear, enemy.transform, 0.5f + enemy.Size / 10f, 1.65f - enemy.Size / 4f, delaySfx);
   }
 
   public static void BusherAppear(Enemy enemy, SpriteRenderer[] eyes, AIBusher.Type type)
@@ -190,10 +190,10 @@ public class EnemyFx : ScriptableObject
     bool isTrueLast = boss.name.Contains("TrueLast");
 
     int minExplozions = 4 + boss.NbTotalExplosion.Clamp(boss.Parts.Length - 1) + (isFinalBoss && !fakeDeath ? 30 : isFinalBoss ? 14 : isTrueLast ? 20 : 0);
-    float division = (float)minExplozions / (float)(boss.Parts.Length - 1);
+    float division = (float)minExplozions / (boss.Parts.Length - 1);
     for (int i = 0; i < minExplozions; i++)
     {
-      var progress = (float)i / (float)minExplozions;
+      var progress = (float)i / minExplozions;
       var rank = Mathf.Min((int)(i / division), boss.Parts.Length - 1);
       var part = isFinalBoss && !fakeDeath ? boss.Parts[boss.Parts.Length - 1] : boss.Parts[rank];
       seq.AppendInterval(0.4f + Maths.Rand * 0.8f - progress);

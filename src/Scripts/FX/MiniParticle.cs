@@ -52,8 +52,8 @@ public class MiniParticle : MonoBehaviour, IPoolable {
                 transform.position = pos;
 
                 timeAlive = 0;
-                var a = duration * DurationRandRatio;
-                durationRand = duration - a + a * Maths.Rand * 2;
+                var randRange = duration * DurationRandRatio;
+                durationRand = duration - randRange + randRange * Maths.Rand * 2;
 
                 if (size != -1 && size < sprites.Length) {
                         sprite.sprite = sprites[size];
