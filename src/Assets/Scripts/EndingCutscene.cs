@@ -86,7 +86,7 @@ public class EndingCutscene : MiniBehaviour
         CameraManager.Camera.DOOrthoSize(3.5f, totalDuration).SetEase(FxData.Curve.TinyEase);
         for (int i = 0; i < spirits.Length; i++)
         {
-            float t = (float)i / (float)spirits.Length;
+            float t = (float)i / spirits.Length;
             NpcTinyTown tiny = spirits[i];
             if (tiny.Freed )
             {

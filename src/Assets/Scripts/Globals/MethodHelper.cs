@@ -47,7 +47,7 @@ public static class MethodHelper {
 
 	public static void RandomAction(params Action[] actions)
 	{
-		var percent = (100f / (float)actions.Length);
+		var percent = (100f / actions.Length);
 		var currentPercent = Maths.Rand * 100f;
 		var i = actions.Length - 1;
 

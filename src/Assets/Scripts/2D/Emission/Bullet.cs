@@ -215,7 +215,7 @@ public class Bullet : MonoBehaviour, IPoolable, ISizable {
             }
             
             var speedFromCurve =
-                    Data.UseSpeedCurve ? ((float) Data.SpeedOverTime.Evaluate(lifetimeRatio) * Data.CurveSpeedMax) * speedCoef : 0;
+                    Data.UseSpeedCurve ? (Data.SpeedOverTime.Evaluate(lifetimeRatio) * Data.CurveSpeedMax) * speedCoef : 0;
             Vector3 speedAdd =  (direction + herited) * (speed + speedFromCurve) * slowMod;
             
             if (Data.AngularSpeed != 0) {

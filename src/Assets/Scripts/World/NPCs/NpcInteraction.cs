@@ -45,7 +45,7 @@ public class NpcInteraction : MiniBehaviour
                     break;
                 }
             }
-            return nexPickup == null ? (Buyable)null : nexPickup.Buyable;
+            return nexPickup == null ? null : nexPickup.Buyable;
         }
     }
     private bool MissingSomeMapFragment
