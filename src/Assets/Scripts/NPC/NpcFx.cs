@@ -25,24 +25,24 @@ public class NpcFx : MiniBehaviour
         return Squish(transform, id, ratioCoef);
     }
 
-    public static Sequence Happy(Transform transform, NpcIds id, float volumenPercent = 1f)
+    public static Sequence Happy(Transform transform, NpcIds id, float volumePercent = 1f)
     {
         if (NpcNoSpin.Contains(id))
         {
             return transform.DOShakePositionIn(0.75f, 0.2f).OnComplete(() =>
                 {
                     Squish(transform, id, 1.22f);
-                    HappyFx(transform, id, volumenPercent);
+                    HappyFx(transform, id, volumePercent);
                 });
         }
 
-        HappyFx(transform, id, volumenPercent);
+        HappyFx(transform, id, volumePercent);
         return DOTween.Sequence().Append(Spin(transform, id));
     }
 
-    public static void HappyFx(Transform transform, NpcIds id, float volumenPercent = 1f)
+    public static void HappyFx(Transform transform, NpcIds id, float volumePercent = 1f)
     {
-        Sounds.Play3D("Npc" + id + "Happy", transform, volumePercent: volumenPercent);
+        Sounds.Play3D("Npc" + id + "Happy", transform, volumePercent: volumePercent);
         ParticleMaster.Play(Particles.NpcGreet, transform.position);
         ParticleMaster.Play(Particles.NpcHappy, transform.position);
     }

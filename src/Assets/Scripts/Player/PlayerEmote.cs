@@ -140,9 +140,9 @@ public class PlayerEmote : MonoBehaviour
         }
     }
 
-    void Express(Circle com, Drop drop, string sfx, bool shineCrystal = false)
+    void Express(Circle circle, Drop drop, string sfx, bool shineCrystal = false)
     {
-        switch (com)
+        switch (circle)
         {
             case Circle.Tiny:
                 emoteCircle.Play();

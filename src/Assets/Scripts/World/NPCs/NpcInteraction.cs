@@ -36,16 +36,16 @@ public class NpcInteraction : MiniBehaviour
     {
         get
         {
-            Pickup nexPickup = null;
+            Pickup nextPickup = null;
             foreach (var pickup in pickups)
             {
                 if (!pickup.Owned)
                 {
-                    nexPickup = pickup;
+                    nextPickup = pickup;
                     break;
                 }
             }
-            return nexPickup == null ? null : nexPickup.Buyable;
+            return nextPickup == null ? null : nextPickup.Buyable;
         }
     }
     private bool MissingSomeMapFragment
