@@ -58,7 +58,7 @@ public class EndingCutscene : MiniBehaviour
         CameraManager.Instance.enabled = false;
         CameraManager.Camera.orthographicSize = 2.5f;
         CameraManager.Camera.transform.localPosition = ExtensionsToVector.CamPos(Vector3.zero);
-        DOTween.Kill("TweenDelayPlayerActivation");
+        DOTween.Kill(Fx.TweenDelayPlayerActivation);
 
         IsRunning = true;
         Sounds.StopLoop(Sfx.TownSing);

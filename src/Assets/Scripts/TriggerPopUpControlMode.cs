@@ -12,7 +12,7 @@ public class TriggerPopUpControlMode : MiniBehaviour
     }
     private void OnTriggerEnter2D(Collider2D collision)
     {
-        if (alreadyTriggered == false && PlayerState.CurrCheckpoint == "CaveCheckpoint0")
+        if (alreadyTriggered == false && PlayerState.CurrCheckpoint == PlayerState.CurrCheckpointDefault)
         {
             alreadyTriggered = true;
             UIManager.PopUpControlMode.SetToggleAndSelectionState(UserSettingsData.ControlMode);

@@ -20,7 +20,7 @@ public class Tentacle : MonoBehaviour {
             joint.enabled = false;
             DOVirtual.DelayedCall(0.25f, () => {
                 joint.enabled = true;
-            }, true).SetId("TweenIdToKillOnLoad");
+            }, true).SetId(Fx.ToKillOnLoad);
         }
     }
     float curveProgress = 0f;

@@ -58,7 +58,7 @@ public class CameraTrigger : MiniBehaviour
         if (freezePlayerShortly)
         {
             Player.Instance.SetActive(false);
-            DOVirtual.DelayedCall(freezeDuration, () => Player.Instance.SetActive(true)).SetId("TweenDelayPlayerActivation");
+            DOVirtual.DelayedCall(freezeDuration, () => Player.Instance.SetActive(true)).SetId(Fx.TweenDelayPlayerActivation);
         }
         Current = this;
         activated = true;

@@ -107,8 +107,8 @@ public class NpcTinyTown : ShipBehaviour
             var seq = DOVirtual.DelayedCall(UnityEngine.Random.Range(0f, 1f), () => {
                 TinySpiritFx.gameObject.SetActive(false);
                 NpcFx.TinyNpcDisappear(this, ParticleDisappear);
-            }).SetId("TweenIdToKillOnLoad");
-            DOVirtual.DelayedCall(3, UpdateState).SetId("TweenIdToKillOnLoad");
+            }).SetId(Fx.ToKillOnLoad);
+            DOVirtual.DelayedCall(3, UpdateState).SetId(Fx.ToKillOnLoad);
             this.enabled = false;
         }
     }

@@ -55,7 +55,7 @@ public class NpcUnchosen : Npc
         this.state = State.Greet;
         Player.View.LookAt(this.transform, 0.5f, Ease.InOutSine);
 
-        DOTween.Sequence().SetId("TweenIdToKillOnLoad")
+        DOTween.Sequence().SetId(Fx.ToKillOnLoad)
             .AppendCallback(() =>
             {
                 Player.Emote.Play(Emotes.Surprised);
@@ -119,7 +119,7 @@ public class NpcUnchosen : Npc
         }
 
         this.transform.DOLocalMove(this.targetLocalPos, duration, false)
-            .SetEase(ease).SetId("TweenIdToKillOnLoad")
+            .SetEase(ease).SetId(Fx.ToKillOnLoad)
             .OnComplete(FleeEnd);
     }
 
@@ -134,7 +134,7 @@ public class NpcUnchosen : Npc
             WorldState.Set(ExtensionsToObject.Str(Id), false);
             DOVirtual.DelayedCall((Id == NpcIds.UnchosenPurpleSnow ? 3 : 0)
                 , () => { gameObject.SetActive(false); })
-                .SetId("TweenIdToKillOnLoad");
+                .SetId(Fx.ToKillOnLoad);
         }
         this.fleeCount++;
     }

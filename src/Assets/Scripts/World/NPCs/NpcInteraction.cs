@@ -221,7 +221,7 @@ public class NpcInteraction : MiniBehaviour
         {
             Player.Instance.InputPromptLiteLeft.PopOut();
             Player.Instance.InputPromptLiteRight.PopOut();
-            (leftToMe ? Player.Instance.InputPromptLiteLeft : Player.Instance.InputPromptLiteRight).PopIn("Interact", overridePromptText);
+            (leftToMe ? Player.Instance.InputPromptLiteLeft : Player.Instance.InputPromptLiteRight).PopIn(Ids.Interact, overridePromptText);
         }
     }
 
@@ -456,7 +456,7 @@ public class NpcInteraction : MiniBehaviour
     {
         Player.Instance.SetActive(false);
         var tabletGivenIndex = WorldState.NextTabletIndexToGive;
-        WorldState.Set("LorePickupGiven" + tabletGivenIndex.ToString(), true);
+        WorldState.Set(Ids.LorePickupGiven + tabletGivenIndex.ToString(), true);
         NpcFx.Decrypt(npc.Tweenable, npc.Id);
 
         DOTween.Sequence()
