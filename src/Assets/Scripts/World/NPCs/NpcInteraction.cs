@@ -36,16 +36,16 @@ public class NpcInteraction : MiniBehaviour
     {
         get
         {
-            Pickup nexPickup = null;
+            Pickup nextPickup = null;
             foreach (var pickup in pickups)
             {
                 if (!pickup.Owned)
                 {
-                    nexPickup = pickup;
+                    nextPickup = pickup;
                     break;
                 }
             }
-            return nexPickup == null ? (Buyable)null : nexPickup.Buyable;
+            return nextPickup == null ? null : nextPickup.Buyable;
         }
     }
     private bool MissingSomeMapFragment
@@ -221,7 +221,7 @@ public class NpcInteraction : MiniBehaviour
         {
             Player.Instance.InputPromptLiteLeft.PopOut();
             Player.Instance.InputPromptLiteRight.PopOut();
-            (leftToMe ? Player.Instance.InputPromptLiteLeft : Player.Instance.InputPromptLiteRight).PopIn("Interact", overridePromptText);
+            (leftToMe ? Player.Instance.InputPromptLiteLeft : Player.Instance.InputPromptLiteRight).PopIn(Ids.Interact, overridePromptText);
         }
     }
 
@@ -456,7 +456,7 @@ public class NpcInteraction : MiniBehaviour
     {
         Player.Instance.SetActive(false);
         var tabletGivenIndex = WorldState.NextTabletIndexToGive;
-        WorldState.Set("LorePickupGiven" + tabletGivenIndex.ToString(), true);
+        WorldState.Set(Ids.LorePickupGiven + tabletGivenIndex.ToString(), true);
         NpcFx.Decrypt(npc.Tweenable, npc.Id);
 
         DOTween.Sequence()
