@@ -100,7 +100,7 @@ public class PlayerView : MonoBehaviour {
   public Tweener Die() {
     float duration = 0.7f;
     float delay = 2f;
-    UIManager.HUD.Fade0ut(0);
+    UIManager.HUD.FadeOut(0);
     return PostProcessManager.ColorAdjustements(duration, -20, 0, -1, true)
       .SetDelay(delay)
       .SetEase(Ease.InSine);
@@ -485,7 +485,7 @@ public class PlayerView : MonoBehaviour {
     PostProcessManager.Vignette(duration, 0).SetUpdate(true);
 
     // Hud
-    UIManager.HUD.Fade0ut(0);
+    UIManager.HUD.FadeOut(0);
 
     // Music
     bool sameBiome = transition.biomeTrigger == BiomeManager.Current;

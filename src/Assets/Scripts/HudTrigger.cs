@@ -8,7 +8,7 @@ public class HudTrigger : MonoBehaviour
     private void OnTriggerEnter2D(Collider2D collision)
     {
         if (action == HudFade.Hide)
-            UIManager.HUD.Fade0ut();
+            UIManager.HUD.FadeOut();
         else
             UIManager.HUD.FadeIn();
     }

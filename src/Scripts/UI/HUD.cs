@@ -51,7 +51,7 @@ public class HUD : UIElement
         UIAnimation.Fade(1f, this, delay);
     }
 
-    public void Fade0ut(float delay = 0f)
+    public void FadeOut(float delay = 0f)
     {
         UIAnimation.Fade(0f, this, delay);
     }

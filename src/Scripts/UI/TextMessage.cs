@@ -54,7 +54,7 @@ public class TextMessage : MonoBehaviour
 		float speedCoef = fromScarab ? 1.2f : 1f;
 		float duration = TimePerChar * (msg != null ? msg.Length : 1) * speedCoef; 
 		float fadeDuration = 2f * fadeDurationCoef;
-		UIManager.HUD.Fade0ut(0f);
+		UIManager.HUD.FadeOut(0f);
 
 		seq = DOTween.Sequence().SetUpdate(true);
 		seq.Append(canvas.DOFade(1f, fadeDuration).SetEase(Ease.InCubic));

@@ -395,7 +395,7 @@ public class NpcInteraction : MiniBehaviour
             Player.Instance.SetActive(false);
             Music.Play(Clips.Primordial);
 
-            UIManager.HUD.Fade0ut(0f);
+            UIManager.HUD.FadeOut(0f);
             DOTween.Sequence()
                 .AppendInterval(3f)
                 .Append(UIManager.BackgroundTheEnd.DOFade(1f, 3f).SetEase(Ease.Linear).SetUpdate(true))
