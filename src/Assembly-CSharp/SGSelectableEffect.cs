@@ -86,17 +86,15 @@ public class SGSelectableEffect : MonoBehaviour
 	{
 		if (SpriteSwap != null)
 		{
-			TargetSpriteSwapData[] spriteSwap = SpriteSwap;
-			foreach (TargetSpriteSwapData targetSpriteSwapData in spriteSwap)
+			foreach (TargetSpriteSwapData targetSpriteSwapData in SpriteSwap)
 			{
 				if (targetSpriteSwapData.Event != forEvent)
 				{
 					continue;
 				}
-				Image[] targets = targetSpriteSwapData.Targets;
-				foreach (Image image in targets)
+				foreach (Image image in targetSpriteSwapData.Targets)
 				{
-					if ((bool)image)
+					if (image)
 					{
 						image.sprite = (isOn ? targetSpriteSwapData.SpriteOn : targetSpriteSwapData.SpriteOff);
 					}
@@ -105,17 +103,15 @@ public class SGSelectableEffect : MonoBehaviour
 		}
 		if (Coloration != null)
 		{
-			TargetColorData[] coloration = Coloration;
-			foreach (TargetColorData targetColorData in coloration)
+			foreach (TargetColorData targetColorData in Coloration)
 			{
 				if (targetColorData.Event != forEvent)
 				{
 					continue;
 				}
-				Graphic[] targets2 = targetColorData.Targets;
-				foreach (Graphic graphic in targets2)
+				foreach (Graphic graphic in targetColorData.Targets)
 				{
-					if ((bool)graphic)
+					if (graphic)
 					{
 						if (targetColorData.Duration == 0f)
 						{
@@ -129,17 +125,15 @@ public class SGSelectableEffect : MonoBehaviour
 		}
 		if (ComponentDisabling != null)
 		{
-			TargetDisableData[] componentDisabling = ComponentDisabling;
-			foreach (TargetDisableData targetDisableData in componentDisabling)
+			foreach (TargetDisableData targetDisableData in ComponentDisabling)
 			{
 				if (targetDisableData.Event != forEvent)
 				{
 					continue;
 				}
-				MonoBehaviour[] targets3 = targetDisableData.Targets;
-				foreach (MonoBehaviour monoBehaviour in targets3)
+				foreach (MonoBehaviour monoBehaviour in targetDisableData.Targets)
 				{
-					if ((bool)monoBehaviour)
+					if (monoBehaviour)
 					{
 						monoBehaviour.enabled = (targetDisableData.Inverse ? (!isOn) : isOn);
 					}
@@ -148,17 +142,15 @@ public class SGSelectableEffect : MonoBehaviour
 		}
 		if (GameObjectDeactivation != null)
 		{
-			TargetDeactivateData[] gameObjectDeactivation = GameObjectDeactivation;
-			foreach (TargetDeactivateData targetDeactivateData in gameObjectDeactivation)
+			foreach (TargetDeactivateData targetDeactivateData in GameObjectDeactivation)
 			{
 				if (targetDeactivateData.Event != forEvent)
 				{
 					continue;
 				}
-				GameObject[] targets4 = targetDeactivateData.Targets;
-				foreach (GameObject gameObject in targets4)
+				foreach (GameObject gameObject in targetDeactivateData.Targets)
 				{
-					if ((bool)gameObject)
+					if (gameObject)
 					{
 						gameObject.SetActive(targetDeactivateData.Inverse ? (!isOn) : isOn);
 					}
@@ -169,15 +161,13 @@ public class SGSelectableEffect : MonoBehaviour
 		{
 			return;
 		}
-		TargetTweenData[] tween = Tween;
-		foreach (TargetTweenData targetTweenData in tween)
+		foreach (TargetTweenData targetTweenData in Tween)
 		{
 			if (targetTweenData.Event == forEvent)
 			{
-				Transform[] targets5 = targetTweenData.Targets;
-				foreach (Transform transform in targets5)
+				foreach (Transform transform in targetTweenData.Targets)
 				{
-					if ((bool)transform)
+					if (transform)
 					{
 						transform.DOKill();
 						transform.DOLocalMove(isOn ? targetTweenData.ValueOn : targetTweenData.ValueOff, targetTweenData.Duration).SetEase(targetTweenData.Ease).SetUpdate(isIndependentUpdate: true);
