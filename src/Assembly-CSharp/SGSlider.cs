@@ -5,7 +5,7 @@ using UnityEngine.UI;
 
 public class SGSlider : global::UnityEngine.UI.Slider
 {
-	public delegate void SGTogglEvent(SGSlider b);
+	public delegate void SGSliderEvent(SGSlider b);
 
 	private SGSelectableEffect effects;
 
@@ -15,21 +15,21 @@ public class SGSlider : global::UnityEngine.UI.Slider
 
 	public bool IsSelected => base.currentSelectionState == SelectionState.Selected;
 
-	public event SGTogglEvent Used;
+	public event SGSliderEvent Used;
 
-	public event SGTogglEvent Clicked;
+	public event SGSliderEvent Clicked;
 
-	public event SGTogglEvent Deselected;
+	public event SGSliderEvent Deselected;
 
-	public event SGTogglEvent Selected;
+	public event SGSliderEvent Selected;
 
-	public event SGTogglEvent Disabled;
+	public event SGSliderEvent Disabled;
 
-	public event SGTogglEvent Enabled;
+	public event SGSliderEvent Enabled;
 
-	public event SGTogglEvent SelectedTab;
+	public event SGSliderEvent SelectedTab;
 
-	public event SGTogglEvent DeselectedTab;
+	public event SGSliderEvent DeselectedTab;
 
 	protected override void Awake()
 	{
