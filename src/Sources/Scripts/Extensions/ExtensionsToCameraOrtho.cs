@@ -136,7 +136,7 @@ public static class ExtensionsToCameraOrtho
     public static Tweener Move(this Camera cam, Vector2 pos, float duration)
     {
         DOTween.Kill(TweenCameraMove);
-        return cam.transform.DOMove(new Vector3(pos.x, pos.y, -10), duration).SetId(TweenCameraMove);
+        return cam.transform.DOMove(new Vector3(pos.x, pos.y, ExtensionsToVector.CamZ), duration).SetId(TweenCameraMove);
     }
 
     #endregion
@@ -191,11 +191,10 @@ public static class ExtensionsToCameraOrtho
 
         Transform camTrans = cam.transform;
         float posX = camTrans.position.x;
-        float posZ = camTrans.position.y;
+        float posY = camTrans.position.y;
         float height = cam.orthographicSize * 2;
         float width = height * Screen.width / Screen.height;
-        float  depth = height;
-        return new Bounds(new Vector3(posX, posZ, 0), new Vector3(width, depth, 0));
+        return new Bounds(new Vector3(posX, posY, 0), new Vector3(width, height, 0));
     }
 
     #endregion
@@ -221,7 +220,7 @@ public static class ExtensionsToCameraOrtho
     /// <param name="pos">	The position to set (x and y). </param>
     public static void SetPos2D(this Camera cam, Vector2 pos)
     {
-        cam.transform.position = new Vector3(pos.x, pos.y, -10);
+        cam.transform.position = new Vector3(pos.x, pos.y, ExtensionsToVector.CamZ);
     }
     
     #endregion
