@@ -129,7 +129,7 @@ public class PlayerView : MonoBehaviour {
 
     float duration = velocityRatio * 1f;
     float maxMagnitude = .9f + (velocityRatio * .25f);
-    float heightMax = velocityRatio * PowerSlowInDuration;
+    float heightMax = velocityRatio * 0.8f;
 
     Sounds.Play(Sfx.JumpOff);
 
