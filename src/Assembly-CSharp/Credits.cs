@@ -24,7 +24,7 @@ public class Credits : MonoBehaviour
 	private void Awake()
 	{
 		EndingCutscene.Ended += Play;
-		base.gameObject.SetActive(value: false);
+		gameObject.SetActive(false);
 		canvas = GetComponent<CanvasGroup>();
 	}
 
@@ -37,8 +37,8 @@ public class Credits : MonoBehaviour
 	{
 		heart.DOScale(1.1f, 2.5f).From().SetLoops(-1)
 			.SetEase(Ease.OutElastic);
-		Player.Instance.SetActive(active: false);
-		base.gameObject.SetActive(value: true);
+		Player.Instance.SetActive(false);
+		gameObject.SetActive(true);
 		canvas.alpha = 0f;
 		canvas.DOFade(1f, 6.5f).OnComplete(Appear);
 	}
@@ -67,12 +67,12 @@ public class Credits : MonoBehaviour
 	{
 		WorldState.Set("CreditSeen", value: true);
 		Ended?.Invoke();
-		canvas.DOFade(0f, 1f).SetUpdate(isIndependentUpdate: true).OnComplete(delegate
+		canvas.DOFade(0f, 1f).SetUpdate(true).OnComplete(delegate
 		{
 			Music.Play(Clips.Town);
-			Player.Instance.SetActive(active: true);
+			Player.Instance.SetActive(true);
 			CameraManager.Instance.enabled = true;
-			base.gameObject.SetActive(value: false);
+			gameObject.SetActive(false);
 		});
 	}
 }

@@ -118,7 +118,7 @@ public class SGSelectableEffect : MonoBehaviour
 							graphic.color = (isOn ? targetColorData.ColorOn : targetColorData.ColorOff);
 							continue;
 						}
-						graphic.DOColor(isOn ? targetColorData.ColorOn : targetColorData.ColorOff, targetColorData.Duration).SetUpdate(isIndependentUpdate: true);
+						graphic.DOColor(isOn ? targetColorData.ColorOn : targetColorData.ColorOff, targetColorData.Duration).SetUpdate(true);
 					}
 				}
 			}
@@ -170,7 +170,7 @@ public class SGSelectableEffect : MonoBehaviour
 					if (transform)
 					{
 						transform.DOKill();
-						transform.DOLocalMove(isOn ? targetTweenData.ValueOn : targetTweenData.ValueOff, targetTweenData.Duration).SetEase(targetTweenData.Ease).SetUpdate(isIndependentUpdate: true);
+						transform.DOLocalMove(isOn ? targetTweenData.ValueOn : targetTweenData.ValueOff, targetTweenData.Duration).SetEase(targetTweenData.Ease).SetUpdate(true);
 					}
 				}
 			}

@@ -24,7 +24,7 @@ public class ShineEffectUI : MonoBehaviour
 		{
 			images[i].transform.DOKill();
 			images[i].rectTransform.anchoredPosition = initalPos[i];
-			images[i].rectTransform.DOAnchorPosX(0f - initalPos[i].x, FxData.UI.ButtonShineDuration).SetUpdate(isIndependentUpdate: true).SetEase(Ease.OutSine);
+			images[i].rectTransform.DOAnchorPosX(0f - initalPos[i].x, FxData.UI.ButtonShineDuration).SetUpdate(true).SetEase(Ease.OutSine);
 		}
 	}
 }

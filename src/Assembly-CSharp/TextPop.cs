@@ -37,7 +37,7 @@ public class TextPop : MiniBehaviour, IPoolable
 
 	public IPoolable ResetItem()
 	{
-		base.gameObject.SetActive(value: true);
+		gameObject.SetActive(true);
 		sprite.color = Color.white;
 		SGMaskableGraphic.SetAlpha(text, 1f);
 		return this;
@@ -50,9 +50,9 @@ public class TextPop : MiniBehaviour, IPoolable
 		DG.Tweening.Sequence sequence = DOTween.Sequence();
 		sequence.Append(text.DOFade(1f, fadeInDuration).From(0f));
 		sequence.Join(sprite.DOFade(1f, fadeInDuration).From(0f));
-		sequence.Join(base.transform.DOMoveY(moveY, moveUpDuration).SetRelative().SetEase(curve));
+		sequence.Join(transform.DOMoveY(moveY, moveUpDuration).SetRelative().SetEase(curve));
 		sequence.AppendInterval(stayDuration);
-		sequence.Append(base.transform.DOMoveY(-0.15f, fadeOutDuration).SetRelative().SetEase(curve));
+		sequence.Append(transform.DOMoveY(-0.15f, fadeOutDuration).SetRelative().SetEase(curve));
 		sequence.Join(sprite.DOFade(0f, fadeOutDuration));
 		sequence.Join(text.DOFade(0f, fadeOutDuration));
 		sequence.OnComplete(Recycle);
@@ -61,7 +61,7 @@ public class TextPop : MiniBehaviour, IPoolable
 
 	public void Recycle()
 	{
-		base.gameObject.SetActive(value: false);
+		gameObject.SetActive(false);
 		this.Recycled?.Invoke(this);
 	}
 }
